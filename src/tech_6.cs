@@ -91,7 +91,7 @@ public class tech_6 : MonoBehaviour {
 
                         timeHit = 0;
 
-                        FadeFighter ff = Main.fSub;
+                        float ff = Main.fSub;
 
 
 
