@@ -80,7 +80,7 @@ namespace DG.Tweening
     {
         public static Sequence Append(this Sequence s, Tween t)
         {
-            if (s.started || s.complete || t.started) return s;
+            if (s == null || t == null || s.started || s.complete || t.started) return s;   // DOTween refuses these
             t.owned = true;
             s.children.Add(t);
             return s;

@@ -148,9 +148,12 @@ namespace UnityEngine
 
         public Component[] GetComponents(Type type)
         {
-            var list = components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
-            if (list.Length == 0 && placeholder && !type.IsAbstract) list = new[] { GetComponent(type) };
-            return list;
+            var list = components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToList();
+            if (list.Count == 0 && placeholder && !type.IsAbstract) list.Add(GetComponent(type));
+            // an array of the asked type, as Unity makes it: callers cast it to that type
+            var result = (Component[])Array.CreateInstance(type, list.Count);
+            for (int i = 0; i < list.Count; i++) result[i] = list[i];
+            return result;
         }
 
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();

@@ -152,7 +152,7 @@ namespace UnityEngine
             var s = JsonSerializer.Serialize(obj, obj.GetType(), fieldsOnly);
             return prettyPrint ? s : JsonNode.Parse(s).ToJsonString();
         }
-        public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, fieldsOnly);
+        public static T FromJson<T>(string json) => string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json, fieldsOnly);
     }
 
     // file:// reads at once; jar:file://<dataPath>!/assets/<name> reads the shipped data file <name>
