@@ -40,6 +40,13 @@ public static partial class SceneTable
         O("CubeManGroup").AddComponent<AudioSource>();
         Guide(canvas);
 
+        // the city menus: their buttons (enter a stage, scout, fight, back) are wired to city_button_click
+        foreach (var menu in new[] { "city_sel_menu_red", "city_sel_menu_blue" })
+            O(menu, canvas).AddComponent<city_button_click>();
+        foreach (var item in new[] { "Map_item_red", "Map_item_blue", "Map_item_gray" })
+            O(item, map0, 10000).AddComponent<entercheckpoint>();
+        // the bottom bar's buttons (lists, grid tools, shop refresh) are wired to UIChangeFk
+        O("bt_refreshgoods", canvas).AddComponent<UIChangeFk>();
         WorldMap(canvas);
         Grid(canvas);
         Lists(canvas);
