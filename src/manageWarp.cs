@@ -174,7 +174,6 @@ public class manageWarp : MonoBehaviour
             }
             if ((strTemp.IndexOf("马") != -1) || (strTemp.IndexOf("盾") != -1))
             {
-                infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
                 temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
@@ -387,7 +386,6 @@ public class manageWarp : MonoBehaviour
             }
             if ((strTemp.IndexOf("马") != -1) || (strTemp.IndexOf("盾") != -1))
             {
-                infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
                 temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
@@ -511,7 +509,7 @@ public class manageWarp : MonoBehaviour
             int DJ = int.Parse(childs.Find("goods_price").gameObject.GetComponent<Text>().text);
             int iCostTemp = Convert.ToInt32(goods_num * DJ);
             int iCointTemp = MainData.iCoinsNum;
-            icha += iCostTemp;
+            icha = icha_sum + iCostTemp;
             if (iCointTemp - icha >= 0)
             {
                 icha_sum += iCostTemp;

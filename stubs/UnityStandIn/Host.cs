@@ -75,6 +75,9 @@ namespace UnityStandIn
         public static bool Call(GameObject go, string method, string arg)
         {
             bool any = false;
+            // a slider wired to OBJECT.METHOD (On Value Changed): it is moved to ARG, then the method runs
+            var slider = go.components.OfType<Slider>().FirstOrDefault(s => !s.destroyed);
+            if (slider != null && float.TryParse(arg, out var v)) slider.value = v;
             foreach (var c in go.components.ToArray())
                 if (c is MonoBehaviour mb && !mb.destroyed && Engine.Has(mb, method))
                 {
