@@ -38,6 +38,8 @@ public static partial class SceneTable
         donotdes.AddComponent<JsonMapBase>();
 
         O("CubeManGroup").AddComponent<AudioSource>();
+        // the crowd counter: TouchManager finds it by name, Main as bag_pro_back's child
+        O("numwzp_top", O("bag_pro_back", canvas));
         Guide(canvas);
 
         // the city menus: their buttons (enter a stage, scout, fight, back) are wired to city_button_click
@@ -55,5 +57,27 @@ public static partial class SceneTable
     // the world map's own objects (cities, production, city menu, minimap)
     static void WorldMap(GameObject canvas)
     {
+        var map0 = canvas.transform.Find("Maps/Map_0").gameObject;
+        // the map image pans under one finger (map_op) and is a button that closes the city menus
+        map0.AddComponent<map_op>();
+        // the product bubble that json.freshProu clones into productGroup as gbsubPro_<MapId>
+        var product = O("product", map0, 10000);
+        product.AddComponent<proudct_effect>();
+        O("num_sd_icon", canvas).AddComponent<scaleUiEffect>();
+
+        // the city menus' parts whose lookups must find the menu's own child; the scout button in the
+        // red menu, with its price
+        var red = Host.Find("city_sel_menu_red");
+        O("citan_infor_sd", red);
+        O("citan_infor_sd", Host.Find("city_sel_menu_blue"));
+        var scout = O("citangroup", red);
+        O("num", O("cthuafei", scout)).AddComponent<Text>().text = "50";
+        // the tips (fly_tip_text) are made by manageWarp, on the lists' buttons
+        O("bt_close_list", canvas).AddComponent<manageWarp>();
+
+        // renaming an owned city: the panel that Main parks and NameCity hides
+        O("NameForCity", O("mask_black_name", canvas)).AddComponent<NameCity>();
+        // the minimap's size toggle sits on its mask
+        O("MapMask", canvas, 195, -342).AddComponent<MapOp>();
     }
 }

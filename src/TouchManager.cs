@@ -279,6 +279,7 @@ public class TouchManager : MonoBehaviour
         TouchManager.txtBackbingying = GameObject.Find("txtBackbingying");
         TouchManager.bingyingText = GameObject.Find("bingyingText");
         TouchManager.coin_top = GameObject.Find("coin_top");
+        TouchManager.num_sd_icon = GameObject.Find("num_sd_icon");
         TouchManager.bingqi_button = GameObject.Find("bingqi_button");
         TouchManager.yzp_num = GameObject.Find("yzp_num");
         TouchManager.num_wzp_ask = GameObject.Find("num_wzp_ask");

@@ -268,6 +268,7 @@ public class entercheckpoint : MonoBehaviour
                 break;
             }
         }
+        int iSelMapIDOld = iSelMapID;
         iSelMapID = iMapId;
         MainData.ijsonID = ijsonID;
 
@@ -277,7 +278,7 @@ public class entercheckpoint : MonoBehaviour
             return ;
         }
 
-        if (iSelMapID != iMapId)
+        if (iSelMapIDOld != iMapId)
         {
             gbMenuback_red.transform.position = new Vector3(10000, 0, 0);
             gbMenuback_blue.transform.position = new Vector3(10000, 0, 0);

@@ -54,6 +54,7 @@ public class proudct_effect : MonoBehaviour{
 			Main.donotdes.SendMessage ("SaveJson");
 			//play pick effect
 			iShowOkStep = 0;
+			bPick = true;
 		}
 		MainData.iAddPick++;
 		if (MainData.iAddPick > 1) {
@@ -116,6 +117,7 @@ public class proudct_effect : MonoBehaviour{
 			//find target GetPoint
 			if(iPickKind == 2){
 				MainData.iWzpSd += iNum;
+				Main.donotdes.SendMessage ("SaveDatabq_sd");
 				scrt = TouchManager.renshu.GetComponent<RectTransform> ();
 			}else if(iPickKind == 7){
 				scrt = TouchManager.coin_num.GetComponent<RectTransform>();

@@ -29,7 +29,7 @@ namespace UnityEngine.UI
         public virtual string text { get => _text; set => _text = value ?? ""; }
     }
 
-    public class InputField : Behaviour
+    public class InputField : MonoBehaviour
     {
         string _text = "";
         public string text { get => _text; set => _text = value ?? ""; }
