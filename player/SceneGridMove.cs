@@ -72,8 +72,6 @@ public static partial class SceneTable
         O("citan_infor_sd", Host.Find("city_sel_menu_blue"));
         var scout = O("citangroup", red);
         O("num", O("cthuafei", scout)).AddComponent<Text>().text = "50";
-        // the tips (fly_tip_text) are made by manageWarp, on the lists' buttons
-        O("bt_close_list", canvas).AddComponent<manageWarp>();
 
         // renaming an owned city: the panel that Main parks and NameCity hides
         O("NameForCity", O("mask_black_name", canvas)).AddComponent<NameCity>();

@@ -149,6 +149,7 @@ namespace UnityEngine
         };
         public static string ToJson(object obj, bool prettyPrint)
         {
+            if (obj == null) return "";   // as Unity's does
             var s = JsonSerializer.Serialize(obj, obj.GetType(), fieldsOnly);
             return prettyPrint ? s : JsonNode.Parse(s).ToJsonString();
         }
