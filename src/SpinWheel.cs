@@ -178,7 +178,7 @@ public class SpinWheel : MonoBehaviour
 			string icon_index = itemString_sub_last [itemNumber].iIconIndex.ToString ();
 			string num = itemString_sub_last [itemNumber].iNum.ToString ();
 			json.jsonTemp.sMapItem [ijsonID].Produce = printtext + "," + icon_index + "," + num;
-			this.SendMessage ("SaveJson");
+			Main.donotdes.SendMessage ("SaveJson");
 
 			GameObject.Find ("wheelShowRz").transform.Find("do_well").transform.Find ("Text").GetComponent<Text> ().text = "恭喜获得 " + itemString_sub_last [itemNumber].itemStringItem + " !";
 			float randomAngle = itemNumber * anglePerItem + (360 * randomTime); //Calculate random angle to give force to at the end of the animation curve

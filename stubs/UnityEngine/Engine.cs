@@ -138,7 +138,8 @@ namespace UnityEngine
 
         public static void SendMessage(GameObject go, string name, object value, bool hasArg)
         {
-            if (go == null) return;
+            // as in Unity: a destroyed object's SendMessage throws (the message is not silently lost)
+            if (go == null) throw new NullReferenceException($"The object of type 'GameObject' has been destroyed but you are still trying to access it ({name}).");
             bool received = false;
             if (go.activeInHierarchy)
                 foreach (var c in go.components.ToArray())
