@@ -36,6 +36,7 @@ public static partial class SceneTable
         donotdes.AddComponent<json>();
         donotdes.AddComponent<jsonGlb>();
         donotdes.AddComponent<JsonMapBase>();
+        donotdes.AddComponent<AdService>();
 
         O("CubeManGroup").AddComponent<AudioSource>();
         Guide(canvas);
