@@ -31,7 +31,10 @@ public static partial class SceneTable
         fadeIn.rectTransform = (RectTransform)fade.transform;
         main.m_Fade = fadeIn;
 
+        // the game's data and saves; it lives on through the fights and the wheel (LoadNoRe, tag Global)
         var donotdes = O("donotdes");
+        donotdes.tag = "Global";
+        donotdes.AddComponent<LoadNoRe>();
         donotdes.AddComponent<MainData>();
         donotdes.AddComponent<json>();
         donotdes.AddComponent<jsonGlb>();
@@ -39,6 +42,12 @@ public static partial class SceneTable
         donotdes.AddComponent<AdService>();
 
         O("CubeManGroup").AddComponent<AudioSource>();
+        // the panel of a watched ad's reward (Main.AdsBack), parked off screen
+        var ads = O("AdsBack", canvas, 10000);
+        O("jiangli", ads).AddComponent<Text>();
+        var rota = O("rotaFla", ads);
+        rota.AddComponent<AudioSource>();
+        rota.AddComponent<scaleADGUiEffect_grid>();
         // the crowd counter: TouchManager finds it by name, Main as bag_pro_back's child
         O("numwzp_top", O("bag_pro_back", canvas));
         Guide(canvas);

@@ -16,7 +16,7 @@ public class WheelTests
         Assert.DoesNotContain("Error", output);
     }
 
-    [Fact(Skip = "waits for the grid's ad panel in the scene table: AdsBack with jiangli and rotaFla (scaleADGUiEffect_grid)")]
+    [Fact]
     public void AnAdInTheGridGivesOneHundredSoldiers()
     {
         var save = Play.NewSaveFolder();
