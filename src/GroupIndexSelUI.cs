@@ -137,6 +137,7 @@ public class GroupIndexSelUI : MonoBehaviour
 
                         
                         MainData.iSf_Sel_count++;
+                        GameObject.Find("zr_sel_cout").GetComponent<Text>().text=(5-MainData.iSf_Sel_count).ToString();
                         
                         break;
                     }
@@ -181,6 +182,7 @@ public class GroupIndexSelUI : MonoBehaviour
                     }
 
                     MainData.iSf_Sel_count--;
+                    GameObject.Find("zr_sel_cout").GetComponent<Text>().text=(5-MainData.iSf_Sel_count).ToString();
                     break;
                 }
             }

@@ -12,7 +12,7 @@ public class LoadScene : MonoBehaviour {
     void Start()
     {
         //开启异步线程加载游戏场景
-        prog = SceneManager.LoadSceneAsync("fightscenes");
+        prog = SceneManager.LoadSceneAsync(Globe.nextSceneName, Globe.nextSceneName.StartsWith("fight_map_") ? LoadSceneMode.Additive : LoadSceneMode.Single);
         //启动加载场景协同程序
         StartCoroutine(LoadingScene());
     }
@@ -46,5 +46,10 @@ public class LoadScene : MonoBehaviour {
             yield return new WaitForEndOfFrame();
         }
         prog.allowSceneActivation = true;
+        if (Globe.nextSceneName.StartsWith("fight_map_"))
+        {
+            InitFightMap.bLoadOk_0 = true;
+            SceneManager.UnloadSceneAsync("loadfight");
+        }
     }
 }

@@ -108,7 +108,8 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static Object Load(string path) => Load(path, typeof(Object));
+        // with no type asked, an image's path gives its texture (the game's images live under image/)
+        public static Object Load(string path) => Load(path, path.StartsWith("image/") ? typeof(Texture) : typeof(Object));
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -216,9 +217,10 @@ namespace UnityEngine.SceneManagement
     {
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.pendingLoads.Add((sceneName, mode, null));
-        public static AsyncOperation LoadSceneAsync(string sceneName)
+        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
-            var op = new AsyncOperation(sceneName, LoadSceneMode.Single);
+            var op = new AsyncOperation(sceneName, mode);
             Engine.asyncLoads.Add(op);
             return op;
         }
