@@ -91,6 +91,7 @@ public static partial class SceneTable
         O("bullet_tsq", null, 0, -5, 0).AddComponent<Flytoushiqi>();
         for (int i = 0; i < 8; i++) O("VenomSpellMain_" + i).AddComponent<destroyMe>();
         O("DrawBzLine").AddComponent<Bezier>();
+        FightEnd(canvas);
     }
 
     // an object that answers StartEffect with a pulse
