@@ -6,15 +6,13 @@ using UnityStandIn;
 
 public static partial class SceneTable
 {
-    static readonly string[] kinds = { "bubing", "maobing", "gongjian", "dunbing", "qibing" };
-
     // ---------- fightscenes: the line-up, the battle's HUD and commands, the templates that the battle clones ----------
     static void FightScenes()
     {
-        Host.PixelsPerUnit = 8f;
+        Host.PixelsPerUnit = 6f;
         var canvas = Canvas();
         canvas.AddComponent<CanvasGroup>();
-        canvas.AddComponent<rightTopInfor>();          // the group info panel (rightTopInfor, hidden at start); changeLen
+        canvas.AddComponent<rightTopInfor>();           // drives the group info panel "rightTopInfor"; changeLen
         var cam = O("Camera", null, 0, 60, 0);
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>();
@@ -22,10 +20,7 @@ public static partial class SceneTable
         O("help_ui", canvas).AddComponent<help_ui>();   // before InitFightMap, which hides it at its start
 
         // the line-up: own groups on the left (item 0 is the template), the five starting slots, the enemy's five
-        var mask = O("zr_Mask_glb", canvas);
-        mask.AddComponent<AudioSource>();
-        O("mask_pic", mask).AddComponent<Image>();
-        var back = O("zhenrong_back", mask);
+        var back = O("zhenrong_back", O("zr_Mask_glb", canvas));
         Pulse(O("zr_itemback_0", O("LeftList", back))).AddComponent<GroupIndexSelUI>();
         var right = O("List_right_sd", back);
         for (int i = 0; i < 5; i++) Pulse(O("zr_right_item_" + i, right)).AddComponent<GroupIndexSelUI>();
@@ -34,7 +29,7 @@ public static partial class SceneTable
         O("zr_sel_cout", back).AddComponent<Text>().text = "5";
         Pulse(O("start_fight", back)).AddComponent<InitFightMap>();
 
-        // the battle's HUD: group flags (templates per kind), kind buttons, head counts, reinforcements, flag capture
+        // the battle: group flags (a template per kind), kind buttons, head counts, reinforcements, flag capture
         var fightBack = O("fightBack");
         fightBack.AddComponent<GroupIndexSel>();
         fightBack.AddComponent<op_soldier>();
@@ -42,18 +37,20 @@ public static partial class SceneTable
         var flags = O("CanvasFlag", null, 540, 1080);
         flags.AddComponent<Canvas>();
         ((RectTransform)flags.transform).sizeDelta = new Vector2(1080, 2160);
-        foreach (var k in kinds) { Flag("flagNew_" + k, flags); Flag("flagNew_enm_" + k, flags); }
-        Flag("flag_toushiji", flags);
         var icons = O("TeamSelIcon", canvas);
         icons.AddComponent<UI_soldierButton>();
-        foreach (var k in kinds) Pulse(O(k, icons));
+        foreach (var k in new[] { "bubing", "maobing", "gongjian", "dunbing", "qibing" })
+        {
+            O("flagNew_" + k, flags).AddComponent<FightBIGUi>();
+            O("flagNew_enm_" + k, flags).AddComponent<FightBIGUi>();
+            Pulse(O(k, icons));
+        }
+        O("flag_toushiji", flags).AddComponent<FightBIGUi>();
         Pulse(O("toushiji", icons));
+        Pulse(O("cancelsel", icons));
         Pulse(O("renshu_player", O("HpCenter", canvas)));
         Pulse(O("renshu_enm", O("enmHpCenter", canvas)));
-        O("fly_tip_text", canvas).AddComponent<TextMovedByDOTween>();
-        O("sp_main_icon", canvas);
         var kill = O("KillText", flags);
-        kill.AddComponent<Text>();
         kill.AddComponent<Outline>();
         kill.AddComponent<Outline>();
         foreach (var menu in new[] { "city_sel_menu_red", "city_sel_menu_blue" }) O(menu, canvas);
@@ -70,102 +67,88 @@ public static partial class SceneTable
         O("text_mis_0", canvas).AddComponent<effect_miss>();
         var clouds = O("Cloud_group");
         for (int i = 0; i < 6; i++) O("Cloud_" + i, clouds).AddComponent<cloud_move>();
-        O("CubeCenterGroup");
+        Real("CubeCenterGroup");                         // a centre looked up there may be gone: no placeholders
 
-        // the templates: soldiers (own and enemy), the hero, the catapult, arrows and stone, effects
-        string[] names = { "CubeSoldier", "SphereSoldier", "CapsuleSoldier", "Cubedunbing", "CylinderSoldier" };
-        foreach (var n in names)
+        // the templates: soldiers (own and enemy), the hero, the catapult, the kill effects
+        foreach (var n in new[] { "CubeSoldier", "SphereSoldier", "CapsuleSoldier", "Cubedunbing", "CylinderSoldier" })
         {
-            Soldier(n, -200).AddComponent<Navsoldier>();
-            Soldier(n + "_enm", -200).AddComponent<Navsoldier_enm>();
+            Soldier(n, -200, 0).AddComponent<Navsoldier>();
+            Soldier(n + "_enm", -200, 0).AddComponent<Navsoldier_enm>();
         }
-        Soldier("Hero", -24, -30).AddComponent<Heroctl>();
+        Soldier("Hero", -44, -30).AddComponent<Heroctl>();
         var catapult = O("toushiji", O("group_toushiji", null, 0, -200, 0));
         catapult.tag = "toushiji";
-        Host.SetSize(Solid(O("toushiji_base", catapult)), new Vector3(3, 2, 3));
+        Box(O("toushiji_base", catapult), 3, 2, 3);      // what a tap on a catapult hits
         O("toushiji_ganggan", catapult);
         O("toushiji_stone", catapult);
         O("selsd", catapult).AddComponent<MeshRenderer>().enabled = false;
-        O("bullet", null, 0, -5, 0).AddComponent<Trajectory>();
-        O("bullet_enm", null, 0, -5, 0).AddComponent<Trajectory_enm>();
-        O("bullet_tsq", null, 0, -5, 0).AddComponent<Flytoushiqi>();
-        for (int i = 0; i < 8; i++) O("VenomSpellMain_" + i).AddComponent<destroyMe>();
-        O("DrawBzLine").AddComponent<Bezier>();
+        for (int i = 0; i < 8; i++) O("VenomSpellMain_" + i);
     }
 
-    // an object that answers StartEffect with a pulse
+    // an object that answers StartEffect (and StartEffectColor) with a pulse
     static GameObject Pulse(GameObject go)
     {
         go.AddComponent<scaleUiEffect>();
         return go;
     }
 
-    // a group flag: the hit flash (FightBIGUi), its fill and count
-    static void Flag(string name, GameObject canvas)
+    // a collider: the box of the object's transform, this size
+    static GameObject Box(GameObject go, float x, float y, float z)
     {
-        var flag = O(name, canvas);
-        flag.AddComponent<FightBIGUi>();
-        O("blood_center", O("mask", flag)).AddComponent<Image>();
-        O("num_sd", flag).AddComponent<Text>();
+        Host.SetSize(go.AddComponent<Collider>().gameObject, new Vector3(x, y, z));
+        return go;
     }
 
-    static GameObject Solid(GameObject go)
+    // an object as a scene holds it, with only the components and children given here (not a placeholder)
+    static GameObject Real(string name, GameObject parent = null)
     {
-        go.AddComponent<MeshRenderer>();
-        go.AddComponent<Collider>();
+        var go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent.transform, false);
         return go;
     }
 
     // a soldier as its prefab holds it: what the scripts look at and no more (so its clones carry no other script)
-    static GameObject Soldier(string name, float x, float z = 0)
+    static GameObject Soldier(string name, float x, float z)
     {
-        var s = new GameObject(name);
+        var s = Box(Real(name), 1, 1, 1);
         s.transform.position = new Vector3(x, 3.6f, z);
-        Solid(s);
+        s.AddComponent<MeshRenderer>();
         s.AddComponent<NavMeshAgent>();
         s.AddComponent<AudioSource>();
-        foreach (var part in new[] { "Character", "selsd", "xuetiao" })
-        {
-            var c = new GameObject(part);
-            c.transform.SetParent(s.transform, false);
-            if (part == "Character") c.AddComponent<Animator>();
-            if (part == "selsd") c.AddComponent<MeshRenderer>().enabled = false;
-        }
+        Real("Character", s).AddComponent<Animator>();
+        Real("selsd", s).AddComponent<MeshRenderer>().enabled = false;
+        Real("xuetiao", s);
         return s;
     }
 
     // ---------- fight_map_N: the battlefield, loaded over fightscenes ----------
-    // the own army forms up from Cube_PlayPos (catapults by Cube_Playtsj), the enemy's from Cube_EnmPos
-    // along +x and +z; two walls stand before the enemy, the flag zone in the middle, the buff box
-    // appears in its area
+    // The own army forms up from Cube_PlayPos along +x and +z (the reinforcement transport's fixed lanes
+    // and slow-down point, TransportVel, put it near x -40, z -25), the catapults beside it by
+    // Cube_Playtsj, the enemy from Cube_EnmPos 50 further on; two walls stand before the enemy, the flag
+    // zone between the armies, the buff box appears in its area. The ground takes the taps.
     static void FightMap()
     {
-        Host.SetSize(Solid(O("fight_ground", null, 0, -0.5f, 0)), new Vector3(300, 1, 300));
-        O("Cube_PlayPos", null, -20, 0, -25);
-        O("Cube_EnmPos", null, 15, 0, -25);
-        O("Cube_Playtsj", null, -27, 0, -35);
+        Box(O("fight_ground", null, 0, -0.5f, 0), 300, 1, 300);
+        O("Cube_PlayPos", null, -40, 0, -25);
+        O("Cube_EnmPos", null, 10, 0, -25);
+        O("Cube_Playtsj", null, -47, 0, -35);
         for (int i = 0; i < 2; i++)
         {
-            var wall = Solid(O("wall_dis_" + i, null, 8, 2, i * 30 - 15));
-            Host.SetSize(wall, new Vector3(1.5f, 4, 20));
+            var wall = Box(O("wall_dis_" + i, null, 5, 2, i * 30 - 15), 1.5f, 4, 20);
             wall.AddComponent<fightWall>();
             wall.AddComponent<ArrowHitWall>();
             O("arrow", wall, active: false);
         }
-        var zone = Solid(O("flag_in", null, 0, 2, 0));
-        Host.SetSize(zone, new Vector3(6, 4, 6));
+        var zone = Box(O("flag_in", null, 0, 2, 0), 10, 4, 10);
         zone.AddComponent<Rigidbody>();
         zone.AddComponent<robFlag>();
-        O("flag_qi", zone, 0, 3, 0).AddComponent<MeshRenderer>();
-        O("ring1_flag", zone).AddComponent<ParticleSystem>();
+        O("flag_qi", zone, 0, 3, 0);
+        O("ring1_flag", zone);
         O("flag_ring", zone).AddComponent<robFlagEffect>();
-        var box = Solid(O("randBox_fight"));
-        Host.SetSize(box, new Vector3(2, 4, 2));
+        var box = Box(O("randBox_fight"), 2, 4, 2);
         box.AddComponent<Rigidbody>();
         box.AddComponent<randBox_fight>();
-        O("selsd", box).AddComponent<MeshRenderer>().enabled = false;
-        O("shadows", box).AddComponent<MeshRenderer>();
-        var area = O("randBoxArea_0", O("randBoxAreaGroup"), -10, 0, 0);
+        var area = O("randBoxArea_0", O("randBoxAreaGroup"), -15, 0, 0);
         Host.SetSize(area.AddComponent<MeshRenderer>().gameObject, new Vector3(50, 1, 50));
     }
 }

@@ -422,6 +422,7 @@ public class Flytoushiqi : MonoBehaviour
 				m_AudioSource.Play();
 			}
 			ShakeCamera.statShake = true;
+			_curDistance = _totalDistance;
 		}
 		if (IsArrived())
 		{

@@ -72,7 +72,7 @@ public class MainData : MonoBehaviour
 
     public static int iYzpSd = 0;
     public static int numManOld = 0;
-    public enum bufftype { speed, attack, fanghu }
+    public enum bufftype { speed, fanghu, attack }
     public class MaskObj
     {
         public string[] sAreaName = new string[20];

@@ -106,6 +106,7 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 				iOldIndex = iGpIndex;
 				OldtempSel = tempSel;
 				rightTopInfor.iSelGroupIdTemp = iGpIndex;
+				op_soldier.iSelGroupIndexOld = iGpIndex < 10000 ? iGpIndex : -1;
 
 				//选中兵种
 				GroupSel (iGpIndex, false);

@@ -1,3 +1,6 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class FightTests
@@ -5,6 +8,19 @@ public class FightTests
     // a stage of city 3 entered from the world map, then the fight asked for (city_button_click.enterFight)
     const string ToFight = "frames 5; call Map_item_gray_3 selCheckPoint; frames 3; call city_sel_menu_red clickselSave; frames 90; "
                          + "call city_sel_menu_red enterFight";
+    static readonly string[] Prefs = { "--pref", "tech=1", "--pref", "techfight=1" };
+
+    // a save with 50 soldiers of each kind and two catapults; the fight started with the first `teams` groups of the line-up
+    static string Battle(int teams, string commands)
+    {
+        var save = Play.NewSaveFolder();
+        Play.Run(save, "frames 5");
+        var init = Path.Combine(save, "map_init.json");
+        File.WriteAllText(init, File.ReadAllText(init).Replace("10,10,10,5,5,0", "50,50,50,50,50,0").Replace("5,5,5,5,5,0", "5,5,5,5,5,2"));
+        var lineUp = "";
+        for (int i = 0; i < teams; i++) lineUp += $"call zr_itemback_{i} LeftSelClick; ";
+        return Play.Run(save, ToFight + "; frames 80; " + lineUp + "call start_fight InitFight; frames 200; " + commands, Prefs);
+    }
 
     [Fact]
     public void TheLoadingSceneShowsItsProgressAndGoesOnToTheFight()
@@ -36,5 +52,38 @@ public class FightTests
         Assert.Contains("help_ui pos=(540, 1080, 0) <help_ui>", output);              // the first fight
         Assert.Contains("text=\"战斗开始!\"", output);
         Assert.Matches("timer_ui pos=\\([^)]*\\) text=\"02:5[0-9]\"", output);
+    }
+
+    [Fact]
+    public void GroupsTakeCommands_ByButtonOrByTappingASoldier_TheHeroAndTheCatapultsToo()
+    {
+        var output = Battle(5, "tap Soldier60; frames 2; show rt_sd_name; "                       // a soldier tapped: its group
+            + "call TeamSelIcon dunbing; tap wall_dis_0; frames 2; show wall_dis_0 1; "             // the button's group goes for the wall
+            + "show Soldier160 0; call TeamSelIcon qibing; tap 792 1200; frames 60; show Soldier160 0; "
+            + "tap Hero; tap 700 900; frames 60; show Hero 0; "
+            + "call TeamSelIcon gongjian; tap enmSoldier55; frames 45; show; "
+            + "call TeamSelIcon toushiji; tap wall_dis_1; frames 30; call TeamSelIcon toushiji; tap wall_dis_1; frames 200; show wall_dis_1");
+        Assert.Contains("rt_sd_name pos=(0, 0, 0) text=\"矛兵\"", output);
+        Assert.Contains("  arrow pos=(5, 2, -15)", output);
+        Assert.Equal(2, Regex.Matches(output, "Soldier160 pos=\\([^)]*\\)").Select(m => m.Value).Take(2).Distinct().Count());
+        Assert.DoesNotContain("Hero pos=(-44, 3.6, -30)", output);
+        Assert.Matches("bullet\\(Clone\\) pos=\\(-?[0-9.]+, [1-9]", output);                            // arrows in the air
+        Assert.Contains("no object wall_dis_1", output);                                          // two stones felled it
+        Assert.DoesNotContain("Error", output.Substring(output.IndexOf("[scene fightscenes loaded]")));
+    }
+
+    [Fact]
+    public void TheBattleRunsByItself_TheFlagIsTaken_ReinforcementsComeIn()
+    {
+        var output = Battle(4, "call TeamSelIcon qibing; tap flag_in; call TeamSelIcon gongjian; tap flag_in; "
+            + "call TeamSelIcon bubing; tap enmSoldier55; call TeamSelIcon maobing; tap enmSoldier35; frames 300; "
+            + "show yb_0 1; call yb_0 sel_yj_bt; frames 300; show RobFlagOk 2; show renshu_player; show renshu_enm; show CubeCenterGroup 1; show");
+        Assert.Contains("index_id pos=(1080, 1018.3, 0) text=\"4\"", output);                    // the reserve offered
+        Assert.Contains("dunbingCenter_4 pos=", output);                                          // and flown in
+        Assert.Matches("pecent pos=\\([^)]*\\) text=\"[1-9][0-9]/%\"", output);                 // the flag's bonus
+        Assert.Matches("renshu_enm pos=\\([^)]*\\) <scaleUiEffect> text=\"[1-9][0-9]\"", output);  // under 100 of 110 left
+        Assert.Matches("renshu_player pos=\\([^)]*\\) <scaleUiEffect> text=\"1[0-9][0-9]\"", output);
+        Assert.Contains("<dieBody>", output);
+        Assert.DoesNotContain("Error", output.Substring(output.IndexOf("[scene fightscenes loaded]")));
     }
 }
