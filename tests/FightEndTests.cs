@@ -1,0 +1,93 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class FightEndTests
+{
+    // a city's stage from the world map, N ads watched in the grid (+100 soldiers each), its fight started
+    static string Fight(string city, string menu, int ads) =>
+        $"frames 5; call {city} selCheckPoint; frames 3; call {menu} clickselSave; frames 90; "
+        + string.Concat(Enumerable.Repeat("call back_ter AD_2; frames 90; ", ads))
+        + $"call {menu} enterFight; frames 80; call zr_itemback_0 LeftSelClick; call zr_itemback_1 LeftSelClick; "
+        + "call start_fight InitFight; frames 90; call help_ui closeWin; frames 200";
+
+    static string Saved(string save, string file) => File.ReadAllText(Path.Combine(save, file));
+    static int City(string map0, string name, string field) =>
+        int.Parse(Regex.Match(map0, $"\"CityName\": \"{name}\".*?\"{field}\": (\\d+)", RegexOptions.Singleline).Groups[1].Value);
+
+    [Fact]
+    public void AWonFightConquersTheCity_CountsXPAndCoins_AndGoesOnToTheWheel()
+    {
+        var save = Play.NewSaveFolder();
+        // 1240 soldiers against Ironhold's 110: more than ten to one is a victory
+        var output = Play.Run(save, Fight("Map_item_gray_3", "city_sel_menu_red", 12)
+            + "; show result_first 0; call fight_result iknow; frames 200; show fight_result 1; show win_infor_ext 2; "
+            + "call fenpei_proud_0 back_fenpei; frames 60", "--pref", "tech=1");
+        Assert.Contains("result_first pos=(575, 1080, 0)", output);                 // the first screen
+        Assert.Contains("fight_result pos=(540, 1080, 0) <fightfinish>", output);   // after iknow
+        Assert.Contains("fenpei_proud_0 pos=(571, 675, 0)", output);                // on to the wheel
+        Assert.Contains("hp_value pos=(575, 1123, 0) text=\"48\"", output);         // counted up to the end
+        Assert.Contains("gd_value pos=(575, 1123, 0) text=\"1800\"", output);
+        Assert.Contains("[scene GamePlay loaded]", output);
+        var map0 = Saved(save, "map_0.json");
+        Assert.Equal(1, City(map0, "Ironhold", "State"));
+        Assert.Equal(2, City(map0, "Ironhold", "StarNum"));
+        Assert.Equal(2, City(map0, "Eastwatch", "State"));
+        Assert.Contains("\"numCoins\": 2800", Saved(save, "map_init.json"));
+        Assert.Contains("\"lvnum\": 48", Saved(save, "map_init.json"));
+    }
+
+    [Fact]
+    public void AWonFightOverAnOwnedCity_TripleCoinsForAnAd_BackToTheMapWithTwoStars()
+    {
+        var save = Play.NewSaveFolder();
+        var output = Play.Run(save, Fight("Map_item_red_2", "city_sel_menu_blue", 6)
+            + "; call fight_result iknow; frames 200; show Back_MainMap_0 0; call fight_result ad_1; frames 150; "
+            + "show AdsBack 1; show coin_num_jl; call Back_MainMap back_mainMenu; frames 200; show Map_item_red_2 1", "--pref", "tech=1");
+        Assert.Contains("Back_MainMap_0 pos=(571, 675, 0)", output);                // no wheel for a city already owned
+        Assert.Contains("jiangli pos=(540, 1080, 0) text=\"恭喜获得金币: 5100\"", output);
+        Assert.Contains("Back_MainMap pos=(1136, 710, 0)", output);
+        Assert.Contains("coin_num_jl pos=(5, 1485, 0) text=\"6100\"", output);    // 1000 + 1700 + 2 x 1700
+        Assert.Contains("[scene gridmove loaded]", output);
+        Assert.Matches("star_1 pos=\\([^)]*\\)\n", output);                         // the second star shows
+        Assert.Contains("\"numCoins\": 6100", Saved(save, "map_init.json"));
+    }
+
+    [Fact]
+    public void AFightLostOnTime_ShowsTheDefeat_AndAnAdGivesThreeMoreMinutes()
+    {
+        var save = Play.NewSaveFolder();
+        Play.Run(save, "frames 1");
+        var map0 = Path.Combine(save, "map_0.json");
+        File.WriteAllText(map0, Saved(save, "map_0.json").Replace("\"Fight_TimeOut\": 180", "\"Fight_TimeOut\": 5"));
+        var output = Play.Run(save, Fight("Map_item_gray_3", "city_sel_menu_red", 0)
+            + "; frames 100; show fight_result 1; show gd_value; call fight_result ad_2; frames 2; show fly_tip_text(Clone); frames 58; show fight_result 0; show timer_ui", "--pref", "tech=1");
+        Assert.Contains("fight_result pos=(540, 1080, 0) <fightfinish>", output);
+        Assert.Contains("ads_re_fight_time pos=(575, 807, 0)", output);             // the ad for more time
+        Assert.Contains("Back_MainMap_0 pos=(573, 671, 0)", output);
+        Assert.Contains("gd_value pos=(575, 1123, 0) text=\"49\"", output);         // a near loss still pays
+        Assert.Contains("\"numCoins\": 1049", Saved(save, "map_init.json"));
+        Assert.Contains("text=\"时间增加 3 分钟,继续攻城!\"", output);
+        Assert.Contains("fight_result pos=(10540, 1080, 0)", output);               // the fight goes on
+        Assert.Contains("timer_ui pos=(0, 0, 0) text=\"02:58\"", output);
+        Assert.Equal(2, City(Saved(save, "map_0.json"), "Ironhold", "State"));
+    }
+
+    [Fact]
+    public void ThePauseMenuStopsTheClock_ResumesIt_RestartsTheFightAndQuitsToTheMap()
+    {
+        var output = Play.Run(Play.NewSaveFolder(), Fight("Map_item_gray_3", "city_sel_menu_red", 0)
+            + "; call Close_fight close_fight_button; show city_sel_menu_red 0; show timer_ui; frames 90; show timer_ui; "
+            + "call Close_fight close_plane; frames 90; show timer_ui; call Close_fight close_fight_button; call Close_fight ReFight; "
+            + "frames 200; show zhenrong_back 0; call zr_itemback_0 LeftSelClick; call start_fight InitFight; frames 200; "
+            + "call Close_fight close_fight_button; call Close_fight back_Main_Map; frames 200", "--pref", "tech=1");
+        var timers = Regex.Matches(output, "timer_ui pos=\\([^)]*\\) text=\"(.*)\"").Select(m => m.Groups[1].Value).ToList();
+        Assert.Equal(timers[0], timers[1]);                                          // paused
+        Assert.NotEqual(timers[1], timers[2]);                                       // resumed
+        Assert.Contains("city_sel_menu_red pos=(540, 1080, 0)", output);
+        Assert.Matches("scene loadfight loaded\\][^>]*\\[scene fightscenes loaded\\][^>]*> show zhenrong_back", output);
+        Assert.Contains("[scene fight_map_0 loaded additively]", output);
+        Assert.Matches("back_Main_Map\\s+> frames 200\\s+\\[scene loading loaded\\]\\s+\\[scene gridmove loaded\\]", output);
+    }
+}
