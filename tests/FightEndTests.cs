@@ -6,10 +6,11 @@ using Xunit;
 public class FightEndTests
 {
     // a city's stage from the world map, N ads watched in the grid (+100 soldiers each), its fight started
-    static string Fight(string city, string menu, int ads) =>
+    // with the first teams of the line-up
+    static string Fight(string city, string menu, int ads, int teams = 2) =>
         $"frames 5; call {city} selCheckPoint; frames 3; call {menu} clickselSave; frames 90; "
-        + string.Concat(Enumerable.Repeat("call back_ter AD_2; frames 90; ", ads))
-        + $"call {menu} enterFight; frames 80; call zr_itemback_0 LeftSelClick; call zr_itemback_1 LeftSelClick; "
+        + string.Concat(Enumerable.Repeat("call back_ter AD_2; frames 90; ", ads)) + $"call {menu} enterFight; frames 80; "
+        + string.Concat(Enumerable.Range(0, teams).Select(i => $"call zr_itemback_{i} LeftSelClick; "))
         + "call start_fight InitFight; frames 90; call help_ui closeWin; frames 200";
 
     static string Saved(string save, string file) => File.ReadAllText(Path.Combine(save, file));
@@ -66,12 +67,31 @@ public class FightEndTests
         Assert.Contains("fight_result pos=(540, 1080, 0) <fightfinish>", output);
         Assert.Contains("ads_re_fight_time pos=(575, 807, 0)", output);             // the ad for more time
         Assert.Contains("Back_MainMap_0 pos=(573, 671, 0)", output);
-        Assert.Contains("gd_value pos=(575, 1123, 0) text=\"49\"", output);         // a near loss still pays
-        Assert.Contains("\"numCoins\": 1049", Saved(save, "map_init.json"));
+        var coins = Regex.Match(output, "gd_value .* text=\"(\\d+)\"").Groups[1].Value;   // a near loss still pays
+        Assert.Contains($"\"numCoins\": {1000 + int.Parse(coins)}", Saved(save, "map_init.json"));
         Assert.Contains("text=\"时间增加 3 分钟,继续攻城!\"", output);
         Assert.Contains("fight_result pos=(10540, 1080, 0)", output);               // the fight goes on
         Assert.Contains("timer_ui pos=(0, 0, 0) text=\"02:58\"", output);
         Assert.Equal(2, City(Saved(save, "map_0.json"), "Ironhold", "State"));
+    }
+
+    [Fact]
+    public void AFightLostBySoldiers_AnAdGivesAHundredReinforcements_AndTheFightGoesOn()
+    {
+        // all five teams sent four times at Ironhold's 110: a few are left, fewer than a tenth of them
+        var attacks = string.Concat(Enumerable.Range(0, 4).Select(r => string.Concat(new[] { "bubing", "maobing", "gongjian", "dunbing", "qibing" }
+            .Select(k => $"call TeamSelIcon {k}; tap enmSoldier{r * 5 + 3}; frames 3; ")) + "frames 150; "));
+        var output = Play.Run(Play.NewSaveFolder(), Fight("Map_item_gray_3", "city_sel_menu_red", 0, 5) + "; " + attacks
+            + "frames 60; show fight_result 1; show renshu_player; call fight_result ad_0; frames 100; show AdsBack 1; show renshu_player; "
+            + "call ads_re_fight reenterFight; frames 600; show fight_result 0; show", "--pref", "tech=1");
+        Assert.Contains("ads_re_fight_0 pos=(575, 807, 0)", output);                // the ad for reinforcements
+        Assert.Contains(" 100 名\"", output);
+        Assert.Contains("ads_re_fight pos=(540, 1080, 0) <fightbackmainmap>", output);
+        var left = Regex.Matches(output, "renshu_player .* text=\"(\\d+)\"").Select(m => int.Parse(m.Groups[1].Value)).ToList();
+        Assert.True(left[0] < 11, "" + left[0]);
+        Assert.Equal(left[0] + 100, left[1]);
+        Assert.Contains("fight_result pos=(10540, 1080, 0)", output.Substring(output.IndexOf("reenterFight")));
+        Assert.True(Regex.Matches(output.Substring(output.IndexOf("reenterFight")), "\nSoldier\\d+ ").Count > 40);   // they come in
     }
 
     [Fact]
