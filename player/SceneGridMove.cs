@@ -48,15 +48,19 @@ public static partial class SceneTable
         var rota = O("rotaFla", ads);
         rota.AddComponent<AudioSource>();
         rota.AddComponent<scaleADGUiEffect_grid>();
+        // the reward's soldier kinds and the number that flies up to them
+        var men = O("man_top", canvas, 10000);
+        for (int i = 0; i < 5; i++) Pulse(O("jl_" + i, men));
+        Pulse(O("fly_man_text_1", canvas, 10000));
         // the crowd counter: TouchManager finds it by name, Main as bag_pro_back's child
         O("numwzp_top", O("bag_pro_back", canvas));
         Guide(canvas);
 
         // the city menus: their buttons (enter a stage, scout, fight, back) are wired to city_button_click
         foreach (var menu in new[] { "city_sel_menu_red", "city_sel_menu_blue" })
-            O(menu, canvas).AddComponent<city_button_click>();
+            Pulse(O(menu, canvas)).AddComponent<city_button_click>();
         foreach (var item in new[] { "Map_item_red", "Map_item_blue", "Map_item_gray" })
-            O(item, map0, 10000).AddComponent<entercheckpoint>();
+            Pulse(O(item, map0, 10000)).AddComponent<entercheckpoint>();
         // the bottom bar's buttons (lists, grid tools, shop refresh) are wired to UIChangeFk
         O("bt_refreshgoods", canvas).AddComponent<UIChangeFk>();
         WorldMap(canvas);

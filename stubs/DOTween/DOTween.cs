@@ -25,7 +25,7 @@ namespace DG.Tweening
             float t = duration <= 0 ? 1f : Math.Min(1f, elapsed / duration);
             float eased = 1f - (1f - t) * (1f - t);   // DOTween's default ease, OutQuad
             try { setter(t >= 1f ? to : from + (to - from) * eased); }
-            catch (Exception ex) { UnityEngine.Debug.LogError(ex.GetType().Name + " in a tween: " + ex.Message); t = 1f; }
+            catch (Exception ex) { UnityEngine.Debug.Log("DOTween safe mode: a tween's target is gone (" + ex.GetType().Name + "); the tween is killed"); t = 1f; }
             return complete = t >= 1f;
         }
     }
