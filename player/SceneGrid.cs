@@ -11,10 +11,57 @@ public static partial class SceneTable
         // "Cube" at each of its two openings, on the cell's edge, so that neighbours that join share a point
         var straight = GridPiece("GridMod_flat", new Vector3(1.29f, 0, 0), new Vector3(-1.29f, 0, 0));
         var corner = GridPiece("GridMod_1_flat", new Vector3(1.29f, 0, 0), new Vector3(0, 1.29f, 0));
+        // a cell's plane: a flat quad scaled in its own x and y (TouchManager scales it 2.57 / 2.62, z 1.4);
+        // the stand-in's box keeps the scale's axes, so its y is the thin one and z makes up for the 1.4
         var plane = O("planeback", null, 0, -10, 0);
+        plane.transform.localScale = new Vector3(2.57f, 2.57f, 1.4f);
         plane.AddComponent<MeshRenderer>();
         plane.AddComponent<Collider>();
-        Host.SetSize(plane, new Vector3(2.58f, 0.1f, 2.58f));
+        Host.SetSize(plane, new Vector3(1, 0.01f, 2.57f / 1.4f));
+
+        // the crowd: its leader, the follower and civilian templates; the chests (rand_box, hooked by Doshoot)
+        O("MainActor").AddComponent<mainActor>();
+        O("CubeMan", null, -180, 2, 0).AddComponent<CubeMan>();
+        O("CubeCivilian", null, 0, -50, 0).AddComponent<Civilian>();
+        foreach (var kind in new[] { "jin", "yin", "tong" })
+            foreach (var n in new[] { "", "1", "2" })
+            {
+                var box = O("Plane" + kind + n, null, 0, -100, 0);
+                box.tag = "rand_box";
+                box.AddComponent<randBox>();
+            }
+        // the bombs' template (Main clones it), the truck that takes a large crowd away
+        var bomb = O("rangerNPC", null, 0, -10, 0);
+        bomb.tag = "npc_boom";
+        bomb.AddComponent<rangerNPC>();
+        var truck = O("truck");
+        truck.AddComponent<TransportVelGrid>();
+        O("Quad", truck);
+
+        // the grid's HUD: the bag (its counters below it), the bottom weapon bar that the chest's
+        // weapon reward flies to, the chest reward flyer, the poison arrow
+        var bag = O("bag_pro_back", canvas, -300, 900);
+        bag.AddComponent<bagrongliang>();
+        O("numwzp_top", bag).AddComponent<Text>();
+        O("numyzp", bag).AddComponent<Text>();
+        var weapons = O("bottom_bq_pro", canvas, 0, -873);
+        weapons.AddComponent<Image>();
+        var reward = O("fly_bq_text", canvas).AddComponent<NewPickText>();
+        reward.desc_gb = weapons;
+        reward.Clfore = Color.white;
+        O("duTip", canvas).AddComponent<inDuTip>();
+        canvas.AddComponent<UIEffect>();
+
+        // the hero's panels: meet (capture, duel, flee), capture progress, duel, its result, flee
+        foreach (var panel in new[] { "hero_back_black", "MeetHeroSel", "catchHero_back_black", "yingzhan_back", "taopao_Back" })
+            O(panel, canvas, -2000, 42);
+        Host.Find("MeetHeroSel").AddComponent<HeroSelUI>();
+        Host.Find("taopao_Back").AddComponent<taopao>();
+        O("fightresultback", canvas, -2000, 42).AddComponent<yingzhaning>();
+
+        // the lists' scripts whose statics the grid uses (tips, sounds, the fight prompt's count)
+        O("manageWarp", canvas).AddComponent<manageWarp>();
+        O("sliderValue", canvas).AddComponent<sliderValue>();
     }
 
     static GameObject GridPiece(string name, Vector3 a, Vector3 b)
@@ -38,5 +85,13 @@ public static partial class SceneTable
         var house = O("house1", area, 20, 50, 20);
         house.AddComponent<MeshRenderer>();
         Host.SetSize(house, new Vector3(6, 1, 6));
+        // the poison circle closes in on the fight area (the enemy's house)
+        var fight = O("FightArea", null, 20, 0, 20);
+        fight.AddComponent<FightArea>();
+        O("FightArea_flash", fight).AddComponent<MeshRenderer>();
+        O("duquan").AddComponent<duquanCenter>();
+        O("GenerateMesh").AddComponent<GenerateMesh>();
+        // the hero walks the odd levels
+        if (Main.sGlb_map_name == "grid_map_1") O("HeroNPC", null, 0, -10, 0).AddComponent<HeroNPC>();
     }
 }

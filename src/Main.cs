@@ -383,6 +383,7 @@ public class Main : MonoBehaviour {
 			gb_plane_new.transform.parent = gb_grid_new.transform;
 			gb_plane_new.GetComponent <Renderer>().material.color = TouchManager.backColor;
 			m_bPicked [id] = false;
+		}
 			int index = sTeahGrid [0].iID;
 			TouchManager.iINitGrid = index;
 			GameObject.Find ("clonePlaneBack_"+index.ToString()).GetComponent <Renderer>().material.color = TouchManager.backColorSel;
@@ -418,7 +419,6 @@ public class Main : MonoBehaviour {
 					c++;
 				}
 			}
-		}
 
 		// locate all the tech blocks;
 		Planetong.transform.position = GameObject.Find ("GridSub_" + sTeahGrid [6].iID.ToString ()).transform.position;
@@ -1064,7 +1064,7 @@ public class Main : MonoBehaviour {
 						mExtends.Add (iRandom);
 						GameObject RangerNPC = GameObject.Instantiate (gbRangerNPC);
 						RangerNPC.name = "rangerNPC_" + i.ToString ();
-						RangerNPC.transform.position = gbGridGroup.transform.Find ("GridSub_" + iRandom.ToString ()).transform.position;
+						RangerNPC.transform.position = gbGridGroup.transform.Find ("GridSub_" + m_SzPosMain [iRandom].ToString ()).transform.position;
 					} else {
 						i--;
 					}
