@@ -279,6 +279,7 @@ public class TouchManager : MonoBehaviour
         TouchManager.txtBackbingying = GameObject.Find("txtBackbingying");
         TouchManager.bingyingText = GameObject.Find("bingyingText");
         TouchManager.coin_top = GameObject.Find("coin_top");
+        TouchManager.num_sd_icon = GameObject.Find("num_sd_icon");
         TouchManager.bingqi_button = GameObject.Find("bingqi_button");
         TouchManager.yzp_num = GameObject.Find("yzp_num");
         TouchManager.num_wzp_ask = GameObject.Find("num_wzp_ask");
@@ -1111,7 +1112,7 @@ public class TouchManager : MonoBehaviour
                                     TouchManager.gb_EffectRotate.Clear();
                                     TouchManager.gb_EffectRotate_pl.Clear();
                                     int neighbor = column * Main.iHeight + row + 1;
-                                    if (neighbor >= 0 && neighbor <= Main.iGridMax)
+                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
@@ -1121,7 +1122,7 @@ public class TouchManager : MonoBehaviour
                                         }
                                     }
                                     neighbor = column * Main.iHeight + row - 1;
-                                    if (neighbor >= 0 && neighbor <= Main.iGridMax)
+                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
@@ -1131,7 +1132,7 @@ public class TouchManager : MonoBehaviour
                                         }
                                     }
                                     neighbor = (column - 1) * Main.iHeight + row;
-                                    if (neighbor >= 0 && neighbor <= Main.iGridMax)
+                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
@@ -1141,7 +1142,7 @@ public class TouchManager : MonoBehaviour
                                         }
                                     }
                                     neighbor = (column + 1) * Main.iHeight + row;
-                                    if (neighbor >= 0 && neighbor <= Main.iGridMax)
+                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
