@@ -59,7 +59,9 @@ public static partial class SceneTable
         Host.Find("taopao_Back").AddComponent<taopao>();
         O("fightresultback", canvas, -2000, 42).AddComponent<yingzhaning>();
 
-        // the lists' scripts whose statics the grid uses (tips, sounds, the fight prompt's count)
+        // scripts of other parts whose statics the grid reads: the guide's tips (the tool buttons look at
+        // them), the lists' tip template and sound, the slider's count (the fight prompt)
+        Host.Find("guide").AddComponent<guideGlb>();
         O("manageWarp", canvas).AddComponent<manageWarp>();
         O("sliderValue", canvas).AddComponent<sliderValue>();
     }
@@ -68,12 +70,11 @@ public static partial class SceneTable
     {
         var piece = O(name, null, -1000, -1000, 0);
         piece.transform.localRotation = Quaternion.Euler(-90, 0, 0);
+        // the two Cubes come first: a shot leaves by the first child that is not the Cube it came in by
         foreach (var p in new[] { a, b })
-        {
             O("Cube", piece, p.x, p.y, p.z);
-            var dir = O("Dir_show", piece, p.x * 0.6f, p.y * 0.6f, 0.5f);
-            dir.AddComponent<MeshRenderer>().enabled = false;
-        }
+        foreach (var p in new[] { a, b })
+            O("Dir_show", piece, p.x * 0.6f, p.y * 0.6f, 0.5f).AddComponent<MeshRenderer>().enabled = false;
         O("e_1", piece).AddComponent<MeshRenderer>();
         return piece;
     }

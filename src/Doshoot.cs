@@ -114,6 +114,7 @@ public class Doshoot : MonoBehaviour
                     {
                         m_RandBox[iCountBox] = gbss[ii];
                         gbss[ii].GetComponent<randBox>().iMoveStep = 1;
+                        gbss[ii].GetComponent<randBox>().gbgouzi = this.gameObject;
                         iCountBox++;
                     }
                 }

@@ -696,11 +696,11 @@ public class TouchManager : MonoBehaviour
                                                     {
                                                         if (shootCube.GetInstanceID() != neighborCube.GetInstanceID())
                                                         {
-                                                            if (MainData.m_sToolDate[UIChangeFk.iCatchKind + 2].inum <= 0)
+                                                            if (MainData.m_sToolDate[UIChangeFk.iCatchKind + 1].inum <= 0)
                                                             {
                                                                 break;
                                                             }
-                                                            MainData.m_sToolDate[UIChangeFk.iCatchKind + 2].inum--;
+                                                            MainData.m_sToolDate[UIChangeFk.iCatchKind + 1].inum--;
                                                             GameObject bullet = null;
                                                             int type = -1;
                                                             if (UIChangeFk.iCatchKind == 0)

@@ -104,6 +104,25 @@ public class GridTests
             Assert.Equal(1f, float.Parse(Regex.Match(board.Do("show self_pro_center_wzp 0"), @"fill=([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture) * 1000 / 400, 2);
         }
     }
+
+    [Fact]
+    public void TheConversionToolRebuildsATappedCell_TheFireIceAndHookShotsFlyFromTheNewCellsOfThePath()
+    {
+        using var board = new GridBoard(Save("Boom_num=0"));
+        float Span(string cell) => (Regex.Matches(cell, @"Cube pos=\(([-\d.]+), [-\d.]+, ([-\d.]+)\)").Select(m => new GridPoint(F(m.Groups[1].Value), 0, F(m.Groups[2].Value))).Aggregate((a, b) => a - b)).Flat;
+        float before = Span(board.Do("show GridSub_0 1"));
+        var after = board.Do("call bt_refreshgoods ChangeClick; frames 2; tap clonePlaneBack_0; frames 40; show GridSub_0 1; show zhuanhuan_bullet 1");
+        Assert.NotEqual(before > 2.2f, Span(after) > 2.2f);                 // a straight piece became a corner or back
+        Assert.Equal("2", Text(after, "num"));                                // of the 3 conversions saved
+        foreach (var (button, bullet) in new[] { ("zd_huo_Click", "shootcubeFire"), ("zd_bing_Click", "shootcubeIce"), ("zd_gouzi_Click", "shootcubezhuagou") })
+        {
+            board.Do("call bt_refreshgoods " + button);
+            for (int moves = 0; !board.Log.ToString().Contains(bullet + "(Clone) pos=") && moves < 20; moves++)
+                board.Walk(20, $"show {bullet}(Clone) 0");
+            Assert.Contains(bullet + "(Clone) pos=", board.Log.ToString());
+        }
+        Assert.DoesNotContain("Error", board.Log.ToString());
+    }
 }
 
 // A stage played interactively: commands go in a batch at a time, each answer is read up to a marker.
@@ -178,8 +197,8 @@ sealed class GridBoard : IDisposable
     }
     (List<int> cells, GridPoint open) Path() => cells[start].cubes.Select(Path).OrderByDescending(x => x.cells.Count).First();
 
-    // one move of the player; true when it opened a chest
-    public bool Walk(int frames = 10)
+    // one move of the player; true when it opened a chest; watch: commands to run every 2 frames after the tap
+    public bool Walk(int frames = 10, string watch = null)
     {
         var chests = Do(string.Join("; ", GridTests.Chests.Select(c => "show " + c + " 0")));
         var (path, open) = Path();
@@ -190,7 +209,7 @@ sealed class GridBoard : IDisposable
         int next = Beyond(end, open);
         if (next == -1 || taps.GetValueOrDefault(next) >= 4) next = end;
         taps[next] = taps.GetValueOrDefault(next) + 1;
-        Do($"tap clonePlaneBack_{next}; frames {frames}");
+        Do($"tap clonePlaneBack_{next}" + (watch == null ? $"; frames {frames}" : string.Concat(Enumerable.Repeat("; frames 2; " + watch, frames / 2))));
         Read();
         var (now, nowOpen) = Path();
         int count = Regex.Matches(Do("show Canvas 1"), @"fly_bq_text\(Clone\)").Count;
