@@ -8,9 +8,11 @@ public static partial class SceneTable
     static void Grid(GameObject canvas)
     {
         // the grid pieces: they stand at x -90 and turn about their own z (the world's up); each has a
-        // "Cube" at each of its two openings, on the cell's edge, so that neighbours that join share a point
-        var straight = GridPiece("GridMod_flat", new Vector3(1.29f, 0, 0), new Vector3(-1.29f, 0, 0));
-        var corner = GridPiece("GridMod_1_flat", new Vector3(1.29f, 0, 0), new Vector3(0, 1.29f, 0));
+        // "Cube" at each of its two openings, on the cell's edge, so that neighbours that join share a point.
+        // Main sets a straight piece at y 1.69 and a corner at y 1: their Cubes sit on top, at y 2, where the
+        // hero and the bombs walk (HeroNPC walks to a Cube until it is within 0.5)
+        GridPiece("GridMod_flat", new Vector3(1.29f, 0, 0.31f), new Vector3(-1.29f, 0, 0.31f));
+        GridPiece("GridMod_1_flat", new Vector3(1.29f, 0, 1), new Vector3(0, 1.29f, 1));
         // a cell's plane: a flat quad scaled in its own x and y (TouchManager scales it 2.57 / 2.62, z 1.4);
         // the stand-in's box keeps the scale's axes, so its y is the thin one and z makes up for the 1.4
         var plane = O("planeback", null, 0, -10, 0);
@@ -52,12 +54,14 @@ public static partial class SceneTable
         O("duTip", canvas).AddComponent<inDuTip>();
         canvas.AddComponent<UIEffect>();
 
-        // the hero's panels: meet (capture, duel, flee), capture progress, duel, its result, flee
-        foreach (var panel in new[] { "hero_back_black", "MeetHeroSel", "catchHero_back_black", "yingzhan_back", "taopao_Back" })
-            O(panel, canvas, -2000, 42);
-        Host.Find("MeetHeroSel").AddComponent<HeroSelUI>();
-        Host.Find("taopao_Back").AddComponent<taopao>();
-        O("fightresultback", canvas, -2000, 42).AddComponent<yingzhaning>();
+        // the hero's panels: on a dark backdrop (hiding it hides them) the meeting (capture, duel, flee), the
+        // duel, its result and the flight; the capture's progress on a backdrop of its own
+        var heroBack = O("hero_back_black", canvas, -2000, 42);
+        O("MeetHeroSel", heroBack).AddComponent<HeroSelUI>();
+        O("yingzhan_back", heroBack, -2000, -100);
+        O("fightresultback", heroBack, -2000, -65).AddComponent<yingzhaning>();
+        O("taopao_Back", heroBack, -2000, 42).AddComponent<taopao>();
+        O("catchHero_back_black", canvas, -2000, 42);
 
         // scripts of other parts whose statics the grid reads: the guide's tips (the tool buttons look at
         // them), the lists' tip template and sound, the slider's count (the fight prompt)
@@ -74,7 +78,7 @@ public static partial class SceneTable
         foreach (var p in new[] { a, b })
             O("Cube", piece, p.x, p.y, p.z);
         foreach (var p in new[] { a, b })
-            O("Dir_show", piece, p.x * 0.6f, p.y * 0.6f, 0.5f).AddComponent<MeshRenderer>().enabled = false;
+            O("Dir_show", piece, p.x * 0.6f, p.y * 0.6f, p.z).AddComponent<MeshRenderer>().enabled = false;
         O("e_1", piece).AddComponent<MeshRenderer>();
         return piece;
     }

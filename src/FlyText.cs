@@ -93,6 +93,7 @@ public class FlyText : MonoBehaviour {
                     TouchManager.num_p_by_wz.GetComponent<Text>().text = TouchManager.num_p_wz.GetComponent<Text>().text;
                     if (MainData.iWzpSd < 0)
                     {
+                        fValue = MainData.iWzpSd;
                         MainData.iWzpSd = 0;
                         for (int i = 0; i < 5; i++)
                         {

@@ -118,36 +118,133 @@ public class GridTests
         {
             board.Do("call bt_refreshgoods " + button);
             for (int moves = 0; !board.Log.ToString().Contains(bullet + "(Clone) pos=") && moves < 20; moves++)
-                board.Walk(20, $"show {bullet}(Clone) 0");
+                board.Walk(frames: 20, watch: $"show {bullet}(Clone) 0");
             Assert.Contains(bullet + "(Clone) pos=", board.Log.ToString());
         }
+        Assert.DoesNotContain("Error", board.Log.ToString());
+    }
+
+    static readonly string[] Bombs = Enumerable.Range(0, 6).Select(i => "rangerNPC_" + i).ToArray();
+
+    static void WalkUntil(GridBoard board, Func<bool> done, string[] toward = null, int moves = 150, string watch = null)
+    {
+        while (!done() && moves-- > 0) board.Walk(toward, watch: watch, frames: watch == null ? 10 : 20);
+        Assert.True(done(), "not reached: " + board.Log.ToString().Split('\n').Last(l => l.StartsWith(">")));
+    }
+
+    [Fact]
+    public void ABombLocksOnThePathWalksItAndBlowsUp_ItsLossComesFirstFromTheFreeSoldiers_ThePathFlips()
+    {
+        // no free soldiers, 40 in the army: a blast of 10-25 takes what the path gave and the rest from the army
+        using var board = new GridBoard(Save("Boom_num=6|Boom_speed=3|du_speed=0.1", "numWzp=0"), "boom=1");
+        WalkUntil(board, () => board.Do("show LeftBoomPlane 1").Contains("gbBoomsub_"), Bombs);
+        Assert.Equal("1", Text(board.Do("show boomCount 1"), "num"));
+        string before = "", hud;
+        const string show = "show LeftBoomPlane 1; show bag_pro_back; show self_pro_center_wzp 0";
+        for (int wait = 0; wait < 40 && !(hud = board.Do("frames 15; " + show)).Contains("pos=(-10000"); wait++) before = hud;
+        var after = board.Do("frames 90; " + show + "; show wudiTime 0");
+        int Crowd(string o) => (int)MathF.Round(F(Regex.Match(o, @"fill=([\d.]+)").Groups[1].Value) * 1000);
+        int free = int.Parse(Text(before, "numwzp_top")), army = int.Parse(Text(before, "numyzp")), loss = Crowd(before) - Crowd(after);
+        Assert.InRange(loss, 10, 25);
+        Assert.Equal(Math.Max(0, free - loss), int.Parse(Text(after, "numwzp_top")));
+        Assert.Equal(army - Math.Max(0, loss - free), int.Parse(Text(after, "numyzp")));
+        Assert.True(Pos(after, "wudiTime").y > 0, "the path flipped: a new start");
+        Assert.DoesNotContain("Error", board.Log.ToString());
+    }
+
+    [Fact]
+    public void ABombChasingThePathIsDefusedByAChest_OrBlownUpByAShot_EachPaysCoinsAndExperience()
+    {
+        var save = Save("Boom_num=6|Boom_speed=0.2|du_speed=0.1");
+        using (var board = new GridBoard(save, "boom=1"))
+        {
+            // a chest reached while bombs chase the path defuses them (a bomb that got there first blew up)
+            bool defused = false;
+            for (int round = 0; round < 3 && !defused; round++)
+            {
+                WalkUntil(board, () => Regex.IsMatch(board.Do("show LeftBoomPlane 1"), @"gbBoomsub_\d pos=\(39,"), Bombs);
+                int soldiers = int.Parse(Text(board.Do("show numwzp_top 0"), "numwzp_top"));
+                for (int moves = 0; moves < 100 && !board.Walk(); moves++) { }
+                var after = board.Do("show LeftBoomPlane 1; show numwzp_top 0");
+                defused = !after.Contains("pos=(39,") && soldiers - int.Parse(Text(after, "numwzp_top")) < 10;
+            }
+            Assert.True(defused);
+            board.Do("call bt_refreshgoods zd_huo_Click");
+            int Hits() => Regex.Matches(board.Log.ToString(), @"fly_hp_text\(Clone\) pos=").Count;
+            int hits = Hits();
+            WalkUntil(board, () => Hits() > hits, Bombs, watch: "show fly_hp_text(Clone) 0");
+            for (int moves = 0; moves < 100 && !board.Walk(); moves++) { }     // the next chest saves the player
+        }
+        // the experience of both reached the level bar, and was saved with the coins
+        var player = JsonNode.Parse(File.ReadAllText(Path.Combine(save, "map_init.json")))["sGlbData"][0];
+        Assert.True((int)player["lvnum"] >= 2, player.ToJsonString());
+        Assert.True((int)player["numCoins"] > 1100, player.ToJsonString());
+    }
+
+    [Fact]
+    public void TheHeroChasesThePathToTheCrowd_ThePlayerFleesPaying_DuelsForCoins_OrCapturesIt()
+    {
+        // the hero walks grid_map_1
+        using var board = new GridBoard(Save("Boom_num=0|map_real_id=1|du_speed=0.1", "numWzp=200"), "boom=1");
+        // a path toward the hero, waiting whenever it is near
+        bool Met() => board.Do("frames 45; show hero_back_black 0").Contains("hero_back_black pos=(530, 1106");
+        void Meet()
+        {
+            bool met = false;
+            for (int moves = 0; moves < 200 && !(met = Met()); moves++)
+                if (board.Gap("HeroNPC") > 4) board.Walk(new[] { "HeroNPC" });
+            Assert.True(met, "the hero never came");
+        }
+        int Count(string o, string name) => int.Parse(Text(o, name));
+
+        Meet();
+        var flee = board.Do("frames 60; show numwzp_top 0; call taopao_Back taopaoclick; frames 2; show taopao_Back 1");
+        var fled = board.Do("call taopao_Back taopaoOk; frames 90; show hero_back_black 0; show numwzp_top 0");
+        Assert.Equal(Count(flee, "numwzp_top") - Count(flee, "zg_num"), Count(fled, "numwzp_top"));
+        Assert.Equal(-1460, Pos(fled, "hero_back_black").x);
+
+        Meet();
+        var duel = board.Do("frames 60; show numwzp_top 0; show coin_num 0; call MeetHeroSel yingzhanclick");
+        string result = "";
+        for (int wait = 0; wait < 20 && Pos(result = board.Do("frames 30; show fightresultback 1"), "fightresultback").x < 0; wait++) { }
+        var paid = board.Do("call fightresultback iKnow; frames 90; show numwzp_top 0; show coin_num 0");
+        Assert.Equal(Count(duel, "numwzp_top") - Count(result, "Text_zw") - Count(result, "Text_fl"), Count(paid, "numwzp_top"));
+        Assert.True(Count(paid, "coin_num") >= Count(duel, "coin_num") + Count(result, "Text_jb"));
+
+        Meet();
+        var caught = board.Do("call MeetHeroSel buhuoclick; frames 90; show hero_back_black 0; show catchHero_back_black 1");
+        Assert.Equal(-2000, Pos(caught, "hero_back_black").x);
+        Assert.Matches(@"catchHero_back_black pos=\(530, 1106, 0\)\n  pro_center pos=\([^)]*\)\n", caught);   // its bar full
+        Assert.Equal(-2000, Pos(board.Do("call MeetHeroSel close_hero; frames 5; show catchHero_back_black 0"), "catchHero_back_black").x);
         Assert.DoesNotContain("Error", board.Log.ToString());
     }
 }
 
 // A stage played interactively: commands go in a batch at a time, each answer is read up to a marker.
-// Walk() plays as a player does: it reads the cells, finds where the path from the start cell ends and
-// taps the cell at its open end (or turns the end at the board's edge), steering at corners toward
-// the nearest chest; after a chest the path flips and starts again from where it ended.
+// Walk() plays as a player does: it reads the cells and taps the cell at the open end of the path (or
+// turns the end at the board's edge), steering at corners toward the nearest of some objects (the
+// chests unless told). The path runs from the start cell (where wudiTime stands until it grows, and
+// again after each flip) through the first cell the player joined to it.
 sealed class GridBoard : IDisposable
 {
     readonly Process p;
-    int marks, start, opened;
+    int marks, start, first = -1, opened;
     Dictionary<int, (GridPoint pos, GridPoint[] cubes, bool on)> cells;
     readonly Dictionary<int, int> taps = new Dictionary<int, int>();
     public readonly StringWriter Log = new StringWriter();
 
-    public GridBoard(string save, string enter = null)
+    public GridBoard(string save, params string[] prefs)
     {
         var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
-        foreach (var a in new[] { typeof(Program).Assembly.Location, "--save", save, "--pref", "tech=1" }) psi.ArgumentList.Add(a);
+        foreach (var a in new[] { typeof(Program).Assembly.Location, "--save", save, "--pref", "tech=1" }.Concat(prefs.SelectMany(x => new[] { "--pref", x })))
+            psi.ArgumentList.Add(a);
         p = Process.Start(psi);
-        Do(enter ?? GridTests.Enter);
+        Do(GridTests.Enter);
         Read();
-        start = Cell(GridTests.Pos(Do("show MainActor 0"), "MainActor"));
+        FindStart();
     }
 
-    public string Do(string commands)
+    public string Do(string commands, bool log = true)
     {
         var mark = "end_of_answer_" + ++marks;
         p.StandardInput.Write(commands.Replace("; ", "\n") + "\nshow " + mark + "\n");
@@ -155,14 +252,14 @@ sealed class GridBoard : IDisposable
         var sb = new StringBuilder();
         for (string line; (line = p.StandardOutput.ReadLine()) != null && line != "no object " + mark;)
             if (line != "> show " + mark) sb.AppendLine(line);
-        Log.Write(sb);
+        if (log) Log.Write(sb);
         return sb.ToString();
     }
 
     void Read()
     {
         cells = new Dictionary<int, (GridPoint, GridPoint[], bool)>();
-        foreach (var block in Do("show GridGroup 2").Split("  GridSub_").Skip(1))
+        foreach (var block in Do("show GridGroup 2", false).Split("  GridSub_").Skip(1))
         {
             var name = block.Substring(0, block.IndexOf(' '));
             var cubes = Regex.Matches(block, @"    Cube pos=\(([-\d.]+), ([-\d.]+), ([-\d.]+)\)")
@@ -171,7 +268,17 @@ sealed class GridBoard : IDisposable
         }
     }
 
-    int Cell(GridPoint at) => cells.OrderBy(c => (c.Value.pos - at).Flat).First().Key;
+    // after a flip the path starts again where wudiTime stands; false while it is off the board
+    bool FindStart()
+    {
+        var at = GridTests.Pos(Do("show wudiTime 0"), "wudiTime");
+        int cell = cells.OrderBy(c => (c.Value.pos - at).Flat).First().Key;
+        if (at.y < 0 || (cell == start && first == -1)) return at.y > 0;
+        start = cell;
+        first = -1;
+        taps.Clear();
+        return true;
+    }
 
     // the cell beyond the opening at cube (-1 off the board)
     int Beyond(int cell, GridPoint cube)
@@ -182,47 +289,61 @@ sealed class GridBoard : IDisposable
         return onBoard && cells[n].on ? n : -1;
     }
 
-    // the joined cells from the start through one of its openings, and the open cube at their end
-    (List<int> cells, GridPoint open) Path(GridPoint from)
+    GridPoint Joint(int a, int b) => cells[a].cubes.FirstOrDefault(x => cells[b].cubes.Any(y => (x - y).Length < 1), new GridPoint(0, -1000, 0));
+
+    // the joined cells from the start through the first, and the open cube at their end
+    (List<int> cells, GridPoint open) Path()
     {
         var path = new List<int>();
+        if (first == -1 || Joint(start, first).y < -100) { first = -1; return (path, default); }
+        var from = Joint(start, first);
         for (int end = start, n; (n = Beyond(end, from)) != -1 && n != start && !path.Contains(n); end = n)
         {
-            var joint = cells[n].cubes.Where(c => (c - from).Length < 1).ToArray();
-            if (joint.Length == 0) break;
-            from = cells[n].cubes.First(c => !c.Equals(joint[0]));
+            var joint = Joint(n, end);
+            if (joint.y < -100 || (joint - from).Length >= 1) break;
+            from = cells[n].cubes.First(c => !c.Equals(joint));
             path.Add(n);
         }
         return (path, from);
     }
-    (List<int> cells, GridPoint open) Path() => cells[start].cubes.Select(Path).OrderByDescending(x => x.cells.Count).First();
+
+    // how far an object stands from the open end of the path
+    public float Gap(string name)
+    {
+        Read();
+        FindStart();
+        var (path, open) = Path();
+        return (GridTests.Pos(Do($"show {name} 0"), name) - (path.Count > 0 ? open : cells[start].pos)).Flat;
+    }
 
     // one move of the player; true when it opened a chest; watch: commands to run every 2 frames after the tap
-    public bool Walk(int frames = 10, string watch = null)
+    public bool Walk(string[] toward = null, int frames = 10, string watch = null)
     {
-        var chests = Do(string.Join("; ", GridTests.Chests.Select(c => "show " + c + " 0")));
+        toward ??= GridTests.Chests;
+        var shown = Do(string.Join("; ", toward.Select(c => "show " + c + " 0")));
         var (path, open) = Path();
         int end = path.Count > 0 ? path[^1] : start;
         var from = path.Count > 0 ? open : cells[start].pos;
-        var target = GridTests.Chests.Select(c => GridTests.Pos(chests, c)).Where(c => c.y > 0).OrderBy(c => (c - from).Length).First();
+        var target = toward.Select(c => GridTests.Pos(shown, c)).Where(c => c.y > 0).OrderBy(c => (c - from).Length).FirstOrDefault(from);
         if (path.Count == 0) open = cells[start].cubes.OrderBy(c => (c - target).Length).First();
-        int next = Beyond(end, open);
-        if (next == -1 || taps.GetValueOrDefault(next) >= 4) next = end;
+        // at the board's edge or after 4 taps in vain the end is turned, else the cell before it
+        int next = new[] { Beyond(end, open) }.Concat(path.AsEnumerable().Reverse()).Append(start).First(c => c != -1 && taps.GetValueOrDefault(c) < 4 || c == start);
         taps[next] = taps.GetValueOrDefault(next) + 1;
         Do($"tap clonePlaneBack_{next}" + (watch == null ? $"; frames {frames}" : string.Concat(Enumerable.Repeat("; frames 2; " + watch, frames / 2))));
         Read();
+        if (first == -1 && next != start && Math.Abs(next - start) is 1 or 25 && Joint(start, next).y > -100) first = next;
         var (now, nowOpen) = Path();
         int count = Regex.Matches(Do("show Canvas 1"), @"fly_bq_text\(Clone\)").Count;
         if (count > opened)
         {
+            // the chest opens, the leader walks on, the path flips
             opened = count;
-            Do("frames 40; show Canvas 1; frames 40; show Canvas 1; frames 40; show Canvas 1");
-            start = now.Count > 0 ? now[^1] : start;
-            taps.Clear();
+            for (int wait = 0; wait < 8 && !FindStart(); wait++) Do("frames 30; show Canvas 1");
             Read();
             return true;
         }
-        // a joined corner that turns away from the chest is turned once more
+        if (FindStart()) return false;
+        // a joined corner that turns away from the target is turned once more
         if (now.Contains(next) && now.Count > path.Count && (nowOpen - target).Length > (open - target).Length + 1 && taps[next] < 3)
         {
             taps[next]++;
