@@ -36,6 +36,8 @@ public static partial class SceneTable
         var bomb = O("rangerNPC", null, 0, -10, 0);
         bomb.tag = "npc_boom";
         bomb.AddComponent<rangerNPC>();
+        // a bomb's icon in the left panel, cloned when it locks on the path: it grows as the bomb walks
+        O("Boom", O("LeftBoomPlane", canvas, -500, 0)).AddComponent<boomScaleEffect>();
         var truck = O("truck");
         truck.AddComponent<TransportVelGrid>();
         O("Quad", truck);
@@ -51,7 +53,12 @@ public static partial class SceneTable
         var reward = O("fly_bq_text", canvas).AddComponent<NewPickText>();
         reward.desc_gb = weapons;
         reward.Clfore = Color.white;
+        // the poison circle's arrow toward the fight area, and its banner
         O("duTip", canvas).AddComponent<inDuTip>();
+        var banner = O("Map_sa_tip", canvas);
+        banner.AddComponent<scaleWinEffect>();
+        O("infor", banner).AddComponent<Text>();
+        O("left_time", banner).AddComponent<Text>();
         canvas.AddComponent<UIEffect>();
 
         // the hero's panels: on a dark backdrop (hiding it hides them) the meeting (capture, duel, flee), the

@@ -124,6 +124,24 @@ public class GridTests
         Assert.DoesNotContain("Error", board.Log.ToString());
     }
 
+    [Fact]
+    public void ThePoisonCircleShrinksOnItsCountdown_CostsTheCrowdOutsideIt_AndEndsPausedWithTheFightPrompt()
+    {
+        var output = Play.Run(Save("Boom_num=0"), Enter + "; frames 200; show duquan_time 0; show duquan_Time_text 0; frames 200; show Map_sa_tip 1; "
+            + "frames 2400; show Ask_enter_fight 1; show numwzp_top 0; show num_wzp_ask_wz 0; show num_enm_ask 0; show GridSub_0 1; "
+            + "tap clonePlaneBack_0; frames 30; show GridSub_0 1", "--pref", "tech=1");
+        Assert.Equal(7, Pos(output, "duquan_time").x);                       // the countdown up: "00:0N"
+        Assert.Matches(@"duquan_Time_text [^\n]*text=""00:0\d""", output);
+        Assert.Contains("text=\"        地图开始收缩\"", output);              // the banner: the map shrinks
+        Assert.True(int.Parse(Text(output, "numwzp_top")) < 20);             // the leader stood outside
+        Assert.Matches(@"Ask_enter_fight pos=\(-2061, -1089, 0\)\n  Texttip", output);
+        Assert.Matches(@"^\d+$", Text(output, "num_wzp_ask_wz"));             // the crowd that would fight
+        Assert.Equal("110", Text(output, "num_enm_ask"));
+        var cell = Regex.Matches(output, @"GridSub_0 pos=[^>]*?\n(?:    [^\n]*\n)*").Select(m => m.Value).ToArray();
+        Assert.Equal(cell[0], cell[1]);                                          // paused: a tap turns nothing
+        Assert.DoesNotContain("Error", output);
+    }
+
     static readonly string[] Bombs = Enumerable.Range(0, 6).Select(i => "rangerNPC_" + i).ToArray();
 
     static void WalkUntil(GridBoard board, Func<bool> done, string[] toward = null, int moves = 150, string watch = null)
