@@ -142,6 +142,31 @@ public class GridTests
         Assert.DoesNotContain("Error", output);
     }
 
+    [Fact]
+    public void LeavingTheGrid_BackToTheMapOrRestartingTheStage_OrAskedToFight_EnteringTheFightSavesAndLoadsTheFight()
+    {
+        var back = Play.Run(Save(), Enter + "; call city_sel_menu_red back_mainMenu_grid; frames 2; show Ask_quite 1; "
+            + "call city_sel_menu_red back_mainMenu_grid_ok; frames 60; show GridGroup; show Map_item_gray_3 0", "--pref", "tech=1");
+        Assert.Contains("Ask_text pos=(0, -109, 0) text=\"返回主地图后", back);
+        Assert.Matches(@"\[scene gridmove loaded\]\n\[frame \d+, scene gridmove\]\n> show GridGroup\nGridGroup pos=\(0, 0, 0\)\n> show Map_item_gray_3", back);
+
+        var again = Play.Run(Save(), Enter + "; call city_sel_menu_red reclickselSave; frames 2; show Ask_quite 1; "
+            + "call city_sel_menu_red back_mainMenu_grid_ok; frames 150; show GridGroup 0", "--pref", "tech=1");
+        Assert.Contains("Ask_text pos=(0, -109, 0) text=\"重新开始后", again);
+        Assert.Matches(@"\[scene gridmove loaded\]\n\[scene grid_map_0 loaded additively\]\n[^>]*> show GridGroup 0\nGridGroup pos=\(0, 0, 0\)\n  \.\.\. 625 children", again);
+
+        var save = Save();
+        var fight = Play.Run(save, Enter + "; call city_sel_menu_red enterFightAsk; frames 2; show Ask_enter_fight 1; show num_wzp_ask_wz 0; show num_enm_ask 0; "
+            + "call city_sel_menu_red zp_show; frames 2; show Ask_enter_fight 0; call city_sel_menu_red enterFightAsk; frames 2; "
+            + "call city_sel_menu_red enterFight; frames 60", "--pref", "tech=1");
+        Assert.Matches(@"Ask_enter_fight pos=\(-2061, -1089, 0\)\n  Texttip \[inactive\]", fight);
+        Assert.Equal("20", Text(fight, "num_wzp_ask_wz"));                  // the free soldiers against the 110 enemies
+        Assert.Equal("110", Text(fight, "num_enm_ask"));
+        Assert.Contains("Ask_enter_fight pos=(10000, 0, 0)", fight);           // the armoury instead
+        Assert.Matches(@"\[scene loadfight loaded\]\n\[frame \d+, scene loadfight\]\n> quit", fight);
+        Assert.Contains("\"numCoins\": 1000", File.ReadAllText(Path.Combine(save, "map_init.json")));   // saved by the game
+    }
+
     static readonly string[] Bombs = Enumerable.Range(0, 6).Select(i => "rangerNPC_" + i).ToArray();
 
     static void WalkUntil(GridBoard board, Func<bool> done, string[] toward = null, int moves = 150, string watch = null)
