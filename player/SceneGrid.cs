@@ -77,17 +77,17 @@ public static partial class SceneTable
         O("sliderValue", canvas).AddComponent<sliderValue>();
     }
 
-    static GameObject GridPiece(string name, Vector3 a, Vector3 b)
+    static void GridPiece(string name, Vector3 a, Vector3 b)
     {
         var piece = O(name, null, -1000, -1000, 0);
         piece.transform.localRotation = Quaternion.Euler(-90, 0, 0);
-        // the two Cubes come first: a shot leaves by the first child that is not the Cube it came in by
+        // the two Cubes come first: a shot leaves by the first child that is not the Cube it came in by; the
+        // arrows lie at their height, since HeroNPC walks to any child of the next piece near its own Cube
         foreach (var p in new[] { a, b })
             O("Cube", piece, p.x, p.y, p.z);
         foreach (var p in new[] { a, b })
             O("Dir_show", piece, p.x * 0.6f, p.y * 0.6f, p.z).AddComponent<MeshRenderer>().enabled = false;
         O("e_1", piece).AddComponent<MeshRenderer>();
-        return piece;
     }
 
     // ---------- grid_map_N: a level, loaded over gridmove ----------
@@ -103,7 +103,7 @@ public static partial class SceneTable
         O("FightArea_flash", fight).AddComponent<MeshRenderer>();
         O("duquan").AddComponent<duquanCenter>();
         O("GenerateMesh").AddComponent<GenerateMesh>();
-        // the hero walks the odd levels
+        // the hero walks grid_map_1
         if (Main.sGlb_map_name == "grid_map_1") O("HeroNPC", null, 0, -10, 0).AddComponent<HeroNPC>();
     }
 }

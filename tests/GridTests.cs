@@ -169,6 +169,10 @@ public class GridTests
 
     static readonly string[] Bombs = Enumerable.Range(0, 6).Select(i => "rangerNPC_" + i).ToArray();
 
+    // a bomb's icon in the left panel while it chases the path; parked far to the left once it is gone
+    static bool Chasing(string panel) => Regex.IsMatch(panel, @"gbBoomsub_\d pos=\(\d");
+    static bool Gone(string panel) => Regex.IsMatch(panel, @"gbBoomsub_\d pos=\(-\d{4}");
+
     static void WalkUntil(GridBoard board, Func<bool> done, string[] toward = null, int moves = 150, string watch = null)
     {
         while (!done() && moves-- > 0) board.Walk(toward, watch: watch, frames: watch == null ? 10 : 20);
@@ -180,11 +184,11 @@ public class GridTests
     {
         // no free soldiers, 40 in the army: a blast of 10-25 takes what the path gave and the rest from the army
         using var board = new GridBoard(Save("Boom_num=6|Boom_speed=3|du_speed=0.1", "numWzp=0"), "boom=1");
-        WalkUntil(board, () => board.Do("show LeftBoomPlane 1").Contains("gbBoomsub_"), Bombs);
+        WalkUntil(board, () => Chasing(board.Do("show LeftBoomPlane 1")), Bombs);
         Assert.Equal("1", Text(board.Do("show boomCount 1"), "num"));
         string before = "", hud;
         const string show = "show LeftBoomPlane 1; show bag_pro_back; show self_pro_center_wzp 0";
-        for (int wait = 0; wait < 40 && !(hud = board.Do("frames 15; " + show)).Contains("pos=(-10000"); wait++) before = hud;
+        for (int wait = 0; wait < 40 && !Gone(hud = board.Do("frames 15; " + show)); wait++) before = hud;
         var after = board.Do("frames 90; " + show + "; show wudiTime 0");
         int Crowd(string o) => (int)MathF.Round(F(Regex.Match(o, @"fill=([\d.]+)").Groups[1].Value) * 1000);
         int free = int.Parse(Text(before, "numwzp_top")), army = int.Parse(Text(before, "numyzp")), loss = Crowd(before) - Crowd(after);
@@ -205,11 +209,11 @@ public class GridTests
             bool defused = false;
             for (int round = 0; round < 3 && !defused; round++)
             {
-                WalkUntil(board, () => Regex.IsMatch(board.Do("show LeftBoomPlane 1"), @"gbBoomsub_\d pos=\(39,"), Bombs);
+                WalkUntil(board, () => Chasing(board.Do("show LeftBoomPlane 1")), Bombs);
                 int soldiers = int.Parse(Text(board.Do("show numwzp_top 0"), "numwzp_top"));
                 for (int moves = 0; moves < 100 && !board.Walk(); moves++) { }
                 var after = board.Do("show LeftBoomPlane 1; show numwzp_top 0");
-                defused = !after.Contains("pos=(39,") && soldiers - int.Parse(Text(after, "numwzp_top")) < 10;
+                defused = !Chasing(after) && soldiers - int.Parse(Text(after, "numwzp_top")) < 10;
             }
             Assert.True(defused);
             board.Do("call bt_refreshgoods zd_huo_Click");
