@@ -52,7 +52,7 @@ public class GridTests
     public void EnteringAStageBuildsTheGridAroundTheLeader_WithItsChestsAndBombs()
     {
         var output = Play.Run(Save(), Enter + "; show GridGroup 0; show MainActor 0; show CubeMan_0 0; show Planejin 0; show Planetong2 0; "
-            + "show rangerNPC_0 0; show rangerNPC_2 0; show bottom_bq_pro 0", "--pref", "tech=1");
+            + "show rangerNPC_0 0; show rangerNPC_2 0; show bottom_bq_pro 0; tap clonePlaneBack_600; frames 15; tap clonePlaneBack_624; frames 15", "--pref", "tech=1");
         Assert.Contains("[scene grid_map_0 loaded additively]", output);
         Assert.Contains("... 625 children", output);
         var leader = Pos(output, "MainActor");
@@ -60,7 +60,7 @@ public class GridTests
         foreach (var thing in new[] { "Planejin", "Planetong2", "rangerNPC_0", "rangerNPC_2" })
             Assert.True(Pos(output, thing).y > 0, thing + " stands on a cell of the board");
         Assert.Equal(207, Pos(output, "bottom_bq_pro").y);     // the grid's weapon bar is up: state "gridinit"
-        Assert.DoesNotContain("Error", output);
+        Assert.DoesNotContain("Error", output);                                // the taps on the last column's corners too
     }
 
     [Fact]
