@@ -45,7 +45,6 @@ public static partial class SceneTable
         // the grid's HUD: the bag (its counters below it), the bottom weapon bar that the chest's
         // weapon reward flies to, the chest reward flyer, the poison arrow
         var bag = O("bag_pro_back", canvas, -300, 900);
-        bag.AddComponent<bagrongliang>();
         O("numwzp_top", bag).AddComponent<Text>();
         O("numyzp", bag).AddComponent<Text>();
         var weapons = O("bottom_bq_pro", canvas, 0, -873);
@@ -59,6 +58,7 @@ public static partial class SceneTable
         banner.AddComponent<scaleWinEffect>();
         O("infor", banner).AddComponent<Text>();
         O("left_time", banner).AddComponent<Text>();
+        // the chests' effects and the badges of new weapons / soldiers (ShowHideText)
         canvas.AddComponent<UIEffect>();
 
         // the hero's panels: on a dark backdrop (hiding it hides them) the meeting (capture, duel, flee), the
@@ -69,12 +69,6 @@ public static partial class SceneTable
         O("fightresultback", heroBack, -2000, -65).AddComponent<yingzhaning>();
         O("taopao_Back", heroBack, -2000, 42).AddComponent<taopao>();
         O("catchHero_back_black", canvas, -2000, 42);
-
-        // scripts of other parts whose statics the grid reads: the guide's tips (the tool buttons look at
-        // them), the lists' tip template and sound, the slider's count (the fight prompt)
-        Host.Find("guide").AddComponent<guideGlb>();
-        O("manageWarp", canvas).AddComponent<manageWarp>();
-        O("sliderValue", canvas).AddComponent<sliderValue>();
     }
 
     static void GridPiece(string name, Vector3 a, Vector3 b)

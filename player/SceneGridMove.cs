@@ -52,8 +52,6 @@ public static partial class SceneTable
         var men = O("man_top", canvas, 10000);
         for (int i = 0; i < 5; i++) Pulse(O("jl_" + i, men));
         Pulse(O("fly_man_text_1", canvas, 10000));
-        // the crowd counter: TouchManager finds it by name, Main as bag_pro_back's child
-        O("numwzp_top", O("bag_pro_back", canvas));
         Guide(canvas);
 
         // the city menus: their buttons (enter a stage, scout, fight, back) are wired to city_button_click

@@ -7,9 +7,6 @@ public static partial class SceneTable
 {
     static void Lists(GameObject canvas)
     {
-        // the badges of new weapons / soldiers (ShowHideText) and the chests' effects
-        canvas.AddComponent<UIEffect>();
-
         // the slider popup that the list rows open; UIChangeFk moves it into the list shown
         var adjust = O("adjustValue", canvas, 0, 10000);
         foreach (var n in new[] { "sd_kind", "wzp_txt", "wzp_num", "sd_num", "ToValue", "sel_value", "infor_bq" }) O(n, adjust);
