@@ -78,12 +78,13 @@ public class FightEndTests
     [Fact]
     public void AFightLostBySoldiers_AnAdGivesAHundredReinforcements_AndTheFightGoesOn()
     {
-        // all five teams sent four times at Ironhold's 110: a few are left, fewer than a tenth of them
-        var attacks = string.Concat(Enumerable.Range(0, 4).Select(r => string.Concat(new[] { "bubing", "maobing", "gongjian", "dunbing", "qibing" }
-            .Select(k => $"call TeamSelIcon {k}; tap enmSoldier{r * 5 + 3}; frames 3; ")) + "frames 150; "));
-        var output = Play.Run(Play.NewSaveFolder(), Fight("Map_item_gray_3", "city_sel_menu_red", 0, 5) + "; " + attacks
-            + "frames 60; show fight_result 1; show renshu_player; call fight_result ad_0; frames 100; show AdsBack 1; show renshu_player; "
-            + "call ads_re_fight reenterFight; frames 600; show fight_result 0; show", "--pref", "tech=1");
+        // ten soldiers in five teams against Ironhold's 110: more than ten to one is a defeat
+        var save = Play.NewSaveFolder();
+        Play.Run(save, "frames 5");
+        File.WriteAllText(Path.Combine(save, "map_init.json"), Saved(save, "map_init.json").Replace("10,10,10,5,5,0", "2,2,2,2,2,0"));
+        var output = Play.Run(save, Fight("Map_item_gray_3", "city_sel_menu_red", 0, 5)
+            + "; frames 60; show fight_result 1; show renshu_player; call fight_result ad_0; frames 100; show AdsBack 1; show renshu_player; "
+            + "call ads_re_fight reenterFight; frames 900; show fight_result 0; show", "--pref", "tech=1");
         Assert.Contains("ads_re_fight_0 pos=(575, 807, 0)", output);                // the ad for reinforcements
         Assert.Contains(" 100 名\"", output);
         Assert.Contains("ads_re_fight pos=(540, 1080, 0) <fightbackmainmap>", output);

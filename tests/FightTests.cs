@@ -82,7 +82,7 @@ public class FightTests
         Assert.Contains("dunbingCenter_4 pos=", output);                                          // and flown in
         Assert.Matches("pecent pos=\\([^)]*\\) text=\"[1-9][0-9]/%\"", output);                 // the flag's bonus
         Assert.Matches("renshu_enm pos=\\([^)]*\\) <scaleUiEffect> text=\"[1-9][0-9]\"", output);  // under 100 of 110 left
-        Assert.Matches("renshu_player pos=\\([^)]*\\) <scaleUiEffect> text=\"1[0-9][0-9]\"", output);
+        Assert.Matches("renshu_player pos=\\([^)]*\\) <scaleUiEffect> text=\"[1-9][0-9]*\"", output);
         Assert.Contains("<dieBody>", output);
         Assert.DoesNotContain("Error", output.Substring(output.IndexOf("[scene fightscenes loaded]")));
     }

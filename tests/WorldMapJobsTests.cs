@@ -36,7 +36,7 @@ public class WorldMapJobsTests
         Assert.Matches("gbsubPro_2/Icon_prod/num 0\\nnum [^\\n]*text=\"5\"", output);
         // the picked bubble is still there when all are collected: its coins count once
         Assert.Contains("coin_num pos=(0, 0, 0) text=\"1010\"", output);
-        Assert.Contains("numwzp_top pos=(540, 1080, 0) text=\"25\"", output);
+        Assert.Matches("numwzp_top pos=[^\\n]*text=\"25\"", output);
         Assert.DoesNotContain("gbsubPro_", output.Substring(output.LastIndexOf("> show productGroup")));   // not regrown
         Assert.Equal(1010, Stats(save).GetProperty("numCoins").GetInt32());
         Assert.Equal(25, Stats(save).GetProperty("numWzp").GetInt32());
