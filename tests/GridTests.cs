@@ -69,14 +69,15 @@ public class GridTests
         // no bombs; a city of 3000 gives large crowds of civilians
         using var board = new GridBoard(Save("Boom_num=0|sdNumber=\"1000,1000,1000,0,0,0\""));
         var before = board.Do("show CubeMan_0 0");
+        // chest after chest, until the crowd that the paths gathered is large enough for the truck
+        const string riding = @"truck pos=[^\n]*\n  Quad[^\n]*\n  CubeMan_\d+";
         int moves = 0;
-        while (!board.Walk() && ++moves < 60) { }
-        var after = board.Do("show truck 1; frames 60; show coin_num 0; show numwzp_top 0; show Canvas 1; show CubeMan_0 0");
-        Assert.True(moves < 60, "no chest reached");
+        while (!Regex.IsMatch(board.Log.ToString(), riding) && ++moves < 150) board.Walk(watch: "show truck 1");
+        var after = board.Do("frames 60; show coin_num 0; show numwzp_top 0; show Canvas 1; show CubeMan_0 0");
+        Assert.True(moves < 150, "no truck came");                         // the crowd rides off
         Assert.True(int.Parse(Text(after, "coin_num")) > 1000);           // the chest's coins (and the path's)
         Assert.True(int.Parse(Text(after, "numwzp_top")) > 20);           // the civilians on the path
         Assert.Contains("fly_bq_text(Clone) pos=(10000,", after);          // the rewards flew to their counters
-        Assert.Matches(@"truck pos=[^\n]*\n  Quad[^\n]*\n  CubeMan_\d+", after);   // the crowd rides off
         Assert.True((Pos(before, "CubeMan_0") - Pos(after, "CubeMan_0")).Flat > 2, "the follower walked the path");
         Assert.DoesNotContain("Error", board.Log.ToString());
     }
@@ -163,7 +164,7 @@ public class GridTests
         Assert.Equal("20", Text(fight, "num_wzp_ask_wz"));                  // the free soldiers against the 110 enemies
         Assert.Equal("110", Text(fight, "num_enm_ask"));
         Assert.Contains("Ask_enter_fight pos=(10000, 0, 0)", fight);           // the armoury instead
-        Assert.Matches(@"\[scene loadfight loaded\]\n\[frame \d+, scene loadfight\]\n> quit", fight);
+        Assert.Matches(@"> call city_sel_menu_red enterFight\n(> frames 60\n)?\[scene loadfight loaded\]\n(\[[^\n]*\n)*\[scene fightscenes loaded\]", fight);   // the loading scene, then the fight
         Assert.Contains("\"numCoins\": 1000", File.ReadAllText(Path.Combine(save, "map_init.json")));   // saved by the game
     }
 
@@ -232,14 +233,16 @@ public class GridTests
     public void TheHeroChasesThePathToTheCrowd_ThePlayerFleesPaying_DuelsForCoins_OrCapturesIt()
     {
         // the hero walks grid_map_1
-        using var board = new GridBoard(Save("Boom_num=0|map_real_id=1|du_speed=0.1", "numWzp=200"), "boom=1");
+        // (no poison circle: the crowd's counter changes only by the hero)
+        var save = Save("Boom_num=0|map_real_id=1|du_speed=0", "numWzp=200");
+        using var board = new GridBoard(save, "boom=1");
         // a path toward the hero, waiting whenever it is near
         bool Met() => board.Do("frames 45; show hero_back_black 0").Contains("hero_back_black pos=(530, 1106");
         void Meet()
         {
             bool met = false;
             for (int moves = 0; moves < 200 && !(met = Met()); moves++)
-                if (board.Gap("HeroNPC") > 4) board.Walk(new[] { "HeroNPC" });
+                if (board.Near("HeroNPC") > 3) board.Approach("HeroNPC");
             Assert.True(met, "the hero never came");
         }
         int Count(string o, string name) => int.Parse(Text(o, name));
@@ -251,12 +254,18 @@ public class GridTests
         Assert.Equal(-1460, Pos(fled, "hero_back_black").x);
 
         Meet();
-        var duel = board.Do("frames 60; show numwzp_top 0; show coin_num 0; call MeetHeroSel yingzhanclick");
+        // the player's coins as the game saves them (the counter can run ahead of them while a chest's
+        // reward counts up)
+        int Coins() => (int)JsonNode.Parse(File.ReadAllText(Path.Combine(save, "map_init.json")))["sGlbData"][0]["numCoins"];
+        var duel = board.Do("frames 60; show numwzp_top 0; call donotdes SaveDatabq_sd; call MeetHeroSel yingzhanclick");
+        int coins = Coins();
         string result = "";
         for (int wait = 0; wait < 20 && Pos(result = board.Do("frames 30; show fightresultback 1"), "fightresultback").x < 0; wait++) { }
-        var paid = board.Do("call fightresultback iKnow; frames 90; show numwzp_top 0; show coin_num 0");
+        // the coins fly to the counter and count up to what is saved
+        var paid = board.Do("call fightresultback iKnow; frames 60; show numwzp_top 0; call donotdes SaveDatabq_sd; show coin_num 0");
+        for (int wait = 0; wait < 10 && Count(paid, "coin_num") != Coins(); wait++) paid = board.Do("frames 15; show numwzp_top 0; call donotdes SaveDatabq_sd; show coin_num 0");
         Assert.Equal(Count(duel, "numwzp_top") - Count(result, "Text_zw") - Count(result, "Text_fl"), Count(paid, "numwzp_top"));
-        Assert.True(Count(paid, "coin_num") >= Count(duel, "coin_num") + Count(result, "Text_jb"));
+        Assert.Equal(coins + Count(result, "Text_jb"), Count(paid, "coin_num"));
 
         Meet();
         var caught = board.Do("call MeetHeroSel buhuoclick; frames 90; show hero_back_black 0; show catchHero_back_black 1");
@@ -272,35 +281,17 @@ public class GridTests
 // turns the end at the board's edge), steering at corners toward the nearest of some objects (the
 // chests unless told). The path runs from the start cell (where wudiTime stands until it grows, and
 // again after each flip) through the first cell the player joined to it.
-sealed class GridBoard : IDisposable
+sealed class GridBoard : Play.Session
 {
-    readonly Process p;
-    int marks, start, first = -1, opened;
+    int start, first = -1, opened;
     Dictionary<int, (GridPoint pos, GridPoint[] cubes, bool on)> cells;
     readonly Dictionary<int, int> taps = new Dictionary<int, int>();
-    public readonly StringWriter Log = new StringWriter();
 
-    public GridBoard(string save, params string[] prefs)
+    public GridBoard(string save, params string[] prefs) : base(save, new[] { "--pref", "tech=1" }.Concat(prefs.SelectMany(x => new[] { "--pref", x })).ToArray())
     {
-        var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
-        foreach (var a in new[] { typeof(Program).Assembly.Location, "--save", save, "--pref", "tech=1" }.Concat(prefs.SelectMany(x => new[] { "--pref", x })))
-            psi.ArgumentList.Add(a);
-        p = Process.Start(psi);
         Do(GridTests.Enter);
         Read();
         FindStart();
-    }
-
-    public string Do(string commands, bool log = true)
-    {
-        var mark = "end_of_answer_" + ++marks;
-        p.StandardInput.Write(commands.Replace("; ", "\n") + "\nshow " + mark + "\n");
-        p.StandardInput.Flush();
-        var sb = new StringBuilder();
-        for (string line; (line = p.StandardOutput.ReadLine()) != null && line != "no object " + mark;)
-            if (line != "> show " + mark) sb.AppendLine(line);
-        if (log) Log.Write(sb);
-        return sb.ToString();
     }
 
     void Read()
@@ -354,13 +345,13 @@ sealed class GridBoard : IDisposable
         return (path, from);
     }
 
-    // how far an object stands from the open end of the path
-    public float Gap(string name)
+    // how far an object stands from the nearest cell of the path (its start too)
+    public float Near(string name)
     {
         Read();
         FindStart();
-        var (path, open) = Path();
-        return (GridTests.Pos(Do($"show {name} 0"), name) - (path.Count > 0 ? open : cells[start].pos)).Flat;
+        var at = GridTests.Pos(Do($"show {name} 0"), name);
+        return Path().cells.Append(start).Min(c => (cells[c].pos - at).Flat);
     }
 
     // one move of the player; true when it opened a chest; watch: commands to run every 2 frames after the tap
@@ -380,16 +371,7 @@ sealed class GridBoard : IDisposable
         Read();
         if (first == -1 && next != start && Math.Abs(next - start) is 1 or 25 && Joint(start, next).y > -100) first = next;
         var (now, nowOpen) = Path();
-        int count = Regex.Matches(Do("show Canvas 1"), @"fly_bq_text\(Clone\)").Count;
-        if (count > opened)
-        {
-            // the chest opens, the leader walks on, the path flips
-            opened = count;
-            for (int wait = 0; wait < 8 && !FindStart(); wait++) Do("frames 30; show Canvas 1");
-            Read();
-            return true;
-        }
-        if (FindStart()) return false;
+        if (Settle(watch) is bool settled) return settled;
         // a joined corner that turns away from the target is turned once more
         if (now.Contains(next) && now.Count > path.Count && (nowOpen - target).Length > (open - target).Length + 1 && taps[next] < 3)
         {
@@ -400,10 +382,80 @@ sealed class GridBoard : IDisposable
         return false;
     }
 
-    public void Dispose()
+    // after a tap: true when a chest opened (the leader walks on, the path flips), false when the path
+    // starts anew, else null; watch: commands to run while the leader walks on
+    bool? Settle(string watch = null)
     {
-        p.StandardInput.WriteLine("quit");
-        p.WaitForExit();
+        int count = Regex.Matches(Do("show Canvas 1"), @"fly_bq_text\(Clone\)").Count;
+        if (count > opened)
+        {
+            opened = count;
+            for (int wait = 0; wait < 8 && !FindStart(); wait++) Do("frames 30; show Canvas 1" + (watch == null ? "" : "; " + watch));
+            Read();
+            return true;
+        }
+        return FindStart() ? false : null;
+    }
+
+    // the side of a cell that a cube opens to, as the step to the cell beyond (+-1 in z, +-25 in x)
+    int Side(int cell, GridPoint cube) => Beyond(cell, cube) is var n && n != -1 ? n - cell : 0;
+    int[] Sides(int cell) => cells[cell].cubes.Select(c => { var d = c - cells[cell].pos; return Math.Abs(d.z) > Math.Abs(d.x) ? Math.Sign(d.z) : 25 * Math.Sign(d.x); }).ToArray();
+    int Step(int cell, int side) => cell + side is var n && n >= 0 && n < 625 && (Math.Abs(side) == 25 || n / 25 == cell / 25) && cells[n].on ? n : -1;
+
+    // one move toward an object's cell: the shortest route that the pieces allow (a straight piece leads
+    // on, a corner turns either way), around the chests, is planned from the open end; the cell beyond
+    // the end is turned until it leads along the route
+    public void Approach(string name)
+    {
+        var shown = Do(string.Join("; ", GridTests.Chests.Append(name).Select(c => "show " + c + " 0")));
+        int Cell(GridPoint at) => cells.OrderBy(c => (c.Value.pos - at).Flat).First().Key;
+        var goal = GridTests.Pos(shown, name);
+        if (goal.y < 0) { Do("frames 10"); return; }
+        int target = Cell(goal);
+        var (path, open) = Path();
+        int end = path.Count > 0 ? path[^1] : start;
+        var avoid = GridTests.Chests.Select(c => GridTests.Pos(shown, c)).Where(c => c.y > 0).Select(Cell).Concat(path).Append(start).Append(target).ToHashSet();
+        avoid.UnionWith(taps.Where(t => t.Value >= 4).Select(t => t.Key));
+        var from = new Dictionary<(int cell, int side), (int cell, int side)>();
+        var queue = new Queue<(int cell, int side)>();
+        foreach (var side in path.Count > 0 ? new[] { Side(end, open) } : Sides(start))
+            if (Step(end, side) is var n && n != -1 && !avoid.Contains(n)) { queue.Enqueue((n, side)); from[(n, side)] = (-1, 0); }
+        // a corner that ends the path may be turned the other way (-2)
+        int[] Turns(int side) => new[] { Math.Abs(side) == 1 ? 25 : 1, Math.Abs(side) == 1 ? -25 : -1 };
+        int into = end - (path.Count > 1 ? path[^2] : start);
+        if (path.Count > 0 && Sides(end) is var ends && ends[0] != -ends[1])
+            foreach (var side in Turns(into))
+                if (Step(end, side) is var n && n != -1 && !avoid.Contains(n) && from.TryAdd((n, side), (-2, 0))) queue.Enqueue((n, side));
+        while (queue.Count > 0)
+        {
+            var (cell, side) = queue.Dequeue();
+            if (Step(cell, target - cell) == target && Math.Abs(cell - target) is 1 or 25)
+            {
+                var route = new List<(int cell, int side)>();
+                for (var at = (cell, side); at.cell >= 0; at = from[at]) route.Insert(0, at);
+                int next = route[0].cell, back = -route[0].side, on = route.Count > 1 ? route[1].side : back;
+                for (int tap = 0; tap < 3 && from[route[0]].cell == -2 && !(Sides(end).Contains(-into) && Sides(end).Contains(-back)); tap++)
+                {
+                    Do($"tap clonePlaneBack_{end}; frames 10");
+                    Read();
+                }
+                // the game joins a cell when it turns: even one that already leads on turns a full round
+                bool Leads() => Sides(next).Contains(back) && Sides(next).Contains(on);
+                for (int tap = 0; tap < 4 && (tap == 0 || !Leads()); tap++)
+                {
+                    Do($"tap clonePlaneBack_{next}; frames 10");
+                    Read();
+                }
+                if (!Leads()) taps[next] = 4;
+                if (first == -1 && Joint(start, next).y > -100) first = next;
+                Settle();
+                return;
+            }
+            var piece = Sides(cell);
+            foreach (var turn in piece[0] == -piece[1] ? new[] { side } : Turns(side))
+                if (Step(cell, turn) is var n && n != -1 && !avoid.Contains(n) && from.TryAdd((n, turn), (cell, side))) queue.Enqueue((n, turn));
+        }
+        Walk(new[] { name });
     }
 }
 

@@ -2,6 +2,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Text;
 
 static class Play
 {
@@ -27,5 +29,40 @@ static class Play
         var output = p.StandardOutput.ReadToEnd();
         p.WaitForExit();
         return output + err.Result;
+    }
+
+    // a run played a batch of commands at a time, as a player looks at the screen before each move:
+    // each answer is read up to a marker
+    public class Session : IDisposable
+    {
+        readonly Process p;
+        int marks;
+        public readonly StringWriter Log = new StringWriter();
+
+        public Session(string save, params string[] args)
+        {
+            var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
+            foreach (var a in new[] { typeof(Program).Assembly.Location, "--save", save }.Concat(args))
+                psi.ArgumentList.Add(a);
+            p = Process.Start(psi);
+        }
+
+        public string Do(string commands, bool log = true)
+        {
+            var mark = "end_of_answer_" + ++marks;
+            p.StandardInput.Write(commands.Replace("; ", "\n") + "\nshow " + mark + "\n");
+            p.StandardInput.Flush();
+            var sb = new StringBuilder();
+            for (string line; (line = p.StandardOutput.ReadLine()) != null && line != "no object " + mark;)
+                if (line != "> show " + mark) sb.AppendLine(line);
+            if (log) Log.Write(sb);
+            return sb.ToString();
+        }
+
+        public void Dispose()
+        {
+            p.StandardInput.WriteLine("quit");
+            p.WaitForExit();
+        }
     }
 }
