@@ -245,7 +245,7 @@ public class tech_5 : MonoBehaviour
                 float fRealSpeed = 4 * Time.deltaTime;
                 gbMainActor.transform.localPosition = Vector3.MoveTowards(gbMainActor.transform.localPosition, vTempTarget, fRealSpeed);
 
-                Vector3 vTo = vTempTarget - transform.localPosition;
+                Vector3 vTo = vTempTarget - gbMainActor.transform.localPosition;
                 vTo.Normalize();
                 vTo.y = 0;
                 gbMainActor.transform.forward = vTo;

@@ -275,7 +275,7 @@ public class tech_6 : MonoBehaviour {
                 gbMainActor.transform.localPosition = Vector3.MoveTowards(gbMainActor.transform.localPosition, vTempTarget, step_1);
 
 
-                Vector3 target_dir = vTempTarget - transform.localPosition;
+                Vector3 target_dir = vTempTarget - gbMainActor.transform.localPosition;
 
                 target_dir.Normalize();
                 target_dir.y = 0;
