@@ -9,5 +9,6 @@ public static partial class SceneTable
     {
         var guide = O("guide", canvas);
         for (int i = 0; i < 38; i++) O("guide_" + i, guide, active: false);
+        guide.AddComponent<guideGlb>();
     }
 }
