@@ -31,13 +31,25 @@ public static partial class SceneTable
         fadeIn.rectTransform = (RectTransform)fade.transform;
         main.m_Fade = fadeIn;
 
+        // the game's data and saves; it lives on through the fights and the wheel (LoadNoRe, tag Global)
         var donotdes = O("donotdes");
+        donotdes.tag = "Global";
+        donotdes.AddComponent<LoadNoRe>();
         donotdes.AddComponent<MainData>();
         donotdes.AddComponent<json>();
         donotdes.AddComponent<jsonGlb>();
         donotdes.AddComponent<JsonMapBase>();
+        donotdes.AddComponent<AdService>();
 
         O("CubeManGroup").AddComponent<AudioSource>();
+        // the panel of a watched ad's reward (Main.AdsBack), parked off screen
+        var ads = O("AdsBack", canvas, 10000);
+        O("jiangli", ads).AddComponent<Text>();
+        var rota = O("rotaFla", ads);
+        rota.AddComponent<AudioSource>();
+        rota.AddComponent<scaleADGUiEffect_grid>();
+        // the crowd counter: TouchManager finds it by name, Main as bag_pro_back's child
+        O("numwzp_top", O("bag_pro_back", canvas));
         Guide(canvas);
 
         // the city menus: their buttons (enter a stage, scout, fight, back) are wired to city_button_click
@@ -55,5 +67,25 @@ public static partial class SceneTable
     // the world map's own objects (cities, production, city menu, minimap)
     static void WorldMap(GameObject canvas)
     {
+        var map0 = canvas.transform.Find("Maps/Map_0").gameObject;
+        // the map image pans under one finger (map_op) and is a button that closes the city menus
+        map0.AddComponent<map_op>();
+        // the product bubble that json.freshProu clones into productGroup as gbsubPro_<MapId>
+        var product = O("product", map0, 10000);
+        product.AddComponent<proudct_effect>();
+        O("num_sd_icon", canvas).AddComponent<scaleUiEffect>();
+
+        // the city menus' parts whose lookups must find the menu's own child; the scout button in the
+        // red menu, with its price
+        var red = Host.Find("city_sel_menu_red");
+        O("citan_infor_sd", red);
+        O("citan_infor_sd", Host.Find("city_sel_menu_blue"));
+        var scout = O("citangroup", red);
+        O("num", O("cthuafei", scout)).AddComponent<Text>().text = "50";
+
+        // renaming an owned city: the panel that Main parks and NameCity hides
+        O("NameForCity", O("mask_black_name", canvas)).AddComponent<NameCity>();
+        // the minimap's size toggle sits on its mask
+        O("MapMask", canvas, 195, -342).AddComponent<MapOp>();
     }
 }
