@@ -2,10 +2,15 @@
  * The teaching guide on the object "guide". guidesz holds its tips, the children guide_0 .. guide_37
  * (tip N-1 belongs to step N), hidden until a step shows one; fcount set to 1 goes on to the next step;
  * ichangSigId is the lesson's cell for the conversion tool (-1: none yet).
- * Steps (Main.iGuide) on a first start (PlayerPrefs tech 0; Main.Start shows guide_0 and sets 27, the step
- * after the last, which the guide takes back to 1): the barracks (1), a soldier row (3), close (5), the
- * armoury (6), close (8), the city (12), enter it (13), the grid is built (14); tips only, each shown a
- * while: 2, 4, 7, 9, 10, 11.
+ * Steps (Main.iGuide); Main.Start sets 27, the last, and shows guide_0; a first start (PlayerPrefs tech 0)
+ * takes the guide back to 1:
+ * - world map: the barracks (1), a soldier row (3), close (5), the armoury (6), close (8), the city (12),
+ *   enter it (13), the grid is built (14); tips only, each shown a while: 2, 4, 7, 9, 10, 11;
+ * - grid: 40 lays out the lesson grid (Main, 41); turn a cell (15, then 150); the turnover after the second
+ *   and the third chest leaves the path's first cell grey: the tool (160, 29), convert it (28, 31); the
+ *   tool, free (34 to 39); Main ends the lesson (tips 18 and 30, PlayerPrefs tech 1);
+ * - the first fight: 21 (a tip), the fight button (22), arm (23), arm all (24), close (25), fight (26),
+ *   go (27).
  */
 using UnityEngine;
 
@@ -13,6 +18,7 @@ public class guideGlb : MonoBehaviour {
     public static GameObject[] guidesz = new GameObject[38];
     public static float fcount = 0;
     public static int ichangSigId = -1;
+    bool bTeach;
 
     void Awake () {
         fcount = 0;
@@ -23,11 +29,29 @@ public class guideGlb : MonoBehaviour {
         }
     }
     void Start () {
-        if (PlayerPrefs.GetInt ("tech") == 0) {
+        bTeach = PlayerPrefs.GetInt ("tech") == 0;
+        if (bTeach) {
             Main.iGuide = 1;
         }
     }
     void Update () {
+        if (Main.iGuide == 41) {
+            ShowStep(15);
+            Main.hand_pt_guide.SetActive(true);
+        }
+        if (Main.iRotateStep == 1 && ((Main.iGuide == 150 && Main.isegTech == 2) || (Main.iGuide == 29 && Main.isegTech == 3 && !guidesz[28].activeSelf))) {
+            if (Main.iGuide == 150) {
+                Main.iGuide = 160;
+            }
+            ShowTip(Main.iGuide == 160 ? 15 : 28);
+            Main.hand_pt_guide.SetActive(false);
+            Main.gbtool_zhuanhuan.SetActive(true);
+            ichangSigId = TouchManager.iINitGrid;
+        }
+        if (bTeach && PlayerPrefs.GetInt("tech") == 1) {
+            bTeach = false;
+            ShowStep(21);
+        }
         if (fcount > 0) {
             fcount += Time.deltaTime;
             if (fcount > 3) {
@@ -37,19 +61,32 @@ public class guideGlb : MonoBehaviour {
                     guidesz[19].SetActive(false);
                     PlayerPrefs.SetInt("boom", 1);
                     MainData.bGamePause = false;
-                } else if (PlayerPrefs.GetInt("tech") == 0) {
+                } else if (Main.iGuide == 150) {
+                    guidesz[14].SetActive(false);
+                } else if (Main.iGuide == 33 || Main.iGuide == 36) {
+                    ShowStep(Main.iGuide + 1);
+                    fcount = 1;
+                } else if (Main.iGuide == 34 || Main.iGuide == 37 || Main.iGuide == 39) {
+                    ShowTip(-1);
+                    Main.gbtool_zhuanhuan.SetActive(true);
+                } else if (Main.iGuide < 27) {
                     ShowStep(Main.iGuide + 1);
                 }
             }
         }
     }
-    // shows step iStep's tip; a step of tips only goes on by itself
+    // step iStep with its tip; a step of tips only goes on by itself
     void ShowStep (int iStep) {
-        guidesz[Main.iGuide - 1].SetActive(false);
         Main.iGuide = iStep;
-        guidesz[iStep - 1].SetActive(true);
-        if (iStep == 2 || iStep == 4 || iStep == 7 || iStep == 9 || iStep == 10 || iStep == 11) {
+        ShowTip(iStep - 1);
+        if (iStep == 2 || iStep == 4 || iStep == 7 || iStep == 9 || iStep == 10 || iStep == 11 || iStep == 21) {
             fcount = 1;
+        }
+    }
+    // tip iTip alone (-1: none)
+    void ShowTip (int iTip) {
+        for (int i = 0; i < guidesz.Length; i++) {
+            guidesz[i].SetActive(i == iTip);
         }
     }
     public void guide_1_bt () { ShowStep(2); }
@@ -62,8 +99,15 @@ public class guideGlb : MonoBehaviour {
     public void guide_14_bt () {
         guidesz[13].SetActive(false);
         Main.iGuide = 40;
-        Main.hand_pt_guide.SetActive(true);
     }
+    public void guide_17_bt () { ShowStep(18); }
+    // the tool is taken: tap a cell (Main converts ichangSigId)
+    public void guide_27_bt () { ShowStep(28); }
+    public void guide_28_bt () { Main.iGuide = 31; ShowTip(29); }
+    public void guide_32_bt () { ShowTip(29); }
+    // the tool is taken: tap the cell to convert
+    public void guide_35_bt () { ShowStep(35); }
+    public void guide_38_bt () { ShowStep(38); }
     // the first bomb chase: rangerNPC has paused the game
     public void guide_20_bt () {
         guidesz[19].SetActive(true);
