@@ -696,11 +696,11 @@ public class TouchManager : MonoBehaviour
                                                     {
                                                         if (shootCube.GetInstanceID() != neighborCube.GetInstanceID())
                                                         {
-                                                            if (MainData.m_sToolDate[UIChangeFk.iCatchKind + 2].inum <= 0)
+                                                            if (MainData.m_sToolDate[UIChangeFk.iCatchKind + 1].inum <= 0)
                                                             {
                                                                 break;
                                                             }
-                                                            MainData.m_sToolDate[UIChangeFk.iCatchKind + 2].inum--;
+                                                            MainData.m_sToolDate[UIChangeFk.iCatchKind + 1].inum--;
                                                             GameObject bullet = null;
                                                             int type = -1;
                                                             if (UIChangeFk.iCatchKind == 0)
@@ -1112,7 +1112,7 @@ public class TouchManager : MonoBehaviour
                                     TouchManager.gb_EffectRotate.Clear();
                                     TouchManager.gb_EffectRotate_pl.Clear();
                                     int neighbor = column * Main.iHeight + row + 1;
-                                    if (neighbor >= 0 && neighbor <= Main.iGridMax)
+                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
@@ -1122,7 +1122,7 @@ public class TouchManager : MonoBehaviour
                                         }
                                     }
                                     neighbor = column * Main.iHeight + row - 1;
-                                    if (neighbor >= 0 && neighbor <= Main.iGridMax)
+                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
@@ -1132,7 +1132,7 @@ public class TouchManager : MonoBehaviour
                                         }
                                     }
                                     neighbor = (column - 1) * Main.iHeight + row;
-                                    if (neighbor >= 0 && neighbor <= Main.iGridMax)
+                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
@@ -1142,7 +1142,7 @@ public class TouchManager : MonoBehaviour
                                         }
                                     }
                                     neighbor = (column + 1) * Main.iHeight + row;
-                                    if (neighbor >= 0 && neighbor <= Main.iGridMax)
+                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
