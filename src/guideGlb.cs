@@ -39,7 +39,9 @@ public class guideGlb : MonoBehaviour {
             ShowStep(15);
             Main.hand_pt_guide.SetActive(true);
         }
-        if (Main.iRotateStep == 1 && ((Main.iGuide == 150 && Main.isegTech == 2) || (Main.iGuide == 29 && Main.isegTech == 3 && !guidesz[28].activeSelf))) {
+        // a chest's turnover that leaves the path's first cell grey (it can't be turned): the conversion tool
+        if ((Main.iGuide == 150 || (Main.iGuide == 29 && !guidesz[28].activeSelf)) && Main.iRotateStep == 1 && Main.isegTech >= 2
+            && Main.gbGrid_plane[TouchManager.iINitGrid].GetComponent<Renderer>().material.color == Color.gray) {
             if (Main.iGuide == 150) {
                 Main.iGuide = 160;
             }
