@@ -11,8 +11,8 @@ public static partial class SceneTable
         // "Cube" at each of its two openings, on the cell's edge, so that neighbours that join share a point.
         // Main sets a straight piece at y 1.69 and a corner at y 1: their Cubes sit on top, at y 2, where the
         // hero and the bombs walk (HeroNPC walks to a Cube until it is within 0.5)
-        GridPiece("GridMod_flat", new Vector3(1.29f, 0, 0.31f), new Vector3(-1.29f, 0, 0.31f));
-        GridPiece("GridMod_1_flat", new Vector3(1.29f, 0, 1), new Vector3(0, 1.29f, 1));
+        GridPiece("GridMod_flat", new Vector3(0, 1.29f, 0.31f), new Vector3(0, -1.29f, 0.31f));
+        GridPiece("GridMod_1_flat", new Vector3(-1.29f, 0, 1), new Vector3(0, 1.29f, 1));
         // a cell's plane: a flat quad scaled in its own x and y (TouchManager scales it 2.57 / 2.62, z 1.4);
         // the stand-in's box keeps the scale's axes, so its y is the thin one and z makes up for the 1.4
         var plane = O("planeback", null, 0, -10, 0);
