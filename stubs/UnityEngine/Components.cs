@@ -67,7 +67,6 @@ namespace UnityEngine
             set { while (points.Count < value) points.Add(Vector3.zero); if (points.Count > value) points.RemoveRange(value, points.Count - value); }
         }
         public void SetPosition(int index, Vector3 position) => points[index] = position;
-        internal Vector3 GetPosition(int index) => points[index];
         public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
         internal Color startColor = Color.white, endColor = Color.white;
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }

@@ -65,7 +65,6 @@ namespace UnityEngine
         internal static Vector3 _mousePosition;
         internal static bool mouseHeld, mouseDown, mouseUp;
         internal static Touch? touch;
-        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         public static Vector3 mousePosition => _mousePosition;
         public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
         public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
@@ -76,7 +75,7 @@ namespace UnityEngine
             if (index != 0 || !touch.HasValue) throw new ArgumentException("Index out of bounds.");
             return touch.Value;
         }
-        public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => false;          // the start program has no keyboard
     }
 
     public static class PlayerPrefs

@@ -128,12 +128,9 @@ namespace UnityEngine.EventSystems
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-
+    // an inspector-wired event: the scene table wires no listeners to it
     public class UnityEvent
     {
-        readonly List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) => calls.Add(call);
-        public void Invoke() { foreach (var c in calls.ToArray()) c(); }
+        public void Invoke() { }
     }
 }

@@ -156,8 +156,6 @@ namespace UnityStandIn
             ClearPointer();
         }
 
-        public static void KeyDown(KeyCode key) { Input.keysDown.Add(key); Frame(); Input.keysDown.Clear(); }
-
         // the tree below an object: name, active, position, Text, Image fill
         public static string Describe(GameObject go, int depth = 0, int maxDepth = 3)
         {
@@ -194,11 +192,5 @@ namespace UnityStandIn
 
         public static IEnumerable<GameObject> Roots() =>
             Engine.objects.Where(o => !o.destroyed && o.transform.parent == null).ToList();
-
-        public static string ColorOf(GameObject go)
-        {
-            var r = go.components.OfType<Renderer>().FirstOrDefault(x => !x.destroyed);
-            return r == null ? "" : r.sharedMaterial.color.ToString();
-        }
     }
 }
