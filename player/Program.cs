@@ -78,8 +78,7 @@ public static class Program
                 if (w.Length < 3) { output.WriteLine("call OBJECT METHOD [ARG]"); break; }
                 var target = Obj(w[1]);
                 if (target == null) break;
-                if (!target.activeInHierarchy) output.WriteLine($"{w[1]} is not active");
-                else if (!Host.Call(target, w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null))
+                if (!Host.Call(target, w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null))
                     output.WriteLine($"{w[1]} has no {w[2]}");
                 break;
             case "tap":

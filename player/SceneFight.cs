@@ -1,4 +1,5 @@
 // The scene table, part: the fight (fightscenes) and fight_map_N
+using Unity.AI.Navigation;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.UI;
@@ -51,6 +52,7 @@ public static partial class SceneTable
         Pulse(O("renshu_player", O("HpCenter", canvas)));
         Pulse(O("renshu_enm", O("enmHpCenter", canvas)));
         var kill = O("KillText", flags);
+        kill.AddComponent<killTextEffect>();
         kill.AddComponent<Outline>();
         kill.AddComponent<Outline>();
         foreach (var menu in new[] { "city_sel_menu_red", "city_sel_menu_blue" }) O(menu, canvas);
@@ -82,7 +84,26 @@ public static partial class SceneTable
         O("toushiji_ganggan", catapult);
         O("toushiji_stone", catapult);
         O("selsd", catapult).AddComponent<MeshRenderer>().enabled = false;
-        for (int i = 0; i < 8; i++) O("VenomSpellMain_" + i);
+        for (int i = 0; i < 8; i++) O("VenomSpellMain_" + i).AddComponent<destroyMe>();
+        // the arrows, the catapult's stone, the bodies of the fallen (one a kind), the lines of a group's
+        // march, the team-kill banners and the flyers of the fight
+        O("bullet").AddComponent<Trajectory>();
+        O("bullet_enm").AddComponent<Trajectory_enm>();
+        O("bullet_tsq").AddComponent<Flytoushiqi>();
+        var dead = O("dieAnima");
+        var deadEnemies = O("dieAnima_enm");
+        foreach (var k in new[] { "bubing", "maobing", "gongjian", "dunbing", "qibing" })
+        {
+            O(k, dead).AddComponent<dieBody>();
+            O("enm_" + k, deadEnemies).AddComponent<dieBody>();
+        }
+        O("DrawBzLine").AddComponent<Bezier>();
+        O("TeamKillImage").AddComponent<TeamkillEffectImage>();
+        O("TeamKillText").AddComponent<TeamkillEffect>();
+        O("sp_main_icon").AddComponent<flyText_fight>();
+        var tip = O("fly_tip_text");
+        tip.AddComponent<Text>();
+        tip.AddComponent<TextMovedByDOTween>();
         FightEnd(canvas);
     }
 
@@ -139,15 +160,19 @@ public static partial class SceneTable
             wall.AddComponent<fightWall>();
             wall.AddComponent<ArrowHitWall>();
             O("arrow", wall, active: false);
+            // the wall's area of the map's navigation data (wall0, wall1): closed until the wall falls
+            var navArea = O("wall_area_" + i, null, 5, 0, i * 30 - 15).AddComponent<NavMeshModifierVolume>();
+            navArea.size = new Vector3(1.5f, 4, 20);
+            navArea.area = NavMesh.GetAreaFromName("wall" + i);
         }
         var zone = Box(O("flag_in", null, 0, 2, 0), 10, 4, 10);
-        zone.AddComponent<Rigidbody>();
+        zone.AddComponent<Rigidbody>().isKinematic = true;
         zone.AddComponent<robFlag>();
         O("flag_qi", zone, 0, 3, 0);
         O("ring1_flag", zone);
         O("flag_ring", zone).AddComponent<robFlagEffect>();
         var box = Box(O("randBox_fight"), 2, 4, 2);
-        box.AddComponent<Rigidbody>();
+        box.AddComponent<Rigidbody>().isKinematic = true;
         box.AddComponent<randBox_fight>();
         var area = O("randBoxArea_0", O("randBoxAreaGroup"), -15, 0, 0);
         Host.SetSize(area.AddComponent<MeshRenderer>().gameObject, new Vector3(50, 1, 50));

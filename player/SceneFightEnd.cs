@@ -31,7 +31,9 @@ public static partial class SceneTable
         for (int i = 0; i < 5; i++) Pulse(O("jl_" + i, men));
         Pulse(O("coin_top", canvas, 10000));
         Pulse(O("fly_man_text_1", canvas, 10000)).AddComponent<FlyManJl>();
-        O("fly_coins_text", canvas, 10000).AddComponent<FlyCoinsJL>();
+        var coins = O("fly_coins_text", canvas, 10000);
+        coins.AddComponent<FlyCoinsJL>();
+        coins.AddComponent<coins_amt>();
 
         // the pause button and its menu (city_sel_menu_red/blue) over a dark mask
         O("Close_fight", canvas).AddComponent<FightClose>();

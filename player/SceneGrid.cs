@@ -38,6 +38,8 @@ public static partial class SceneTable
         bomb.AddComponent<rangerNPC>();
         // a bomb's icon in the left panel, cloned when it locks on the path: it grows as the bomb walks
         O("Boom", O("LeftBoomPlane", canvas, -500, 0)).AddComponent<boomScaleEffect>();
+        // the tools' shots (fire, ice, hook) that TouchManager clones
+        foreach (var shot in new[] { "shootcubeFire", "shootcubeIce", "shootcubezhuagou" }) O(shot, null, 0, -100, 0).AddComponent<Doshoot>();
         var truck = O("truck");
         truck.AddComponent<TransportVelGrid>();
         O("Quad", truck);
@@ -45,13 +47,16 @@ public static partial class SceneTable
         // the grid's HUD: the bag (its counters below it), the bottom weapon bar that the chest's
         // weapon reward flies to, the chest reward flyer, the poison arrow
         var bag = O("bag_pro_back", canvas, -300, 900);
-        O("numwzp_top", bag).AddComponent<Text>();
+        Pulse(O("numwzp_top", bag).AddComponent<Text>().gameObject);
         O("numyzp", bag).AddComponent<Text>();
         var weapons = O("bottom_bq_pro", canvas, 0, -873);
         weapons.AddComponent<Image>();
-        var reward = O("fly_bq_text", canvas).AddComponent<NewPickText>();
+        weapons.AddComponent<scaleBIGUiEffect>();
+        var reward = Pulse(O("fly_bq_text", canvas)).AddComponent<NewPickText>();
         reward.desc_gb = weapons;
         reward.Clfore = Color.white;
+        // the counters and buttons that pulse when a reward reaches them: coins, weapons, the tools, a full level
+        foreach (var n in new[] { "coin_top", "bingqi_button", "huo_bullet", "bing_bullet", "zhuagou_bullet", "full_level" }) Pulse(O(n, canvas));
         // the poison circle's arrow toward the fight area, and its banner
         O("duTip", canvas).AddComponent<inDuTip>();
         var banner = O("Map_sa_tip", canvas);
@@ -85,7 +90,7 @@ public static partial class SceneTable
     }
 
     // ---------- grid_map_N: a level, loaded over gridmove ----------
-    static void GridMap()
+    static void GridMap(string scene)
     {
         var area = O("AreaNotGo", null, 0, -50, 0);
         var house = O("house1", area, 20, 50, 20);
@@ -94,10 +99,10 @@ public static partial class SceneTable
         // the poison circle closes in on the fight area (the enemy's house)
         var fight = O("FightArea", null, 20, 0, 20);
         fight.AddComponent<FightArea>();
-        O("FightArea_flash", fight).AddComponent<MeshRenderer>();
+        O("FightArea_flash", fight).AddComponent<MeshRenderer>().gameObject.AddComponent<flashEffect>();
         O("duquan").AddComponent<duquanCenter>();
         O("GenerateMesh").AddComponent<GenerateMesh>();
         // the hero walks grid_map_1
-        if (Main.sGlb_map_name == "grid_map_1") O("HeroNPC", null, 0, -10, 0).AddComponent<HeroNPC>();
+        if (scene == "grid_map_1") O("HeroNPC", null, 0, -10, 0).AddComponent<HeroNPC>();
     }
 }

@@ -29,6 +29,7 @@ public static partial class SceneTable
         var fadeIn = backTer.AddComponent<FadeInOut>();
         fadeIn.rawImage = fadeImage;
         fadeIn.rectTransform = (RectTransform)fade.transform;
+        fadeIn.fadeSpeed = 2f;
         main.m_Fade = fadeIn;
 
         // the game's data and saves; it lives on through the fights and the wheel (LoadNoRe, tag Global)
@@ -51,7 +52,14 @@ public static partial class SceneTable
         // the reward's soldier kinds and the number that flies up to them
         var men = O("man_top", canvas, 10000);
         for (int i = 0; i < 5; i++) Pulse(O("jl_" + i, men));
-        Pulse(O("fly_man_text_1", canvas, 10000));
+        Pulse(O("fly_man_text_1", canvas, 10000)).AddComponent<FlyManJl>();
+        // the flyers that the game clones: a picked-up soldier, a tip, coins, the hp lost
+        O("sp_main_icon", canvas, 10000).AddComponent<FlyText>();
+        var tip = O("fly_tip_text", canvas, 10000);
+        tip.AddComponent<Text>();
+        tip.AddComponent<TextMovedByDOTween>();
+        O("fly_coins_text", canvas, 10000).AddComponent<FlyCoins>();
+        O("fly_hp_text", canvas, 10000).AddComponent<flyhp>();
         Guide(canvas);
 
         // the city menus: their buttons (enter a stage, scout, fight, back) are wired to city_button_click
@@ -60,7 +68,7 @@ public static partial class SceneTable
         foreach (var item in new[] { "Map_item_red", "Map_item_blue", "Map_item_gray" })
             Pulse(O(item, map0, 10000)).AddComponent<entercheckpoint>();
         // the bottom bar's buttons (lists, grid tools, shop refresh) are wired to UIChangeFk
-        O("bt_refreshgoods", canvas).AddComponent<UIChangeFk>();
+        Pulse(O("bt_refreshgoods", canvas)).AddComponent<UIChangeFk>();
         WorldMap(canvas);
         Grid(canvas);
         Lists(canvas);
@@ -86,8 +94,10 @@ public static partial class SceneTable
         O("num", O("cthuafei", scout)).AddComponent<Text>().text = "50";
 
         // renaming an owned city: the panel that Main parks and NameCity hides
-        O("NameForCity", O("mask_black_name", canvas)).AddComponent<NameCity>();
-        // the minimap's size toggle sits on its mask
-        O("MapMask", canvas, 195, -342).AddComponent<MapOp>();
+        Pulse(O("NameForCity", O("mask_black_name", canvas))).AddComponent<NameCity>();
+        // the minimap's size toggle sits on its mask, the rounded map image in it
+        var mask = O("MapMask", canvas, 195, -342);
+        mask.AddComponent<MapOp>();
+        O("Map", mask).AddComponent<UIRoundedRawImage>();
     }
 }

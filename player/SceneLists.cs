@@ -16,7 +16,7 @@ public static partial class SceneTable
         slider.AddComponent<sliderValue>();
 
         // each row button that a player presses carries manageWarp (the button is wired to its own object)
-        void Button(string name, GameObject parent) => O(name, parent).AddComponent<manageWarp>();
+        void Button(string name, GameObject parent) => Pulse(O(name, parent)).AddComponent<manageWarp>();
         void Row(string name, GameObject list, int i, string kind, string tag, params string[] buttons)
         {
             var row = O(name, list, 0, -143 * i);
@@ -28,21 +28,21 @@ public static partial class SceneTable
         }
 
         // the armoury: weapons in store; equip (zp) or sell (cs) through the slider, equip all (qbzp)
-        var warp = O("warpList", canvas);
+        var warp = Pulse(O("warpList", canvas));
         string[] weapons = { "大刀", "长矛", "弓箭", "战马", "盾牌" };
         for (int i = 0; i < weapons.Length; i++) Row("List_item_bq_" + i, warp, i, weapons[i], "bq_name", "bt_zp", "bt_cs");
         Button("bt_qbzp", warp);
         Button("bt_close_bq", warp);
 
         // the barracks: soldiers by kind; unequip (xxbq) through the slider; row 4 the catapults (jsonGlb)
-        var soldiers = O("soldierList", canvas);
+        var soldiers = Pulse(O("soldierList", canvas));
         string[] kinds = { "步兵", "矛兵", "弓箭", "骑兵", "投石车", "盾兵" };
         for (int i = 0; i < kinds.Length; i++) Row("List_item_by_" + i, soldiers, i, kinds[i], "sd_name", "bt_xx");
         Button("bt_close_by", soldiers);
 
         // the shop: goods_list fills goods_list_item_0 and its clones; buy (gm) / recruit (zm) through the
         // slider, buy a row (qm) / recruit a row (qz), buy everything (bt_qm_top)
-        var shop = O("bqShopList", canvas);
+        var shop = Pulse(O("bqShopList", canvas));
         var goods = O("goods_list", shop);
         goods.AddComponent<goods_list>();
         var item = O("goods_list_item_0", goods);
@@ -54,7 +54,7 @@ public static partial class SceneTable
         Button("bt_close_sp", shop);
 
         // the tool and hero lists, filled by their scripts from MainData
-        var tools = O("ToolList", canvas);
+        var tools = Pulse(O("ToolList", canvas));
         tools.AddComponent<tool_list>();
         O("tool_list_item_0", O("tool_list", O("Scroll View_tool", tools)));
         var heroes = O("HeroList", canvas);

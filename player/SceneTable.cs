@@ -31,7 +31,7 @@ public static partial class SceneTable
             case "GamePlay": GamePlay(); break;
             case "lesson": Lesson(); break;
             default:
-                if (scene.StartsWith("grid_map_")) GridMap();
+                if (scene.StartsWith("grid_map_")) GridMap(scene);
                 else if (scene.StartsWith("fight_map_")) FightMap();
                 break;
         }

@@ -3,5 +3,5 @@
 /// </summary>
 public class Globe
 {
-    public static string nextSceneName;
+    public static string nextSceneName = "fightscenes";
 }

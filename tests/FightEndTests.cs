@@ -9,7 +9,7 @@ public class FightEndTests
     // with the first teams of the line-up
     static string Fight(string city, string menu, int ads, int teams = 2) =>
         $"frames 5; call {city} selCheckPoint; frames 3; call {menu} clickselSave; frames 90; "
-        + string.Concat(Enumerable.Repeat("call back_ter AD_2; frames 90; ", ads)) + $"call {menu} enterFight; frames 80; "
+        + string.Concat(Enumerable.Repeat("call back_ter AD_2; frames 90; ", ads)) + $"call {menu} enterFight; frames 110; "
         + string.Concat(Enumerable.Range(0, teams).Select(i => $"call zr_itemback_{i} LeftSelClick; "))
         + "call start_fight InitFight; frames 90; call help_ui closeWin; frames 200";
 

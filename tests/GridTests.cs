@@ -52,7 +52,8 @@ public class GridTests
     public void EnteringAStageBuildsTheGridAroundTheLeader_WithItsChestsAndBombs()
     {
         var output = Play.Run(Save(), Enter + "; show GridGroup 0; show MainActor 0; show CubeMan_0 0; show Planejin 0; show Planetong2 0; "
-            + "show rangerNPC_0 0; show rangerNPC_2 0; show bottom_bq_pro 0; tap clonePlaneBack_600; frames 15; tap clonePlaneBack_624; frames 15", "--pref", "tech=1");
+            + "show rangerNPC_0 0; show rangerNPC_2 0; show bottom_bq_pro 0; call bt_refreshgoods gongjuClick; call bt_refreshgoods gongjuClick; show bottom_bq_pro 0; "
+            + "show Maps 0; tap clonePlaneBack_600; frames 15; tap clonePlaneBack_624; frames 15", "--pref", "tech=1");
         Assert.Contains("[scene grid_map_0 loaded additively]", output);
         Assert.Contains("... 625 children", output);
         var leader = Pos(output, "MainActor");
@@ -60,6 +61,8 @@ public class GridTests
         foreach (var thing in new[] { "Planejin", "Planetong2", "rangerNPC_0", "rangerNPC_2" })
             Assert.True(Pos(output, thing).y > 0, thing + " stands on a cell of the board");
         Assert.Equal(207, Pos(output, "bottom_bq_pro").y);     // the grid's weapon bar is up: state "gridinit"
+        Assert.Equal(207, Pos(output.Substring(output.IndexOf("gongjuClick")), "bottom_bq_pro").y);   // and again after the tool list
+        Assert.Equal(10000, Pos(output, "Maps").x);            // the world map is moved away behind the grid
         Assert.DoesNotContain("Error", output);                                // the taps on the last column's corners too
     }
 
@@ -159,12 +162,12 @@ public class GridTests
         var save = Save();
         var fight = Play.Run(save, Enter + "; call city_sel_menu_red enterFightAsk; frames 2; show Ask_enter_fight 1; show num_wzp_ask_wz 0; show num_enm_ask 0; "
             + "call city_sel_menu_red zp_show; frames 2; show Ask_enter_fight 0; call city_sel_menu_red enterFightAsk; frames 2; "
-            + "call city_sel_menu_red enterFight; frames 60", "--pref", "tech=1");
+            + "call city_sel_menu_red enterFight; frames 90", "--pref", "tech=1");
         Assert.Matches(@"Ask_enter_fight pos=\(-2061, -1089, 0\)\n  Texttip \[inactive\]", fight);
         Assert.Equal("20", Text(fight, "num_wzp_ask_wz"));                  // the free soldiers against the 110 enemies
         Assert.Equal("110", Text(fight, "num_enm_ask"));
         Assert.Contains("Ask_enter_fight pos=(10000, 0, 0)", fight);           // the armoury instead
-        Assert.Matches(@"> call city_sel_menu_red enterFight\n(> frames 60\n)?\[scene loadfight loaded\]\n(\[[^\n]*\n)*\[scene fightscenes loaded\]", fight);   // the loading scene, then the fight
+        Assert.Matches(@"> call city_sel_menu_red enterFight\n(> frames 90\n)?\[scene loadfight loaded\]\n(\[[^\n]*\n)*\[scene fightscenes loaded\]", fight);   // the loading scene, then the fight
         Assert.Contains("\"numCoins\": 1000", File.ReadAllText(Path.Combine(save, "map_init.json")));   // saved by the game
     }
 

@@ -1,7 +1,21 @@
 // Stand-in for Unity's navigation (not Unity's code): there is no baked mesh; an agent walks straight
-// toward its destination at its speed, and a path is its start and end corners, always complete.
+// toward its destination at its speed, and a path is its start and end corners. The ground is walkable
+// everywhere but in the boxes that a map marks with an area (NavMeshModifierVolume): a path that would
+// cross one whose area is not in the agent's areaMask is partial, ending where it meets the box.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using Unity.AI.Navigation;
+
+namespace Unity.AI.Navigation
+{
+    // a box of a map's navigation data marked with an area, as the baked mesh holds it
+    public class NavMeshModifierVolume : UnityEngine.MonoBehaviour
+    {
+        public UnityEngine.Vector3 size = UnityEngine.Vector3.one;
+        public int area;
+    }
+}
 
 namespace UnityEngine.AI
 {
@@ -38,9 +52,42 @@ namespace UnityEngine.AI
 
         public bool CalculatePath(Vector3 targetPosition, NavMeshPath path)
         {
-            path.corners = new[] { transform.position, targetPosition };
+            Vector3 from = transform.position, to = targetPosition;
             path.status = NavMeshPathStatus.PathComplete;
+            var marked = Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(o => o.components.OfType<NavMeshModifierVolume>());
+            foreach (var v in marked.Where(v => (areaMask & (1 << v.area)) == 0).ToList())
+                if (Meets(from, to, v, out float t))
+                {
+                    // it stops just short of the box
+                    float length = Vector3.Distance(from, to);
+                    to = from + (to - from) * (Math.Max(0f, t * length - 0.05f) / length);
+                    path.status = NavMeshPathStatus.PathPartial;
+                }
+            path.corners = new[] { from, to };
             return true;
+        }
+
+        // where (0..1) the ground line from-to enters the box, seen from above; not from inside it
+        static bool Meets(Vector3 from, Vector3 to, NavMeshModifierVolume v, out float t)
+        {
+            Vector3 c = v.transform.position, h = v.size * 0.5f;
+            float[] o = { from.x, from.z }, d = { to.x - from.x, to.z - from.z }, min = { c.x - h.x, c.z - h.z }, max = { c.x + h.x, c.z + h.z };
+            float enter = 0f, exit = 1f;
+            bool inside = true;
+            for (int i = 0; i < 2; i++)
+            {
+                inside &= o[i] > min[i] && o[i] < max[i];
+                if (Math.Abs(d[i]) < 1e-6f)
+                {
+                    if (o[i] < min[i] || o[i] > max[i]) { t = 0; return false; }
+                    continue;
+                }
+                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
+                enter = Math.Max(enter, Math.Min(t1, t2));
+                exit = Math.Min(exit, Math.Max(t1, t2));
+            }
+            t = enter;
+            return !inside && enter <= exit;
         }
         public bool SetDestination(Vector3 target)
         {

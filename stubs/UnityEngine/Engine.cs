@@ -179,7 +179,7 @@ namespace UnityEngine
         public static Transform MakePlaceholder(string name, Transform parent)
         {
             var saved = sceneForNewObjects;
-            sceneForNewObjects = parent != null ? parent.gameObject.scene : activeScene;
+            if (parent != null) sceneForNewObjects = parent.gameObject.scene;
             var go = new GameObject(name) { placeholder = true };
             sceneForNewObjects = saved;
             if (parent != null) go.transform.SetParentRaw(parent);

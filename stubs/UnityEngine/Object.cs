@@ -131,12 +131,13 @@ namespace UnityEngine
             return null;
         }
 
-        // A placeholder object stands for one that a scene would have held: it carries any component
-        // that its callers ask for.
+        // A placeholder object stands for one that a scene would have held: it carries any of the engine's own
+        // components that its callers ask for; the game's scripts sit where the scene tables put them.
         internal Component GetComponent(Type type)
         {
             var c = GetComponentNoAdd(type);
-            if (c == null && placeholder && !type.IsAbstract && !type.IsInterface && !destroyed) c = AddComponent(type);
+            if (c == null && placeholder && !type.IsAbstract && !type.IsInterface && !destroyed
+                && (type.Namespace ?? "").StartsWith("UnityEngine")) c = AddComponent(type);
             return c;
         }
 
@@ -149,7 +150,7 @@ namespace UnityEngine
         public Component[] GetComponents(Type type)
         {
             var list = components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToList();
-            if (list.Count == 0 && placeholder && !type.IsAbstract) list.Add(GetComponent(type));
+            if (list.Count == 0 && GetComponent(type) is Component added) list.Add(added);
             // an array of the asked type, as Unity makes it: callers cast it to that type
             var result = (Component[])Array.CreateInstance(type, list.Count);
             for (int i = 0; i < list.Count; i++) result[i] = list[i];

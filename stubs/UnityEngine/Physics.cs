@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): a plain physics. Each Collider is the box of its
 // transform (position and scale, times its size); rays and spheres test those boxes; every overlapping
-// pair where one side has a Rigidbody gets OnTriggerEnter / Stay / Exit; a Rigidbody moves by its velocity.
+// pair where one side has a Rigidbody gets OnTriggerEnter / Stay / Exit; a Rigidbody moves by its velocity,
+// and falls unless it is kinematic.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,6 +34,7 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity { get; set; }
+        public bool isKinematic;
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
             var d = transform.position - explosionPosition;
@@ -149,8 +151,11 @@ namespace UnityEngine
         internal static void Step()
         {
             var all = All().ToList();
-            foreach (var rb in all.Select(c => c.Body).Where(b => b != null).Distinct())
+            foreach (var rb in all.Select(c => c.Body).Where(b => b != null && !b.isKinematic).Distinct())
+            {
+                rb.velocity = rb.velocity + new Vector3(0, -9.81f, 0) * Time.deltaTime;
                 if (rb.velocity.magnitude > 0) rb.transform.position = rb.transform.position + rb.velocity * Time.deltaTime;
+            }
             var boxes = all.ToDictionary(c => c, c => c.Box);
             var bodyOf = all.ToDictionary(c => c, c => c.Body);
             var now = new HashSet<(Collider, Collider)>();

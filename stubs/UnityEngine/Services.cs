@@ -22,7 +22,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Engine.log(message?.ToString() ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
         public static void LogError(object message) => Engine.log("Error: " + message);
     }
 
@@ -217,7 +216,6 @@ namespace UnityEngine.SceneManagement
     {
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.pendingLoads.Add((sceneName, mode, null));
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation(sceneName, mode);

@@ -30,14 +30,13 @@ namespace UnityStandIn
         }
 
         public static float PixelsPerUnit { get => Camera.pixelsPerUnit; set => Camera.pixelsPerUnit = value; }
-        public static string ActiveScene => Engine.activeScene.name;
         public static IEnumerable<string> LoadedScenes => Engine.loadedScenes.Select(s => s.name);
         public static int FrameCount => Engine.frameCount;
 
         public static void LoadScene(string name) => Engine.LoadNow(name, LoadSceneMode.Single, null);
         public static void Frame() => Engine.Frame();
 
-        // an object that a scene holds: it carries any component and child that its callers ask for
+        // an object that a scene holds: it carries any of the engine's components and any child that its callers ask for
         public static GameObject Make(string name, GameObject parent = null, bool active = true)
         {
             var t = Engine.MakePlaceholder(name, parent?.transform);
@@ -156,7 +155,7 @@ namespace UnityStandIn
             ClearPointer();
         }
 
-        // the tree below an object: name, active, position, Text, Image fill
+        // the tree below an object: name, active, position, Text, Image fill, a renderer's material
         public static string Describe(GameObject go, int depth = 0, int maxDepth = 3)
         {
             var sb = new StringBuilder();
@@ -178,6 +177,7 @@ namespace UnityStandIn
                 if (c is Slider sl) sb.Append($" slider={sl.value:0.##}/{sl.maxValue:0.##}");
                 if (c is InputField inf) sb.Append($" input=\"{inf.text}\"");
                 if (c is TextMesh tm && tm.text.Length > 0) sb.Append($" textmesh=\"{tm.text}\"");
+                if (c is Renderer rd && rd.sharedMaterial.name.Length > 0) sb.Append($" material={rd.sharedMaterial.name}");
                 if (c is MonoBehaviour && !(c is EventSystem)) sb.Append(" <" + c.GetType().Name + (((Behaviour)c).enabled ? "" : " disabled") + ">");
             }
             sb.Append('\n');
