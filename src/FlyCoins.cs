@@ -7,7 +7,7 @@ using DG.Tweening;
 /// A coin number (a clone of fly_coins_text under the Canvas) flying to the coin counter coin_num.
 /// istep 0 starts a gain at the world point vFrom, istep 4 a spend (negative fValue) at the canvas
 /// point vFrom; after a 0.3 s pause (20) it flies (2). On arrival fValue goes into MainData.iCoinsNum
-/// and the saved numCoins, the counter counts to it and pulses, and the number destroys itself.
+/// and the saved numCoins, the counter counts on by it and pulses, and the number destroys itself.
 /// </summary>
 public class FlyCoins : MonoBehaviour
 {
@@ -41,11 +41,11 @@ public class FlyCoins : MonoBehaviour
             TouchManager.coin_top.SendMessage("StartEffect");
             int ifrom = MainData.iCoinsNumShow;
             MainData.iCoinsNum += (int)fValue;
-            MainData.iCoinsNumShow = MainData.iCoinsNum;
+            MainData.iCoinsNumShow += (int)fValue;
             DOTween.To(delegate (float value)
             {
                 renshu.GetComponent<Text>().text = Math.Floor(value) + "";
-            }, ifrom, MainData.iCoinsNum, 1f);
+            }, ifrom, MainData.iCoinsNumShow, 1f);
             jsonGlb.jsonTemp.sGlbData[0].numCoins = MainData.iCoinsNum;
             Main.donotdes.SendMessage("InitSaveJson");
             istep = -1;

@@ -97,12 +97,16 @@ public class GridTests
             Assert.Equal(full, Text(board.Do("frames 60; show numwzp_top 0"), "numwzp_top"));
         }
         // 390 of a level of 400 (its 400 enemies): the crowd is cut at the level's size
-        using (var board = new GridBoard(Save("Boom_num=0|sdNumber=\"400,0,0,0,0,0\"|Level_Max_exc=0", "numWzp=350")))
+        var save = Save("Boom_num=0|sdNumber=\"400,0,0,0,0,0\"|Level_Max_exc=0", "numWzp=350");
+        using (var board = new GridBoard(save))
         {
             int moves = 0;
             while (board.Do("frames 30; show full_level 0").Contains("[inactive]") && ++moves < 60) board.Walk();
             Assert.True(moves < 60, "the level never filled");
             Assert.Equal(1f, float.Parse(Regex.Match(board.Do("show self_pro_center_wzp 0"), @"fill=([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture) * 1000 / 400, 2);
+            // the chests' coins counted once, though the path's coins reached the counter first
+            var coins = board.Do("frames 150; call donotdes SaveDatabq_sd; show coin_num 0");
+            Assert.Equal(JsonNode.Parse(File.ReadAllText(Path.Combine(save, "map_init.json")))["sGlbData"][0]["numCoins"].ToString(), Text(coins, "coin_num"));
         }
     }
 
