@@ -131,7 +131,7 @@ public class NewPickText : MonoBehaviour {
                             Main.gbtool_zhuagou.SendMessage("StartEffect");
                         }
 
-                        MainData.m_sToolDate[0].inum += fValue;
+                        MainData.m_sToolDate[t].inum += fValue;
                         Main.m_bUpdateToolNum = true;
                         break;
 

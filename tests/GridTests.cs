@@ -119,6 +119,17 @@ public class GridTests
         var after = board.Do("call bt_refreshgoods ChangeClick; frames 2; tap clonePlaneBack_0; frames 40; show GridSub_0 1; show zhuanhuan_bullet 1");
         Assert.NotEqual(before > 2.2f, Span(after) > 2.2f);                 // a straight piece became a corner or back
         Assert.Equal("2", Text(after, "num"));                                // of the 3 conversions saved
+        // a gold or silver chest's tool (its third reward) goes to that tool's stock: the conversion stock
+        // stays but for the conversion tool's own
+        int Rewards() => Regex.Matches(board.Do("show Canvas 1"), @"fly_bq_text\(Clone\)").Count;
+        bool kept = false;
+        for (int moves = 0; moves < 40 && !kept; moves++)
+        {
+            var (num, rewards) = (Text(board.Do("show zhuanhuan_bullet 1"), "num"), Rewards());
+            if (board.Walk(Chests.Take(6).ToArray()))
+                kept = Rewards() - rewards > 2 && Text(board.Do("frames 150; show zhuanhuan_bullet 1"), "num") == num;
+        }
+        Assert.True(kept, "each tool went to the conversion stock");
         foreach (var (button, bullet) in new[] { ("zd_huo_Click", "shootcubeFire"), ("zd_bing_Click", "shootcubeIce"), ("zd_gouzi_Click", "shootcubezhuagou") })
         {
             board.Do("call bt_refreshgoods " + button);
