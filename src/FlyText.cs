@@ -89,8 +89,6 @@ public class FlyText : MonoBehaviour {
                 else
                 {
                     MainData.iWzpSd += fValue;
-                    TouchManager.num_p_wz.GetComponent<Text>().text = MainData.iWzpSd.ToString();
-                    TouchManager.num_p_by_wz.GetComponent<Text>().text = TouchManager.num_p_wz.GetComponent<Text>().text;
                     if (MainData.iWzpSd < 0)
                     {
                         fValue = MainData.iWzpSd;
@@ -111,6 +109,8 @@ public class FlyText : MonoBehaviour {
                             }
                         }
                     }
+                    TouchManager.num_p_wz.GetComponent<Text>().text = MainData.iWzpSd.ToString();
+                    TouchManager.num_p_by_wz.GetComponent<Text>().text = TouchManager.num_p_wz.GetComponent<Text>().text;
                 }
 
                 TouchManager.renshu.SendMessage("StartEffect");

@@ -143,15 +143,17 @@ public class GridTests
     [Fact]
     public void ThePoisonCircleShrinksOnItsCountdown_CostsTheCrowdOutsideIt_AndEndsPausedWithTheFightPrompt()
     {
-        var output = Play.Run(Save("Boom_num=0"), Enter + "; frames 200; show duquan_time 0; show duquan_Time_text 0; frames 200; show Map_sa_tip 1; "
-            + "frames 2400; show Ask_enter_fight 1; show numwzp_top 0; show num_wzp_ask_wz 0; show num_enm_ask 0; show GridSub_0 1; "
+        // 5 free soldiers and 70 armed: the circle costs more than the free ones
+        var output = Play.Run(Save("Boom_num=0", "numWzp=5|sdNumber=\"20,20,20,5,5,0\""), Enter + "; frames 200; show duquan_time 0; show duquan_Time_text 0; frames 200; show Map_sa_tip 1; "
+            + "frames 2400; show Ask_enter_fight 1; show numwzp_top 0; show num_wzp_ask_wz 0; show num_p_wz 0; show num_enm_ask 0; show GridSub_0 1; "
             + "tap clonePlaneBack_0; frames 30; show GridSub_0 1", "--pref", "tech=1");
         Assert.Equal(7, Pos(output, "duquan_time").x);                       // the countdown up: "00:0N"
         Assert.Matches(@"duquan_Time_text [^\n]*text=""00:0\d""", output);
         Assert.Contains("text=\"        地图开始收缩\"", output);              // the banner: the map shrinks
-        Assert.True(int.Parse(Text(output, "numwzp_top")) < 20);             // the leader stood outside
+        Assert.Equal("0", Text(output, "numwzp_top"));                        // the leader stood outside
         Assert.Matches(@"Ask_enter_fight pos=\(-2061, -1089, 0\)\n  Texttip", output);
         Assert.Matches(@"^\d+$", Text(output, "num_wzp_ask_wz"));             // the crowd that would fight
+        Assert.Equal("0", Text(output, "num_p_wz"));                          // the rest taken from the armed
         Assert.Equal("110", Text(output, "num_enm_ask"));
         var cell = Regex.Matches(output, @"GridSub_0 pos=[^>]*?\n(?:    [^\n]*\n)*").Select(m => m.Value).ToArray();
         Assert.Equal(cell[0], cell[1]);                                          // paused: a tap turns nothing
