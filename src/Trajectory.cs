@@ -24,6 +24,10 @@ public class Trajectory : MonoBehaviour
 
     void Update()
     {
+        if (MainData.bGamePause)
+        {
+            return;
+        }
         if (iShootStep == 0)
         {
             Vector3 v = vShootTarget - vShootFrom;

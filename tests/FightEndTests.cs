@@ -99,12 +99,15 @@ public class FightEndTests
     public void ThePauseMenuStopsTheClock_ResumesIt_RestartsTheFightAndQuitsToTheMap()
     {
         var output = Play.Run(Play.NewSaveFolder(), Fight("Map_item_gray_3", "city_sel_menu_red", 0)
-            + "; call Close_fight close_fight_button; show city_sel_menu_red 0; show timer_ui; frames 90; show timer_ui; "
+            + "; call Close_fight close_fight_button; show city_sel_menu_red 0; show; frames 90; show; "
             + "call Close_fight close_plane; frames 90; show timer_ui; call Close_fight close_fight_button; call Close_fight ReFight; "
             + "frames 200; show zhenrong_back 0; call zr_itemback_0 LeftSelClick; call start_fight InitFight; frames 200; "
             + "call Close_fight close_fight_button; call Close_fight back_Main_Map; frames 200", "--pref", "tech=1");
         var timers = Regex.Matches(output, "timer_ui pos=\\([^)]*\\) text=\"(.*)\"").Select(m => m.Groups[1].Value).ToList();
         Assert.Equal(timers[0], timers[1]);                                          // paused
+        var arrows = Regex.Matches(output, "bullet(_enm)?\\(Clone\\) pos=\\([^)]*\\)").Select(m => m.Value).ToList();
+        Assert.Contains(arrows, a => !a.Contains(", -5, "));                          // arrows in the air
+        Assert.Equal(arrows.Take(arrows.Count / 2), arrows.Skip(arrows.Count / 2));  // stop there too
         Assert.NotEqual(timers[1], timers[2]);                                       // resumed
         Assert.Contains("city_sel_menu_red pos=(540, 1080, 0)", output);
         Assert.Matches("scene loadfight loaded\\][^>]*\\[scene fightscenes loaded\\][^>]*> show zhenrong_back", output);
