@@ -100,12 +100,16 @@ public class GridTests
             Assert.Equal(full, Text(board.Do("frames 60; show numwzp_top 0"), "numwzp_top"));
         }
         // 390 of a level of 400 (its 400 enemies): the crowd is cut at the level's size
-        using (var board = new GridBoard(Save("Boom_num=0|sdNumber=\"400,0,0,0,0,0\"|Level_Max_exc=0", "numWzp=350")))
+        var save = Save("Boom_num=0|sdNumber=\"400,0,0,0,0,0\"|Level_Max_exc=0", "numWzp=350");
+        using (var board = new GridBoard(save))
         {
             int moves = 0;
             while (board.Do("frames 30; show full_level 0").Contains("[inactive]") && ++moves < 60) board.Walk();
             Assert.True(moves < 60, "the level never filled");
             Assert.Equal(1f, float.Parse(Regex.Match(board.Do("show self_pro_center_wzp 0"), @"fill=([\d.]+)").Groups[1].Value, CultureInfo.InvariantCulture) * 1000 / 400, 2);
+            // the chests' coins counted once, though the path's coins reached the counter first
+            var coins = board.Do("frames 150; call donotdes SaveDatabq_sd; show coin_num 0");
+            Assert.Equal(JsonNode.Parse(File.ReadAllText(Path.Combine(save, "map_init.json")))["sGlbData"][0]["numCoins"].ToString(), Text(coins, "coin_num"));
         }
     }
 
@@ -118,6 +122,17 @@ public class GridTests
         var after = board.Do("call bt_refreshgoods ChangeClick; frames 2; tap clonePlaneBack_0; frames 40; show GridSub_0 1; show zhuanhuan_bullet 1");
         Assert.NotEqual(before > 2.2f, Span(after) > 2.2f);                 // a straight piece became a corner or back
         Assert.Equal("2", Text(after, "num"));                                // of the 3 conversions saved
+        // a gold or silver chest's tool (its third reward) goes to that tool's stock: the conversion stock
+        // stays but for the conversion tool's own
+        int Rewards() => Regex.Matches(board.Do("show Canvas 1"), @"fly_bq_text\(Clone\)").Count;
+        bool kept = false;
+        for (int moves = 0; moves < 40 && !kept; moves++)
+        {
+            var (num, rewards) = (Text(board.Do("show zhuanhuan_bullet 1"), "num"), Rewards());
+            if (board.Walk(Chests.Take(6).ToArray()))
+                kept = Rewards() - rewards > 2 && Text(board.Do("frames 150; show zhuanhuan_bullet 1"), "num") == num;
+        }
+        Assert.True(kept, "each tool went to the conversion stock");
         foreach (var (button, bullet) in new[] { ("zd_huo_Click", "shootcubeFire"), ("zd_bing_Click", "shootcubeIce"), ("zd_gouzi_Click", "shootcubezhuagou") })
         {
             board.Do("call bt_refreshgoods " + button);
@@ -131,15 +146,17 @@ public class GridTests
     [Fact]
     public void ThePoisonCircleShrinksOnItsCountdown_CostsTheCrowdOutsideIt_AndEndsPausedWithTheFightPrompt()
     {
-        var output = Play.Run(Save("Boom_num=0"), Enter + "; frames 200; show duquan_time 0; show duquan_Time_text 0; frames 200; show Map_sa_tip 1; "
-            + "frames 2400; show Ask_enter_fight 1; show numwzp_top 0; show num_wzp_ask_wz 0; show num_enm_ask 0; show GridSub_0 1; "
+        // 5 free soldiers and 70 armed: the circle costs more than the free ones
+        var output = Play.Run(Save("Boom_num=0", "numWzp=5|sdNumber=\"20,20,20,5,5,0\""), Enter + "; frames 200; show duquan_time 0; show duquan_Time_text 0; frames 200; show Map_sa_tip 1; "
+            + "frames 2400; show Ask_enter_fight 1; show numwzp_top 0; show num_wzp_ask_wz 0; show num_p_wz 0; show num_enm_ask 0; show GridSub_0 1; "
             + "tap clonePlaneBack_0; frames 30; show GridSub_0 1", "--pref", "tech=1");
         Assert.Equal(7, Pos(output, "duquan_time").x);                       // the countdown up: "00:0N"
         Assert.Matches(@"duquan_Time_text [^\n]*text=""00:0\d""", output);
         Assert.Contains("text=\"        地图开始收缩\"", output);              // the banner: the map shrinks
-        Assert.True(int.Parse(Text(output, "numwzp_top")) < 20);             // the leader stood outside
+        Assert.Equal("0", Text(output, "numwzp_top"));                        // the leader stood outside
         Assert.Matches(@"Ask_enter_fight pos=\(-2061, -1089, 0\)\n  Texttip", output);
         Assert.Matches(@"^\d+$", Text(output, "num_wzp_ask_wz"));             // the crowd that would fight
+        Assert.Equal("0", Text(output, "num_p_wz"));                          // the rest taken from the armed
         Assert.Equal("110", Text(output, "num_enm_ask"));
         var cell = Regex.Matches(output, @"GridSub_0 pos=[^>]*?\n(?:    [^\n]*\n)*").Select(m => m.Value).ToArray();
         Assert.Equal(cell[0], cell[1]);                                          // paused: a tap turns nothing
