@@ -1406,7 +1406,6 @@ public class Main : MonoBehaviour {
 					fzhtechCount = 0;
 					iGuide = 29;
 					guideGlb.guidesz [27].SetActive (false);
-					TouchManager.iNowAtGrid_Real = guideGlb.ichangSigId;
 					hand_pt_guide.SetActive (true);
 					gbtool_zhuanhuan.SetActive (false);
 				} 
@@ -1414,7 +1413,6 @@ public class Main : MonoBehaviour {
 					fzhtechCount = 0;
 					iGuide = 32;
 					guideGlb.guidesz [29].SetActive (false);
-					TouchManager.iNowAtGrid_Real = guideGlb.ichangSigId;
 					hand_pt_guide.SetActive (true);
 					gbtool_zhuanhuan.SetActive (false);
 				}

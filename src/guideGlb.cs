@@ -1,14 +1,16 @@
 /*
  * The teaching guide on the object "guide". guidesz holds its tips, the children guide_0 .. guide_37
  * (tip N-1 belongs to step N), hidden until a step shows one; fcount set to 1 goes on to the next step;
- * ichangSigId is the lesson's cell for the conversion tool (-1: none yet).
+ * ichangSigId is the lesson's cell for the conversion tool (-1: none yet): 237, the fourth chest's, the one
+ * cell ahead whose kind the path does not depend on (it ends there), so the lesson goes on after each conversion.
  * Steps (Main.iGuide); Main.Start sets 27, the last, and shows guide_0; a first start (PlayerPrefs tech 0)
  * takes the guide back to 1:
  * - world map: the barracks (1), a soldier row (3), close (5), the armoury (6), close (8), the city (12),
  *   enter it (13), the grid is built (14); tips only, each shown a while: 2, 4, 7, 9, 10, 11;
- * - grid: 40 lays out the lesson grid (Main, 41); turn a cell (15, then 150); the turnover after the second
- *   and the third chest leaves the path's first cell grey: the tool (160, 29), convert it (28, 31); the
- *   tool, free (34 to 39); Main ends the lesson (tips 18 and 30, PlayerPrefs tech 1);
+ * - grid: 40 lays out the lesson grid (Main, 41); turn a cell (15, then 150); after the turnover of the
+ *   second and of the third chest: the tool (160, 29), a tap converts ichangSigId (28, 31) and the hand goes
+ *   on from the path's first cell; the tool, free (34 to 39); Main ends the lesson (tips 18 and 30,
+ *   PlayerPrefs tech 1);
  * - the first fight: 21 (a tip), the fight button (22), arm (23), arm all (24), close (25), fight (26),
  *   go (27).
  */
@@ -39,16 +41,15 @@ public class guideGlb : MonoBehaviour {
             ShowStep(15);
             Main.hand_pt_guide.SetActive(true);
         }
-        // a chest's turnover that leaves the path's first cell grey (it can't be turned): the conversion tool
-        if ((Main.iGuide == 150 || (Main.iGuide == 29 && !guidesz[28].activeSelf)) && Main.iRotateStep == 1 && Main.isegTech >= 2
-            && Main.gbGrid_plane[TouchManager.iINitGrid].GetComponent<Renderer>().material.color == Color.gray) {
+        // the turnover after the second and the third chest has ended: the conversion tool
+        if (Main.iRotateStep == 1 && ((Main.iGuide == 150 && Main.isegTech == 2) || (Main.iGuide == 29 && Main.isegTech == 3 && !guidesz[28].activeSelf))) {
             if (Main.iGuide == 150) {
                 Main.iGuide = 160;
             }
             ShowTip(Main.iGuide == 160 ? 15 : 28);
             Main.hand_pt_guide.SetActive(false);
             Main.gbtool_zhuanhuan.SetActive(true);
-            ichangSigId = TouchManager.iINitGrid;
+            ichangSigId = 237;
         }
         if (bTeach && PlayerPrefs.GetInt("tech") == 1) {
             bTeach = false;

@@ -39,16 +39,20 @@ public class GuideTests
             game.Do("call Map_item_gray_3 selCheckPoint; frames 3; call city_sel_menu_red clickselSave; frames 90");
             Assert.Contains("MainActor pos=(-5.16, 1.69, 20.64)", game.Do("show MainActor 0"));   // the lesson grid's first cell
             // the player taps where the hand points until the lesson's last tip
+            var taught = "";
             for (int i = 0; i < 100 && game.Do("show guide_18 0").Contains("[inactive]"); i++)
             {
                 var hand = Regex.Match(game.Do("show hand_pt_guide 0"), @"hand_pt_guide( \[inactive\])? pos=\(([-\d.]+), ([-\d.]+)");
                 int w = (int)Math.Round((float.Parse(hand.Groups[2].Value, CultureInfo.InvariantCulture) + 50) / 16 / 2.58) + 12;
                 int h = (int)Math.Round((float.Parse(hand.Groups[3].Value, CultureInfo.InvariantCulture) + 50) / 16 / 2.58) + 12;
                 var tips = game.Do("show guide 1");
-                if (Regex.IsMatch(tips, "guide_(15|28) pos")) game.Do("call bt_refreshgoods ChangeClick; frames 2");   // the tool, as the tip says
-                else if (Regex.IsMatch(tips, "guide_(27|29) pos")) game.Do("tap clonePlaneBack_237; frames 10");     // then any cell
+                var tool = Regex.Match(tips, "guide_(15|28) pos");
+                if (tool.Success) { taught += tool.Groups[1].Value + " "; game.Do("call bt_refreshgoods ChangeClick; frames 2"); }   // the tool, as the tip says
+                else if (Regex.IsMatch(tips, "guide_(27|29) pos"))                                                                   // then any cell
+                    taught += Regex.Match(game.Do("tap clonePlaneBack_237; frames 10; show GridSub_237 0"), @"\(.*\)").Value + " ";
                 else game.Do(hand.Groups[1].Success ? "frames 10" : $"tap clonePlaneBack_{w * 25 + h}; frames 10");
             }
+            Assert.Equal("15 (-7.74, 1, 0) 28 (-7.74, 1.69, 0) ", taught);          // the tool after the 2nd and 3rd chest: 237 converted and back
             Assert.DoesNotContain("[inactive]", game.Do("show guide_18 0"));          // the four chests reached: the last tips
             var end = game.Do("call back_ter guide_18_bt; frames 5; call back_ter guide_30_bt; frames 5; show guide_20 0; show direct_fight 0; show zhuanhuan_bullet 0");
             Assert.Contains("guide_20 pos", end);                                   // on to the first fight's tips
