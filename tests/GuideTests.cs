@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -31,7 +29,7 @@ public class GuideTests
     public void AFirstStartIsGuidedFromTheBarracksThroughTheGridLessonToItsEnd_ThenTheGamePlaysAsUsual()
     {
         var save = Play.NewSaveFolder();
-        using (var game = new Session(save))
+        using (var game = new Play.Session(save))
         {
             var map = game.Do("frames 40; call bt_refreshgoods bingyingClick; frames 62; call List_item_by_0/bt_xx xxbq_click; frames 62; " +
                 "call bt_close_by close_list; call bt_refreshgoods bingqiClick; frames 62; call bt_close_bq close_list; frames 200; show guide_11 0");
@@ -86,36 +84,5 @@ public class GuideTests
             Assert.NotEqual(before, board.Do(show));                                 // and on it goes
         }
         Assert.Contains("\"boom\":1", File.ReadAllText(Path.Combine(save, "PlayerPrefs.json")));
-    }
-}
-
-// the start program run as a player plays: each answer read before the next commands
-sealed class Session : IDisposable
-{
-    readonly Process p;
-    int marks;
-
-    public Session(string save)
-    {
-        var psi = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true };
-        foreach (var a in new[] { typeof(Program).Assembly.Location, "--save", save }) psi.ArgumentList.Add(a);
-        p = Process.Start(psi);
-    }
-
-    public string Do(string commands)
-    {
-        var mark = "end_of_answer_" + ++marks;
-        p.StandardInput.Write(commands.Replace("; ", "\n") + "\nshow " + mark + "\n");
-        p.StandardInput.Flush();
-        var sb = new StringBuilder();
-        for (string line; (line = p.StandardOutput.ReadLine()) != null && line != "no object " + mark;) sb.AppendLine(line);
-        return sb.ToString();
-    }
-
-    public void Dispose()
-    {
-        p.StandardInput.Write("quit\n");
-        p.StandardInput.Close();
-        p.WaitForExit();
     }
 }
