@@ -70,24 +70,14 @@ namespace UnityEngine.AI
         // where (0..1) the ground line from-to enters the box, seen from above; not from inside it
         static bool Meets(Vector3 from, Vector3 to, NavMeshModifierVolume v, out float t)
         {
-            Vector3 c = v.transform.position, h = v.size * 0.5f;
-            float[] o = { from.x, from.z }, d = { to.x - from.x, to.z - from.z }, min = { c.x - h.x, c.z - h.z }, max = { c.x + h.x, c.z + h.z };
-            float enter = 0f, exit = 1f;
-            bool inside = true;
-            for (int i = 0; i < 2; i++)
-            {
-                inside &= o[i] > min[i] && o[i] < max[i];
-                if (Math.Abs(d[i]) < 1e-6f)
-                {
-                    if (o[i] < min[i] || o[i] > max[i]) { t = 0; return false; }
-                    continue;
-                }
-                float t1 = (min[i] - o[i]) / d[i], t2 = (max[i] - o[i]) / d[i];
-                enter = Math.Max(enter, Math.Min(t1, t2));
-                exit = Math.Min(exit, Math.Max(t1, t2));
-            }
-            t = enter;
-            return !inside && enter <= exit;
+            var box = new Bounds(v.transform.position, v.size);
+            Vector3 o = new Vector3(from.x, box.center.y, from.z), d = new Vector3(to.x - from.x, 0, to.z - from.z);
+            bool inside = o.x > box.min.x && o.x < box.max.x && o.z > box.min.z && o.z < box.max.z;
+            float length = d.magnitude;
+            d.Normalize();
+            bool hit = Physics.RayBox(o, d, box, out t) && !inside && t <= length;
+            t = length > 0 ? t / length : 0;
+            return hit;
         }
         public bool SetDestination(Vector3 target)
         {

@@ -109,7 +109,7 @@ namespace UnityEngine
             return hit;
         }
 
-        static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float t)
+        internal static bool RayBox(Vector3 o, Vector3 d, Bounds b, out float t)
         {
             float tmin = 0f, tmax = float.PositiveInfinity;
             Vector3 min = b.min, max = b.max;

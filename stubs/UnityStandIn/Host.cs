@@ -155,7 +155,7 @@ namespace UnityStandIn
             ClearPointer();
         }
 
-        // the tree below an object: name, active, position, Text, Image fill, a renderer's material
+        // the tree below an object: name, active, position, Text, Image fill, a renderer's material if it has a name
         public static string Describe(GameObject go, int depth = 0, int maxDepth = 3)
         {
             var sb = new StringBuilder();
@@ -177,7 +177,7 @@ namespace UnityStandIn
                 if (c is Slider sl) sb.Append($" slider={sl.value:0.##}/{sl.maxValue:0.##}");
                 if (c is InputField inf) sb.Append($" input=\"{inf.text}\"");
                 if (c is TextMesh tm && tm.text.Length > 0) sb.Append($" textmesh=\"{tm.text}\"");
-                if (c is Renderer rd && rd.sharedMaterial.name.Length > 0) sb.Append($" material={rd.sharedMaterial.name}");
+                if (c is Renderer rd && rd.sharedMaterial.name.Replace(" (Instance)", "") is var mat && mat.Length > 0) sb.Append($" material={mat}");
                 if (c is MonoBehaviour && !(c is EventSystem)) sb.Append(" <" + c.GetType().Name + (((Behaviour)c).enabled ? "" : " disabled") + ">");
             }
             sb.Append('\n');
