@@ -18,13 +18,14 @@ public class FightEndTests
         int.Parse(Regex.Match(map0, $"\"CityName\": \"{name}\".*?\"{field}\": (\\d+)", RegexOptions.Singleline).Groups[1].Value);
 
     [Fact]
-    public void AWonFightConquersTheCity_CountsXPAndCoins_AndGoesOnToTheWheel()
+    public void AWonFightConquersTheCity_CountsXPAndCoins_AndGoesOnToTheWheel_ThenNamesTheCity()
     {
         var save = Play.NewSaveFolder();
         // 1240 soldiers against Ironhold's 110: more than ten to one is a victory
         var output = Play.Run(save, Fight("Map_item_gray_3", "city_sel_menu_red", 12)
             + "; show result_first 0; call fight_result iknow; frames 200; show fight_result 1; show win_infor_ext 2; "
-            + "call fenpei_proud_0 back_fenpei; frames 60", "--pref", "tech=1");
+            + "call fenpei_proud_0 back_fenpei; frames 60; call wheeloffortune startSpin; frames 300; call wheeloffortune nextStep; frames 60; "
+            + "call InputField_cityName set_text Harrow Gate; call NameForCity SaveCityName; frames 2; show fly_tip_text(Clone)", "--pref", "tech=1");
         Assert.Contains("result_first pos=(575, 1080, 0)", output);                 // the first screen
         Assert.Contains("fight_result pos=(540, 1080, 0) <fightfinish>", output);   // after iknow
         Assert.Contains("fenpei_proud_0 pos=(571, 675, 0)", output);                // on to the wheel
@@ -32,11 +33,13 @@ public class FightEndTests
         Assert.Contains("gd_value pos=(575, 1123, 0) text=\"1800\"", output);
         Assert.Contains("[scene GamePlay loaded]", output);
         var map0 = Saved(save, "map_0.json");
-        Assert.Equal(1, City(map0, "Ironhold", "State"));
-        Assert.Equal(2, City(map0, "Ironhold", "StarNum"));
+        Assert.Equal(1, City(map0, "Harrow Gate", "State"));                       // Ironhold, conquered and named
+        Assert.Equal(2, City(map0, "Harrow Gate", "StarNum"));
         Assert.Equal(2, City(map0, "Eastwatch", "State"));
         Assert.Contains("\"numCoins\": 2800", Saved(save, "map_init.json"));
         Assert.Contains("\"lvnum\": 48", Saved(save, "map_init.json"));
+        Assert.Contains("fly_tip_text(Clone) pos=(567, 1089.83, 0) text=\"修改成功!\" <TextMovedByDOTween>", output);
+        Assert.DoesNotContain("Error", output);
     }
 
     [Fact]
