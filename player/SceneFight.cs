@@ -101,9 +101,7 @@ public static partial class SceneTable
         O("TeamKillImage").AddComponent<TeamkillEffectImage>();
         O("TeamKillText").AddComponent<TeamkillEffect>();
         O("sp_main_icon").AddComponent<flyText_fight>();
-        var tip = O("fly_tip_text");
-        tip.AddComponent<Text>();
-        tip.AddComponent<TextMovedByDOTween>();
+        TipTemplate(O("fly_tip_text"));
         FightEnd(canvas);
     }
 
@@ -112,6 +110,13 @@ public static partial class SceneTable
     {
         go.AddComponent<scaleUiEffect>();
         return go;
+    }
+
+    // the template of a tip that a script copies, writes and lets rise and fade
+    static void TipTemplate(GameObject go)
+    {
+        go.AddComponent<Text>();
+        go.AddComponent<TextMovedByDOTween>();
     }
 
     // a collider: the box of the object's transform, this size

@@ -24,9 +24,7 @@ public static partial class SceneTable
         naming.AddComponent<scaleUiEffect>();
         O("back_mainMap", naming, 20000, -210).AddComponent<scaleUiEffect>();
         // the tip's template (NameCity shows "修改成功!" with a copy of it)
-        var tip = O("fly_tip_text");
-        tip.AddComponent<Text>();
-        tip.AddComponent<TextMovedByDOTween>();
+        TipTemplate(O("fly_tip_text"));
         // the fade on the way out
         var fade = O("fade", canvas);
         var fadeOut = O("Directional Light").AddComponent<FadeInOut_wheel>();

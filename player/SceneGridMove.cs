@@ -55,9 +55,7 @@ public static partial class SceneTable
         Pulse(O("fly_man_text_1", canvas, 10000)).AddComponent<FlyManJl>();
         // the flyers that the game clones: a picked-up soldier, a tip, coins, the hp lost
         O("sp_main_icon", canvas, 10000).AddComponent<FlyText>();
-        var tip = O("fly_tip_text", canvas, 10000);
-        tip.AddComponent<Text>();
-        tip.AddComponent<TextMovedByDOTween>();
+        TipTemplate(O("fly_tip_text", canvas, 10000));
         O("fly_coins_text", canvas, 10000).AddComponent<FlyCoins>();
         O("fly_hp_text", canvas, 10000).AddComponent<flyhp>();
         Guide(canvas);

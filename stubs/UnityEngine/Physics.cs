@@ -154,7 +154,7 @@ namespace UnityEngine
             foreach (var rb in all.Select(c => c.Body).Where(b => b != null && !b.isKinematic).Distinct())
             {
                 rb.velocity = rb.velocity + new Vector3(0, -9.81f, 0) * Time.deltaTime;
-                if (rb.velocity.magnitude > 0) rb.transform.position = rb.transform.position + rb.velocity * Time.deltaTime;
+                rb.transform.position = rb.transform.position + rb.velocity * Time.deltaTime;
             }
             var boxes = all.ToDictionary(c => c, c => c.Box);
             var bodyOf = all.ToDictionary(c => c, c => c.Body);
