@@ -65,6 +65,8 @@ namespace DG.Tweening
             return t;
         }
 
+        internal static void Kill(Tween t) => active.Remove(t);
+
         internal static void StepAll()
         {
             float dt = UnityEngine.Time.deltaTime;
@@ -73,6 +75,14 @@ namespace DG.Tweening
                 if (t.owned) { active.Remove(t); continue; }
                 if (t.complete || t.Advance(dt)) active.Remove(t);
             }
+        }
+    }
+
+    public static class TweenExtensions
+    {
+        public static void Kill(this Tween t)
+        {
+            if (t != null) DOTween.Kill(t);
         }
     }
 
