@@ -182,6 +182,7 @@ public class tech_1 : MonoBehaviour
                         }
 
                         if (iScalStep == 1) {
+                            fScaleCount += 0.2f;
                             if (fScaleCount > 1) {
                                 fScaleCount = 1;
                                 iScalStep = 2;

@@ -193,6 +193,7 @@ public class tech_3 : MonoBehaviour
                         }
                         if (iScalStep == 1)
                         {
+                            fScaleCount += 0.2f;
                             if (fScaleCount > 1)
                             {
                                 fScaleCount = 1;

@@ -210,6 +210,7 @@ public class tech_5 : MonoBehaviour
                         }
                         if (iScalStep == 1)
                         {
+                            fScaleCount += 0.2f;
                             if (fScaleCount > 1)
                             {
                                 fScaleCount = 1;

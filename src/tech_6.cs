@@ -240,6 +240,7 @@ public class tech_6 : MonoBehaviour {
                     if (iScalStep == 1)
                     {
 
+                        fScaleCount += 0.2f;
                         if (fScaleCount > 1)
                         {
 
