@@ -76,6 +76,7 @@ public class UIChangeFk : MonoBehaviour {
 			soldierList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			bqShopList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			warpList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
+			GameObject.Find("HeroList").GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			bottom_bq_pro.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			city_sel_menu_red.transform.position = new Vector3(10000f, 0f, 0f);
 			city_sel_menu_blue.transform.position = new Vector3(10000f, 0f, 0f);
@@ -156,6 +157,8 @@ public class UIChangeFk : MonoBehaviour {
 			show_audio_open();
 			soldierList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			bqShopList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
+			ToolList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
+			GameObject.Find("HeroList").GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			bottom_bq_pro.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			city_sel_menu_red.transform.position = new Vector3(10000f, 0f, 0f);
 			city_sel_menu_blue.transform.position = new Vector3(10000f, 0f, 0f);
@@ -209,6 +212,8 @@ public class UIChangeFk : MonoBehaviour {
 			num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
 			warpList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			soldierList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
+			ToolList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
+			GameObject.Find("HeroList").GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			city_sel_menu_red.transform.position = new Vector3(10000f, 0f, 0f);
 			bottom_bq_pro.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			city_sel_menu_blue.transform.position = new Vector3(10000f, 0f, 0f);
@@ -265,6 +270,8 @@ public class UIChangeFk : MonoBehaviour {
 			city_sel_menu_blue.transform.position = new Vector3(10000f, 0f, 0f);
 			warpList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			bqShopList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
+			ToolList.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
+			GameObject.Find("HeroList").GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
 			if (TouchManager.Maps.GetComponent<RectTransform>().anchoredPosition.x == 9460f) {
 				Main.m_AudioSource1.Pause();
 				MaskPause.transform.Find("TextPause").GetComponent<RectTransform>().anchoredPosition = new Vector2(-53f, MaskPause.transform.Find("TextPause").GetComponent<RectTransform>().anchoredPosition.y);

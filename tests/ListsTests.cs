@@ -32,9 +32,9 @@ public class ListsTests
         var save = Started();
         var output = Play.Run(save, "frames 40; call bt_refreshgoods bingqiClick; show MaskPause 0; show bingqiText; " +
             "call List_item_bq_0/bt_zp zp_click; call adjustValue/Slider GetValue 3; show List_item_bq_0/bq_num; show num_p_wz; " +
-            "call bt_close_bq close_list; show MaskPause 0; call bt_refreshgoods bingyingClick; show List_item_by_0/bq_num; " +
-            "call bt_refreshgoods gongjuClick; show tool_list_item_1/tool_name; " +
-            "call bt_refreshgoods shopClick; show goods_list 2; call bt_qm_top qbgm_click; frames 90; show goods_list 2");
+            "call bt_close_bq close_list; show MaskPause 0; call bt_refreshgoods yinxiongClick; call bt_refreshgoods bingyingClick; show HeroList 0; " +
+            "show List_item_by_0/bq_num; call bt_refreshgoods gongjuClick; show tool_list_item_1/tool_name; " +
+            "call bt_refreshgoods shopClick; show ToolList 0; show goods_list 2; call bt_qm_top qbgm_click; frames 90; show goods_list 2");
         var mask = Regex.Matches(output, "MaskPause pos=\\((-?[\\d.]+)").Select(m => m.Groups[1].Value).ToArray();
         Assert.True(mask[0] != "-2000" && mask[1] == "-2000", "the pause mask shows while a list is open");
         Assert.Contains("bingqiText [inactive]", output);   // the badge of new weapons goes when the armoury opens
@@ -42,6 +42,8 @@ public class ListsTests
         Assert.Equal(1, Shown(output, "num_p_wz", "17"));     // 20 civilians, 3 armed
         Assert.Equal(1, Shown(output, "bq_num", "13"));       // 10 foot soldiers + 3
         Assert.Equal(1, Shown(output, "tool_name", "冰封炮"));
+        Assert.Contains("HeroList pos=(-2000, 42, 0)", output);   // the barracks put the hero list away
+        Assert.Contains("ToolList pos=(-2000, 42, 0)", output);   // the shop puts the tool list away
 
         // buy-all takes each row it can still pay for, in order; the coins go when the flying coins arrive
         var parts = output.Split("> call bt_qm_top qbgm_click");
