@@ -5,8 +5,7 @@ using UnityEngine.UI;
 /// A "+XP" number (a clone of fly_hp_text under the Canvas) flying from the world point vFrom to the
 /// level bar HP_center. istep 1 starts it at font size m_iFont; after a 0.3 s pause (20) it flies (2).
 /// On arrival fValue goes into MainData.iHpNow and the saved lvnum, and hp_manage.bUpdatePro makes
-/// hp_manage level up and redraw the bar. hp_manage adds iAddhp on every refresh and never clears
-/// it, so the XP is added here and iAddhp stays 0.
+/// hp_manage level up and redraw the bar. The XP is added here, so hp_manage's iAddhp stays 0.
 /// </summary>
 public class flyhp : MonoBehaviour
 {

@@ -23,6 +23,7 @@ public class hp_manage : MonoBehaviour  {
         {
             bUpdatePro = false;
             MainData.iHpNow += iAddhp;
+            iAddhp = 0;
             int imaxhp  = MainData.iLeve*10+10;
             if(MainData.iHpNow >= imaxhp)
             {
@@ -44,7 +45,7 @@ public class hp_manage : MonoBehaviour  {
                 
             }
             imaxhp = MainData.iLeve * 10 + 10;
-            if(MainData.iHpNow > imaxhp)
+            if(MainData.iHpNow >= imaxhp)
             {
                 bUpdatePro = true;
             }
