@@ -17,7 +17,7 @@ public static partial class SceneTable
     {
         "GridSub_", "clonePlaneBack_", "CubeMan_", "Map_item_red_", "Map_item_gray_", "gbsubPro_", "rangerNPC_",
         "Soldier", "VenomSpellMain_", "clonetsj_", "zr_itemback_", "AreaNotGo", "randBoxAreaGroup",
-        "Cube_PlayPos", "Cube_EnmPos", "flag_in", "walDis",
+        "Cube_PlayPos", "Cube_EnmPos", "flag_in", "walDis", "tool_list_item_",
     };
     public static bool MayBePlaceholder(string name) => !madeByCode.Any(p => name == p || (p.EndsWith("_") && name.StartsWith(p)) || (p == "Soldier" && name.StartsWith(p) && name.Length > 7 && char.IsDigit(name[7])));
 

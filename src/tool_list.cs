@@ -45,8 +45,9 @@ public class tool_list : MonoBehaviour {
                         }
                         else
                         {
-
-                            gb = Object.Instantiate(gbPrefab);
+                            // a second fill reuses the rows already made
+                            Transform tItem = gbEquipList.transform.Find("tool_list_item_" + i.ToString());
+                            gb = tItem ? tItem.gameObject : Object.Instantiate(gbPrefab);
                         }
                         gb.name = "tool_list_item_" + i.ToString();
                         gb.transform.SetParent(gbEquipList.transform);
