@@ -24,8 +24,6 @@ public class EventPermeate : MonoBehaviour, IPointerClickHandler, IPointerDownHa
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        // A click is sent to target twice, first as a submit and then as a click.
-        PassEvent(eventData, ExecuteEvents.submitHandler);
         PassEvent(eventData, ExecuteEvents.pointerClickHandler);
     }
 
