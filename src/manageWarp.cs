@@ -172,8 +172,9 @@ public class manageWarp : MonoBehaviour
             {
                 infor_bq.GetComponent<Text>().text = m_sInfor[3];
             }
-            if ((strTemp.IndexOf("马") != -1) || (strTemp.IndexOf("盾") != -1))
+            if ((strTemp.IndexOf("投") != -1) || (strTemp.IndexOf("盾") != -1))
             {
+                infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
                 temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
@@ -384,8 +385,9 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<Text>().text = m_sInfor[3];
                 adjustValue.transform.Find("sd_kind").GetComponent<Text>().text = "骑兵：           人";
             }
-            if ((strTemp.IndexOf("马") != -1) || (strTemp.IndexOf("盾") != -1))
+            if ((strTemp.IndexOf("投") != -1) || (strTemp.IndexOf("盾") != -1))
             {
+                infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
                 temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
