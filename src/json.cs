@@ -109,6 +109,7 @@ public class json : MonoBehaviour
         {
         }
         json = w.text;
+        w.Dispose();
         return json;
     }
 
@@ -298,7 +299,7 @@ public class json : MonoBehaviour
                 }
                 else
                 {
-                    value = (12 * 60) / int.Parse(product[2]);
+                    value = (12 * 60f) / int.Parse(product[2]);
                     inum = (int)(ts.TotalMinutes / value);
                 }
                 
@@ -315,6 +316,10 @@ public class json : MonoBehaviour
                         Sprite Loadproduct = Resources.Load("image/pickicon/" + product[1].ToString(), typeof(Sprite)) as Sprite;
                         newItem_pro.transform.Find("Icon_prod").GetComponent<Image>().sprite = Loadproduct;
                         newItem_pro.transform.Find("Icon_prod").transform.Find("num").GetComponent<Text>().text = inum.ToString();
+                    }
+                    else
+                    {
+                        szgbsubPro[jsonTemp.sMapItem[i].MapId].transform.Find("Icon_prod").transform.Find("num").GetComponent<Text>().text = inum.ToString();
                     }
                 }
             }

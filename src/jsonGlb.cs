@@ -134,6 +134,7 @@ public class jsonGlb : MonoBehaviour
         {
         }
         json = w.text;
+        w.Dispose();
         return json;
     }
 
