@@ -26,6 +26,10 @@ public class proudct_effect : MonoBehaviour{
 		mScoreSequence = DG.Tweening.DOTween.Sequence();
 		mScoreSequence.SetAutoKill(false);
 	}
+	// the sequence is kept after it completes: released with the bubble
+	void OnDestroy(){
+		mScoreSequence.Kill();
+	}
 	void Start () {
 		rectTransform_flam = transform.Find ("rotaFla").GetComponent<RectTransform> ();
 		rectTransform_flam.anchoredPosition = new Vector2 (0f, 170.0f);

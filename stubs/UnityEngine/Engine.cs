@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not Unity's code): the player loop that Unity runs around the scripts:
 // frames on a fixed clock, Start/Update/LateUpdate, coroutines, SendMessage, Find with placeholders for
-// the objects that a scene would have held, Destroy at the end of the frame, scene loads through the
+// the objects that a scene would have held, Destroy at the end of the frame (OnDestroy), scene loads through the
 // start program's scene table. The start program drives it through UnityStandIn.Host.
 using System;
 using System.Collections;
@@ -193,6 +193,7 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (var child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
+                foreach (var c in go.components.ToArray()) if (c is MonoBehaviour mb && mb.awoken) Invoke(mb, "OnDestroy");
                 go.transform.SetParentRaw(null);
                 foreach (var c in go.components) { c.destroyed = true; if (c is MonoBehaviour mb) mb.coroutines.Clear(); }
                 go.destroyed = true;
@@ -201,6 +202,7 @@ namespace UnityEngine
             else if (obj is Transform t) DestroyNow(t.gameObject);
             else if (obj is Component c)
             {
+                if (c is MonoBehaviour mbd && mbd.awoken) Invoke(mbd, "OnDestroy");
                 c.destroyed = true;
                 c.gameObject.components.Remove(c);
                 if (c is MonoBehaviour mb) mb.coroutines.Clear();
