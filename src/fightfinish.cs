@@ -79,6 +79,9 @@ public class fightfinish : MonoBehaviour  {
 		mission_text = GameObject.Find("mission_text");
 		Close_fight = GameObject.Find("Close_fight");
 	}
+	void OnDestroy() {
+		mScoreSequence.Kill();
+	}
 	public void ad_0() {
     	Main.donotdes.SendMessage("OnClick_0");
     }
@@ -199,6 +202,9 @@ public class fightfinish : MonoBehaviour  {
 					jiacheng.GetComponent<RectTransform>().anchoredPosition = new Vector3(-31f,0f,0f);
 				}
 
+				// the sequence made in Awake has started and takes no more tweens: a new one counts the XP, then the coins
+				mScoreSequence.Kill();
+				mScoreSequence = DOTween.Sequence();
 				 mScoreSequence.Append(DOTween
                      .To(value => {
                           double ct= System.Math.Floor(value);

@@ -44,6 +44,8 @@ public class showWheelRzt : MonoBehaviour {
         iShowOkStep = -1;
 
 		m_AudioSource = GetComponent<AudioSource>();
+        m_1 = GameObject.Find("m_1");
+        icon_mis = GameObject.Find("icon_miss_0");
 
         gbShowOk.GetComponent<RectTransform>().localPosition = new Vector2(20000,1);
 

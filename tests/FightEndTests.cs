@@ -23,14 +23,17 @@ public class FightEndTests
         var save = Play.NewSaveFolder();
         // 1240 soldiers against Ironhold's 110: more than ten to one is a victory
         var output = Play.Run(save, Fight("Map_item_gray_3", "city_sel_menu_red", 12)
-            + "; show result_first 0; call fight_result iknow; frames 200; show fight_result 1; show win_infor_ext 2; "
-            + "call fenpei_proud_0 back_fenpei; frames 60; call wheeloffortune startSpin; frames 300; call wheeloffortune nextStep; frames 60; "
+            + "; show result_first 0; call fight_result iknow; frames 30; show win_infor_ext 2; frames 170; show fight_result 1; show win_infor_ext 2; "
+            + "call fenpei_proud_0 back_fenpei; frames 60; call wheeloffortune startSpin; frames 330; call wheelShowRz next; frames 60; show wheelShowRz 0; "
+            + "call wheeloffortune nextStep; frames 60; "
             + "call InputField_cityName set_text Harrow Gate; call NameForCity SaveCityName; frames 2; show fly_tip_text(Clone)", "--pref", "tech=1");
         Assert.Contains("result_first pos=(575, 1080, 0)", output);                 // the first screen
         Assert.Contains("fight_result pos=(540, 1080, 0) <fightfinish>", output);   // after iknow
         Assert.Contains("fenpei_proud_0 pos=(571, 675, 0)", output);                // on to the wheel
         Assert.Contains("hp_value pos=(575, 1123, 0) text=\"48\"", output);         // counted up to the end
         Assert.Contains("gd_value pos=(575, 1123, 0) text=\"1800\"", output);
+        Assert.Matches("hp_value pos=\\([^)]*\\) text=\"[1-9]\\d*\"\n  gd_icon pos=\\([^)]*\\)\n    gd_value pos=\\([^)]*\\)\n", output);   // the XP first, then the coins
+        Assert.Contains("wheelShowRz pos=(20540, 1081, 0)", output);                // the prize's pop-up flies off
         Assert.Contains("[scene GamePlay loaded]", output);
         var map0 = Saved(save, "map_0.json");
         Assert.Equal(1, City(map0, "Harrow Gate", "State"));                       // Ironhold, conquered and named
