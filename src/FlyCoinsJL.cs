@@ -93,6 +93,7 @@ public class FlyCoinsJL : MonoBehaviour
                 scaleADGUiEffect.coin_top.SendMessage("StartEffect");
                 int ifF=ifrom;
                 int ifT=ito;
+                mScoreSequence = DOTween.Sequence();
                 mScoreSequence.Append(DOTween.To(value =>
                 {
                     // Each tween update floors the value, so 12.7 shows as 12; ifF and ifT are

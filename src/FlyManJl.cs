@@ -4,7 +4,7 @@
  * object. After 0.3 s, Update calls ScoreFly on ticks of at least 0.01 s, and ScoreFly moves the
  * item toward renshu at 1200 units per second. On arrival it sends StartEffect to renshu's parent,
  * tweens renshu's text from ifrom to ito over 2 s and plays tip_6 from Resources. It then moves
- * the item to x 10000 and sets istep to 11.
+ * the item to x 10000, and 2 s later destroys it and its children.
  */
 using UnityEngine;
 using System;
@@ -93,6 +93,7 @@ public class FlyManJl : MonoBehaviour
 				int ifT=ito;
 				// The tween floors each value before writing it, so 7.9 shows as 7, and it keeps
 				// running after the item moves away.
+				mScoreSequence = DOTween.Sequence();
 				mScoreSequence.Append(DOTween.To(value =>
                 {
                     var number = Math.Floor(value);
@@ -107,7 +108,8 @@ public class FlyManJl : MonoBehaviour
                 rt.position = new Vector2(10000, rt.position.y);
 
 
-                istep = 11;
+                istep = 2;
+                iMoveStep = 11;
             }
         }
     }
