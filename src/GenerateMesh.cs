@@ -411,9 +411,10 @@ public class GenerateMesh : MonoBehaviour
             vertices[7].x -= fSpeedXRight * Time.deltaTime;
             vertices[7].z += fSpeedXBottom * Time.deltaTime;
 
-            // Arrival is judged by the right edge alone, within 0.2 units; the shared duration
-            // brings the other edges to their targets at the same time.
-            if (Math.Abs(vertices[6].x - duquanCenter.verticeskuang[0].x) < 0.2f)
+            // Arrival is judged by the right edge alone, within 0.2 units or past its target (a
+            // long frame or a fast shrink steps over the window); the shared duration brings the
+            // other edges to their targets at the same time.
+            if (Math.Abs(vertices[6].x - duquanCenter.verticeskuang[0].x) < 0.2f || (vertices[6].x - duquanCenter.verticeskuang[0].x) * fSpeedXRight < 0)
             {
                 if (iSuoduTimeCount > 4)
                 {
@@ -441,9 +442,8 @@ public class GenerateMesh : MonoBehaviour
             vertices[2] = new Vector3(z2, 0, z3);
             vertices[3] = new Vector3(z2, 0, z4);
 
-            // A new Mesh with the updated inner corners is built and assigned on every shrinking
-            // frame.
-            var mesh = new Mesh();
+            // The mesh made in Start takes the updated inner corners on every shrinking frame.
+            var mesh = mf.mesh;
             mesh.vertices = vertices;
             mesh.triangles = tris;
             mf.mesh = mesh;

@@ -161,6 +161,9 @@ public class GridTests
         var cell = Regex.Matches(output, @"GridSub_0 pos=[^>]*?\n(?:    [^\n]*\n)*").Select(m => m.Value).ToArray();
         Assert.Equal(cell[0], cell[1]);                                          // paused: a tap turns nothing
         Assert.DoesNotContain("Error", output);
+        // a fast circle steps over its target in one frame: it still stops there, waits and ends
+        var fast = Play.Run(Save("Boom_num=0|du_speed=60"), Enter + "; frames 1700; show Ask_enter_fight 1", "--pref", "tech=1");
+        Assert.Matches(@"Ask_enter_fight pos=\(-2061, -1089, 0\)\n  Texttip", fast);
     }
 
     [Fact]
