@@ -140,6 +140,10 @@ public class rangerNPC : MonoBehaviour
                     iStopStep = -1;
                     bStartronghua = false;
                     iCatchStep = 1;
+                    iCatchStepOld = -1;
+                    gbIcePlane.transform.localPosition = new Vector3(0, 0.694f, 0);
+                    gbIcePlane.transform.localScale = new Vector3(2.65f, 2.65f, 2.65f);
+                    gbIcePlane.GetComponent<Renderer>().enabled = false;
                 }
 
             }
@@ -257,6 +261,11 @@ public class rangerNPC : MonoBehaviour
         if (iBoomStep == 1 && iStepNpcMove != 200 && iStepNpcMove != 1)
         {
             ClearHis();
+            if (bFindMain)
+            {
+                gbLeftBoomPlaneSub.GetComponent<RectTransform>().localPosition = new Vector3(-10000, 0, 0);
+                mainActor.bFind = false;
+            }
             bHit = true;
             iStepNpcMove = -10;
             m_iStepGlb = -1;
@@ -867,6 +876,11 @@ public class rangerNPC : MonoBehaviour
                     if ((transform.position - vPosTarget_1).magnitude < 2.05f && !TouchManager.bBooming)
                     {
                         m_bMove = false;
+                        if (iAtGreenIndex >= TouchManager.mListGreen.Count)
+                        {
+                            iCatchStep = 1;
+                        }
+                        else
                         {
 
                             Main.gbGrid_plane[TouchManager.mListGreen[iAtGreenIndex]].gameObject.GetComponent<Renderer>().material.color = Color.gray;
