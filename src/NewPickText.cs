@@ -99,6 +99,7 @@ public class NewPickText : MonoBehaviour {
 
                     int end = MainData.iCoinsNumShow + fValue;
 
+                    mScoreSequence = DOTween.Sequence();
                     mScoreSequence.Append(DOTween.To(delegate (float value) //Use DOTween
                     {
                         double DoubleValue = Math.Floor(value);

@@ -42,7 +42,8 @@ public class TransportVelGrid : MonoBehaviour {
 			{
 				iTrvStep=3;
 				for (int i = iTempVelManFrom; i < MainData.iCubeManMaxTemp; i++) {
-					GameObject gb = CubeManGroup.transform.Find ("CubeMan_" + i.ToString ()).gameObject;
+					Transform tf = CubeManGroup.transform.Find ("CubeMan_" + i.ToString ());
+					GameObject gb = tf ? tf.gameObject : null;
 					if (gb) {
 						Destroy (gb.GetComponent<CubeMan> ());
 						gb.transform.parent=this.transform;

@@ -126,7 +126,7 @@ public class city_button_click : UnityEngine.MonoBehaviour
 		string[] array = json.jsonTemp.sMapItem[num].backColor.Split(',');
 		TouchManager.backColor = new UnityEngine.Color(float.Parse(array[0]) / 255f, float.Parse(array[1]) / 255f, float.Parse(array[2]) / 255f);
 		array = json.jsonTemp.sMapItem[num].backColorSel.Split(',');
-		TouchManager.backColorSel = new UnityEngine.Color(118f / 255f, 0.78431374f, 0f);
+		TouchManager.backColorSel = new UnityEngine.Color(float.Parse(array[0]) / 255f, float.Parse(array[1]) / 255f, float.Parse(array[2]) / 255f);
 		array = json.jsonTemp.sMapItem[num].backColorSelNPC.Split(',');
 		TouchManager.backColorSelNPC = new UnityEngine.Color(float.Parse(array[0]) / 255f, float.Parse(array[1]) / 255f, float.Parse(array[2]) / 255f);
 		array = json.jsonTemp.sMapItem[num].bg_color.Split(',');
@@ -481,6 +481,7 @@ public class Civilian : UnityEngine.MonoBehaviour
 	{
 		// Each x and z component lies in -1 to 1, so the speed differs from one unit to the next.
 		vattackDir = new UnityEngine.Vector3(UnityEngine.Random.Range(-1f, 1f), 0f, UnityEngine.Random.Range(-1f, 1f));
+		oldColor = base.GetComponent<UnityEngine.Renderer>().material.color;
 	}
 
 	private void flashAndMove(bool bMove)
