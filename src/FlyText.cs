@@ -31,6 +31,10 @@ public class FlyText : MonoBehaviour {
         mScoreSequence = DOTween.Sequence();
         mScoreSequence.SetAutoKill(false);
     }
+    private void OnDestroy()
+    {
+        mScoreSequence.Kill();
+    }
     public void ScoreFly()
     {
         if(iKindAdd == 5)

@@ -103,7 +103,7 @@ public class HeroNPC : MonoBehaviour {
                 flyhp temp2 = t2.GetComponent<flyhp>();
 
                 temp2.vFrom = this.transform.transform.position;
-                temp2.fValue = Random.Range(1, 2);
+                temp2.fValue = Random.Range(1, 3);
                 temp2.istep = 1;
                 ClearHis();
                 bHit = true;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -366,7 +367,7 @@ public class TouchManager : MonoBehaviour
 		{
 			','
 		});
-        return new Vector3(float.Parse(parts[0]), float.Parse(parts[1]), float.Parse(parts[2]));
+        return new Vector3(float.Parse(parts[0], CultureInfo.InvariantCulture), float.Parse(parts[1], CultureInfo.InvariantCulture), float.Parse(parts[2], CultureInfo.InvariantCulture));
     }
 
     private static float GetCross(Vector2 p1, Vector2 p2, Vector2 p)
@@ -825,7 +826,7 @@ public class TouchManager : MonoBehaviour
         {
             return;
         }
-        this.fUpdateShake += Time.time * 5f;
+        this.fUpdateShake += Time.deltaTime * 5f;
         if (this.fUpdateShake > 0.1f)
         {
             this.fUpdateShake = 0f;
@@ -835,11 +836,11 @@ public class TouchManager : MonoBehaviour
                 this.mListShake.RemoveAt(0);
                 this.iUpdateShakeStep = 1;
                 this.fShakeScale = 1f;
+                TouchManager.m_AudioSource2.clip = (AudioClip)Resources.Load("audio/grid_dun_0", typeof(AudioClip));
+                TouchManager.m_AudioSource2.Play();
             }
             if (this.iUpdateShakeStep == 1)
             {
-                TouchManager.m_AudioSource2.clip = (AudioClip)Resources.Load("audio/grid_dun_0", typeof(AudioClip));
-                TouchManager.m_AudioSource2.Play();
                 if (this.gbNowShake)
                 {
                     this.fShakeScale -= Time.deltaTime * 10f;
@@ -1112,7 +1113,7 @@ public class TouchManager : MonoBehaviour
                                     TouchManager.gb_EffectRotate.Clear();
                                     TouchManager.gb_EffectRotate_pl.Clear();
                                     int neighbor = column * Main.iHeight + row + 1;
-                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
+                                    if (blocked[0] == 0 && neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
@@ -1122,7 +1123,7 @@ public class TouchManager : MonoBehaviour
                                         }
                                     }
                                     neighbor = column * Main.iHeight + row - 1;
-                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
+                                    if (blocked[1] == 0 && neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
@@ -1132,7 +1133,7 @@ public class TouchManager : MonoBehaviour
                                         }
                                     }
                                     neighbor = (column - 1) * Main.iHeight + row;
-                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
+                                    if (blocked[2] == 0 && neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)
@@ -1142,7 +1143,7 @@ public class TouchManager : MonoBehaviour
                                         }
                                     }
                                     neighbor = (column + 1) * Main.iHeight + row;
-                                    if (neighbor >= 0 && neighbor < Main.iGridMax)
+                                    if (blocked[3] == 0 && neighbor >= 0 && neighbor < Main.iGridMax)
                                     {
                                         GameObject neighborGrid = Main.gbGrid[neighbor];
                                         if (Main.gbGrid_plane[neighbor].GetComponent<Renderer>().material.color == TouchManager.backColor)

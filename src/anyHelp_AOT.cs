@@ -340,6 +340,7 @@ public class scaleWinEffect : UnityEngine.MonoBehaviour
 	}
 	private void StartEffect()
 	{
+		bHide = false;
 		iShowOkStep = 0;
 		GetComponent<UnityEngine.RectTransform>().localScale = new UnityEngine.Vector3(0.3f, 0.3f, 0.3f);
 	}

@@ -53,9 +53,9 @@ public class fightMap : MonoBehaviour
 		//开始向下沉
 		if (iStepMap == 1)
 		{
+			fPosDown += Time.deltaTime * 0.5f;
 			for (int i = 0; i < iGridCount; i++)
 			{
-				fPosDown += Time.deltaTime * 0.5f;
 				//向下沉
 				if (fPosDown < 2000f)
 				{
