@@ -220,6 +220,20 @@ public class GridTests
         Assert.Equal(Math.Max(0, free - loss), int.Parse(Text(after, "numwzp_top")));
         Assert.Equal(army - Math.Max(0, loss - free), int.Parse(Text(after, "numyzp")));
         Assert.True(Pos(after, "wudiTime").y > 0, "the path flipped: a new start");
+        // the next chase: the player turns the cell that the bomb is stepping onto, so the path ends
+        // before it; it blows up there, as at the path's end
+        WalkUntil(board, () => Chasing(board.Do("show LeftBoomPlane 1")), Bombs);
+        var bomb = "rangerNPC_" + Regex.Match(board.Do("show LeftBoomPlane 1"), @"gbBoomsub_(\d) pos=\(\d").Groups[1].Value;
+        for (float frame = 0, last = 0, h; frame < 300; frame++, last = h)
+        {
+            var at = Pos(board.Do("frames 1; show " + bomb + " 0"), bomb);
+            float x = MathF.Round(at.x / 2.58f), z = MathF.Round(at.z / 2.58f);
+            h = new GridPoint(at.x - x * 2.58f, 0, at.z - z * 2.58f).Flat;      // from the centre of the cell below it
+            if (frame > 0 && h < 0.6f && h < last && at.y > 0) { board.Do($"tap clonePlaneBack_{(x + 12) * 25 + z + 12}"); break; }
+        }
+        bool blown = false;
+        for (int wait = 0; wait < 30 && !blown; wait++) blown = Pos(board.Do("frames 2; show " + bomb + " 0"), bomb).y < 0;
+        Assert.True(blown, "the bomb blew up where the path was cut");
         Assert.DoesNotContain("Error", board.Log.ToString());
     }
 
