@@ -288,8 +288,6 @@ public class Navsoldier_enm : MonoBehaviour
 							
 					}
 
-					DestroyImmediate((transform.gameObject));
-					
 					if(bFindOther==false){
 						enm_Ctl_AI.sGroupState[iGroupIndex].gbflag_Icon.transform.position= new Vector3(20000,0,0);
 						var gbCenter=enm_Ctl_AI.sGroupState[iGroupIndex].gbCenter;
@@ -310,10 +308,10 @@ public class Navsoldier_enm : MonoBehaviour
 								if (op_soldier.sGroupState[i].attackGroupIndex==iGroupIndex.ToString()){
 									op_soldier.sGroupState[i].attackGroupIndex="";
 									op_soldier.sGroupState[i].sStrStatus="wait";
+									op_soldier.sGroupState[i].iPlayAdIndex=0;
 								}
 							}
 						}
-						op_soldier.sGroupState[iGroupIndex].iPlayAdIndex=0;
 						
 						if(this){
 							GameObject gbeft=(GameObject)Instantiate(op_soldier.TeamKillText);
@@ -334,7 +332,7 @@ public class Navsoldier_enm : MonoBehaviour
 								ShakeCamera.statShake=true;
 						}
 					}
-					
+					DestroyImmediate((transform.gameObject));
 											
 				}
 			}

@@ -47,8 +47,10 @@ public class TransportVelenm : MonoBehaviour {
 		float fx = 0.5f;
 		float fz = 0.5f;
 		int waveNumber = (int)Mathf.Sqrt(CreatCount)+1;
-		iFormationWidth = waveNumber;
-		iFormationHeight = waveNumber;
+		if (CreatCount != -1) {
+			iFormationWidth = waveNumber;
+			iFormationHeight = waveNumber;
+		}
 		enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].sGroupName = sNowTag;
 		enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].isFormation = false;
 		GameObject fgb = InitFightMap.CanvasFlag.transform.Find("flagNew_"+sNowTag).gameObject;
@@ -373,8 +375,9 @@ public class TransportVelenm : MonoBehaviour {
 			}
 			if (bCheck) {
 				float ssspeed = 500 * Time.deltaTime;
-				m_TransVel [iDownVel].transform.localPosition = Vector3.MoveTowards (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel], ssspeed);
-				if (Vector3.Distance (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel]) < 2f) {
+				if (m_TransVel [iDownVel])
+					m_TransVel [iDownVel].transform.localPosition = Vector3.MoveTowards (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel], ssspeed);
+				if (!m_TransVel [iDownVel] || Vector3.Distance (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel]) < 2f) {
 					if (iDownVel == m_iVelCount) {
 						if (m_TransVel [iDownVel]) {
 							m_TransVel [iDownVel].transform.position = vTempCenter;
@@ -387,10 +390,12 @@ public class TransportVelenm : MonoBehaviour {
 					}
 					else
 					{
-						m_TransVel [iDownVel].GetComponent<Navsoldier_enm> ().StrStatus = "wait";
-						m_TransVel[iDownVel].GetComponent<NavMeshAgent>().enabled =true;
-						m_TransVel [iDownVel].transform.localScale = new Vector3 (0.5f, 0.5f, 0.5f);
-						m_TransVel [iDownVel].transform.rotation = Quaternion.Euler (0f, -90f, 0f);
+						if (m_TransVel [iDownVel]) {
+							m_TransVel [iDownVel].GetComponent<Navsoldier_enm> ().StrStatus = "wait";
+							m_TransVel[iDownVel].GetComponent<NavMeshAgent>().enabled =true;
+							m_TransVel [iDownVel].transform.localScale = new Vector3 (0.5f, 0.5f, 0.5f);
+							m_TransVel [iDownVel].transform.rotation = Quaternion.Euler (0f, -90f, 0f);
+						}
 						iDownVel++;
 						iStep = 3;
 					}

@@ -253,6 +253,10 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 
 			bool bExit = false;
 
+			if (iOldTsjSel > gTsj.Length - 1) {
+				iOldTsjSel = 0;
+			}
+
 			for (int i = 0; i < gTsj.Length; i++) {
 				if (i == iOldTsjSel) {
 					foreach (Transform child in gTsj [i].transform) {
@@ -261,7 +265,7 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 
 							op_soldier.gbToushijiSel = (GameObject)child.gameObject.transform.parent.gameObject;
 
-							int iGroupIndex = op_soldier.iTsjGroupFrom + iOldTsjSel;
+							int iGroupIndex = op_soldier.iTsjGroupFrom + int.Parse (gTsj [i].name.Split (new char[] { '_' })[1]);
 
 							op_soldier.sGroupState [iGroupIndex].bSel = true;
 

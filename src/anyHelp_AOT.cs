@@ -529,10 +529,10 @@ public class GroupAudio : UnityEngine.MonoBehaviour
 
 		if (iPlayKind == 1)
 		{
-			fCheckState += UnityEngine.Time.deltaTime;
-			if (fCheckState > 5.0f)
+			fAnsowCount += UnityEngine.Time.deltaTime;
+			if (fAnsowCount > 5.0f)
 			{
-				fCheckState = 0.0f;
+				fAnsowCount = 0.0f;
 				iPlayKind = -1;
 				if (m_AudioSource.isPlaying == false)
 				{

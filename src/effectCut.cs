@@ -17,7 +17,7 @@ public class effectCut : MonoBehaviour
     public int m_iIndex;
 
     GameObject gbNowObj;
-    Quaternion q;
+    Quaternion q = Quaternion.Euler(0, 0, 0);
     Vector3 vMainCameraPos;
     float fCountModel = 0f;
     int iMaxSc;

@@ -84,7 +84,7 @@ public class effect_miss : MonoBehaviour
                 fShowOkStepCt = 0f;
                 fShowOkSc += Time.deltaTime * 5f;
                 gbShowOk.GetComponent<RectTransform>().localScale = new Vector3(fShowOkSc, fShowOkSc, fShowOkSc);
-                if (fShowOkSc > 1.2f)
+                if (fShowOkSc > 1f)
                 {
                     gbShowOk.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
                     iShowOkStep = 30;

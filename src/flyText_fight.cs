@@ -29,6 +29,10 @@ public class flyText_fight : MonoBehaviour {
         mScoreSequence = DOTween.Sequence();
         mScoreSequence.SetAutoKill(false);
     }
+    private void OnDestroy()
+    {
+        mScoreSequence.Kill();
+    }
     public void ScoreFly()
     {
         RectTransform rt_people = renshu.GetComponent<RectTransform>();

@@ -1144,7 +1144,7 @@ public class op_soldier : MonoBehaviour
 			}
 			if(bNotMove)
 			{ 
-				GameObject gbCenter = sGroupState[int.Parse(sGroupIndex)].gbCenter;
+				GameObject gbCenter = sGroupState[iInindex].gbCenter;
 				if(gbCenter)
 				{
 					NavMeshAgent nmagent= gbCenter.GetComponent<NavMeshAgent>();	
@@ -1152,9 +1152,9 @@ public class op_soldier : MonoBehaviour
 				 	nmagent.areaMask = MainData.iCombinedmask; 
 					nmagent.CalculatePath(vDescPos+ver3Dir00*fTotleCount+dirLeft,path_center);
 				
-					if(path_center.status != NavMeshPathStatus.PathPartial)
+					if(path_center.status == NavMeshPathStatus.PathComplete)
 					{
-						sGroupState[int.Parse(sGroupIndex)].path_center = path_center;			
+						sGroupState[iInindex].path_center = path_center;			
 						nmagent.SetPath(path_center);
 					}
 					else
@@ -1166,9 +1166,9 @@ public class op_soldier : MonoBehaviour
 							guiObj.GetComponent<RectTransform>().anchoredPosition =new Vector3(27,0,0);		
 							guiObj.GetComponent<RectTransform>().localScale= new Vector3(1,1,1);
 							
-							if(sGroupState[int.Parse(sGroupIndex)].attackGroupIndex != "")
+							if(sGroupState[iInindex].attackGroupIndex != "")
 							{
-								if(sGroupState[int.Parse(sGroupIndex)].sGroupName == "gongjian")
+								if(sGroupState[iInindex].sGroupName == "gongjian")
 								{
 									guiObj.GetComponent<Text>().text="弓箭弹药不足,请先摧毁城墙,开始近战!";
 								}
@@ -1328,9 +1328,12 @@ public class op_soldier : MonoBehaviour
 			}
 		}
 		
-		if( sGroupState[int.Parse(sGroupIndex)].attackWallIndex=="" && sGroupState[int.Parse(sGroupIndex)].gbAttackWall)
+		foreach(string sss in strList)
 		{
-			sGroupState[int.Parse(sGroupIndex)].gbAttackWall.GetComponent<ArrowHitWall>().iShowArrow=0;
+			if( sGroupState[int.Parse(sss)].attackWallIndex=="" && sGroupState[int.Parse(sss)].gbAttackWall)
+			{
+				sGroupState[int.Parse(sss)].gbAttackWall.GetComponent<ArrowHitWall>().iShowArrow=0;
+			}
 		}
 		
 		int cc1=0;
@@ -1353,12 +1356,12 @@ public class op_soldier : MonoBehaviour
 			else
 			{
 				int iModle=0;
-				bool found = sGroupState[int.Parse(sGroupIndex)].bGJself;
+				bool found = sGroupState[ss.iGroupIndex].bGJself;
 				if(iModle ==0)
 				{
-					if(sGroupState[int.Parse(sGroupIndex)].attackGroupIndex =="")
+					if(sGroupState[ss.iGroupIndex].attackGroupIndex =="")
 					{ 
-						sGroupState[int.Parse(sGroupIndex)].sStrStatus ="movenull";
+						sGroupState[ss.iGroupIndex].sStrStatus ="movenull";
 						ss.StrStatus = "cmd_move_null";
 					}
 					else
@@ -1376,7 +1379,10 @@ public class op_soldier : MonoBehaviour
 			}
 		}
 		
-		sGroupState[int.Parse(sGroupIndex)].bGJself = false;
+		foreach(string sss in strList)
+		{
+			sGroupState[int.Parse(sss)].bGJself = false;
+		}
 		
 	}
 	 
@@ -1584,7 +1590,7 @@ public class op_soldier : MonoBehaviour
 					{
 						if(sGroupState[i].attackGroupIndex !="")
 						{
-							sGroupState[i].fAdjustCount +=Time.deltaTime;
+							sGroupState[i].fAdjustCount +=fCheckTimeCount;
 							if(sGroupState[i].fAdjustCount>sGroupState[i].fListspeedWait||sGroupState[i].bInitMeetPos==true)
 							{
 								sGroupState[i].bInitMeetPos= false;

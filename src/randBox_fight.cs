@@ -386,7 +386,7 @@ public class randBox_fight : MonoBehaviour
             op_soldier.sGroupState[op_soldier.iAddAllGroup].iArrowCountMaxDef = (int)(index * op_soldier.sGroupState[op_soldier.iAddAllGroup].iArrowMax);
 
         }
-        Vector3 vPos1 = gbParent.transform.position;
+        Vector3 vPos1 = transform.position;
         AllSoldierGroup.transform.position = new Vector3(0 * fSpan_wid - iFormationWidth / 2 * fSpan_wid + vPos1.x + 0.4f, 3.6f,
             0 * fSpan_hei - iFormationHeight / 2 * fSpan_hei + vPos1.z + 1.1f);
 

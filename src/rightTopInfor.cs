@@ -164,6 +164,7 @@ public class rightTopInfor: MonoBehaviour
 
             iSDKind = 5;
             rt_sd_name.GetComponent<Text>().text = "投石机";
+            rt_sd_num.GetComponent<Text>().color = Color.white;
             rt_sd_num.GetComponent<Text>().text = "1/" + MainData.m_inumTsj;
 
             tip_ft.GetComponent<Text>().text = MainData.m_sdKindValue[iSDKind].sTip;

@@ -107,7 +107,7 @@ public class robFlag : MonoBehaviour {
                     else
                     {
                         FlagIn.RemoveAt(i);
-                        
+                        i--;
                     }
                 }
                 if (iCountRob > 0)

@@ -25,7 +25,7 @@ public class ShakeCamera : MonoBehaviour {
             }
             // Removing the previous offset first keeps the jitter centred instead of drifting.
             transform.localPosition -= deltaPos;
-            deltaPos = Random.insideUnitSphere / 3f;
+            deltaPos = statShake ? Random.insideUnitSphere / 3f : Vector3.zero;
             transform.localPosition += deltaPos;
         }
 	}
