@@ -66,7 +66,7 @@ public class FightTests
             + "tap Hero; tap 700 900; frames 60; show Hero 0; "
             + "call TeamSelIcon gongjian; tap enmSoldier55; frames 45; show; "
             + "call TeamSelIcon toushiji; tap wall_dis_1; frames 30; call TeamSelIcon toushiji; tap wall_dis_1; frames 200; show wall_dis_1; "
-            + "call TeamSelIcon bubing; tap enmSoldier100; frames 2; show fly_tip_text(Clone) 0");     // one behind the fallen wall
+            + "call TeamSelIcon bubing; tap enmSoldier100; frames 2; show fly_tip_text(Clone) 0; show Camera");     // one behind the fallen wall
         Assert.Contains("rt_sd_name pos=(0, 0, 0) text=\"矛兵\"", output);
         Assert.Contains("  arrow pos=(5, 2, -15)", output);
         Assert.Equal(2, Regex.Matches(output, "Soldier160 pos=\\([^)]*\\)").Select(m => m.Value).Take(2).Distinct().Count());
@@ -74,10 +74,14 @@ public class FightTests
         Assert.Matches("bullet\\(Clone\\) pos=\\(-?[0-9.]+, [1-9]", output);                            // arrows in the air
         Assert.Contains("no object wall_dis_1", output);                                          // two stones felled it
         Assert.Single(Regex.Matches(output, "text=\"无法攻击,请先摧毁城墙!\""));                     // the first, not the second
+        Assert.Contains("Camera pos=(-62, 60, 0) <ShakeCamera>", output);                         // back in place after the shakes
         Assert.DoesNotContain("Error", output.Substring(output.IndexOf("[scene fightscenes loaded]")));
-        // a stone into the enemy's ranks: the blasted fall and die (up to three fly at the camera, and take longer)
-        var blast = Battle(5, "call TeamSelIcon toushiji; tap enmSoldier20; frames 450; show renshu_enm; show");
-        Assert.True(int.Parse(Regex.Match(blast, "renshu_enm pos=[^\n]*text=\"(\\d+)\"").Groups[1].Value) < 110);
+        // a stone into the enemy's ranks: the blasted fall and die (up to three fly at the camera, and take longer);
+        // the first wipes out the group of ten, and its last death shows the team kill
+        var blast = Battle(5, "call TeamSelIcon toushiji; tap enmSoldier106; frames 650; show BlueSpell; "
+            + "call TeamSelIcon toushiji; tap enmSoldier20; frames 450; show renshu_enm; show");
+        Assert.Contains("BlueSpell pos=", blast);
+        Assert.True(int.Parse(Regex.Match(blast, "renshu_enm pos=[^\n]*text=\"(\\d+)\"").Groups[1].Value) < 100);   // the ten and more
         Assert.True(Regex.Matches(blast, "\nenmSoldier\\d+ pos=\\([-\\d.]+, ([-\\d.]+)").Count(m => GridTests.F(m.Groups[1].Value) > 4) <= 3);
     }
 
