@@ -58,6 +58,10 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 		} else {
 			for (int i = 0; i < 5; i++) {
 				if (MainData.m_sdKindValue [i].sTagName == tempSel && bHas [i]) {
+					if (fCgIconCount > 0.0f) {
+						TeamSelIcon.transform.Find (sCgIconSel).GetComponent<Image> ().sprite = Resources.Load ("image/button_team_sel/" + sCgIconSel, typeof(Sprite)) as Sprite;
+					}
+					sCgIconSel = tempSel;
 					var spriteSel = Resources.Load ("image/button_team_sel/" + tempSel + "_down", typeof(Sprite)) as Sprite;
 					TeamSelIcon.transform.Find (tempSel).GetComponent<Image> ().sprite = spriteSel;
 					fCgIconCount = 0.5f;
@@ -394,14 +398,15 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 
 	//选中兵种按钮相关 兵种
 	float fCgIconCount=0;
+	string sCgIconSel = "";
 
 	void Update(){
 		if (fCgIconCount > 0.0f) {
 			fCgIconCount=fCgIconCount+Time.deltaTime;
 
 			if (fCgIconCount > 0.65f) {
-				var spriteDown = Resources.Load ("image/button_team_sel/" + tempSel, typeof(Sprite)) as Sprite;
-				TeamSelIcon.transform.Find (tempSel).GetComponent<Image> ().sprite = spriteDown;
+				var spriteDown = Resources.Load ("image/button_team_sel/" + sCgIconSel, typeof(Sprite)) as Sprite;
+				TeamSelIcon.transform.Find (sCgIconSel).GetComponent<Image> ().sprite = spriteDown;
 				fCgIconCount = 0.0f;
 			}
 		}
