@@ -58,6 +58,10 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 		} else {
 			for (int i = 0; i < 5; i++) {
 				if (MainData.m_sdKindValue [i].sTagName == tempSel && bHas [i]) {
+					if (fCgIconCount > 0.0f) {
+						TeamSelIcon.transform.Find (sCgIconSel).GetComponent<Image> ().sprite = Resources.Load ("image/button_team_sel/" + sCgIconSel, typeof(Sprite)) as Sprite;
+					}
+					sCgIconSel = tempSel;
 					var spriteSel = Resources.Load ("image/button_team_sel/" + tempSel + "_down", typeof(Sprite)) as Sprite;
 					TeamSelIcon.transform.Find (tempSel).GetComponent<Image> ().sprite = spriteSel;
 					fCgIconCount = 0.5f;
@@ -253,6 +257,10 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 
 			bool bExit = false;
 
+			if (iOldTsjSel > gTsj.Length - 1) {
+				iOldTsjSel = 0;
+			}
+
 			for (int i = 0; i < gTsj.Length; i++) {
 				if (i == iOldTsjSel) {
 					foreach (Transform child in gTsj [i].transform) {
@@ -261,7 +269,7 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 
 							op_soldier.gbToushijiSel = (GameObject)child.gameObject.transform.parent.gameObject;
 
-							int iGroupIndex = op_soldier.iTsjGroupFrom + iOldTsjSel;
+							int iGroupIndex = op_soldier.iTsjGroupFrom + int.Parse (gTsj [i].name.Split (new char[] { '_' })[1]);
 
 							op_soldier.sGroupState [iGroupIndex].bSel = true;
 
@@ -390,14 +398,15 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 
 	//选中兵种按钮相关 兵种
 	float fCgIconCount=0;
+	string sCgIconSel = "";
 
 	void Update(){
 		if (fCgIconCount > 0.0f) {
 			fCgIconCount=fCgIconCount+Time.deltaTime;
 
 			if (fCgIconCount > 0.65f) {
-				var spriteDown = Resources.Load ("image/button_team_sel/" + tempSel, typeof(Sprite)) as Sprite;
-				TeamSelIcon.transform.Find (tempSel).GetComponent<Image> ().sprite = spriteDown;
+				var spriteDown = Resources.Load ("image/button_team_sel/" + sCgIconSel, typeof(Sprite)) as Sprite;
+				TeamSelIcon.transform.Find (sCgIconSel).GetComponent<Image> ().sprite = spriteDown;
 				fCgIconCount = 0.0f;
 			}
 		}
