@@ -76,7 +76,6 @@ public class tech_1 : MonoBehaviour
                 if (!IsTouchedUI ()) {
 
                     timeHit = 0;
-                    timeHit = 0;
                     RaycastHit hit = new RaycastHit ();
 
                     if (Physics.Raycast (Camera.main.ScreenPointToRay (Input.mousePosition), out hit)) {

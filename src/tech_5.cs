@@ -80,7 +80,6 @@ public class tech_5 : MonoBehaviour
                 if (IsTouchedUI() == false)
                 {
                     timeHit = 0;
-                    timeHit = 0f;
                     int iMaskplaneback = LayerMask.GetMask("clonePlaneBack");
                     RaycastHit hit;
                     if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 100f, iMaskplaneback))

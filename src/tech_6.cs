@@ -89,8 +89,6 @@ public class tech_6 : MonoBehaviour {
                     {
                         timeHit = 0;
 
-                        timeHit = 0;
-
                         float ff = Main.fSub;
 
 
