@@ -111,9 +111,9 @@ public class tech_1 : MonoBehaviour
                 if (iFindselGrid != -1) {
 
                     int iSpRota = 15;
-                    m_fRotateCount [(int)iFindselGrid] += iSpRota;
+                    m_fRotateCount [iFindselGrid] += iSpRota;
 
-                    if (m_fRotateCount [(int)iFindselGrid] > 105) {
+                    if (m_fRotateCount [iFindselGrid] > 105) {
 
                         m_iKindStop = 5;
 
