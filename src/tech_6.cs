@@ -89,8 +89,6 @@ public class tech_6 : MonoBehaviour {
                     {
                         timeHit = 0;
 
-                        float ff = Main.fSub;
-
 
 
                         RaycastHit hit;
@@ -147,8 +145,6 @@ public class tech_6 : MonoBehaviour {
                     int iRo = 15;
                     m_fRotateCount[m_iFindselGrid] += iRo;
 
-                    float rr = m_fRotateCount[m_iFindselGrid];
-
                     if (m_fRotateCount[m_iFindselGrid] > 90 + 15)
                     {
                         m_iKindStop = 5;
@@ -195,7 +191,6 @@ public class tech_6 : MonoBehaviour {
 
                         if (m_iFindselGrid == 1)
                         {
-                            GameObject gA = grid_group.transform.Find("GridMod_" + m_iFindselGrid.ToString()).gameObject;
                             GameObject.Find("click_tip").GetComponent<RectTransform>().localPosition = new UnityEngine.Vector2(82.7f, -29.2f);
 
                         }
