@@ -121,13 +121,13 @@ public class tech_5 : MonoBehaviour
                     if (m_fRotateCount[m_iFindselGrid] > 105)
                     {
                         m_iKindStop = 5;
-                        GameObject group = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
-                        group.transform.Rotate(new Vector3(0, 0, 90 - 75));
+                        GameObject gbCell = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
+                        gbCell.transform.Rotate(new Vector3(0, 0, 90 - 75));
 
-                        group.transform.localScale = new Vector3(1, 1, 1);
+                        gbCell.transform.localScale = new Vector3(1, 1, 1);
 
 
-                        print("gb.transform.localRotation.ToEuler().z " + group.transform.rotation);
+                        print("gb.transform.localRotation.ToEuler().z " + gbCell.transform.rotation);
                         {
                             GameObject gbLine = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
                             int iCt11 = 0;
@@ -192,10 +192,10 @@ public class tech_5 : MonoBehaviour
                     }
                     else
                     {
-                        GameObject group = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
+                        GameObject gbCell = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
 
-                        group.transform.localScale = new Vector3(fScaleCount, fScaleCount, fScaleCount);
-                        group.transform.Rotate(new Vector3(0, 0, -iRotateTStep));
+                        gbCell.transform.localScale = new Vector3(fScaleCount, fScaleCount, fScaleCount);
+                        gbCell.transform.Rotate(new Vector3(0, 0, -iRotateTStep));
                         if (iScalStep == 0)
                         {
                             if (fScaleCount > 0.2f)
