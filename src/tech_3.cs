@@ -232,10 +232,10 @@ public class tech_3 : MonoBehaviour
                 vTo.Normalize();
                 vTo.y = 0;
                 gbMainActor.transform.forward = vTo;
-                float dt = Vector3.Distance(gbMainActor.transform.localPosition, vTempTarget);
-                if (dt < 0.5f)
+                float fdis = Vector3.Distance(gbMainActor.transform.localPosition, vTempTarget);
+                if (fdis < 0.5f)
                 {
-                    print("arive " + dt);
+                    print("arive " + fdis);
                     gbShowOk.GetComponent<RectTransform>().localPosition = new Vector2(38, -432);
                     iShowOkStep = 0;
                     i_move_step = 2;

@@ -249,10 +249,10 @@ public class tech_5 : MonoBehaviour
                 vTo.Normalize();
                 vTo.y = 0;
                 gbMainActor.transform.forward = vTo;
-                float dt = Vector3.Distance(gbMainActor.transform.localPosition, vTempTarget);
-                if (dt < 0.5f)
+                float fdis = Vector3.Distance(gbMainActor.transform.localPosition, vTempTarget);
+                if (fdis < 0.5f)
                 {
-                    print("arive " + dt);
+                    print("arive " + fdis);
                     i_At++;
                     if (bt_click.m_AudioSource.isPlaying == false)
                     {
