@@ -55,9 +55,9 @@ public class bt_click : MonoBehaviour
         GameObject.Find ("pic_0").transform.position = new Vector3 (20000, 0, 0);
 
         GameObject go = GameObject.Find ("tech_1");
-        var temp = go.transform.position;
-        temp.x = 0;
-        go.transform.position = temp; 
+        var pos = go.transform.position;
+        pos.x = 0;
+        go.transform.position = pos; 
         GameObject.Find ("CubeMan").transform.position = new Vector3 (20000, 1, 0);
 
 
@@ -77,9 +77,9 @@ public class bt_click : MonoBehaviour
 
 
         GameObject go = GameObject.Find ("grid_group_1");
-        var temp = go.transform.position;
-        temp.x = 3.51f;
-        go.transform.position = temp;
+        var pos = go.transform.position;
+        pos.x = 3.51f;
+        go.transform.position = pos;
 
         GameObject  gA = GameObject.Find ("grid_group_1").transform.Find ("GridMod_0").gameObject;
 
@@ -100,9 +100,9 @@ public class bt_click : MonoBehaviour
 
 
         GameObject go = GameObject.Find ("grid_group_2");
-        var temp = go.transform.position;
-        temp.x = 542.2f;
-        go.transform.position = temp;
+        var pos = go.transform.position;
+        pos.x = 542.2f;
+        go.transform.position = pos;
 
         GameObject  gA = go.transform.Find ("GridMod_0").gameObject;
 
