@@ -174,9 +174,9 @@ public class tech_6 : MonoBehaviour {
 
                                     Vector2 vC2 = new UnityEngine.Vector2(vC.x, vC.z);
 
-                                    float fAngle = Vector2.Dot(vA, vC2);
+                                    float fDot = Vector2.Dot(vA, vC2);
 
-                                    if(Mathf.Abs(fAngle)> 0.8)
+                                    if(Mathf.Abs(fDot)> 0.8)
                                     {
                                         GameObject.Find("click_tip").GetComponent<RectTransform>().localPosition = new UnityEngine.Vector2(82.7f, -29.2f);
                                     }
