@@ -36,8 +36,8 @@ public class tech_5 : MonoBehaviour
         gbShowOk.GetComponent<RectTransform>().localPosition = new Vector2(20000, 1);
         gbtech_5.transform.Find("click_tip").GetComponent<RectTransform>().localPosition = new Vector2(-201.21f, -29.2f);
         gbMainActor = GameObject.Find("CubeMan");
-        GameObject gb2 = grid_group.transform.Find("GridMod_0").gameObject;
-        gbMainActor.transform.position = gb2.transform.position;
+        GameObject gbStartCell = grid_group.transform.Find("GridMod_0").gameObject;
+        gbMainActor.transform.position = gbStartCell.transform.position;
         i_MoveTo = -1;
         i_At = 0;
         i_move_step = 0;
