@@ -130,7 +130,7 @@ public class tech_5 : MonoBehaviour
                         print("gb.transform.localRotation.ToEuler().z " + gbCell.transform.rotation);
                         {
                             GameObject gbLine = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
-                            int iCt11 = 0;
+                            int iCtOnWay = 0;
                             foreach (Transform go1 in gbLine.transform)
                             {
                                 if (go1.name == "Cube")
@@ -142,11 +142,11 @@ public class tech_5 : MonoBehaviour
                                     print("  fdt " + fdt);
                                     if (fdt > 0.8)
                                     {
-                                        iCt11++;
+                                        iCtOnWay++;
                                     }
                                     if (fdt == 0)
                                     {
-                                        iCt11++;
+                                        iCtOnWay++;
                                     }
                                     if (Mathf.Abs(fdt) > 0.8 && m_iFindselGrid == 0)
                                     {
@@ -156,7 +156,7 @@ public class tech_5 : MonoBehaviour
                             }
                             if (m_iFindselGrid == 4)
                             {
-                                if (iCt11 == 2)
+                                if (iCtOnWay == 2)
                                 {
                                     gbtech_5.transform.Find("click_tip").GetComponent<RectTransform>().localPosition = new Vector2(231.8f,  241.1f);
                                 }
