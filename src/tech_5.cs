@@ -36,8 +36,8 @@ public class tech_5 : MonoBehaviour
         gbShowOk.GetComponent<RectTransform>().localPosition = new Vector2(20000, 1);
         gbtech_5.transform.Find("click_tip").GetComponent<RectTransform>().localPosition = new Vector2(-201.21f, -29.2f);
         gbMainActor = GameObject.Find("CubeMan");
-        GameObject gb2 = grid_group.transform.Find("GridMod_0").gameObject;
-        gbMainActor.transform.position = gb2.transform.position;
+        GameObject gbStartCell = grid_group.transform.Find("GridMod_0").gameObject;
+        gbMainActor.transform.position = gbStartCell.transform.position;
         i_MoveTo = -1;
         i_At = 0;
         i_move_step = 0;
@@ -80,7 +80,6 @@ public class tech_5 : MonoBehaviour
                 if (IsTouchedUI() == false)
                 {
                     timeHit = 0;
-                    timeHit = 0f;
                     int iMaskplaneback = LayerMask.GetMask("clonePlaneBack");
                     RaycastHit hit;
                     if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, 100f, iMaskplaneback))
@@ -122,16 +121,16 @@ public class tech_5 : MonoBehaviour
                     if (m_fRotateCount[m_iFindselGrid] > 105)
                     {
                         m_iKindStop = 5;
-                        GameObject group = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
-                        group.transform.Rotate(new Vector3(0, 0, 90 - 75));
+                        GameObject gbCell = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
+                        gbCell.transform.Rotate(new Vector3(0, 0, 90 - 75));
 
-                        group.transform.localScale = new Vector3(1, 1, 1);
+                        gbCell.transform.localScale = new Vector3(1, 1, 1);
 
 
-                        print("gb.transform.localRotation.ToEuler().z " + group.transform.rotation);
+                        print("gb.transform.localRotation.ToEuler().z " + gbCell.transform.rotation);
                         {
                             GameObject gbLine = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
-                            int iCt11 = 0;
+                            int iCtOnWay = 0;
                             foreach (Transform go1 in gbLine.transform)
                             {
                                 if (go1.name == "Cube")
@@ -143,11 +142,11 @@ public class tech_5 : MonoBehaviour
                                     print("  fdt " + fdt);
                                     if (fdt > 0.8)
                                     {
-                                        iCt11++;
+                                        iCtOnWay++;
                                     }
                                     if (fdt == 0)
                                     {
-                                        iCt11++;
+                                        iCtOnWay++;
                                     }
                                     if (Mathf.Abs(fdt) > 0.8 && m_iFindselGrid == 0)
                                     {
@@ -157,7 +156,7 @@ public class tech_5 : MonoBehaviour
                             }
                             if (m_iFindselGrid == 4)
                             {
-                                if (iCt11 == 2)
+                                if (iCtOnWay == 2)
                                 {
                                     gbtech_5.transform.Find("click_tip").GetComponent<RectTransform>().localPosition = new Vector2(231.8f,  241.1f);
                                 }
@@ -193,10 +192,10 @@ public class tech_5 : MonoBehaviour
                     }
                     else
                     {
-                        GameObject group = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
+                        GameObject gbCell = grid_group.transform.Find("GridMod_" + m_iFindselGrid).gameObject;
 
-                        group.transform.localScale = new Vector3(fScaleCount, fScaleCount, fScaleCount);
-                        group.transform.Rotate(new Vector3(0, 0, -iRotateTStep));
+                        gbCell.transform.localScale = new Vector3(fScaleCount, fScaleCount, fScaleCount);
+                        gbCell.transform.Rotate(new Vector3(0, 0, -iRotateTStep));
                         if (iScalStep == 0)
                         {
                             if (fScaleCount > 0.2f)
@@ -250,10 +249,10 @@ public class tech_5 : MonoBehaviour
                 vTo.Normalize();
                 vTo.y = 0;
                 gbMainActor.transform.forward = vTo;
-                float dt = Vector3.Distance(gbMainActor.transform.localPosition, vTempTarget);
-                if (dt < 0.5f)
+                float fdis = Vector3.Distance(gbMainActor.transform.localPosition, vTempTarget);
+                if (fdis < 0.5f)
                 {
-                    print("arive " + dt);
+                    print("arive " + fdis);
                     i_At++;
                     if (bt_click.m_AudioSource.isPlaying == false)
                     {

@@ -89,10 +89,6 @@ public class tech_6 : MonoBehaviour {
                     {
                         timeHit = 0;
 
-                        timeHit = 0;
-
-                        float ff = Main.fSub;
-
 
 
                         RaycastHit hit;
@@ -149,8 +145,6 @@ public class tech_6 : MonoBehaviour {
                     int iRo = 15;
                     m_fRotateCount[m_iFindselGrid] += iRo;
 
-                    float rr = m_fRotateCount[m_iFindselGrid];
-
                     if (m_fRotateCount[m_iFindselGrid] > 90 + 15)
                     {
                         m_iKindStop = 5;
@@ -180,9 +174,9 @@ public class tech_6 : MonoBehaviour {
 
                                     Vector2 vC2 = new UnityEngine.Vector2(vC.x, vC.z);
 
-                                    float fAngle = Vector2.Dot(vA, vC2);
+                                    float fDot = Vector2.Dot(vA, vC2);
 
-                                    if(Mathf.Abs(fAngle)> 0.8)
+                                    if(Mathf.Abs(fDot)> 0.8)
                                     {
                                         GameObject.Find("click_tip").GetComponent<RectTransform>().localPosition = new UnityEngine.Vector2(82.7f, -29.2f);
                                     }
@@ -197,7 +191,6 @@ public class tech_6 : MonoBehaviour {
 
                         if (m_iFindselGrid == 1)
                         {
-                            GameObject gA = grid_group.transform.Find("GridMod_" + m_iFindselGrid.ToString()).gameObject;
                             GameObject.Find("click_tip").GetComponent<RectTransform>().localPosition = new UnityEngine.Vector2(82.7f, -29.2f);
 
                         }
