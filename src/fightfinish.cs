@@ -122,12 +122,12 @@ public class fightfinish : MonoBehaviour  {
 					GroupAudio.m_AudioSource.Stop();
 				}
 				iHpOld = 0;
-				int iLvGap,help1,help2,help3;
+				int iLvGap,iLvCoins,iKillCoins,iLvAdd;
 				if (MainData.iLeveEnm<MainData.iLeve)
 				{
 					iLvGap = MainData.iLeve - MainData.iLeveEnm;
-					help1 = (MainData.iLeveEnm - MainData.iLeve)*700 ;
-					help2 = 0;
+					iLvCoins = (MainData.iLeveEnm - MainData.iLeve)*700 ;
+					iKillCoins = 0;
 
 					newHpValue = MainData.iLeveEnm /iLvGap *2;
 					 if (newHpValue <2)
@@ -141,19 +141,19 @@ public class fightfinish : MonoBehaviour  {
 				}
 				else
 				{
-					int help4 = (MainData.m_iMaxenmSdOld - MainData.m_iMaxenmSd)-  (MainData.m_iMaxSdOld - MainData.m_iMaxSd);
+					int iKillGap = (MainData.m_iMaxenmSdOld - MainData.m_iMaxenmSd)-  (MainData.m_iMaxSdOld - MainData.m_iMaxSd);
 					if (MainData.iCityOldState == 1)
 					{
-						help1 = (MainData.iLeveEnm - MainData.iLeve)*600 ;
-						help2 = (1000+help4)/ 10;
+						iLvCoins = (MainData.iLeveEnm - MainData.iLeve)*600 ;
+						iKillCoins = (1000+iKillGap)/ 10;
 
-						help3 = (MainData.iLeveEnm - MainData.iLeve)*4;
-						iLvGap = (100+help4) /10 ;
+						iLvAdd = (MainData.iLeveEnm - MainData.iLeve)*4;
+						iLvGap = (100+iKillGap) /10 ;
 						if (iLvGap <0)
 						{
 							iLvGap =0;
 						}
-						newHpValue = MainData.iLeveEnm *4 + help3 + iLvGap;
+						newHpValue = MainData.iLeveEnm *4 + iLvAdd + iLvGap;
 						if (newHpValue <5)
 						{
 							newHpValue= 5;
@@ -161,20 +161,20 @@ public class fightfinish : MonoBehaviour  {
 						}
 						jiacheng.transform.Find("base").GetComponent<Text>().text = "基础经验: "+(MainData.iLeveEnm*6).ToString();
 						jiacheng.transform.Find("killenm").GetComponent<Text>().text ="杀敌加成: "+iLvGap.ToString();
-						jiacheng.transform.Find("level").GetComponent<Text>().text = "等级加成: "+help3.ToString() ;
+						jiacheng.transform.Find("level").GetComponent<Text>().text = "等级加成: "+iLvAdd.ToString() ;
 					}
 					else
 					{
-						help1 = (MainData.iLeveEnm - MainData.iLeve)*600 ;
-						help2 = (1000+help4)/ 5;
+						iLvCoins = (MainData.iLeveEnm - MainData.iLeve)*600 ;
+						iKillCoins = (1000+iKillGap)/ 5;
 
-						help3 = (MainData.iLeveEnm - MainData.iLeve)*10;
-						iLvGap = (100+help4) /5 ;
+						iLvAdd = (MainData.iLeveEnm - MainData.iLeve)*10;
+						iLvGap = (100+iKillGap) /5 ;
 						if (iLvGap <0)
 						{
 							iLvGap =0;
 						}
-						newHpValue = MainData.iLeveEnm * 9+ help3 + iLvGap;
+						newHpValue = MainData.iLeveEnm * 9+ iLvAdd + iLvGap;
 						if (newHpValue <5)
 						{
 							newHpValue= 5;
@@ -182,7 +182,7 @@ public class fightfinish : MonoBehaviour  {
 						}
 						jiacheng.transform.Find("base").GetComponent<Text>().text = "基础经验: "+(MainData.iLeveEnm*10).ToString();
 						jiacheng.transform.Find("killenm").GetComponent<Text>().text ="杀敌加成: "+iLvGap.ToString();
-						jiacheng.transform.Find("level").GetComponent<Text>().text = "等级加成: "+help3.ToString() ;
+						jiacheng.transform.Find("level").GetComponent<Text>().text = "等级加成: "+iLvAdd.ToString() ;
 					}
 				}
 				if (newHpValue.ToString().Length == 1)
@@ -211,7 +211,7 @@ public class fightfinish : MonoBehaviour  {
 						win_infor_ext.transform.Find("hp_icon").Find("hp_value").GetComponent<Text>().text = ct+"";
 
                      }, iHpOld, newHpValue, newHpValue.ToString().Length/2));  //动画持续时间
-				 iNewCoins = MainData.iLeveEnm* 500+help1+ help2;
+				 iNewCoins = MainData.iLeveEnm* 500+iLvCoins+ iKillCoins;
 				 if(iNewCoins< 100)
 				 {
 					 iNewCoins = 100;
@@ -284,10 +284,10 @@ public class fightfinish : MonoBehaviour  {
 		}
 		 result_bg.GetComponent<Image> ().sprite = m_sp; 
 		 MainData.sState = "finishfight";
-		 int help = 0;
+		 int iSdSum = 0;
 		 for (int i=0; i<5; i++)
 		 {
-			 help = help + MainData.m_sSoldierKind[i].iCount;
+			 iSdSum = iSdSum + MainData.m_sSoldierKind[i].iCount;
 		 }
 		player.transform.Find("play_txt_0").GetComponent<Text>().text =MainData.m_iMaxSdOld.ToString();
         player.transform.Find("play_txt_1").GetComponent<Text>().text =(MainData.m_iMaxSdOld-MainData.m_iMaxSd).ToString();
@@ -453,12 +453,12 @@ public class fightfinish : MonoBehaviour  {
 					GroupAudio.m_AudioSource.Stop();
 				}
 				iHpOld = 0;
-				int iLvGap,help1,help2,help3;
+				int iLvGap,iLvCoins,iKillCoins,iLvAdd;
 				if (MainData.iLeveEnm<MainData.iLeve)
 				{
 					iLvGap = MainData.iLeve - MainData.iLeveEnm;
-					help1 = (MainData.iLeveEnm - MainData.iLeve)/ 10 ;
-					help2 = 0;
+					iLvCoins = (MainData.iLeveEnm - MainData.iLeve)/ 10 ;
+					iKillCoins = 0;
 
 					newHpValue = MainData.iLeveEnm /iLvGap /5;
 					 if (newHpValue <2)
@@ -472,19 +472,19 @@ public class fightfinish : MonoBehaviour  {
 				}
 				else
 				{
-					int help4 = (MainData.m_iMaxenmSdOld - MainData.m_iMaxenmSd)-  (MainData.m_iMaxSdOld - MainData.m_iMaxSd);
+					int iKillGap = (MainData.m_iMaxenmSdOld - MainData.m_iMaxenmSd)-  (MainData.m_iMaxSdOld - MainData.m_iMaxSd);
 					if (MainData.iCityOldState == 1)
 					{
-						help1 = (MainData.iLeveEnm - MainData.iLeve)*5 ;
-						help2 = (1000+help4)/ 100;
+						iLvCoins = (MainData.iLeveEnm - MainData.iLeve)*5 ;
+						iKillCoins = (1000+iKillGap)/ 100;
 
-						help3 = (MainData.iLeveEnm - MainData.iLeve)/2;
-						iLvGap = (100+help4) /100 ;
+						iLvAdd = (MainData.iLeveEnm - MainData.iLeve)/2;
+						iLvGap = (100+iKillGap) /100 ;
 						if (iLvGap <0)
 						{
 							iLvGap =0;
 						}
-						newHpValue = MainData.iLeveEnm  + help3 + iLvGap;
+						newHpValue = MainData.iLeveEnm  + iLvAdd + iLvGap;
 						if (newHpValue <2)
 						{
 							newHpValue= 2;
@@ -492,20 +492,20 @@ public class fightfinish : MonoBehaviour  {
 						}
 						jiacheng.transform.Find("base").GetComponent<Text>().text = "基础经验: "+(MainData.iLeveEnm/5).ToString();
 						jiacheng.transform.Find("killenm").GetComponent<Text>().text ="杀敌加成: "+iLvGap.ToString();
-						jiacheng.transform.Find("level").GetComponent<Text>().text = "等级加成: "+help3.ToString() ;
+						jiacheng.transform.Find("level").GetComponent<Text>().text = "等级加成: "+iLvAdd.ToString() ;
 					}
 					else
 					{
-						help1 = (MainData.iLeveEnm - MainData.iLeve)*20 ;
-						help2 = (1000+help4)/ 50;
+						iLvCoins = (MainData.iLeveEnm - MainData.iLeve)*20 ;
+						iKillCoins = (1000+iKillGap)/ 50;
 
-						help3 = (MainData.iLeveEnm - MainData.iLeve)/5;
-						iLvGap = (100+help4) /50 ;
+						iLvAdd = (MainData.iLeveEnm - MainData.iLeve)/5;
+						iLvGap = (100+iKillGap) /50 ;
 						if (iLvGap <0)
 						{
 							iLvGap =0;
 						}
-						newHpValue = MainData.iLeveEnm + help3 + iLvGap;
+						newHpValue = MainData.iLeveEnm + iLvAdd + iLvGap;
 						if (newHpValue <5)
 						{
 							newHpValue= 5;
@@ -513,7 +513,7 @@ public class fightfinish : MonoBehaviour  {
 						}
 						jiacheng.transform.Find("base").GetComponent<Text>().text = "基础经验: "+(MainData.iLeveEnm/2).ToString();
 						jiacheng.transform.Find("killenm").GetComponent<Text>().text ="杀敌加成: "+iLvGap.ToString();
-						jiacheng.transform.Find("level").GetComponent<Text>().text = "等级加成: "+help3.ToString() ;
+						jiacheng.transform.Find("level").GetComponent<Text>().text = "等级加成: "+iLvAdd.ToString() ;
 					}
 				}
 				if (newHpValue.ToString().Length == 1)
@@ -539,7 +539,7 @@ public class fightfinish : MonoBehaviour  {
 						win_infor_ext.transform.Find("hp_icon").Find("hp_value").GetComponent<Text>().text = ki+"";
 
                      }, iHpOld, newHpValue, newHpValue.ToString().Length));  //动画持续时间
-				 iNewCoins = MainData.iLeveEnm* 5+help1+ help2;
+				 iNewCoins = MainData.iLeveEnm* 5+iLvCoins+ iKillCoins;
 				 if(iNewCoins< 10)
 				 {
 					 iNewCoins = 10;
