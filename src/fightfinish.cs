@@ -121,7 +121,6 @@ public class fightfinish : MonoBehaviour  {
 				if (GroupAudio.m_AudioSource) {
 					GroupAudio.m_AudioSource.Stop();
 				}
-				iHpOld = 0;
 				int iLvGap,iLvCoins,iKillCoins,iLvAdd;
 				if (MainData.iLeveEnm<MainData.iLeve)
 				{
@@ -452,7 +451,6 @@ public class fightfinish : MonoBehaviour  {
 				if (GroupAudio.m_AudioSource) {
 					GroupAudio.m_AudioSource.Stop();
 				}
-				iHpOld = 0;
 				int iLvGap,iLvCoins,iKillCoins,iLvAdd;
 				if (MainData.iLeveEnm<MainData.iLeve)
 				{
