@@ -91,18 +91,14 @@ public class FlyCoinsJL : MonoBehaviour
                 bStartFly = false;
                 istep = 0;
                 scaleADGUiEffect.coin_top.SendMessage("StartEffect");
-                int ifF=ifrom;
-                int ifT=ito;
                 mScoreSequence = DOTween.Sequence();
                 mScoreSequence.Append(DOTween.To(value =>
                 {
-                    // Each tween update floors the value, so 12.7 shows as 12; ifF and ifT are
-                    // copies of ifrom and ito taken at arrival.
+                    // Each tween update floors the value, so 12.7 shows as 12; it runs from
+                    // ifrom to ito as they stand at arrival.
                     var number = Math.Floor(value);
                     renshu.GetComponent<Text>().text = number + "";
-                },ifF,ifT,2f));
-
-                ifF=ifT;
+                },ifrom,ito,2f));
 
                 rt.position = new Vector2(10000, rt.position.y);
                 istep = 100;
@@ -128,16 +124,15 @@ public class FlyCoinsJL : MonoBehaviour
             scrt = renshu.GetComponent<RectTransform>();
             RectTransform rt = GetComponent<RectTransform>();
             offset = new Vector2(50, -9);
-            Vector2 vFSc = vFrom;
             text_num.GetComponent<Text>().text = fValue.ToString();
             // The start position is set in parent space, while the flight works in world
             // positions.
-            rt.localPosition = vFSc;
+            rt.localPosition = vFrom;
             text_num.GetComponent<Text>().fontSize = 80;
             iMoveStep = 10;
             //小范围波动开始
             Vector2 vDt=new Vector2(UnityEngine.Random.Range(-1f,1f),UnityEngine.Random.Range(-1f,1f));
-            vDesc_0=vFSc+vDt*0.1f;
+            vDesc_0=vFrom+vDt*0.1f;
             istep = 20;
         }
 

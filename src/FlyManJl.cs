@@ -89,8 +89,6 @@ public class FlyManJl : MonoBehaviour
                 int iCoinsNumShowt=MainData.iCoinsNumShow;
 
 				
-				int ifF=ifrom;
-				int ifT=ito;
 				// The tween floors each value before writing it, so 7.9 shows as 7, and it keeps
 				// running after the item moves away.
 				mScoreSequence = DOTween.Sequence();
@@ -98,8 +96,7 @@ public class FlyManJl : MonoBehaviour
                 {
                     var number = Math.Floor(value);
                     renshu.GetComponent<Text>().text = number + "";
-                },ifF,ifT,2f));
-				ifF=ifT;
+                },ifrom,ito,2f));
 
                 m_AudioSource.clip = (AudioClip)Resources.Load("audio/tip_6", typeof(AudioClip));
                 m_AudioSource.Play();
@@ -121,15 +118,14 @@ public class FlyManJl : MonoBehaviour
             scrt = renshu.GetComponent<RectTransform>();
             RectTransform rt = GetComponent<RectTransform>();
             offset = new Vector2(50, -9);
-            Vector2 vFSc = vFrom;
             text_num.GetComponent<Text>().text = fValue.ToString();
             // The start position is in parent space, while the flight uses world positions.
-            rt.localPosition = vFSc;
+            rt.localPosition = vFrom;
             text_num.GetComponent<Text>().fontSize = 80;
             iMoveStep = 10;
             //小范围波动开始
             Vector2 vDt=new Vector2(UnityEngine.Random.Range(-1f,1f),UnityEngine.Random.Range(-1f,1f));
-            vDesc_0=vFSc+vDt*0.1f;
+            vDesc_0=vFrom+vDt*0.1f;
             int iOiSel=UnityEngine.Random.Range(9,12);//種類
             
             // Calls StartEffect on every component of this object that defines it.
