@@ -143,13 +143,13 @@ public class SpinWheel : MonoBehaviour
 
         anglePerItem = 360 / prize.Count; //Each prize takes up 360 / total number of prizes
 		print ("aa");
-		icon_start = (GameObject)GameObject.Find ("icon_start");
-		product = (GameObject)GameObject.Find ("product");
-		mask_black = (GameObject)GameObject.Find ("mask_black");
-		next_step = (GameObject)GameObject.Find ("next_step");
+		icon_start = GameObject.Find ("icon_start");
+		product = GameObject.Find ("product");
+		mask_black = GameObject.Find ("mask_black");
+		next_step = GameObject.Find ("next_step");
 		mask_black.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2 (20000.0f, -592);
 
-		InputField_cityName = (GameObject)GameObject.Find ("InputField_cityName");
+		InputField_cityName = GameObject.Find ("InputField_cityName");
     }
 
 	public void nextStep(){

@@ -50,7 +50,7 @@ public class scaleADGUiEffect_grid : UnityEngine.MonoBehaviour
 			UnityEngine.Sprite spriteEngineer1 = UnityEngine.Resources.Load("image/jl_rand/bg_icon_" + MainData.m_sSoldierKind[rand_i].sTagName, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
 			trans_yzp.Find("sd_icon").GetComponent<UnityEngine.UI.Image>().sprite = spriteEngineer1;
 			transform.parent.Find("jiangli").GetComponent<UnityEngine.UI.Text>().text = "恭喜获得随机士兵:" + MainData.m_sSoldierKind[rand_i].sKindName + " " + iYZPSdNum.ToString() + " 名";
-			UnityEngine.GameObject cubeexplode = UnityEngine.Object.Instantiate(gbtp) as UnityEngine.GameObject;
+			UnityEngine.GameObject cubeexplode = UnityEngine.Object.Instantiate(gbtp);
 			cubeexplode.transform.SetParent(TouchManager.Canvas.transform);
 			cubeexplode.GetComponent<UnityEngine.UI.Image>().sprite = spriteEngineer1;
 			FlyManJl zzz = cubeexplode.GetComponent<FlyManJl>();
@@ -84,7 +84,7 @@ public class scaleADGUiEffect_grid : UnityEngine.MonoBehaviour
 			jsonGlb.jsonTemp.sGlbData[0].numCoins += fightfinish.iNewCoins*2;
 			Main.donotdes.SendMessage("SaveDatabq_sd");
 			transform.parent.Find("jiangli").GetComponent<UnityEngine.UI.Text>().text = "恭喜获得金币: " + (fightfinish.iNewCoins * 3).ToString();
-			UnityEngine.GameObject cubeexplode = UnityEngine.Object.Instantiate(fly_coins_text) as UnityEngine.GameObject;
+			UnityEngine.GameObject cubeexplode = UnityEngine.Object.Instantiate(fly_coins_text);
 			cubeexplode.transform.SetParent(op_soldier.canvas_0.transform);
 			FlyCoinsJL zzz1 = cubeexplode.GetComponent<FlyCoinsJL>();
 			zzz1.vFrom = from_start.GetComponent<UnityEngine.RectTransform>().anchoredPosition;

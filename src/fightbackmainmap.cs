@@ -44,7 +44,7 @@ public class fightbackmainmap : MonoBehaviour {
 		m_AudioSource.loop = true;
 		
 		MainData.sState = "startfight";
-		GameObject m_flyText = (GameObject)Instantiate(op_soldier.fly_tip_text);
+		GameObject m_flyText = Instantiate(op_soldier.fly_tip_text);
 		m_flyText.transform.SetParent(op_soldier.canvas_0.transform);
 		m_flyText.GetComponent<RectTransform>().localScale = new Vector3(1 , 1 , 1);
 		m_flyText.GetComponent<RectTransform>().anchoredPosition = new Vector3(27 , 0 , 0);
