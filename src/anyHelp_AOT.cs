@@ -35,11 +35,11 @@ public class scaleADGUiEffect_grid : UnityEngine.MonoBehaviour
 			int i = 0;
 			foreach (UnityEngine.Transform trans in scaleADGUiEffect_grid.man_top.transform)
 			{
-				UnityEngine.GameObject playerEngineer = trans.gameObject;
-				UnityEngine.Sprite spriteEngineer = UnityEngine.Resources.Load("image/jl_rand/bg_icon_" + MainData.m_sSoldierKind[i].sTagName, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
-				playerEngineer.transform.Find("sd_icon").GetComponent<UnityEngine.UI.Image>().sprite = spriteEngineer;
-				playerEngineer.transform.Find("sdName").GetComponent<UnityEngine.UI.Text>().text = MainData.m_sSoldierKind[i].sKindName;
-				playerEngineer.transform.Find("sd_num").GetComponent<UnityEngine.UI.Text>().text = MainData.m_sSoldierKind[i].iCount.ToString();
+				UnityEngine.GameObject jlItem = trans.gameObject;
+				UnityEngine.Sprite spriteKind = UnityEngine.Resources.Load("image/jl_rand/bg_icon_" + MainData.m_sSoldierKind[i].sTagName, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
+				jlItem.transform.Find("sd_icon").GetComponent<UnityEngine.UI.Image>().sprite = spriteKind;
+				jlItem.transform.Find("sdName").GetComponent<UnityEngine.UI.Text>().text = MainData.m_sSoldierKind[i].sKindName;
+				jlItem.transform.Find("sd_num").GetComponent<UnityEngine.UI.Text>().text = MainData.m_sSoldierKind[i].iCount.ToString();
 				i++;
 			}
 			int iYZPSdNum = 100;
@@ -47,20 +47,20 @@ public class scaleADGUiEffect_grid : UnityEngine.MonoBehaviour
 			UnityEngine.Transform trans_yzp = scaleADGUiEffect_grid.man_top.transform.Find("jl_" + rand_i);
 			scaleADGUiEffect_grid.coin_top.GetComponent<UnityEngine.RectTransform>().localPosition = new UnityEngine.Vector3(10000, 0, 0);
 			trans_yzp.Find("sd_num").GetComponent<UnityEngine.UI.Text>().text = MainData.m_sSoldierKind[rand_i].iCount.ToString();
-			UnityEngine.Sprite spriteEngineer1 = UnityEngine.Resources.Load("image/jl_rand/bg_icon_" + MainData.m_sSoldierKind[rand_i].sTagName, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
-			trans_yzp.Find("sd_icon").GetComponent<UnityEngine.UI.Image>().sprite = spriteEngineer1;
+			UnityEngine.Sprite spriteGiven = UnityEngine.Resources.Load("image/jl_rand/bg_icon_" + MainData.m_sSoldierKind[rand_i].sTagName, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
+			trans_yzp.Find("sd_icon").GetComponent<UnityEngine.UI.Image>().sprite = spriteGiven;
 			transform.parent.Find("jiangli").GetComponent<UnityEngine.UI.Text>().text = "恭喜获得随机士兵:" + MainData.m_sSoldierKind[rand_i].sKindName + " " + iYZPSdNum.ToString() + " 名";
-			UnityEngine.GameObject cubeexplode = UnityEngine.Object.Instantiate(gbtp);
-			cubeexplode.transform.SetParent(TouchManager.Canvas.transform);
-			cubeexplode.GetComponent<UnityEngine.UI.Image>().sprite = spriteEngineer1;
-			FlyManJl zzz = cubeexplode.GetComponent<FlyManJl>();
-			zzz.vFrom = from_start.GetComponent<UnityEngine.RectTransform>().anchoredPosition;
-			zzz.fValue = iYZPSdNum;
-			zzz.istep = 0;
-			zzz.ifrom = MainData.m_sSoldierKind[rand_i].iCount;
+			UnityEngine.GameObject flyText = UnityEngine.Object.Instantiate(gbtp);
+			flyText.transform.SetParent(TouchManager.Canvas.transform);
+			flyText.GetComponent<UnityEngine.UI.Image>().sprite = spriteGiven;
+			FlyManJl flyMan = flyText.GetComponent<FlyManJl>();
+			flyMan.vFrom = from_start.GetComponent<UnityEngine.RectTransform>().anchoredPosition;
+			flyMan.fValue = iYZPSdNum;
+			flyMan.istep = 0;
+			flyMan.ifrom = MainData.m_sSoldierKind[rand_i].iCount;
 			MainData.m_sSoldierKind[rand_i].iCount += iYZPSdNum;
-			zzz.ito = MainData.m_sSoldierKind[rand_i].iCount;
-			zzz.renshu = trans_yzp.Find("sd_num").gameObject;
+			flyMan.ito = MainData.m_sSoldierKind[rand_i].iCount;
+			flyMan.renshu = trans_yzp.Find("sd_num").gameObject;
 
 			MainData.m_iMaxSd += iYZPSdNum;
 			MainData.m_iMaxSdOld += iYZPSdNum;
@@ -84,15 +84,15 @@ public class scaleADGUiEffect_grid : UnityEngine.MonoBehaviour
 			jsonGlb.jsonTemp.sGlbData[0].numCoins += fightfinish.iNewCoins*2;
 			Main.donotdes.SendMessage("SaveDatabq_sd");
 			transform.parent.Find("jiangli").GetComponent<UnityEngine.UI.Text>().text = "恭喜获得金币: " + (fightfinish.iNewCoins * 3).ToString();
-			UnityEngine.GameObject cubeexplode = UnityEngine.Object.Instantiate(fly_coins_text);
-			cubeexplode.transform.SetParent(op_soldier.canvas_0.transform);
-			FlyCoinsJL zzz1 = cubeexplode.GetComponent<FlyCoinsJL>();
-			zzz1.vFrom = from_start.GetComponent<UnityEngine.RectTransform>().anchoredPosition;
-			zzz1.fValue = fightfinish.iNewCoins * 3;
-			zzz1.renshu = scaleADGUiEffect_grid.coin_top.transform.Find("coin_num_jl").gameObject;
-			zzz1.istep = 0;
-			zzz1.ifrom = MainData.iCoinsNumShow;
-			zzz1.ito = jsonGlb.jsonTemp.sGlbData[0].numCoins;
+			UnityEngine.GameObject flyText = UnityEngine.Object.Instantiate(fly_coins_text);
+			flyText.transform.SetParent(op_soldier.canvas_0.transform);
+			FlyCoinsJL flyCoins = flyText.GetComponent<FlyCoinsJL>();
+			flyCoins.vFrom = from_start.GetComponent<UnityEngine.RectTransform>().anchoredPosition;
+			flyCoins.fValue = fightfinish.iNewCoins * 3;
+			flyCoins.renshu = scaleADGUiEffect_grid.coin_top.transform.Find("coin_num_jl").gameObject;
+			flyCoins.istep = 0;
+			flyCoins.ifrom = MainData.iCoinsNumShow;
+			flyCoins.ito = jsonGlb.jsonTemp.sGlbData[0].numCoins;
 		}
 	}
 	public void hideADS()
