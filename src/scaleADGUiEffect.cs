@@ -43,11 +43,10 @@ public class scaleADGUiEffect : MonoBehaviour {
 			//增加士兵：
 			int i = 0;
 			foreach (Transform item in man_top.transform) {
-				Component item2 = item as Component;
 				Sprite sp7 = Resources.Load ("image/jl_rand/bg_icon_" + MainData.m_sSoldierKind [i].sTagName, typeof(Sprite)) as Sprite;
-				item2.transform.Find ("sd_icon").GetComponent<Image>().sprite = sp7;
-				item2.transform.Find ("sdName").GetComponent<Text>().text = MainData.m_sSoldierKind[i].sKindName;
-				item2.transform.Find ("sd_num").GetComponent<Text>().text = MainData.m_sSoldierKind[i].iCount.ToString ();
+				item.Find ("sd_icon").GetComponent<Image>().sprite = sp7;
+				item.Find ("sdName").GetComponent<Text>().text = MainData.m_sSoldierKind[i].sKindName;
+				item.Find ("sd_num").GetComponent<Text>().text = MainData.m_sSoldierKind[i].iCount.ToString ();
 				i++;
 			}
 			//随机增加某一个士兵的人数
@@ -86,7 +85,6 @@ public class scaleADGUiEffect : MonoBehaviour {
 			int iFullGroup = 0;
 			int iFullIndex = 0;
 			int iOtherNum = 0;
-			int iIndex = iSd;
 			if (iGivenNum > MainData.iGroupMax) {
 				iFullIndex = iGivenNum / MainData.iGroupMax;
 				iFullGroup = iGivenNum - MainData.iGroupMax * iFullIndex;
@@ -95,8 +93,8 @@ public class scaleADGUiEffect : MonoBehaviour {
 			}
 			if(iFullIndex > 0){
 				for (int j = 0; j < iFullIndex; j++) {
-					GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sName = MainData.m_sSoldierKind[iIndex].sKindName;
-					GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sTagName = MainData.m_sSoldierKind[iIndex].sTagName;
+					GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sName = MainData.m_sSoldierKind[iSd].sKindName;
+					GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sTagName = MainData.m_sSoldierKind[iSd].sTagName;
 					GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].iCount = MainData.iGroupMax;
 					GroupIndexSel.m_iSelIndex.Add (GroupIndexSel.iGroupCount);
 					//加入MainData.m_iListGroup_sd
@@ -105,8 +103,8 @@ public class scaleADGUiEffect : MonoBehaviour {
 				}
 			}
 			if(iFullGroup > 0){
-				GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sName = MainData.m_sSoldierKind[iIndex].sKindName;
-				GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sTagName = MainData.m_sSoldierKind[iIndex].sTagName;
+				GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sName = MainData.m_sSoldierKind[iSd].sKindName;
+				GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sTagName = MainData.m_sSoldierKind[iSd].sTagName;
 				GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].iCount = iFullGroup;
 				GroupIndexSel.m_iSelIndex.Add (GroupIndexSel.iGroupCount);
 				MainData.m_iListGroup_sd.Add(GroupIndexSel.iGroupCount);
