@@ -82,17 +82,17 @@ public class scaleADGUiEffect : MonoBehaviour {
 			//更新最大士兵数量
 			//把这些士兵加入到军队中去
 			//添加该组
-			int iFullGroup = 0;
-			int iFullIndex = 0;
+			int iLastCount = 0;
+			int iFullCount = 0;
 			int iOtherNum = 0;
 			if (iGivenNum > MainData.iGroupMax) {
-				iFullIndex = iGivenNum / MainData.iGroupMax;
-				iFullGroup = iGivenNum - MainData.iGroupMax * iFullIndex;
+				iFullCount = iGivenNum / MainData.iGroupMax;
+				iLastCount = iGivenNum - MainData.iGroupMax * iFullCount;
 			} else {
-				iFullGroup = iGivenNum;
+				iLastCount = iGivenNum;
 			}
-			if(iFullIndex > 0){
-				for (int j = 0; j < iFullIndex; j++) {
+			if(iFullCount > 0){
+				for (int j = 0; j < iFullCount; j++) {
 					GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sName = MainData.m_sSoldierKind[iSd].sKindName;
 					GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sTagName = MainData.m_sSoldierKind[iSd].sTagName;
 					GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].iCount = MainData.iGroupMax;
@@ -102,10 +102,10 @@ public class scaleADGUiEffect : MonoBehaviour {
 					GroupIndexSel.iGroupCount++;
 				}
 			}
-			if(iFullGroup > 0){
+			if(iLastCount > 0){
 				GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sName = MainData.m_sSoldierKind[iSd].sKindName;
 				GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].sTagName = MainData.m_sSoldierKind[iSd].sTagName;
-				GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].iCount = iFullGroup;
+				GroupIndexSel.m_sGroupIndexInfor[GroupIndexSel.iGroupCount].iCount = iLastCount;
 				GroupIndexSel.m_iSelIndex.Add (GroupIndexSel.iGroupCount);
 				MainData.m_iListGroup_sd.Add(GroupIndexSel.iGroupCount);
 				GroupIndexSel.iGroupCount++;
