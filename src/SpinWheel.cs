@@ -174,10 +174,10 @@ public class SpinWheel : MonoBehaviour
 			string[] tempNum = json.jsonTemp.sMapItem [ijsonID].sdNumber.Split (',');
 
 			string[] tempOrder = json.jsonTemp.sMapItem [ijsonID].sdOrderList.Split (',');
-			string printtext = System.DateTime.Now.ToString ();
+			string sTime = System.DateTime.Now.ToString ();
 			string icon_index = itemString_sub_last [itemNumber].iIconIndex.ToString ();
 			string num = itemString_sub_last [itemNumber].iNum.ToString ();
-			json.jsonTemp.sMapItem [ijsonID].Produce = printtext + "," + icon_index + "," + num;
+			json.jsonTemp.sMapItem [ijsonID].Produce = sTime + "," + icon_index + "," + num;
 			Main.donotdes.SendMessage ("SaveJson");
 
 			GameObject.Find ("wheelShowRz").transform.Find("do_well").transform.Find ("Text").GetComponent<Text> ().text = "恭喜获得 " + itemString_sub_last [itemNumber].itemStringItem + " !";

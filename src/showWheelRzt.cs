@@ -172,11 +172,11 @@ public class showWheelRzt : MonoBehaviour {
                 RectTransform rtThis = this.GetComponent<RectTransform>();
                 Vector2 b_dir = (rt1.position - rtThis.position) - new Vector3(80, 0f,0f);
 
-                Vector2 vTo = new Vector2(rtThis.position.x, rtThis.position.y);
+                Vector2 vNow = new Vector2(rtThis.position.x, rtThis.position.y);
 
                 float fDis = b_dir.magnitude;
 
-                rtThis.position = vTo + b_dir.normalized*800 * Time.deltaTime;
+                rtThis.position = vNow + b_dir.normalized*800 * Time.deltaTime;
 
                 if (fDis < 80)
                 {
