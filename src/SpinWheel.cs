@@ -47,58 +47,58 @@ public class SpinWheel : MonoBehaviour
 		for (int ix = 0; ix < 12; ix++) {
 			itemString_sub[ix] = new itemString ();
 		}
-		int iTemp = 0;
-		int iTemp_from = 3;
-		int iTemp_to = 6;
+		int iDayNum = 0;
+		int iDayNum_from = 3;
+		int iDayNum_to = 6;
 
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub [0].itemStringItem = "战马" + iTemp.ToString() + "匹/天";
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub [0].itemStringItem = "战马" + iDayNum.ToString() + "匹/天";
 		itemString_sub [0].iIconIndex = 0;
-		itemString_sub [0].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub[1].itemStringItem = "盾牌 " + iTemp.ToString() + " 面/天";
+		itemString_sub [0].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub[1].itemStringItem = "盾牌 " + iDayNum.ToString() + " 面/天";
 		itemString_sub [1].iIconIndex = 1;
-		itemString_sub [1].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub[2].itemStringItem = "士兵 " + iTemp.ToString() + " 名/天";
+		itemString_sub [1].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub[2].itemStringItem = "士兵 " + iDayNum.ToString() + " 名/天";
 		itemString_sub [2].iIconIndex = 2;
-		itemString_sub [2].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub[3].itemStringItem = "弓箭 " + iTemp.ToString() + " 把/天";
+		itemString_sub [2].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub[3].itemStringItem = "弓箭 " + iDayNum.ToString() + " 把/天";
 		itemString_sub [3].iIconIndex = 3;
-		itemString_sub [3].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub[4].itemStringItem = "格子转化 " + iTemp.ToString() + " 个/天";
+		itemString_sub [3].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub[4].itemStringItem = "格子转化 " + iDayNum.ToString() + " 个/天";
 		itemString_sub [4].iIconIndex = 4;
-		itemString_sub [4].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub[5].itemStringItem = "长矛 " + iTemp.ToString() + " 支/天";
+		itemString_sub [4].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub[5].itemStringItem = "长矛 " + iDayNum.ToString() + " 支/天";
 		itemString_sub [5].iIconIndex = 5;
-		itemString_sub [5].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub[6].itemStringItem = "大刀 " + iTemp.ToString() + " 把/天";
+		itemString_sub [5].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub[6].itemStringItem = "大刀 " + iDayNum.ToString() + " 把/天";
 		itemString_sub [6].iIconIndex = 6;
-		itemString_sub [6].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub [7].itemStringItem = "金币 " + (iTemp * 10).ToString () + " 枚/天";
+		itemString_sub [6].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub [7].itemStringItem = "金币 " + (iDayNum * 10).ToString () + " 枚/天";
 		itemString_sub [7].iIconIndex = 7;
-		itemString_sub [7].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub[8].itemStringItem = "士兵 " + iTemp.ToString() + " 名/天";
+		itemString_sub [7].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub[8].itemStringItem = "士兵 " + iDayNum.ToString() + " 名/天";
 		itemString_sub [8].iIconIndex = 2;
-		itemString_sub [8].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub[9].itemStringItem = "格子转化 " + iTemp.ToString() + " 个/天";
+		itemString_sub [8].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub[9].itemStringItem = "格子转化 " + iDayNum.ToString() + " 个/天";
 		itemString_sub [9].iIconIndex = 4;
-		itemString_sub [9].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub[10].itemStringItem = "战马 " + iTemp.ToString() + " 匹/天";
+		itemString_sub [9].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub[10].itemStringItem = "战马 " + iDayNum.ToString() + " 匹/天";
 		itemString_sub [10].iIconIndex = 0;
-		itemString_sub [10].iNum = iTemp;
-		iTemp = UnityEngine.Random.Range (iTemp_from, iTemp_to);
-		itemString_sub [11].itemStringItem = "金币 " + (iTemp * 10).ToString () + " 枚/天";
+		itemString_sub [10].iNum = iDayNum;
+		iDayNum = UnityEngine.Random.Range (iDayNum_from, iDayNum_to);
+		itemString_sub [11].itemStringItem = "金币 " + (iDayNum * 10).ToString () + " 枚/天";
 		itemString_sub [11].iIconIndex = 7;
-		itemString_sub [11].iNum = iTemp;
+		itemString_sub [11].iNum = iDayNum;
 
 		itemString_list.Add(itemString_sub[0]);
 		itemString_list.Add(itemString_sub[1]);
@@ -143,13 +143,13 @@ public class SpinWheel : MonoBehaviour
 
         anglePerItem = 360 / prize.Count; //Each prize takes up 360 / total number of prizes
 		print ("aa");
-		icon_start = (GameObject)GameObject.Find ("icon_start");
-		product = (GameObject)GameObject.Find ("product");
-		mask_black = (GameObject)GameObject.Find ("mask_black");
-		next_step = (GameObject)GameObject.Find ("next_step");
+		icon_start = GameObject.Find ("icon_start");
+		product = GameObject.Find ("product");
+		mask_black = GameObject.Find ("mask_black");
+		next_step = GameObject.Find ("next_step");
 		mask_black.transform.GetComponent<RectTransform>().anchoredPosition = new Vector2 (20000.0f, -592);
 
-		InputField_cityName = (GameObject)GameObject.Find ("InputField_cityName");
+		InputField_cityName = GameObject.Find ("InputField_cityName");
     }
 
 	public void nextStep(){
@@ -174,10 +174,10 @@ public class SpinWheel : MonoBehaviour
 			string[] tempNum = json.jsonTemp.sMapItem [ijsonID].sdNumber.Split (',');
 
 			string[] tempOrder = json.jsonTemp.sMapItem [ijsonID].sdOrderList.Split (',');
-			string printtext = System.DateTime.Now.ToString ();
+			string sTime = System.DateTime.Now.ToString ();
 			string icon_index = itemString_sub_last [itemNumber].iIconIndex.ToString ();
 			string num = itemString_sub_last [itemNumber].iNum.ToString ();
-			json.jsonTemp.sMapItem [ijsonID].Produce = printtext + "," + icon_index + "," + num;
+			json.jsonTemp.sMapItem [ijsonID].Produce = sTime + "," + icon_index + "," + num;
 			Main.donotdes.SendMessage ("SaveJson");
 
 			GameObject.Find ("wheelShowRz").transform.Find("do_well").transform.Find ("Text").GetComponent<Text> ().text = "恭喜获得 " + itemString_sub_last [itemNumber].itemStringItem + " !";
