@@ -159,7 +159,7 @@ public class GenerateMesh : MonoBehaviour
             fduqunaKillCount = 0;
 
             // Each tick spawns a floating -1 at the player on the shared canvas.
-            GameObject g_text = (GameObject) Instantiate(sp_text);
+            GameObject g_text = Instantiate(sp_text);
             g_text.transform.SetParent(TouchManager.Canvas.transform);
             FlyText ft = g_text.GetComponent<FlyText>();
             ft.vFrom = gbMainActor.transform.position;

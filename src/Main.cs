@@ -151,7 +151,7 @@ public class Main : MonoBehaviour {
 		pro_dun = GameObject.Find ("pro_dun");
 		back_ter = GameObject.Find ("back_ter");
 		full_level = GameObject.Find ("full_level");
-		m_AudioSource1 = GameObject.Find ("CubeManGroup").GetComponent <AudioSource>() as AudioSource;
+		m_AudioSource1 = GameObject.Find ("CubeManGroup").GetComponent <AudioSource>();
 		AdsBack = GameObject.Find ("AdsBack");
 		mask_black_name = GameObject.Find ("mask_black_name");
 		mask_black_name.GetComponent<RectTransform> ().anchoredPosition = new Vector2 (100000, 0);
@@ -198,7 +198,7 @@ public class Main : MonoBehaviour {
 		gbGridSub1 = GameObject.Find ("GridMod_1_flat");
 		gbPlaneback = GameObject.Find ("planeback");
 		AudioSource[] audioSourceTemp = (AudioSource[])this.gameObject.GetComponents (typeof(AudioSource)); 
-		m_AudioSource = (AudioSource)audioSourceTemp[0];
+		m_AudioSource = audioSourceTemp[0];
 		bWaitLoad = false;
 		gbGridGroup = GameObject.Find ("GridGroup");
 		gbCubeMan = GameObject.Find ("CubeMan");
@@ -297,7 +297,7 @@ public class Main : MonoBehaviour {
 		reCheckBoxArea ();
 		guideGlb.guidesz [18].SetActive (false);
 		guideGlb.guidesz [30].SetActive (true);
-		guideGlb.guidesz [30].GetComponent<RectTransform> ().anchoredPosition = (Vector2)new Vector3(0,460,0);
+		guideGlb.guidesz [30].GetComponent<RectTransform> ().anchoredPosition = new Vector3(0,460,0);
 	}
 	public void techgridInit() {
 		for (int i = 0; i < iAddPosMain; i++) {
@@ -343,7 +343,7 @@ public class Main : MonoBehaviour {
 		sTeahGrid [36] = new teahGrid(262, new Vector3(0,0,0), 1, 3);
 		for (int i = 0; i < 36; i++) {
 			int id = sTeahGrid[i].iID;
-			GameObject gb_temp = gbGrid [id].gameObject;
+			GameObject gb_temp = gbGrid [id];
 			Vector3 vPos = gb_temp.transform.position;
 			Vector3 vPlanePos = gbGrid_plane [id].transform.position;
 			int iKind = sTeahGrid [i].miKind;
@@ -438,7 +438,7 @@ public class Main : MonoBehaviour {
 		
 	public void test()
 	{
-		AdsBack.GetComponent <RectTransform> ().anchoredPosition = (Vector2)new Vector3 (0, 0, 0);
+		AdsBack.GetComponent <RectTransform> ().anchoredPosition = new Vector3 (0, 0, 0);
 		AdsBack.transform.Find ("rotaFla").SendMessage("StartEffect");
 	}
 	private void updateToolNum()
@@ -540,7 +540,7 @@ public class Main : MonoBehaviour {
 		mList = new System.Collections.Generic.List<int> (new System.Collections.Generic.HashSet<int>(mList));
 		for (int i = 0; i < mList.Count; i++) {
 			int index =  mList [i];
-			GameObject gb_temp = gbGrid [index].gameObject;
+			GameObject gb_temp = gbGrid [index];
 			Vector3 vPos = gb_temp.transform.position;
 			Vector3 vPlanePos = gbGrid_plane [index].transform.position;
 			int iKind = 0;
@@ -902,7 +902,7 @@ public class Main : MonoBehaviour {
 				continue;
 			}
 			int index = i;
-			GameObject gb_temp = gbGrid [index].gameObject;
+			GameObject gb_temp = gbGrid [index];
 			Vector3 vPos = gb_temp.transform.position;
 			Vector3 vPlanePos = gbGrid_plane [index].transform.position;
 
@@ -1308,7 +1308,7 @@ public class Main : MonoBehaviour {
 						fzhtechCount = 0;
 						if (iGuide == 160) {
 							if (!guideGlb.guidesz [15].activeInHierarchy) {
-								guideGlb.guidesz [15].GetComponent <RectTransform> ().anchoredPosition = (Vector2)new Vector3 (0, 460, 0);
+								guideGlb.guidesz [15].GetComponent <RectTransform> ().anchoredPosition = new Vector3 (0, 460, 0);
 								guideGlb.guidesz [15].SetActive (true);
 								hand_pt_guide.SetActive (false);
 								gbtool_zhuanhuan.SetActive (true); 
@@ -1316,7 +1316,7 @@ public class Main : MonoBehaviour {
 						} else {
 							if (!guideGlb.guidesz[28].activeInHierarchy)
 							{
-								guideGlb.guidesz [28].GetComponent <RectTransform> ().anchoredPosition = (Vector2)new Vector3 (0, 460, 0);
+								guideGlb.guidesz [28].GetComponent <RectTransform> ().anchoredPosition = new Vector3 (0, 460, 0);
 								guideGlb.guidesz [28].SetActive (true);
 								hand_pt_guide.SetActive (false);
 								gbtool_zhuanhuan.SetActive (true); 
@@ -1369,7 +1369,7 @@ public class Main : MonoBehaviour {
 						GameObject.Find ("flag_edit").SetActive (false);
 						reBuildMap ();
 						entercheckpoint.CityInfor.SetActive (true);
-						UIChangeFk.bottom_bq_pro.GetComponent <RectTransform> ().anchoredPosition =(Vector2)new Vector3(0,-873,0);
+						UIChangeFk.bottom_bq_pro.GetComponent <RectTransform> ().anchoredPosition =new Vector3(0,-873,0);
 						m_Fade.BackGroundControl (false);
 						MainData.sState = "gridinit";
 						if (entercheckpoint.gbMenuback_show) {

@@ -353,7 +353,7 @@ public class city_button_click : UnityEngine.MonoBehaviour
 			_ = MainData.ijsonID;
 			// Retries each frame until the map items exist; the flag is cleared only after
 			// entersave has run.
-			if ((object)json.jsonTemp.sMapItem != null)
+			if (json.jsonTemp.sMapItem != null)
 			{
 				Main.iOldcubeNum = -1;
 				Main.iOldcubeyzp = -1;
@@ -435,7 +435,7 @@ public class city_button_click : UnityEngine.MonoBehaviour
 			// where the player tapped.
 			if (UnityEngine.RectTransformUtility.ScreenPointToLocalPointInRectangle(canvas.transform as UnityEngine.RectTransform, UnityEngine.Input.mousePosition, canvas.worldCamera, out localPoint))
 			{
-				UnityEngine.Debug.Log((object)localPoint);
+				UnityEngine.Debug.Log(localPoint);
 			}
 			// Clones a scene object named fly_coins_text, which must be active to be found.
 			UnityEngine.GameObject gameObject2 = UnityEngine.Object.Instantiate(UnityEngine.GameObject.Find("fly_coins_text"));

@@ -69,7 +69,7 @@ public class yingzhaning : MonoBehaviour {
 	public void iKnow(){
 		int iValue = int.Parse(gbrz.transform.Find("Text_zw").GetComponent<Text>().text)+int.Parse(gbrz.transform.Find("Text_fl").GetComponent<Text>().text);
 
-		GameObject go = (GameObject)GameObject.Instantiate(GameObject.Find("sp_main_icon"));
+		GameObject go = GameObject.Instantiate(GameObject.Find("sp_main_icon"));
 		go.transform.SetParent(GameObject.Find("Canvas").transform);
 		FlyText fly = go.GetComponent<FlyText>();
 		fly.vFrom =  GameObject.Find("MainActor").transform.position;
@@ -77,7 +77,7 @@ public class yingzhaning : MonoBehaviour {
 		fly.istep = 0;
 
 
-		GameObject go1 = (GameObject)GameObject.Instantiate(GameObject.Find("fly_coins_text"));
+		GameObject go1 = GameObject.Instantiate(GameObject.Find("fly_coins_text"));
 		go1.transform.SetParent(GameObject.Find("Canvas").transform);
 
 		FlyCoins fly1 = go1.GetComponent<FlyCoins>();
