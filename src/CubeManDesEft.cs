@@ -32,7 +32,6 @@ public class CubeManDesEft : MonoBehaviour
             if (fScalCount < 0.5f)
             {
                 DestroyImmediate(this.gameObject);
-                istep = 1;
             }
         }
     }

@@ -193,7 +193,7 @@ public class GenerateMesh : MonoBehaviour
                 v2_offset.y = v22.y - (Screen.height / 2);
                 Vector2 v2o2;
                 v2o2.x = v2_offset.x / Screen.width * v2_canvas.x - 60;
-                v2o2.y = v2_offset.y / Screen.height * v2_canvas.y + 60; ;
+                v2o2.y = v2_offset.y / Screen.height * v2_canvas.y + 60;
                 duTip.transform.localPosition = v2o2;
                 duTip.GetComponent<inDuTip>().istep = 0;
             }

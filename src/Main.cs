@@ -301,7 +301,7 @@ public class Main : MonoBehaviour {
 	}
 	public void techgridInit() {
 		for (int i = 0; i < iAddPosMain; i++) {
-			gbGrid_plane [i].GetComponent <Renderer>().material.color = Color.gray;;
+			gbGrid_plane [i].GetComponent <Renderer>().material.color = Color.gray;
 		}
 		ImagePlaneBottom.transform.Find ("mask").gameObject.SetActive (true);
 		sTeahGrid [0] = new teahGrid(270, new Vector3(0,0,90), 1, 0);
@@ -1419,11 +1419,6 @@ public class Main : MonoBehaviour {
 				if (iGuide == 32) {
 					fzhtechCount = 0;
 					iGuide = 33;
-					guideGlb.fcount = 1;
-				}
-				if (iGuide == 35) {
-					fzhtechCount = 0;
-					iGuide = 36;
 					guideGlb.fcount = 1;
 				}
 				if (iGuide == 35) {

@@ -969,7 +969,6 @@ public class TouchManager : MonoBehaviour
                     if (!this.IsTouchedUI())
                     {
                         this.timeHit = 0f;
-                        this.timeHit = 0f;
                         bool hit = false;
                         RaycastHit raycastHit;
                         if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out raycastHit, 100f, LayerMask.GetMask(new string[]

@@ -36,7 +36,6 @@ public class duquanCenter : MonoBehaviour {
             return;
         if (MainData.sState != "gridinit")
             return;
-        MainData.sState = "gridinit";
         if (iStepAdjust == 2)
         {
             iStepAdjust = 0;

@@ -349,8 +349,6 @@ public class city_button_click : UnityEngine.MonoBehaviour
 		// return has finished.
 		if (MainData.autoReStartGrid && MainData.sState == "mainmap")
 		{
-			_ = MainData.m_iMapid;
-			_ = MainData.ijsonID;
 			// Retries each frame until the map items exist; the flag is cleared only after
 			// entersave has run.
 			if (json.jsonTemp.sMapItem != null)
@@ -373,7 +371,6 @@ public class city_button_click : UnityEngine.MonoBehaviour
 		MainData.map_real_id = json.jsonTemp.sMapItem[num].map_real_id;
 		json.jsonTemp.sMapItem[num].sdOrderList.Split(',');
 		MainData.iCityOldState = json.jsonTemp.sMapItem[num].State;
-		_ = json.jsonTemp.sMapItem[num].State;
 	}
 
 	/// <summary>
