@@ -432,10 +432,10 @@ public class GenerateMesh : MonoBehaviour
             // Outer corners are recomputed from Main.iWidth and iHeight on every shrinking frame.
             // For example, iWidth 100 gives x from -130.2 to 127.8, the -1.2 shifting both ends
             // the same way.
-            var z1 = -(Main.iWidth / 2f) * 2.58f - 1.2f;
-            var z2 = (Main.iWidth / 2f) * 2.58f - 1.2f;
-            var z3 = (Main.iHeight / 2f) * 2.58f - 1.2f;
-            var z4 = -(Main.iHeight / 2f) * 2.58f - 1.2f;
+            var z1 = -(Main.iWidth / 2f) * Main.fSub - 1.2f;
+            var z2 = (Main.iWidth / 2f) * Main.fSub - 1.2f;
+            var z3 = (Main.iHeight / 2f) * Main.fSub - 1.2f;
+            var z4 = -(Main.iHeight / 2f) * Main.fSub - 1.2f;
 
             vertices[0] = new Vector3(z1, 0, z4);
             vertices[1] = new Vector3(z1, 0, z3);
@@ -510,10 +510,10 @@ public class GenerateMesh : MonoBehaviour
         mr = go.AddComponent<MeshRenderer>();
         SetLayer(go, LayerMask.NameToLayer("MiniMap"));
 
-        var z1 = -(Main.iWidth / 2f)*2.58f - 1.2f;
-        var z2 = (Main.iWidth / 2f) * 2.58f - 1.2f;
-        var z3 = (Main.iHeight / 2f) * 2.58f - 1.2f;
-        var z4 = -(Main.iHeight / 2f) * 2.58f - 1.2f;
+        var z1 = -(Main.iWidth / 2f)*Main.fSub - 1.2f;
+        var z2 = (Main.iWidth / 2f) * Main.fSub - 1.2f;
+        var z3 = (Main.iHeight / 2f) * Main.fSub - 1.2f;
+        var z4 = -(Main.iHeight / 2f) * Main.fSub - 1.2f;
 
         vertices[0] = new Vector3(z1, 0, z4);
         vertices[1] = new Vector3(z1, 0, z3);

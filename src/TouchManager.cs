@@ -137,29 +137,29 @@ public class TouchManager : MonoBehaviour
 
     private int iCountRot;
 
-    private Vector3[] vPosTarget_1 = new Vector3[2000];
+    private Vector3[] vPosTarget_1 = new Vector3[MAX_VALUE];
 
-    private Vector3[] vPosDir = new Vector3[2000];
+    private Vector3[] vPosDir = new Vector3[MAX_VALUE];
 
-    private bool[] m_bMove = new bool[2000];
+    private bool[] m_bMove = new bool[MAX_VALUE];
 
-    private int[] iStepMove = new int[2000];
+    private int[] iStepMove = new int[MAX_VALUE];
 
-    private int[] m_iSzOldID = new int[2000];
+    private int[] m_iSzOldID = new int[MAX_VALUE];
 
-    private int[] m_iSzID = new int[2000];
+    private int[] m_iSzID = new int[MAX_VALUE];
 
     private int iManAtGrid = -1;
 
-    private float[] m_fWait = new float[2000];
+    private float[] m_fWait = new float[MAX_VALUE];
 
     private string m_soldSel = "";
 
     public int m_iFindselClick = 1;
 
-    private float[] m_fRotateCount = new float[2000];
+    private float[] m_fRotateCount = new float[MAX_VALUE];
 
-    private GameObject[] m_gbBeFind = new GameObject[2000];
+    private GameObject[] m_gbBeFind = new GameObject[MAX_VALUE];
 
     private float fFindFlashspeed = 10f;
 
@@ -193,9 +193,9 @@ public class TouchManager : MonoBehaviour
 
     public static int iCoinsAdd = 0;
 
-    public static Vector3[] szPosPath = new Vector3[2000];
+    public static Vector3[] szPosPath = new Vector3[MAX_VALUE];
 
-    public static int[] sziSelID = new int[2000];
+    public static int[] sziSelID = new int[MAX_VALUE];
 
     public static int iMeetzhuagou = -1;
 

@@ -17,7 +17,7 @@ public class duquanCenter : MonoBehaviour {
     // Use this for initialization
     void Start ()
     {
-        float fSizeTp= Main.iWidth*2.58f;
+        float fSizeTp= Main.iWidth*Main.fSub;
         fduquanSize[0] = fSizeTp - 0.01f;
         fduquanSize[1] = fSizeTp - (fSizeTp / 12) * 2.58f;
         fduquanSize[2] = fSizeTp - (fSizeTp / 8) * 2.58f;
