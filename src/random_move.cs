@@ -120,30 +120,30 @@ public class city_button_click : UnityEngine.MonoBehaviour
 		city_sel_menu_red.transform.Find("Back_MainMap").gameObject.SetActive(true);
 		city_sel_menu_blue.transform.Find("Back_MainMap").gameObject.SetActive(true);
 		int iSelMapID = entercheckpoint.iSelMapID;
-		int num = entercheckpoint.ijsonID;
+		int ijsonID = entercheckpoint.ijsonID;
 		// Color strings are "R,G,B" in 0–255 and need at least three entries; for example
 		// "255,128,0" gives (1, 0.502, 0).
-		string[] array = json.jsonTemp.sMapItem[num].backColor.Split(',');
-		TouchManager.backColor = new UnityEngine.Color(float.Parse(array[0]) / 255f, float.Parse(array[1]) / 255f, float.Parse(array[2]) / 255f);
-		array = json.jsonTemp.sMapItem[num].backColorSel.Split(',');
-		TouchManager.backColorSel = new UnityEngine.Color(float.Parse(array[0]) / 255f, float.Parse(array[1]) / 255f, float.Parse(array[2]) / 255f);
-		array = json.jsonTemp.sMapItem[num].backColorSelNPC.Split(',');
-		TouchManager.backColorSelNPC = new UnityEngine.Color(float.Parse(array[0]) / 255f, float.Parse(array[1]) / 255f, float.Parse(array[2]) / 255f);
-		array = json.jsonTemp.sMapItem[num].bg_color.Split(',');
-		Main.back_ter.GetComponent<UnityEngine.MeshRenderer>().material.color = new UnityEngine.Color(float.Parse(array[0]) / 255f, float.Parse(array[1]) / 255f, float.Parse(array[2]) / 255f);
+		string[] sRgb = json.jsonTemp.sMapItem[ijsonID].backColor.Split(',');
+		TouchManager.backColor = new UnityEngine.Color(float.Parse(sRgb[0]) / 255f, float.Parse(sRgb[1]) / 255f, float.Parse(sRgb[2]) / 255f);
+		sRgb = json.jsonTemp.sMapItem[ijsonID].backColorSel.Split(',');
+		TouchManager.backColorSel = new UnityEngine.Color(float.Parse(sRgb[0]) / 255f, float.Parse(sRgb[1]) / 255f, float.Parse(sRgb[2]) / 255f);
+		sRgb = json.jsonTemp.sMapItem[ijsonID].backColorSelNPC.Split(',');
+		TouchManager.backColorSelNPC = new UnityEngine.Color(float.Parse(sRgb[0]) / 255f, float.Parse(sRgb[1]) / 255f, float.Parse(sRgb[2]) / 255f);
+		sRgb = json.jsonTemp.sMapItem[ijsonID].bg_color.Split(',');
+		Main.back_ter.GetComponent<UnityEngine.MeshRenderer>().material.color = new UnityEngine.Color(float.Parse(sRgb[0]) / 255f, float.Parse(sRgb[1]) / 255f, float.Parse(sRgb[2]) / 255f);
 		Main.df_pro_back.transform.GetComponent<UnityEngine.RectTransform>().localPosition = new UnityEngine.Vector3(0f, -131f, 0f);
 		// Bars are scaled against Main.MAX_VALUE; with 300 enemies and a MAX_VALUE of 1000 the
 		// enemy bar fills to 0.3.
-		float num2 = (float)MainData.m_iMaxenmSd / (float)Main.MAX_VALUE;
-		Main.df_pro_center.GetComponent<UnityEngine.UI.Image>().fillAmount = num2;
+		float fFill = (float)MainData.m_iMaxenmSd / (float)Main.MAX_VALUE;
+		Main.df_pro_center.GetComponent<UnityEngine.UI.Image>().fillAmount = fFill;
 		MainData.iLevelMax = MainData.m_iMaxenmSd + MainData.iLevelMax_exc;
 		// The unavailable bar fills from the other end: with iLevelMax = 300 + 200 = 500 and
 		// MAX_VALUE 1000, it covers the remaining 0.5.
 		float fillAmount = 1f - (float)MainData.iLevelMax / (float)Main.MAX_VALUE;
 		Main.UnEnbl_pro_center.GetComponent<UnityEngine.UI.Image>().fillAmount = fillAmount;
 		Main.iOldcubeNum = MainData.iCubeManMax;
-		num2 = (float)MainData.iCubeManMax / (float)Main.MAX_VALUE;
-		Main.self_pro_center_wzp.GetComponent<UnityEngine.UI.Image>().fillAmount = num2;
+		fFill = (float)MainData.iCubeManMax / (float)Main.MAX_VALUE;
+		Main.self_pro_center_wzp.GetComponent<UnityEngine.UI.Image>().fillAmount = fFill;
 		Main.df_pro_back.transform.Find("lv_enm").GetComponent<UnityEngine.UI.Text>().text = "Lv" + MainData.iLeveEnm;
 		Main.df_pro_back.transform.Find("num").GetComponent<UnityEngine.UI.Text>().text = MainData.m_iMaxenmSd.ToString();
 		// Integer division truncates, so 300 / 40 gives 7; iScalfac and iScalfacbq must be
@@ -159,7 +159,7 @@ public class city_button_click : UnityEngine.MonoBehaviour
 		// The IDs are copied into MainData so that Update can call entersave again for the same
 		// stage on a restart.
 		Main.m_iMapid = iSelMapID;
-		MainData.ijsonID = num;
+		MainData.ijsonID = ijsonID;
 		MainData.m_iMapid = iSelMapID;
 		Main.city_lv.GetComponent<UnityEngine.UI.Text>().text = "关卡:" + iSelMapID;
 		Main.bStartBdMap = true;
@@ -365,12 +365,12 @@ public class city_button_click : UnityEngine.MonoBehaviour
 
 	public void selCheckPointSub()
 	{
-		int num = MainData.ijsonID;
+		int ijsonID = MainData.ijsonID;
 		// Must run for a stage before entersave, which builds the scene name from
 		// MainData.map_real_id.
-		MainData.map_real_id = json.jsonTemp.sMapItem[num].map_real_id;
-		json.jsonTemp.sMapItem[num].sdOrderList.Split(',');
-		MainData.iCityOldState = json.jsonTemp.sMapItem[num].State;
+		MainData.map_real_id = json.jsonTemp.sMapItem[ijsonID].map_real_id;
+		json.jsonTemp.sMapItem[ijsonID].sdOrderList.Split(',');
+		MainData.iCityOldState = json.jsonTemp.sMapItem[ijsonID].State;
 	}
 
 	/// <summary>
@@ -403,23 +403,23 @@ public class city_button_click : UnityEngine.MonoBehaviour
 			// This clip plays without the idle check, cutting off any clip that is playing.
 			m_AudioSource.clip = (UnityEngine.AudioClip)UnityEngine.Resources.Load("audio/error_1", typeof(UnityEngine.AudioClip));
 			m_AudioSource.Play();
-			UnityEngine.GameObject gameObject = UnityEngine.Object.Instantiate(manageWarp.fly_tip_text);
-			gameObject.transform.SetParent(TouchManager.Canvas.transform);
-			gameObject.GetComponent<UnityEngine.RectTransform>().localScale = new UnityEngine.Vector3(1f, 1f, 1f);
-			gameObject.GetComponent<UnityEngine.RectTransform>().anchoredPosition = new UnityEngine.Vector3(27f, -200f, 0f);
-			gameObject.GetComponent<UnityEngine.UI.Text>().text = "金币不够了!";
-			TextMovedByDOTween component = gameObject.GetComponent<TextMovedByDOTween>();
-			component.fShowTime = 1f;
-			component.fcount = 1f;
+			UnityEngine.GameObject tip = UnityEngine.Object.Instantiate(manageWarp.fly_tip_text);
+			tip.transform.SetParent(TouchManager.Canvas.transform);
+			tip.GetComponent<UnityEngine.RectTransform>().localScale = new UnityEngine.Vector3(1f, 1f, 1f);
+			tip.GetComponent<UnityEngine.RectTransform>().anchoredPosition = new UnityEngine.Vector3(27f, -200f, 0f);
+			tip.GetComponent<UnityEngine.UI.Text>().text = "金币不够了!";
+			TextMovedByDOTween tipMove = tip.GetComponent<TextMovedByDOTween>();
+			tipMove.fShowTime = 1f;
+			tipMove.fcount = 1f;
 		}
 		else
 		{
-			int num = entercheckpoint.ijsonID;
-			string[] array = json.jsonTemp.sMapItem[num].sdNumber.Split(',');
-			json.jsonTemp.sMapItem[num].sdOrderList.Split(',');
+			int ijsonID = entercheckpoint.ijsonID;
+			string[] sSdNumber = json.jsonTemp.sMapItem[ijsonID].sdNumber.Split(',');
+			json.jsonTemp.sMapItem[ijsonID].sdOrderList.Split(',');
 			// Marks the stage as scouted in the json data and saves it, before the report panel is
 			// shown.
-			json.jsonTemp.sMapItem[num].citan = "1";
+			json.jsonTemp.sMapItem[ijsonID].citan = "1";
 			Main.donotdes.SendMessage("SaveJson");
 			citan_infor_sd.GetComponent<UnityEngine.RectTransform>().anchoredPosition = new UnityEngine.Vector2(-12f, -275f);
 			if (!m_AudioSource.isPlaying)
@@ -435,9 +435,9 @@ public class city_button_click : UnityEngine.MonoBehaviour
 				UnityEngine.Debug.Log(localPoint);
 			}
 			// Clones a scene object named fly_coins_text, which must be active to be found.
-			UnityEngine.GameObject gameObject2 = UnityEngine.Object.Instantiate(UnityEngine.GameObject.Find("fly_coins_text"));
-			gameObject2.transform.SetParent(UnityEngine.GameObject.Find("Canvas").transform);
-			FlyCoins flyCoins = gameObject2.GetComponent<FlyCoins>();
+			UnityEngine.GameObject coinText = UnityEngine.Object.Instantiate(UnityEngine.GameObject.Find("fly_coins_text"));
+			coinText.transform.SetParent(UnityEngine.GameObject.Find("Canvas").transform);
+			FlyCoins flyCoins = coinText.GetComponent<FlyCoins>();
 			flyCoins.vFrom = new UnityEngine.Vector3(localPoint.x, localPoint.y, 0f);
 			// The cost is passed to FlyCoins as a negative value, for example -50.
 			flyCoins.fValue = 0f - float.Parse(ctjq_back.transform.Find("cthuafei").transform.Find("num").GetComponent<UnityEngine.UI.Text>().text);
@@ -447,7 +447,7 @@ public class city_button_click : UnityEngine.MonoBehaviour
 			// comma-separated entries.
 			for (int i = 0; i < 5; i++)
 			{
-				citan_infor_sd.transform.Find("infor_" + i).GetComponent<UnityEngine.UI.Text>().text = MainData.m_sdKindValue[i].sKindName + ":" + array[i];
+				citan_infor_sd.transform.Find("infor_" + i).GetComponent<UnityEngine.UI.Text>().text = MainData.m_sdKindValue[i].sKindName + ":" + sSdNumber[i];
 			}
 		}
 	}
