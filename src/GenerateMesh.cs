@@ -173,28 +173,28 @@ public class GenerateMesh : MonoBehaviour
             // stands exactly at the fight area, the normalized vector is zero and both points
             // collapse onto the player.
             vPosFightArea.y = 6;
-            Vector3 v3m = vPosFightArea - v3orig;
-            v3m.Normalize();
+            Vector3 v3dir = vPosFightArea - v3orig;
+            v3dir.Normalize();
             // The pointer runs from 2.8 to 7 units along the direction from the player toward the
             // fight area.
-            Vector3 orig33 = v3orig + (v3m * 2.8f);
-            Vector3 fight33 = v3orig + (v3m * 7f);
+            Vector3 vPointerFrom = v3orig + (v3dir * 2.8f);
+            Vector3 vPointerTo = v3orig + (v3dir * 7f);
 
             if(MainData.ijsonID ==0 || MainData.ijsonID == 1)
             {
                 Vector2 v2_canvas = (TouchManager.Canvas.GetComponent<RectTransform>()).sizeDelta;
-                Vector2 v22 = Camera.main.WorldToScreenPoint(fight33);
+                Vector2 v2_screen = Camera.main.WorldToScreenPoint(vPointerTo);
                 Vector2 v2_offset;
                 // Converts the far end from screen pixels to canvas units: the offset from screen
                 // centre is scaled by canvas size over screen size, then nudged by -60, +60. For
                 // example, a 1920x1080 screen and canvas with the point at (1200, 700) gives (180,
                 // 220).
-                v2_offset.x = v22.x - (Screen.width / 2);
-                v2_offset.y = v22.y - (Screen.height / 2);
-                Vector2 v2o2;
-                v2o2.x = v2_offset.x / Screen.width * v2_canvas.x - 60;
-                v2o2.y = v2_offset.y / Screen.height * v2_canvas.y + 60;
-                duTip.transform.localPosition = v2o2;
+                v2_offset.x = v2_screen.x - (Screen.width / 2);
+                v2_offset.y = v2_screen.y - (Screen.height / 2);
+                Vector2 v2_pos;
+                v2_pos.x = v2_offset.x / Screen.width * v2_canvas.x - 60;
+                v2_pos.y = v2_offset.y / Screen.height * v2_canvas.y + 60;
+                duTip.transform.localPosition = v2_pos;
                 duTip.GetComponent<inDuTip>().istep = 0;
             }
 
@@ -203,8 +203,8 @@ public class GenerateMesh : MonoBehaviour
             lineRenderer.startWidth = 1;
             lineRenderer.endWidth = 1;
             lineRenderer.positionCount = 2;
-            lineRenderer.SetPosition(0, orig33);
-            lineRenderer.SetPosition(1, fight33);
+            lineRenderer.SetPosition(0, vPointerFrom);
+            lineRenderer.SetPosition(1, vPointerTo);
         }
 
     }
@@ -432,15 +432,15 @@ public class GenerateMesh : MonoBehaviour
             // Outer corners are recomputed from Main.iWidth and iHeight on every shrinking frame.
             // For example, iWidth 100 gives x from -130.2 to 127.8, the -1.2 shifting both ends
             // the same way.
-            var z1 = -(Main.iWidth / 2f) * Main.fSub - 1.2f;
-            var z2 = (Main.iWidth / 2f) * Main.fSub - 1.2f;
-            var z3 = (Main.iHeight / 2f) * Main.fSub - 1.2f;
-            var z4 = -(Main.iHeight / 2f) * Main.fSub - 1.2f;
+            var fLeft = -(Main.iWidth / 2f) * Main.fSub - 1.2f;
+            var fRight = (Main.iWidth / 2f) * Main.fSub - 1.2f;
+            var fTop = (Main.iHeight / 2f) * Main.fSub - 1.2f;
+            var fBottom = -(Main.iHeight / 2f) * Main.fSub - 1.2f;
 
-            vertices[0] = new Vector3(z1, 0, z4);
-            vertices[1] = new Vector3(z1, 0, z3);
-            vertices[2] = new Vector3(z2, 0, z3);
-            vertices[3] = new Vector3(z2, 0, z4);
+            vertices[0] = new Vector3(fLeft, 0, fBottom);
+            vertices[1] = new Vector3(fLeft, 0, fTop);
+            vertices[2] = new Vector3(fRight, 0, fTop);
+            vertices[3] = new Vector3(fRight, 0, fBottom);
 
             // The mesh made in Start takes the updated inner corners on every shrinking frame.
             var mesh = mf.mesh;
@@ -510,22 +510,22 @@ public class GenerateMesh : MonoBehaviour
         mr = go.AddComponent<MeshRenderer>();
         SetLayer(go, LayerMask.NameToLayer("MiniMap"));
 
-        var z1 = -(Main.iWidth / 2f)*Main.fSub - 1.2f;
-        var z2 = (Main.iWidth / 2f) * Main.fSub - 1.2f;
-        var z3 = (Main.iHeight / 2f) * Main.fSub - 1.2f;
-        var z4 = -(Main.iHeight / 2f) * Main.fSub - 1.2f;
+        var fLeft = -(Main.iWidth / 2f)*Main.fSub - 1.2f;
+        var fRight = (Main.iWidth / 2f) * Main.fSub - 1.2f;
+        var fTop = (Main.iHeight / 2f) * Main.fSub - 1.2f;
+        var fBottom = -(Main.iHeight / 2f) * Main.fSub - 1.2f;
 
-        vertices[0] = new Vector3(z1, 0, z4);
-        vertices[1] = new Vector3(z1, 0, z3);
-        vertices[2] = new Vector3(z2, 0, z3);
-        vertices[3] = new Vector3(z2, 0, z4);
+        vertices[0] = new Vector3(fLeft, 0, fBottom);
+        vertices[1] = new Vector3(fLeft, 0, fTop);
+        vertices[2] = new Vector3(fRight, 0, fTop);
+        vertices[3] = new Vector3(fRight, 0, fBottom);
 
         // The inner rectangle starts equal to the outer one, so the band has zero width until the
         // first shrink moves it.
-        vertices[4] = new Vector3(z1, 0, z4);
-        vertices[5] = new Vector3(z1, 0, z3);
-        vertices[6] = new Vector3(z2, 0, z3);
-        vertices[7] = new Vector3(z2, 0, z4);
+        vertices[4] = new Vector3(fLeft, 0, fBottom);
+        vertices[5] = new Vector3(fLeft, 0, fTop);
+        vertices[6] = new Vector3(fRight, 0, fTop);
+        vertices[7] = new Vector3(fRight, 0, fBottom);
 
         verticesMove[0] = vertices[4];
         verticesMove[1] = vertices[5];
