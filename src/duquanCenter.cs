@@ -62,12 +62,12 @@ public class duquanCenter : MonoBehaviour {
             float fLeftLen = gb.transform.position.x - verticeinit[0].x;
             float fRightLen = verticeinit[3].x - gb.transform.position.x;
             //前后
-            float fregthLen = gb.transform.position.z - verticeinit[3].z;
-            float fLeftLen1 = verticeinit[2].z - gb.transform.position.z;
+            float fBottomLen = gb.transform.position.z - verticeinit[3].z;
+            float fTopLen = verticeinit[2].z - gb.transform.position.z;
 
             //左右总长度
             float fTotalLenLR = fLeftLen + fRightLen;
-            float fTotalLenFB = fregthLen + fLeftLen1;
+            float fTotalLenFB = fBottomLen + fTopLen;
 
 
             //左右要缩小的长度
@@ -124,19 +124,19 @@ public class duquanCenter : MonoBehaviour {
 
 
             fMax = 0.2f;
-            if (fLeftLen1 > fregthLen)
+            if (fTopLen > fBottomLen)
             {
-                if (fregthLen > fSmallLimitFB)
-                    fMax = fregthLen - fSmallLimitFB;
+                if (fBottomLen > fSmallLimitFB)
+                    fMax = fBottomLen - fSmallLimitFB;
 
-                if (fregthLen > fsizeDuquan)
+                if (fBottomLen > fsizeDuquan)
                 {
                     fupz = Random.Range(fMax, fsizeDuquan);
                     fdowz = fsizeDuquan - fupz;
                 }
                 else
                 {
-                    fupz = Random.Range(fMax, fregthLen);
+                    fupz = Random.Range(fMax, fBottomLen);
                     fdowz = fsizeDuquan - fupz;
                 }
 
@@ -145,16 +145,16 @@ public class duquanCenter : MonoBehaviour {
             }
             else
             {
-                if (fLeftLen1 > fSmallLimitFB)
-                    fMax = fLeftLen1 - fSmallLimitFB;
-                if (fLeftLen1 > fsizeDuquan)
+                if (fTopLen > fSmallLimitFB)
+                    fMax = fTopLen - fSmallLimitFB;
+                if (fTopLen > fsizeDuquan)
                 {
                     fupz = Random.Range(fMax, fsizeDuquan);
                     fdowz = fsizeDuquan - fupz;
                 }
                 else
                 {
-                    fupz = Random.Range(fMax, fLeftLen1);
+                    fupz = Random.Range(fMax, fTopLen);
                     fdowz = fsizeDuquan - fupz;
                 }
                 fMinZ = fMinZ - fdowz;
