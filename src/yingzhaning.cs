@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class yingzhaning : MonoBehaviour {
 	private float[] cs = new float[1000];
-	private float[] b = new float[1000];
+	private float[] fszStepValue = new float[1000];
 	private int[] isz = new int[1000];
 	private int[] isz1 = new int[1000];
 
@@ -132,7 +132,7 @@ public class yingzhaning : MonoBehaviour {
 				int icsCount = UnityEngine.Random.Range(20,60);
 
 				cs[iaddSub] = icsCount;
-				b[iaddSub] = icsValue/icsCount;
+				fszStepValue[iaddSub] = icsValue/icsCount;
 				iaddSub++;
 				ifAdd+=icsValue;
 			}
@@ -146,7 +146,7 @@ public class yingzhaning : MonoBehaviour {
 				int icsValue1 = UnityEngine.Random.Range(20,60);
 
 				cs[iaddSub] = icsValue1;
-				b[iaddSub] = fAdd/icsValue1;
+				fszStepValue[iaddSub] = fAdd/icsValue1;
 
 		}
 	
@@ -156,7 +156,7 @@ public class yingzhaning : MonoBehaviour {
 			if(fcoutMove>1){
 				fcoutMove = 0;
 				if(iCount<cs[isz[iNext]]){
-					iaddValue+=b[isz[iNext]]*fSubsel;
+					iaddValue+=fszStepValue[isz[iNext]]*fSubsel;
 
 					if(iaddValue>999){
 						iStep = 2;
@@ -186,7 +186,7 @@ public class yingzhaning : MonoBehaviour {
 
 
 				if(iCount1<cs[isz1[iNext1]]){
-					iaddValue1+=b[isz1[iNext1]]*fSubenm;
+					iaddValue1+=fszStepValue[isz1[iNext1]]*fSubenm;
 
 					if(iaddValue1>999){
 
