@@ -32,7 +32,7 @@ public class fightMap : MonoBehaviour
 		//初始化位置
 		if (iStepMap == 0)
         {
-			int a = 0;
+			int iGridIndex = 0;
 			for (int i = 0; i < Main.iWidth; i++)
 			{
 				for (int j = 0; j < Main.iHeight; j++)
@@ -40,10 +40,10 @@ public class fightMap : MonoBehaviour
 					//向下沉
 					if(i > iLeft - 1 && j > iTop - 1 && i < iScrGridWidth - iLeft && j < iScrGridHeight - iTop)
                     {
-						iszGrid[iGridCount] = a;
+						iszGrid[iGridCount] = iGridIndex;
 						iGridCount++;
 					}
-					a++;
+					iGridIndex++;
 				}
 			}
 			iStepMap = 1;
@@ -59,9 +59,9 @@ public class fightMap : MonoBehaviour
 				//向下沉
 				if (fPosDown < 2000f)
 				{
-					int z = iszGrid[i];
-					GameObject.Find("GridSub_" + z).transform.position = 
-						new Vector3(GameObject.Find("GridSub_" + z).transform.position.x, GameObject.Find("GridSub_" + z).transform.position.y - Time.deltaTime * 0.5f, GameObject.Find("GridSub_" + z).transform.position.z);
+					int iGridIndex = iszGrid[i];
+					GameObject.Find("GridSub_" + iGridIndex).transform.position = 
+						new Vector3(GameObject.Find("GridSub_" + iGridIndex).transform.position.x, GameObject.Find("GridSub_" + iGridIndex).transform.position.y - Time.deltaTime * 0.5f, GameObject.Find("GridSub_" + iGridIndex).transform.position.z);
 				}
 				else
 				{
