@@ -1396,9 +1396,9 @@ public class Main : MonoBehaviour {
 		if (m_bRebuildPathSig) {
 			MainData.m_sToolDate [0].inum--;
 			m_bUpdateToolNum = true;
-			List<int> mM = new List<int> ();
-			mM.Add (m_iChangeSigGrid);
-			reBuildPath (mM, true);
+			List<int> mListSig = new List<int> ();
+			mListSig.Add (m_iChangeSigGrid);
+			reBuildPath (mListSig, true);
 			m_bRebuildPathSig = false;
 			// for teach;
 			if (MainData.isTech == 0) {
@@ -1475,8 +1475,8 @@ public class Main : MonoBehaviour {
 				Vector3 vTemp = new Vector3(-90, 0, 0);
 				for (int i =0 ; i < TouchManager.mListGreen.Count; i++) {
 					int index = TouchManager.mListGreen [i];
-					float CurVector3 = gbGrid [index].transform.rotation.eulerAngles.y;
-					vTemp = new Vector3(-90, CurVector3, 0);
+					float fCurY = gbGrid [index].transform.rotation.eulerAngles.y;
+					vTemp = new Vector3(-90, fCurY, 0);
 					gbGrid [index].transform.rotation = Quaternion.Euler(vTemp);
 				}
 
@@ -1519,8 +1519,8 @@ public class Main : MonoBehaviour {
 			} else {
 				Vector3 vTemp = new Vector3 (-90, 0, 0);
 				int index = m_iChangeSigGrid;
-				float CurVector3 = gbGrid [index].transform.rotation.eulerAngles.y;
-				vTemp = new Vector3(-90, CurVector3, 0);
+				float fCurY = gbGrid [index].transform.rotation.eulerAngles.y;
+				vTemp = new Vector3(-90, fCurY, 0);
 				gbGrid [index].transform.rotation = Quaternion.Euler(vTemp);
 				foreach (Transform child in gbGrid[m_iChangeSigGrid].transform) {
 					if (child.name == "Dir_show") {
