@@ -421,13 +421,13 @@ public class TouchManager : MonoBehaviour
     private void UpdateIconFlag(Vector3 vpos)
     {
         Vector2 sizeDelta = TouchManager.Canvas.GetComponent<RectTransform>().sizeDelta;
-        Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(vpos);
+        Vector2 screenPos = Camera.main.WorldToScreenPoint(vpos);
         Vector2 offset = default(Vector2);
-        offset.x = screenPos.x - (float)(Screen.width / 2);
-        offset.y = screenPos.y - (float)(Screen.height / 2);
+        offset.x = screenPos.x - Screen.width / 2;
+        offset.y = screenPos.y - Screen.height / 2;
         Vector2 anchoredPosition = default(Vector2);
-        anchoredPosition.x = offset.x / (float)Screen.width * sizeDelta.x;
-        anchoredPosition.y = offset.y / (float)Screen.height * sizeDelta.y;
+        anchoredPosition.x = offset.x / Screen.width * sizeDelta.x;
+        anchoredPosition.y = offset.y / Screen.height * sizeDelta.y;
         if (UIChangeFk.gbSelShoot)
         {
             UIChangeFk.gbSelShoot.transform.localPosition = new Vector3(anchoredPosition.x, anchoredPosition.y, 0f);
@@ -731,7 +731,7 @@ public class TouchManager : MonoBehaviour
                                                             for (int d = 0; d < 4; d++)
                                                             {
                                                                 MonoBehaviour.print("dot  " + d + " " + Vector2.Dot(flatOffset, directions[d]));
-                                                                if ((double)Vector2.Dot(flatOffset, directions[d]) > 0.9)
+                                                                if (Vector2.Dot(flatOffset, directions[d]) > 0.9)
                                                                 {
                                                                     shoot.vShootDir = new Vector3(directions[d].x, 0f, directions[d].y);
                                                                     break;
@@ -922,7 +922,7 @@ public class TouchManager : MonoBehaviour
             }
             else
             {
-                this.fFindFlashspeed = (float)(150 / this.iBeFindCount);
+                this.fFindFlashspeed = 150 / this.iBeFindCount;
             }
             this.fFindFlashCount += Time.deltaTime * this.fFindFlashspeed * MainData.Boom_speed;
             if (this.fFindFlashCount > 5f)
@@ -1198,8 +1198,8 @@ public class TouchManager : MonoBehaviour
                         {
                             TouchManager.m_iKindStop = 5;
                             GameObject rotGrid = Main.gbGrid[TouchManager.m_iFindselGrid];
-                            int quarter = (int)TouchManager.F_round((double)(rotGrid.transform.localEulerAngles.y / 90f), 0, 0);
-                            Vector3 localEulerAngles = new Vector3(rotGrid.transform.localEulerAngles.x, (float)(quarter * 90), rotGrid.transform.localEulerAngles.z);
+                            int quarter = (int)TouchManager.F_round(rotGrid.transform.localEulerAngles.y / 90f, 0, 0);
+                            Vector3 localEulerAngles = new Vector3(rotGrid.transform.localEulerAngles.x, quarter * 90, rotGrid.transform.localEulerAngles.z);
                             rotGrid.transform.localEulerAngles = localEulerAngles;
                             this.fScaleCount_side = 0.75f;
                             rotGrid.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
@@ -1573,7 +1573,7 @@ public class TouchManager : MonoBehaviour
                                     coinText.transform.SetParent(TouchManager.Canvas.transform);
                                     FlyCoins flyCoins = coinText.GetComponent<FlyCoins>();
                                     flyCoins.vFrom = TouchManager.MainActor.transform.position;
-                                    flyCoins.fValue = (float)UnityEngine.Random.Range(5, 10);
+                                    flyCoins.fValue = UnityEngine.Random.Range(5, 10);
                                     flyCoins.istep = 0;
                                     child.gameObject.SetActive(false);
                                 }
