@@ -1049,19 +1049,19 @@ public class Main : MonoBehaviour {
 			}
 			m_bGridSub = true;
 			if (!onlyMap) {
-				List <int> mExtends = new List<int> ();
+				List <int> mBoomPos = new List<int> ();
 				for (int i = 0; i < MainData.Boom_num; i++) {
 
 					int iRandom = Random.Range (0, iAddPosMain);
-					bool bSameTheSame = false;
-					for (int k = 0; k < mExtends.Count; k++) {
-						if (mExtends [k] == iRandom) {
-							bSameTheSame = true;
+					bool bTaken = false;
+					for (int k = 0; k < mBoomPos.Count; k++) {
+						if (mBoomPos [k] == iRandom) {
+							bTaken = true;
 							break;
 						}
 					}
-					if (!bSameTheSame) {
-						mExtends.Add (iRandom);
+					if (!bTaken) {
+						mBoomPos.Add (iRandom);
 						GameObject RangerNPC = GameObject.Instantiate (gbRangerNPC);
 						RangerNPC.name = "rangerNPC_" + i.ToString ();
 						RangerNPC.transform.position = gbGridGroup.transform.Find ("GridSub_" + m_SzPosMain [iRandom].ToString ()).transform.position;
