@@ -8,8 +8,8 @@ public class yingzhaning : MonoBehaviour {
 	private int[] isz1 = new int[1000];
 
 	private int iaddSub;
-	private float iaddValue;
-	private float iaddValue1;
+	private float faddValue;
+	private float faddValue1;
 	private int iCount;
 	private int iCount1;
 
@@ -112,8 +112,8 @@ public class yingzhaning : MonoBehaviour {
 			iStep =1;
 		
 		
-		iaddValue = 0;
-		iaddValue1 = 0;
+		faddValue = 0;
+		faddValue1 = 0;
 
 		iCount = 0;
 		iCount1 = 0;
@@ -123,8 +123,8 @@ public class yingzhaning : MonoBehaviour {
 
 		 iaddSub = 0;
 
-			int fMax = 1000;
-			int fAdd =0;
+			int iMax = 1000;
+			int iLastAdd =0;
 
 			int ifAdd = 0;
 			for(int j=0;j<4;++j){
@@ -137,16 +137,16 @@ public class yingzhaning : MonoBehaviour {
 				ifAdd+=icsValue;
 			}
 
-			fAdd = fMax - ifAdd;
+			iLastAdd = iMax - ifAdd;
 
-			if(fAdd<0){
-				fAdd = 10;
+			if(iLastAdd<0){
+				iLastAdd = 10;
 			}
 
 				int icsValue1 = UnityEngine.Random.Range(20,60);
 
 				cs[iaddSub] = icsValue1;
-				fszStepValue[iaddSub] = fAdd/icsValue1;
+				fszStepValue[iaddSub] = iLastAdd/icsValue1;
 
 		}
 	
@@ -156,9 +156,9 @@ public class yingzhaning : MonoBehaviour {
 			if(fcoutMove>1){
 				fcoutMove = 0;
 				if(iCount<cs[isz[iNext]]){
-					iaddValue+=fszStepValue[isz[iNext]]*fSubsel;
+					faddValue+=fszStepValue[isz[iNext]]*fSubsel;
 
-					if(iaddValue>999){
+					if(faddValue>999){
 						iStep = 2;
 
 
@@ -176,7 +176,7 @@ public class yingzhaning : MonoBehaviour {
 						   
 					}
 
-					gbsub.transform.Find("pro_wofang").GetComponent<Image>().fillAmount = 1-iaddValue/1000;
+					gbsub.transform.Find("pro_wofang").GetComponent<Image>().fillAmount = 1-faddValue/1000;
 					iCount++;
 				}else{
 					iCount = 0;
@@ -186,9 +186,9 @@ public class yingzhaning : MonoBehaviour {
 
 
 				if(iCount1<cs[isz1[iNext1]]){
-					iaddValue1+=fszStepValue[isz1[iNext1]]*fSubenm;
+					faddValue1+=fszStepValue[isz1[iNext1]]*fSubenm;
 
-					if(iaddValue1>999){
+					if(faddValue1>999){
 
 						iStep = 2;
 
@@ -209,7 +209,7 @@ public class yingzhaning : MonoBehaviour {
 						   
 					}
 
-					gbsub.transform.Find("pro_difang").GetComponent<Image>().fillAmount = 1-iaddValue1/1000;
+					gbsub.transform.Find("pro_difang").GetComponent<Image>().fillAmount = 1-faddValue1/1000;
 					iCount1++;
 				}else{
 					iCount1 = 0;
