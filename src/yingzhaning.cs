@@ -3,13 +3,13 @@ using UnityEngine.UI;
 
 public class yingzhaning : MonoBehaviour {
 	private float[] cs = new float[1000];
-	private float[] b = new float[1000];
+	private float[] fszStepValue = new float[1000];
 	private int[] isz = new int[1000];
 	private int[] isz1 = new int[1000];
 
 	private int iaddSub;
-	private float iaddValue;
-	private float iaddValue1;
+	private float faddValue;
+	private float faddValue1;
 	private int iCount;
 	private int iCount1;
 
@@ -69,7 +69,7 @@ public class yingzhaning : MonoBehaviour {
 	public void iKnow(){
 		int iValue = int.Parse(gbrz.transform.Find("Text_zw").GetComponent<Text>().text)+int.Parse(gbrz.transform.Find("Text_fl").GetComponent<Text>().text);
 
-		GameObject go = (GameObject)GameObject.Instantiate(GameObject.Find("sp_main_icon"));
+		GameObject go = GameObject.Instantiate(GameObject.Find("sp_main_icon"));
 		go.transform.SetParent(GameObject.Find("Canvas").transform);
 		FlyText fly = go.GetComponent<FlyText>();
 		fly.vFrom =  GameObject.Find("MainActor").transform.position;
@@ -77,7 +77,7 @@ public class yingzhaning : MonoBehaviour {
 		fly.istep = 0;
 
 
-		GameObject go1 = (GameObject)GameObject.Instantiate(GameObject.Find("fly_coins_text"));
+		GameObject go1 = GameObject.Instantiate(GameObject.Find("fly_coins_text"));
 		go1.transform.SetParent(GameObject.Find("Canvas").transform);
 
 		FlyCoins fly1 = go1.GetComponent<FlyCoins>();
@@ -112,8 +112,8 @@ public class yingzhaning : MonoBehaviour {
 			iStep =1;
 		
 		
-		iaddValue = 0;
-		iaddValue1 = 0;
+		faddValue = 0;
+		faddValue1 = 0;
 
 		iCount = 0;
 		iCount1 = 0;
@@ -123,8 +123,8 @@ public class yingzhaning : MonoBehaviour {
 
 		 iaddSub = 0;
 
-			int fMax = 1000;
-			int fAdd =0;
+			int iMax = 1000;
+			int iLastAdd =0;
 
 			int ifAdd = 0;
 			for(int j=0;j<4;++j){
@@ -132,21 +132,21 @@ public class yingzhaning : MonoBehaviour {
 				int icsCount = UnityEngine.Random.Range(20,60);
 
 				cs[iaddSub] = icsCount;
-				b[iaddSub] = icsValue/icsCount;
+				fszStepValue[iaddSub] = icsValue/icsCount;
 				iaddSub++;
 				ifAdd+=icsValue;
 			}
 
-			fAdd = fMax - ifAdd;
+			iLastAdd = iMax - ifAdd;
 
-			if(fAdd<0){
-				fAdd = 10;
+			if(iLastAdd<0){
+				iLastAdd = 10;
 			}
 
 				int icsValue1 = UnityEngine.Random.Range(20,60);
 
 				cs[iaddSub] = icsValue1;
-				b[iaddSub] = fAdd/icsValue1;
+				fszStepValue[iaddSub] = iLastAdd/icsValue1;
 
 		}
 	
@@ -156,9 +156,9 @@ public class yingzhaning : MonoBehaviour {
 			if(fcoutMove>1){
 				fcoutMove = 0;
 				if(iCount<cs[isz[iNext]]){
-					iaddValue+=b[isz[iNext]]*fSubsel;
+					faddValue+=fszStepValue[isz[iNext]]*fSubsel;
 
-					if(iaddValue>999){
+					if(faddValue>999){
 						iStep = 2;
 
 
@@ -176,7 +176,7 @@ public class yingzhaning : MonoBehaviour {
 						   
 					}
 
-					gbsub.transform.Find("pro_wofang").GetComponent<Image>().fillAmount = 1-iaddValue/1000;
+					gbsub.transform.Find("pro_wofang").GetComponent<Image>().fillAmount = 1-faddValue/1000;
 					iCount++;
 				}else{
 					iCount = 0;
@@ -186,9 +186,9 @@ public class yingzhaning : MonoBehaviour {
 
 
 				if(iCount1<cs[isz1[iNext1]]){
-					iaddValue1+=b[isz1[iNext1]]*fSubenm;
+					faddValue1+=fszStepValue[isz1[iNext1]]*fSubenm;
 
-					if(iaddValue1>999){
+					if(faddValue1>999){
 
 						iStep = 2;
 
@@ -209,7 +209,7 @@ public class yingzhaning : MonoBehaviour {
 						   
 					}
 
-					gbsub.transform.Find("pro_difang").GetComponent<Image>().fillAmount = 1-iaddValue1/1000;
+					gbsub.transform.Find("pro_difang").GetComponent<Image>().fillAmount = 1-faddValue1/1000;
 					iCount1++;
 				}else{
 					iCount1 = 0;
