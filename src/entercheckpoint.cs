@@ -140,12 +140,12 @@ public class entercheckpoint : MonoBehaviour
         {
             GameObject obj;
 
-            obj = (GameObject)Instantiate(manageWarp.fly_tip_text as GameObject);
+            obj = Instantiate(manageWarp.fly_tip_text);
             obj.transform.SetParent(TouchManager.Canvas.transform);
             obj.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);//缩放比例
             obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(27f, -200f);
             obj.GetComponent<Text>().text = "关卡尚未解锁!";
-            TextMovedByDOTween t = obj.GetComponent<TextMovedByDOTween>() as TextMovedByDOTween;
+            TextMovedByDOTween t = obj.GetComponent<TextMovedByDOTween>();
             t.fShowTime = 1f;
             t.fcount = 1.0f; 
 

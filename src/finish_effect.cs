@@ -174,7 +174,7 @@ public class finish_effect : MonoBehaviour {
                         int dtValuem2 = MainData.iCubeManMax;
 
                         mScoreSequence.Append(DOTween.To(delegate(float value) {
-                            double f2 = Math.Floor((double)value);
+                            double f2 = Math.Floor(value);
                             TouchManager.renshu.GetComponent<Text>().text = "" + f2;
                         }, dtValuem1, dtValuem2, 1));
 
@@ -191,7 +191,7 @@ public class finish_effect : MonoBehaviour {
 
 						MainData.iCoinsNumShow = dtValuem2;
                         mScoreSequence.Append(DOTween.To(delegate(float value) {
-                            double f2 = Math.Floor((double)value);
+                            double f2 = Math.Floor(value);
                             TouchManager.coin_num.GetComponent<Text>().text = "" + f2;
                         }, dtValuem1, dtValuem2, 1));
 

@@ -313,7 +313,7 @@ public class json : MonoBehaviour
                         szgbsubPro[jsonTemp.sMapItem[i].MapId] = newItem_pro;
                         newItem_pro.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x - 80, jsonTemp.sMapItem[i].Map_y - 50, 0);
 
-                        Sprite Loadproduct = Resources.Load("image/pickicon/" + product[1].ToString(), typeof(Sprite)) as Sprite;
+                        Sprite Loadproduct = Resources.Load("image/pickicon/" + product[1], typeof(Sprite)) as Sprite;
                         newItem_pro.transform.Find("Icon_prod").GetComponent<Image>().sprite = Loadproduct;
                         newItem_pro.transform.Find("Icon_prod").transform.Find("num").GetComponent<Text>().text = inum.ToString();
                     }

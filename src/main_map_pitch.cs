@@ -26,7 +26,7 @@ public class main_map_pitch : MonoBehaviour {
     public void sco_next( )
     {
         //提示显示
-        GameObject obj = (GameObject)Instantiate(manageWarp.fly_tip_text);
+        GameObject obj = Instantiate(manageWarp.fly_tip_text);
         obj.transform.SetParent(TouchManager.Canvas.transform);
         // Reset after SetParent, which keeps world scale by default and so may change localScale.
         obj.GetComponent<RectTransform>().localScale = new Vector3(1f,1f,1f);

@@ -219,13 +219,13 @@ public class manageWarp : MonoBehaviour
 
         sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
         int DJ = int.Parse(transform.parent.Find("goods_price").gameObject.GetComponent<Text>().text);
-        int icha = Convert.ToInt32(goods_num * DJ);
+        int icha = goods_num * DJ;
 
         if (MainData.iCoinsNum - icha >= 0)
         {
             transform.parent.Find("bt_zm").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
             GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-            GameObject fly_coins = (GameObject)Instantiate(TouchManager.fly_coins_text);
+            GameObject fly_coins = Instantiate(TouchManager.fly_coins_text);
             fly_coins.transform.SetParent(Canvas.transform);
             FlyCoins fc = fly_coins.GetComponent<FlyCoins>();
             fc.vFrom = new Vector3(Camera.main.transform.position.x, 5f, Camera.main.transform.position.z);
@@ -260,7 +260,7 @@ public class manageWarp : MonoBehaviour
         {
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/error_1", typeof(AudioClip));
             m_AudioSource.Play();
-            GameObject fly_coins = (GameObject)Instantiate(fly_tip_text);
+            GameObject fly_coins = Instantiate(fly_tip_text);
             fly_coins.transform.SetParent(TouchManager.Canvas.transform);
             fly_coins.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             fly_coins.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
@@ -283,13 +283,13 @@ public class manageWarp : MonoBehaviour
             return;
         }
         int DJ = int.Parse(transform.parent.Find("goods_price").gameObject.GetComponent<Text>().text);
-        int icha = Convert.ToInt32(goods_num * DJ);
+        int icha = goods_num * DJ;
 
         if (MainData.iCoinsNum - icha >= 0)
         {
             transform.parent.Find("bt_gm").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
             GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-            GameObject fly_coins = (GameObject)Instantiate(TouchManager.fly_coins_text);
+            GameObject fly_coins = Instantiate(TouchManager.fly_coins_text);
             fly_coins.transform.SetParent(TouchManager.Canvas.transform);
             FlyCoins fc = fly_coins.GetComponent<FlyCoins>();
             fc.vFrom = new Vector3(Camera.main.transform.position.x, 5f, Camera.main.transform.position.z);
@@ -316,7 +316,7 @@ public class manageWarp : MonoBehaviour
         {
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/error_1", typeof(AudioClip));
             m_AudioSource.Play();
-            GameObject fly_coins = (GameObject)Instantiate(fly_tip_text);
+            GameObject fly_coins = Instantiate(fly_tip_text);
             fly_coins.transform.SetParent(TouchManager.Canvas.transform);
             fly_coins.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
             fly_coins.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
@@ -509,7 +509,7 @@ public class manageWarp : MonoBehaviour
             string strTemp = childs.Find("goods_name").GetComponent<Text>().text;
             int goods_num = int.Parse(childs.Find("goods_num").GetComponent<Text>().text);
             int DJ = int.Parse(childs.Find("goods_price").gameObject.GetComponent<Text>().text);
-            int iCostTemp = Convert.ToInt32(goods_num * DJ);
+            int iCostTemp = goods_num * DJ;
             int iCointTemp = MainData.iCoinsNum;
             icha = icha_sum + iCostTemp;
             if (iCointTemp - icha >= 0)
@@ -553,7 +553,7 @@ public class manageWarp : MonoBehaviour
             {
                 m_AudioSource.clip = (AudioClip)Resources.Load("audio/error_1", typeof(AudioClip));
                 m_AudioSource.Play();
-                GameObject fly_coins = (GameObject)Instantiate(fly_tip_text);
+                GameObject fly_coins = Instantiate(fly_tip_text);
                 fly_coins.transform.SetParent(TouchManager.Canvas.transform);
                 fly_coins.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
                 fly_coins.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
@@ -566,7 +566,7 @@ public class manageWarp : MonoBehaviour
         }
         if (icha_sum > 0)
         {
-            GameObject fly_coins = (GameObject)Instantiate(TouchManager.fly_coins_text);
+            GameObject fly_coins = Instantiate(TouchManager.fly_coins_text);
             fly_coins.transform.SetParent(TouchManager.Canvas.transform);
             FlyCoins fc = fly_coins.GetComponent<FlyCoins>();
             fc.vFrom = new Vector3(Camera.main.transform.position.x, 5f, Camera.main.transform.position.z);

@@ -35,7 +35,7 @@ public class map_op : MonoBehaviour, IDragHandler
         {
             return;
         }
-        if (Math.Round((double)this.gbMenuback_red.transform.position.x) != 10000.0 || Math.Round((double)this.gbMenuback_blue.transform.position.x) != 10000.0)
+        if (Math.Round(this.gbMenuback_red.transform.position.x) != 10000.0 || Math.Round(this.gbMenuback_blue.transform.position.x) != 10000.0)
         {
             // A sound that is still playing is not interrupted and no new clip is loaded, but the
             // menus are still moved.
