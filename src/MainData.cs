@@ -441,7 +441,6 @@ public class MainData : MonoBehaviour
         for (j = 0; j < 500; j++)
         {
             vsKill[j] = new killVs();
-            vsKill[j].isuse = -1;
         }
 
         m_sdKindValue[0].sKindName = "步兵";

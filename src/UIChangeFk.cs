@@ -48,7 +48,6 @@ public class UIChangeFk : MonoBehaviour {
 		MaskPause = GameObject.Find("MaskPause");
 		MaskPause.GetComponent<RectTransform>().anchoredPosition = new Vector3(-2000f, -11.226f, 0f);
 		m_sSelTool = "";
-		bchangeGrid = false;
 		m_AudioSource = GetComponent<AudioSource>();
 		bullet_flag_icon = GameObject.Find("bullet_flag_icon");
 		bottom_bq_pro.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
@@ -448,8 +447,6 @@ public class UIChangeFk : MonoBehaviour {
 		Main.gbtool_bing.GetComponent<Image>().sprite = tempSprite;
 		tempSprite = Resources.Load("image/toolright/huo_bullet_icon", typeof(Sprite)) as Sprite;
 		Main.gbtool_huo.GetComponent<Image>().sprite = tempSprite;
-		tempSprite = Resources.Load("image/toolright/zhuagou_bullet_icon", typeof(Sprite)) as Sprite;
-		Main.gbtool_zhuagou.GetComponent<Image>().sprite = tempSprite;
 		iCatchKind = -1;
 	}
 	public void zd_gouzi_Click() {

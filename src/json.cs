@@ -216,7 +216,6 @@ public class json : MonoBehaviour
                     toSpawnGO2.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
                     toSpawnGO2.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
                     toSpawnGO2.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
-                    toSpawnGO2.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
                 }
 
                 else if (jsonTemp.sMapItem[i].State == 1 || iShowAreaID==-1)

@@ -250,7 +250,6 @@ public class manageWarp : MonoBehaviour
             renshu.GetComponent<Text>().text = (int.Parse(renshu.GetComponent<Text>().text) + goods_num).ToString();
             num_p_wz.GetComponent<Text>().text = (wzp_sd + goods_num).ToString();
             num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
-            transform.parent.Find("goods_num").GetComponent<Text>().text = "0";
             MainData.iWzpSd = count_newwzp;
             MainData.iCubeManMax = MainData.iYzpSd + MainData.iWzpSd;
             UIEffect.m_ibyCount += goods_num;
@@ -539,7 +538,6 @@ public class manageWarp : MonoBehaviour
                     renshu.GetComponent<Text>().text = (int.Parse(renshu.GetComponent<Text>().text) + goods_num).ToString();
                     num_p_wz.GetComponent<Text>().text = (wzp_sd + goods_num).ToString();
                     num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
-                    childs.Find("goods_num").GetComponent<Text>().text = "0";
                     MainData.iWzpSd = count_newwzp;
                     UIEffect.m_ibyCount += goods_num;
                 }

@@ -139,7 +139,7 @@ public class sliderValue : MonoBehaviour
                         renshu.GetComponent<Text>().text = (irsTemp + System.Convert.ToInt32(slider.value)).ToString();
                         num_p_wz.GetComponent<Text>().text = (iglbp_wzp + System.Convert.ToInt32(slider.value)).ToString();
                         num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
-                        MainData.iWzpSd = r; ;
+                        MainData.iWzpSd = r;
                         MainData.iCubeManMax = MainData.iYzpSd + MainData.iWzpSd;
 
                         MainData.m_sbqKind[ibqKindId].iCount = ibqCountTemp + System.Convert.ToInt32(slider.value);
