@@ -25,14 +25,12 @@ public class JsonMapBase : MonoBehaviour
     void InitJsonData()
     {
         jsonTemp.sMapBase = new List<MapBase>();
-        MapItem a = new MapItem();
 
         ReadJson();
     }
 
    public static string LoadFile(string filePath)
     {
-       string path = Application.persistentDataPath + "/" + filePath;
         WWW www = new WWW("file://" + Application.persistentDataPath + "/" + filePath);
             while (!www.isDone) { }
         return www.text;
@@ -40,7 +38,6 @@ public class JsonMapBase : MonoBehaviour
 
     void ReadJson()
     {
-        int iTempID = MainData.ijsonID;
         jsonTemp = JsonUtility.FromJson<MapBaseDataInit>(LoadFile("fight_map_base.json"));
     }
 }

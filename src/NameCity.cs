@@ -57,10 +57,9 @@ public class NameCity : MonoBehaviour
 
 	public void hide_edit_namecity()
 	{
-		int num = MainData.ijsonID;
 		// MainData.ijsonID indexes json.jsonTemp.sMapItem, and that item's MapId finds the label
 		// "Map_item_red_<MapId>"; only the label text changes here, not the saved data.
-		json.Map_item_group.transform.Find("Map_item_red_" + json.jsonTemp.sMapItem[num].MapId).Find("map_name").GetComponent<Text>()
+		json.Map_item_group.transform.Find("Map_item_red_" + json.jsonTemp.sMapItem[MainData.ijsonID].MapId).Find("map_name").GetComponent<Text>()
 			.text = cityName.text;
 		// The panel is hidden by moving its parent to x=10000 rather than deactivating it.
 		transform.parent.GetComponent<RectTransform>().anchoredPosition = new Vector2(10000f, 0f);
@@ -71,10 +70,9 @@ public class NameCity : MonoBehaviour
 		m_AudioSource.clip = (AudioClip)Resources.Load("audio/sel_ok", typeof(AudioClip));
 		m_AudioSource.Play();
 		SendMessage("StartEffect");
-		int num = MainData.ijsonID;
 		// The name is stored in the shared map data before SaveJson is requested, so the save
 		// includes it.
-		json.jsonTemp.sMapItem[num].CityName = cityName.text;
+		json.jsonTemp.sMapItem[MainData.ijsonID].CityName = cityName.text;
 		Main.donotdes.SendMessage("SaveJson");
 		GameObject gameObject = UnityEngine.Object.Instantiate(fly_tip_text);
 		// The tip is attached to the panel's grandparent so it is not moved off-screen with the

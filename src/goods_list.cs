@@ -52,8 +52,7 @@ public class goods_list : MonoBehaviour {
         float h = Mathf.FloorToInt(time / 3600);
         float m = Mathf.FloorToInt(time / 60 - h * 60);
         float s = Mathf.FloorToInt(time-m*60- h * 3600);
-        string time_s = m.ToString("00") + ":" + s.ToString("00");
-        return time_s;
+        return m.ToString("00") + ":" + s.ToString("00");
     }
 
     void Update()

@@ -132,7 +132,6 @@ public class json : MonoBehaviour
     private void InitJsonData()
     {
         jsonData.sMapItem = new List<MapItem>();
-        MapItem mapItem = new MapItem();
 
     }
 

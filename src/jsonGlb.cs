@@ -121,7 +121,6 @@ public class jsonGlb : MonoBehaviour
     private void InitJsonData()
     {
         jsonDataInit.sGlbData = new List<GlbData>();
-        MapItem mapItem = new MapItem();
 
     }
 
@@ -180,10 +179,9 @@ public class jsonGlb : MonoBehaviour
         Main.m_bUpdateToolNum = true;
 
         MainData.iCubeManMax = MainData.iYzpSd + MainData.iWzpSd;
-        float value_t = 1.0f - ((float)MainData.iCubeManMax / (float)Main.MAX_VALUE);
         if (Main.UnEnbl_pro_center)
         {
-            Main.UnEnbl_pro_center.GetComponent<Image>().fillAmount = value_t;
+            Main.UnEnbl_pro_center.GetComponent<Image>().fillAmount = 1.0f - ((float)MainData.iCubeManMax / (float)Main.MAX_VALUE);
             MainData.iCubeManMaxShowTxt = MainData.iCubeManMax;
             GameObject gbJuMan_num = GameObject.Find("num_p_by_yz");
             if (gbJuMan_num)

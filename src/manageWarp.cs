@@ -509,9 +509,8 @@ public class manageWarp : MonoBehaviour
             int goods_num = int.Parse(childs.Find("goods_num").GetComponent<Text>().text);
             int DJ = int.Parse(childs.Find("goods_price").gameObject.GetComponent<Text>().text);
             int iCostTemp = goods_num * DJ;
-            int iCointTemp = MainData.iCoinsNum;
             icha = icha_sum + iCostTemp;
-            if (iCointTemp - icha >= 0)
+            if (MainData.iCoinsNum - icha >= 0)
             {
                 icha_sum += iCostTemp;
                 childs.Find("bt_gm").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);

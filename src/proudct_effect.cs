@@ -51,8 +51,7 @@ public class proudct_effect : MonoBehaviour{
 			//save to json
 			int a = int.Parse(transform.name.Split('_')[1]) - 1;
 			string[] soProducte = json.jsonTemp.sMapItem [a].Produce.Split(',');
-			string st = DateTime.Now.ToString ();
-			json.jsonTemp.sMapItem [a].Produce = st + "," + soProducte [1] + "," + soProducte [2]; 
+			json.jsonTemp.sMapItem [a].Produce = DateTime.Now.ToString () + "," + soProducte [1] + "," + soProducte [2]; 
 			json.szgbsubPro [json.jsonTemp.sMapItem [a].MapId] = null;
 			iPickKind = int.Parse(soProducte [1]);
 			Main.donotdes.SendMessage ("SaveJson");
