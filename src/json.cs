@@ -18,7 +18,7 @@ public class json : MonoBehaviour
     GameObject gbRedItem;
     GameObject gbBlueItem;
     GameObject gbGrayItem;
-    string m_FPS;
+    string m_sStatus;
     public static GameObject[] szgbsubPro = new GameObject[100];
     GameObject productItem;
     float count;
@@ -56,22 +56,22 @@ public class json : MonoBehaviour
 
         string[] arrStr = { "fight_map_base.json", "map_0.json", "map_init.json" };
 
-        m_FPS = LoadFile("map_0.json");
-        if (m_FPS == "")
+        m_sStatus = LoadFile("map_0.json");
+        if (m_sStatus == "")
         {
             for (int i = 0; i < 3; i++)
             {
-                StartCoroutine(LoadFrompersister(arrStr[i]));
+                StartCoroutine(CopyToPersistent(arrStr[i]));
             }
-            m_FPS = "bucunz";
+            m_sStatus = "bucunz";
         }
         else
         {
-            m_FPS = "cunz";
+            m_sStatus = "cunz";
         }
     }
-    //从persisentdatapath下获得数据
-    IEnumerator LoadFrompersister(string src)
+    //把包内的数据文件拷到persistentDataPath下
+    IEnumerator CopyToPersistent(string src)
     {
         string des = Application.persistentDataPath + "/" + src;
         string src1 = "jar:file://" + Application.dataPath + "!/assets/" + src;
@@ -94,7 +94,7 @@ public class json : MonoBehaviour
             }
             else
             {
-                m_FPS = w.error;
+                m_sStatus = w.error;
                 Debug.LogError(w.error);
             }
         }
@@ -121,9 +121,9 @@ public class json : MonoBehaviour
     private void SaveJson()
     {
      
-        m_FPS = "开始保存";
+        m_sStatus = "开始保存";
         string json = JsonUtility.ToJson(jsonTemp, true);
-        m_FPS = "开始保存1";
+        m_sStatus = "开始保存1";
         // refresh the new data
         File.WriteAllText(JsonPath(), json);
         Debug.Log("保存成功");

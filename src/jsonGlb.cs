@@ -8,7 +8,7 @@ using DG.Tweening;
 
 public class jsonGlb : MonoBehaviour
 {
-    string m_FPS;
+    string m_sStatus;
     private JsonDataInit jsonDataInit = new JsonDataInit();
 
     [HeaderAttribute("OnGUI for frame rate---")]
@@ -195,11 +195,11 @@ public class jsonGlb : MonoBehaviour
                 TouchManager.num_enm_ask.GetComponent<Text>().text = MainData.m_iMaxenmSd.ToString();
             if(TouchManager.df_num)
                 TouchManager.df_num.GetComponent<Text>().text = MainData.m_iMaxenmSd.ToString();
-            m_FPS = "11";
+            m_sStatus = "11";
             GameObject ren_shu_txt = GameObject.Find("renshu");
             if (ren_shu_txt)
                 ren_shu_txt.GetComponent<Text>().text = MainData.iCubeManMax.ToString();
-            m_FPS = "22";
+            m_sStatus = "22";
 
             GameObject coin_num = GameObject.Find("coin_num");
             if (coin_num)
