@@ -322,7 +322,7 @@ public class MainData : MonoBehaviour
         iTipMAX = 9;
 
     
-        int iIndex = 0;
+        int iMask = 0;
         int iRnd;
         int iFrom;
         int iTo;
@@ -420,9 +420,9 @@ public class MainData : MonoBehaviour
         obMaskObj.sAreaName[8] = "wall5";
         obMaskObj.iState[8] = 0;
         for (int i = 0; i < 8; i++)
-            iIndex += obMaskObj.iState[i] << UnityEngine.AI.NavMesh.GetAreaFromName(obMaskObj.sAreaName[i]);
+            iMask += obMaskObj.iState[i] << UnityEngine.AI.NavMesh.GetAreaFromName(obMaskObj.sAreaName[i]);
 
-        iCombinedmask = iIndex;
+        iCombinedmask = iMask;
         print("MainData.iCombinedmask" + iCombinedmask);
         iCombinedmask = 5;
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 public class flystarup : MonoBehaviour {
     public bool bStartFly = false;
-    private GameObject renshu;
+    private GameObject num_sd_icon;
     private GameObject text_num;
     public Vector2 offset;
     public Vector3 vFrom;
@@ -11,12 +11,12 @@ public class flystarup : MonoBehaviour {
     public float fValue;
     // Use this for initialization
     void Start () {
-        renshu = TouchManager.num_sd_icon;
+        num_sd_icon = TouchManager.num_sd_icon;
 
     }
     public void ScoreFly()
     {
-        RectTransform rt_people = renshu.GetComponent<RectTransform>();
+        RectTransform rt_people = num_sd_icon.GetComponent<RectTransform>();
         RectTransform rt = this.GetComponent<RectTransform>();
         Vector2 dir = new Vector2(rt_people.position.x - rt.position.x, rt_people.position.y - rt.position.y);
         float fDis = dir.magnitude;

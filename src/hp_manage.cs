@@ -31,12 +31,12 @@ public class hp_manage : MonoBehaviour  {
                 MainData.iLeve++;
                 entercheckpoint.m_AudioSource.clip = (AudioClip)Resources.Load("audio/update", typeof(AudioClip));
                 entercheckpoint.m_AudioSource.Play();
-                GameObject t1 = Object.Instantiate(manageWarp.fly_tip_text);
-                t1.transform.SetParent(TouchManager.Canvas.transform);
-                t1.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                t1.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
-                t1.gameObject.GetComponent<Text>().text = "恭喜!等级提升到" + MainData.iLeve.ToString() + "级"; 
-                TextMovedByDOTween dottemp = t1.GetComponent<TextMovedByDOTween>();
+                GameObject tip = Object.Instantiate(manageWarp.fly_tip_text);
+                tip.transform.SetParent(TouchManager.Canvas.transform);
+                tip.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
+                tip.gameObject.GetComponent<Text>().text = "恭喜!等级提升到" + MainData.iLeve.ToString() + "级"; 
+                TextMovedByDOTween dottemp = tip.GetComponent<TextMovedByDOTween>();
                 dottemp.fShowTime = 5;
                 dottemp.fcount = 1;
                 jsonGlb.jsonTemp.sGlbData[0].lv = MainData.iLeve;

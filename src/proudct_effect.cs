@@ -49,10 +49,10 @@ public class proudct_effect : MonoBehaviour{
 			m_AudioSource.clip = (AudioClip)Resources.Load("audio/pick_main_map_0",typeof(AudioClip));
 			m_AudioSource.Play();
 			//save to json
-			int a = int.Parse(transform.name.Split('_')[1]) - 1;
-			string[] soProducte = json.jsonTemp.sMapItem [a].Produce.Split(',');
-			json.jsonTemp.sMapItem [a].Produce = DateTime.Now.ToString () + "," + soProducte [1] + "," + soProducte [2]; 
-			json.szgbsubPro [json.jsonTemp.sMapItem [a].MapId] = null;
+			int iJsonIndex = int.Parse(transform.name.Split('_')[1]) - 1;
+			string[] soProducte = json.jsonTemp.sMapItem [iJsonIndex].Produce.Split(',');
+			json.jsonTemp.sMapItem [iJsonIndex].Produce = DateTime.Now.ToString () + "," + soProducte [1] + "," + soProducte [2]; 
+			json.szgbsubPro [json.jsonTemp.sMapItem [iJsonIndex].MapId] = null;
 			iPickKind = int.Parse(soProducte [1]);
 			Main.donotdes.SendMessage ("SaveJson");
 			//play pick effect
@@ -145,16 +145,16 @@ public class proudct_effect : MonoBehaviour{
 					jsonGlb.jsonTemp.sGlbData[0].numzhuanhuan = MainData.m_sToolDate[0].inum;
 					Main.m_bUpdateToolNum = true;
 				}
-				string sqaded = "";
+				string strShow = "";
 				for(int i=0;i<6;i++){
-					if(sqaded == ""){
-						sqaded = MainData.m_sbqKind[i].iCount.ToString();
+					if(strShow == ""){
+						strShow = MainData.m_sbqKind[i].iCount.ToString();
 					}else{
-						sqaded = sqaded + "," + MainData.m_sbqKind[i].iCount.ToString();
+						strShow = strShow + "," + MainData.m_sbqKind[i].iCount.ToString();
 					}
 				}
 				jsonGlb.jsonTemp.sGlbData [0].numWzp = MainData.iWzpSd;
-				jsonGlb.jsonTemp.sGlbData [0].bqNumber = sqaded;
+				jsonGlb.jsonTemp.sGlbData [0].bqNumber = strShow;
 				Main.donotdes.SendMessage ("SaveDatabq_sd");
 				scrt = TouchManager.bingqiText.GetComponent<RectTransform> ();
 			}

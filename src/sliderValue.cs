@@ -89,10 +89,10 @@ public class sliderValue : MonoBehaviour
                 if (gbParent)
                 {
                     int r;
-                    int shouyicaoren = System.Convert.ToInt32(((idj) * slider.value*0.8f));
-                    sel_value.GetComponent<Text>().text = "数量: " + System.Convert.ToInt32(slider.value).ToString() + " X" + idj.ToString() + "X80%折旧=" + shouyicaoren.ToString() + "金币";
+                    int shouyi = System.Convert.ToInt32(((idj) * slider.value*0.8f));
+                    sel_value.GetComponent<Text>().text = "数量: " + System.Convert.ToInt32(slider.value).ToString() + " X" + idj.ToString() + "X80%折旧=" + shouyi.ToString() + "金币";
                     r = System.Convert.ToInt32(slider.maxValue) - System.Convert.ToInt32(slider.value);
-                    coin_num.GetComponent<Text>().text = (icoin_num + shouyicaoren).ToString();
+                    coin_num.GetComponent<Text>().text = (icoin_num + shouyi).ToString();
                     MainData.iCoinsNum = int.Parse(coin_num.GetComponent<Text>().text);
                     gbParent.GetComponent<Text>().text = r.ToString();
                     MainData.m_sbqKind[ibqKindId].iCount = ibqCountTemp - System.Convert.ToInt32(slider.value);
