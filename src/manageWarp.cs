@@ -233,18 +233,18 @@ public class manageWarp : MonoBehaviour
             fc.istep = 4;
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/shouyin", typeof(AudioClip));
             m_AudioSource.Play();
-            int GoodsNum = -1;
+            int index = -1;
             int i;
             for (i = 0; i < 7; i++)
             {
                 if (strTemp.IndexOf(MainData.m_sbqKind[i].sKindName) != -1)
                 {
-                    GoodsNum = i;
+                    index = i;
                     break;
                 }
             }
             transform.parent.Find("goods_num").GetComponent<Text>().text = "0";
-            MainData.m_sbqKind[GoodsNum].iCount = MainData.m_sbqKind[GoodsNum].iCount + goods_num;
+            MainData.m_sbqKind[index].iCount = MainData.m_sbqKind[index].iCount + goods_num;
             int wzp_sd = int.Parse(num_p_wz.GetComponent<Text>().text);
             int count_newwzp = wzp_sd + goods_num;
             renshu.GetComponent<Text>().text = (int.Parse(renshu.GetComponent<Text>().text) + goods_num).ToString();
@@ -259,14 +259,14 @@ public class manageWarp : MonoBehaviour
         {
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/error_1", typeof(AudioClip));
             m_AudioSource.Play();
-            GameObject fly_coins = Instantiate(fly_tip_text);
-            fly_coins.transform.SetParent(TouchManager.Canvas.transform);
-            fly_coins.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-            fly_coins.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
-            fly_coins.GetComponent<Text>().text = "金币不够了!";
-            TextMovedByDOTween fc = fly_coins.GetComponent<TextMovedByDOTween>();
-            fc.fShowTime = 1;
-            fc.fcount = 1;
+            GameObject fly_tip = Instantiate(fly_tip_text);
+            fly_tip.transform.SetParent(TouchManager.Canvas.transform);
+            fly_tip.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+            fly_tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
+            fly_tip.GetComponent<Text>().text = "金币不够了!";
+            TextMovedByDOTween movedText = fly_tip.GetComponent<TextMovedByDOTween>();
+            movedText.fShowTime = 1;
+            movedText.fcount = 1;
         }
     }
     public void qm_click()
@@ -296,18 +296,18 @@ public class manageWarp : MonoBehaviour
             fc.istep = 4;
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/shouyin", typeof(AudioClip));
             m_AudioSource.Play();
-            int GoodsNum = -1;
+            int index = -1;
             int i;
             for (i = 0; i < 6; i++)
             {
                 if (strTemp.IndexOf(MainData.m_sbqKind[i].sKindName) != -1)
                 {
-                    GoodsNum = i;
+                    index = i;
                     break;
                 }
             }
             transform.parent.Find("goods_num").GetComponent<Text>().text = "0";
-            MainData.m_sbqKind[GoodsNum].iCount = MainData.m_sbqKind[GoodsNum].iCount + goods_num;
+            MainData.m_sbqKind[index].iCount = MainData.m_sbqKind[index].iCount + goods_num;
             UIEffect.m_ibqCount += goods_num;
             TouchManager.Canvas.SendMessage("ShowHideText");
         }
@@ -315,14 +315,14 @@ public class manageWarp : MonoBehaviour
         {
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/error_1", typeof(AudioClip));
             m_AudioSource.Play();
-            GameObject fly_coins = Instantiate(fly_tip_text);
-            fly_coins.transform.SetParent(TouchManager.Canvas.transform);
-            fly_coins.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-            fly_coins.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
-            fly_coins.GetComponent<Text>().text = "金币不够了!";
-            TextMovedByDOTween fc = fly_coins.GetComponent<TextMovedByDOTween>();
-            fc.fShowTime = 1;
-            fc.fcount = 1;
+            GameObject fly_tip = Instantiate(fly_tip_text);
+            fly_tip.transform.SetParent(TouchManager.Canvas.transform);
+            fly_tip.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+            fly_tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
+            fly_tip.GetComponent<Text>().text = "金币不够了!";
+            TextMovedByDOTween movedText = fly_tip.GetComponent<TextMovedByDOTween>();
+            movedText.fShowTime = 1;
+            movedText.fcount = 1;
         }
     }
     public void zp_click()
@@ -519,17 +519,17 @@ public class manageWarp : MonoBehaviour
                 childs.Find("bt_qz").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
                 GetComponent<RectTransform>().anchoredPosition = new Vector3(20000, 119, 0);
 
-                int GoodsNum = -1;
+                int index = -1;
                 int i;
                 for (i = 0; i < 7; i++)
                 {
                     if (strTemp.IndexOf(MainData.m_sbqKind[i].sKindName) != -1)
                     {
-                        GoodsNum = i;
+                        index = i;
                     }
                 }
                 childs.Find("goods_num").GetComponent<Text>().text = "0";
-                MainData.m_sbqKind[GoodsNum].iCount = MainData.m_sbqKind[GoodsNum].iCount + goods_num;
+                MainData.m_sbqKind[index].iCount = MainData.m_sbqKind[index].iCount + goods_num;
                 if (strTemp == "平民")
                 {
                     int wzp_sd = int.Parse(num_p_wz.GetComponent<Text>().text);
@@ -550,14 +550,14 @@ public class manageWarp : MonoBehaviour
             {
                 m_AudioSource.clip = (AudioClip)Resources.Load("audio/error_1", typeof(AudioClip));
                 m_AudioSource.Play();
-                GameObject fly_coins = Instantiate(fly_tip_text);
-                fly_coins.transform.SetParent(TouchManager.Canvas.transform);
-                fly_coins.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                fly_coins.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
-                fly_coins.GetComponent<Text>().text = "金币不够了!";
-                TextMovedByDOTween fc = fly_coins.GetComponent<TextMovedByDOTween>();
-                fc.fShowTime = 1;
-                fc.fcount = 1;
+                GameObject fly_tip = Instantiate(fly_tip_text);
+                fly_tip.transform.SetParent(TouchManager.Canvas.transform);
+                fly_tip.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                fly_tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
+                fly_tip.GetComponent<Text>().text = "金币不够了!";
+                TextMovedByDOTween movedText = fly_tip.GetComponent<TextMovedByDOTween>();
+                movedText.fShowTime = 1;
+                movedText.fcount = 1;
 
             }
         }
