@@ -46,8 +46,8 @@ public class NameCity : MonoBehaviour
 		TouchManager.bBooming = false;
 		UIEffect.m_ibyCount = 0;
 		UIEffect.m_ibqCount = 0;
-		Sprite component = Resources.Load("image/fightscenes/backing", typeof(Sprite)) as Sprite;
-		transform.Find("back_mainMap").GetComponent<Image>().sprite = component;
+		Sprite backing = Resources.Load("image/fightscenes/backing", typeof(Sprite)) as Sprite;
+		transform.Find("back_mainMap").GetComponent<Image>().sprite = backing;
 		transform.Find("back_mainMap").SendMessage("StartEffect");
 		SpinWheel.m_AudioSource_0.clip = (AudioClip)Resources.Load("audio/b_wheel_0", typeof(AudioClip));
 		SpinWheel.m_AudioSource_0.Play();
@@ -74,15 +74,15 @@ public class NameCity : MonoBehaviour
 		// includes it.
 		json.jsonTemp.sMapItem[MainData.ijsonID].CityName = cityName.text;
 		Main.donotdes.SendMessage("SaveJson");
-		GameObject gameObject = UnityEngine.Object.Instantiate(fly_tip_text);
+		GameObject tip = UnityEngine.Object.Instantiate(fly_tip_text);
 		// The tip is attached to the panel's grandparent so it is not moved off-screen with the
 		// panel.
-		gameObject.transform.SetParent(transform.parent.transform.parent.transform);
-		gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(27f, 0f, 0f);
-		gameObject.GetComponent<Text>().text = "修改成功!";
-		TextMovedByDOTween component = gameObject.GetComponent<TextMovedByDOTween>();
-		component.fShowTime = 2f;
-		component.fcount = 1f;
+		tip.transform.SetParent(transform.parent.transform.parent.transform);
+		tip.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+		tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(27f, 0f, 0f);
+		tip.GetComponent<Text>().text = "修改成功!";
+		TextMovedByDOTween movedText = tip.GetComponent<TextMovedByDOTween>();
+		movedText.fShowTime = 2f;
+		movedText.fcount = 1f;
 	}
 }

@@ -178,11 +178,11 @@ public class UIChangeFk : MonoBehaviour {
 			num_p_wz.GetComponent<Text>().text = MainData.iWzpSd.ToString();
 			num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
 
-			GameObject[] icur_szView = GameObject.FindGameObjectsWithTag("bq_name");
+			GameObject[] szNameText = GameObject.FindGameObjectsWithTag("bq_name");
 			for (int i2 = 0; i2 < 6; i2++) {
-				for (int i = 0; i < icur_szView.Length; i++) {
-					if (icur_szView[i].GetComponent<Text>().text.IndexOf(MainData.m_sbqKind[i2].sKindName) != -1) {
-						icur_szView[i].transform.parent.Find("bq_num").gameObject.GetComponent<Text>().text = MainData.m_sbqKind[i2].iCount.ToString();
+				for (int i = 0; i < szNameText.Length; i++) {
+					if (szNameText[i].GetComponent<Text>().text.IndexOf(MainData.m_sbqKind[i2].sKindName) != -1) {
+						szNameText[i].transform.parent.Find("bq_num").gameObject.GetComponent<Text>().text = MainData.m_sbqKind[i2].iCount.ToString();
 						break;
 					}
 				}
@@ -286,12 +286,12 @@ public class UIChangeFk : MonoBehaviour {
 			num_p_wz.GetComponent<Text>().text = MainData.iWzpSd.ToString();
 			num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
 			soldierList.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f + 473f, 470f + 264f, 0f);
-			GameObject[] icur_szView = GameObject.FindGameObjectsWithTag("sd_name");
+			GameObject[] szNameText = GameObject.FindGameObjectsWithTag("sd_name");
 			sliderValue.iglbp_yzp = 0;
 			for (int i2 = 0; i2 < 6; i2++) {
-				for (int i = 0; i < icur_szView.Length; i++) {
-					if (icur_szView[i].GetComponent<Text>().text.IndexOf(MainData.m_sSoldierKind[i2].sKindName) != -1) {
-						icur_szView[i].transform.parent.Find("bq_num").gameObject.GetComponent<Text>().text = MainData.m_sSoldierKind[i2].iCount.ToString();
+				for (int i = 0; i < szNameText.Length; i++) {
+					if (szNameText[i].GetComponent<Text>().text.IndexOf(MainData.m_sSoldierKind[i2].sKindName) != -1) {
+						szNameText[i].transform.parent.Find("bq_num").gameObject.GetComponent<Text>().text = MainData.m_sSoldierKind[i2].iCount.ToString();
 						sliderValue.iglbp_yzp += MainData.m_sSoldierKind[i2].iCount;
 						break;
 					}

@@ -66,7 +66,7 @@ public class goods_list : MonoBehaviour {
                 fCountGoods = 0;
                 if (iCountRefreh < 0)
                 {
-                    bool beng = true;
+                    bool bSoldOut = true;
                     for (int i = 0; i < 7; i++)
                     {
                         Transform tr = gbParent.transform.Find("goods_list_item_" + i.ToString());
@@ -74,7 +74,7 @@ public class goods_list : MonoBehaviour {
                         int iNum = int.Parse(tr.Find("goods_num").GetComponent<Text>().text);
                         if (iNum != 0)
                         {
-                            beng = false;
+                            bSoldOut = false;
                         }
                     }
 
@@ -84,7 +84,7 @@ public class goods_list : MonoBehaviour {
 
                     iCountRefreh = MainData.iTimeRefreshGoods;
                     m_bStartCount = false;
-                    if (beng)
+                    if (bSoldOut)
                     {
                         bt_refreshgoods.SendMessage("reFreshGoods_Click");
                     }
@@ -116,24 +116,24 @@ public class goods_list : MonoBehaviour {
 
             for (int i = 0; i < MainData.iRefreshGoodsNum; i++)
             {
-                int d = Random.Range(0, 7);
+                int iGoodsId = Random.Range(0, 7);
 
-                if (MainData.m_sGoodsDate[d].sTagName == "toushiji")
+                if (MainData.m_sGoodsDate[iGoodsId].sTagName == "toushiji")
                 {
                     i--;
                 }
                 else
                 {
-                    if (MainData.m_sGoodsDate[d].sTagName == "pingmin")
+                    if (MainData.m_sGoodsDate[iGoodsId].sTagName == "pingmin")
                     {
-                        MainData.m_sGoodsDate[d].inum = Random.Range(8+MainData.iScalNumbq, 18 + MainData.iScalNumbq);
+                        MainData.m_sGoodsDate[iGoodsId].inum = Random.Range(8+MainData.iScalNumbq, 18 + MainData.iScalNumbq);
                     }
                     else
                     {
-                        MainData.m_sGoodsDate[d].inum = Random.Range(5+MainData.iScalNumbq, 10 + MainData.iScalNumbq);
+                        MainData.m_sGoodsDate[iGoodsId].inum = Random.Range(5+MainData.iScalNumbq, 10 + MainData.iScalNumbq);
                     }
 
-                    MainData.m_iGoodsIDList.Add(d);
+                    MainData.m_iGoodsIDList.Add(iGoodsId);
                 }
                 
             }
@@ -153,55 +153,55 @@ public class goods_list : MonoBehaviour {
                     {
                         int ID = MainData.m_iGoodsIDList[i];
 
-                        GameObject gameObject;
+                        GameObject gbGoods;
                         if (i == 0)
                         {
-                            gameObject = gb;
+                            gbGoods = gb;
                         }
                         else
                         {
-                            gameObject = Instantiate(gb);
+                            gbGoods = Instantiate(gb);
                         }
-                        gameObject.name = "goods_list_item_" + i.ToString();
-                        gameObject.transform.SetParent(gbParent.transform);
-                        gameObject.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                        gbGoods.name = "goods_list_item_" + i.ToString();
+                        gbGoods.transform.SetParent(gbParent.transform);
+                        gbGoods.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
-                        gameObject.transform.Find("goods_num").GetComponent<Text>().text = MainData.m_sGoodsDate[ID].inum.ToString();
-                        gameObject.transform.Find("goods_name").GetComponent<Text>().text = MainData.m_sGoodsDate[ID].sName;
-                        gameObject.transform.Find("goods_price").GetComponent<Text>().text = MainData.m_sGoodsDate[ID].iPrice.ToString();
-                        gameObject.transform.Find("kind_id").GetComponent<Text>().text = ID.ToString();
+                        gbGoods.transform.Find("goods_num").GetComponent<Text>().text = MainData.m_sGoodsDate[ID].inum.ToString();
+                        gbGoods.transform.Find("goods_name").GetComponent<Text>().text = MainData.m_sGoodsDate[ID].sName;
+                        gbGoods.transform.Find("goods_price").GetComponent<Text>().text = MainData.m_sGoodsDate[ID].iPrice.ToString();
+                        gbGoods.transform.Find("kind_id").GetComponent<Text>().text = ID.ToString();
 
 
                         Sprite sprite = Resources.Load("image/bg_icon_" + MainData.m_sGoodsDate[ID].sTagName, typeof(Sprite)) as Sprite;
 
-                        gameObject.transform.Find("bq_head_icon").GetComponent<Image>().sprite = sprite;
+                        gbGoods.transform.Find("bq_head_icon").GetComponent<Image>().sprite = sprite;
 
 
                         if (ID == 6)
                         {
-                            gameObject.transform.Find("bt_qz").GetComponent<RectTransform>().anchoredPosition = new Vector2(355, -1);
+                            gbGoods.transform.Find("bt_qz").GetComponent<RectTransform>().anchoredPosition = new Vector2(355, -1);
 
-                            gameObject.transform.Find("bt_zm").GetComponent<RectTransform>().anchoredPosition = new Vector2(205, -1);
+                            gbGoods.transform.Find("bt_zm").GetComponent<RectTransform>().anchoredPosition = new Vector2(205, -1);
 
-                            gameObject.transform.Find("bt_gm").GetComponent<RectTransform>().anchoredPosition = new Vector2(-1000, 0);
-                            gameObject.transform.Find("bt_qm").GetComponent<RectTransform>().anchoredPosition = new Vector2(-1000, 0);
+                            gbGoods.transform.Find("bt_gm").GetComponent<RectTransform>().anchoredPosition = new Vector2(-1000, 0);
+                            gbGoods.transform.Find("bt_qm").GetComponent<RectTransform>().anchoredPosition = new Vector2(-1000, 0);
 
-                            gameObject.transform.Find("bq_kc").GetComponent<Text>().text = "名额";
+                            gbGoods.transform.Find("bq_kc").GetComponent<Text>().text = "名额";
                         }
                         else
                         {
-                            gameObject.transform.Find("bt_gm").GetComponent<RectTransform>().anchoredPosition = new Vector2(205, -1);
-                            gameObject.transform.Find("bt_qm").GetComponent<RectTransform>().anchoredPosition = new Vector2(355, -1);
+                            gbGoods.transform.Find("bt_gm").GetComponent<RectTransform>().anchoredPosition = new Vector2(205, -1);
+                            gbGoods.transform.Find("bt_qm").GetComponent<RectTransform>().anchoredPosition = new Vector2(355, -1);
 
-                            gameObject.transform.Find("bt_zm").GetComponent<RectTransform>().anchoredPosition = new Vector2(-1000, 0);
-                            gameObject.transform.Find("bt_qz").GetComponent<RectTransform>().anchoredPosition = new Vector2(-1000, -1);
-                            gameObject.transform.Find("bq_kc").GetComponent<Text>().text = "库存";
+                            gbGoods.transform.Find("bt_zm").GetComponent<RectTransform>().anchoredPosition = new Vector2(-1000, 0);
+                            gbGoods.transform.Find("bt_qz").GetComponent<RectTransform>().anchoredPosition = new Vector2(-1000, -1);
+                            gbGoods.transform.Find("bq_kc").GetComponent<Text>().text = "库存";
                         }
 
 
                         if (i != 0)
                         {
-                            gbItem[iPos] = gameObject;
+                            gbItem[iPos] = gbGoods;
                             iPos++;
                         }
                     }
