@@ -149,11 +149,11 @@ public class manageWarp : MonoBehaviour
                     sliderValue.iSdCountTemp = MainData.m_sSoldierKind[k].iCount;
                 }
             }
-            GameObject gbParent = transform.parent.Find("bq_num").gameObject;
+            GameObject gbNumText = transform.parent.Find("bq_num").gameObject;
             GameObject.Find("ToValue").GetComponent<Text>().text = transform.parent.Find("bq_num").GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.icoin_num = MainData.iCoinsNum;
-            sliderValue.gbParent = gbParent;
+            sliderValue.gbNumText = gbNumText;
             sel_value.GetComponent<Text>().text = "数量: 0 金币";
             sliderValue.slider.value = 0;
             if (strTemp.IndexOf("刀") != -1)
@@ -347,13 +347,13 @@ public class manageWarp : MonoBehaviour
                 }
             }
             iOpen = 1;
-            GameObject gbParent = transform.parent.Find("bq_num").gameObject;
+            GameObject gbNumText = transform.parent.Find("bq_num").gameObject;
             GameObject.Find("ToValue").GetComponent<Text>().text = transform.parent.Find("bq_num").GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.iglbp_wzp = int.Parse(num_p_wz.GetComponent<Text>().text);
             sliderValue.iglbp_yzp = int.Parse(num_p_by_yz.GetComponent<Text>().text);
-            sliderValue.gbParent = gbParent;
-            sliderValue.gbParentName = transform.parent.Find("bq_name").gameObject;
+            sliderValue.gbNumText = gbNumText;
+            sliderValue.gbNameText = transform.parent.Find("bq_name").gameObject;
             sliderValue.slider.value = 0;
             temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
             if (strTemp.IndexOf("刀") != -1)
@@ -605,13 +605,13 @@ public class manageWarp : MonoBehaviour
             }
             sliderValue.irsTemp = int.Parse(renshu.GetComponent<Text>().text);
             iOpen = 1;
-            GameObject gbParent = transform.parent.Find("goods_num").gameObject;
-            GameObject.Find("ToValue").GetComponent<Text>().text = gbParent.GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            GameObject gbNumText = transform.parent.Find("goods_num").gameObject;
+            GameObject.Find("ToValue").GetComponent<Text>().text = gbNumText.GetComponent<Text>().text;
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.iglbp_wzp = int.Parse(num_p_wz.GetComponent<Text>().text);
             sliderValue.icoin_num = MainData.iCoinsNum;
             sliderValue.idj = int.Parse(transform.parent.Find("goods_price").gameObject.GetComponent<Text>().text);
-            sliderValue.gbParent = gbParent;
+            sliderValue.gbNumText = gbNumText;
             sel_value.GetComponent<Text>().text = "招募花费:0";
             sliderValue.slider.value = 0;
             int kind_id = int.Parse(transform.parent.Find("kind_id").gameObject.GetComponent<Text>().text);
@@ -675,13 +675,13 @@ public class manageWarp : MonoBehaviour
                 }
             }
             iOpen = 1;
-            GameObject gbParent = transform.parent.Find("goods_num").gameObject;
-            GameObject.Find("ToValue").GetComponent<Text>().text = gbParent.GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            GameObject gbNumText = transform.parent.Find("goods_num").gameObject;
+            GameObject.Find("ToValue").GetComponent<Text>().text = gbNumText.GetComponent<Text>().text;
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.iglbp_wzp = int.Parse(num_p_wz.GetComponent<Text>().text);
             sliderValue.icoin_num = MainData.iCoinsNum;
             sliderValue.idj = int.Parse(transform.parent.Find("goods_price").gameObject.GetComponent<Text>().text);
-            sliderValue.gbParent = gbParent;
+            sliderValue.gbNumText = gbNumText;
             sel_value.GetComponent<Text>().text = "购买花费:0";
             sliderValue.slider.value = 0;
             int kind_id = int.Parse(transform.parent.Find("kind_id").gameObject.GetComponent<Text>().text);
@@ -743,14 +743,14 @@ public class manageWarp : MonoBehaviour
                 }
             }
             iOpen = 1;
-            GameObject gbParent = transform.parent.Find("bq_num").gameObject;
-            GameObject.Find("ToValue").GetComponent<Text>().text = gbParent.GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            GameObject gbNumText = transform.parent.Find("bq_num").gameObject;
+            GameObject.Find("ToValue").GetComponent<Text>().text = gbNumText.GetComponent<Text>().text;
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.iglbp_yzp = int.Parse(num_p_by_yz.GetComponent<Text>().text);
 
             sliderValue.iglbp_wzp = int.Parse(num_p_by_wz.GetComponent<Text>().text);
 
-            sliderValue.gbParent = gbParent;
+            sliderValue.gbNumText = gbNumText;
             sliderValue.slider.value = 0;
 
             adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(132, 75, 0);

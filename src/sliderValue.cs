@@ -13,8 +13,8 @@ public class sliderValue : MonoBehaviour
     GameObject num_p_yz;
     public static GameObject num_p_by_yz;
     GameObject renshu;
-    public static GameObject gbParent = null;
-    public static GameObject gbParentName = null;
+    public static GameObject gbNumText = null;
+    public static GameObject gbNameText = null;
     public static int ikind = -1;
     public static int idj = -1;
     public static int iglbp_wzp = 0;
@@ -51,7 +51,7 @@ public class sliderValue : MonoBehaviour
         {
             if (ikind == 1)//调整兵种
             {
-                if (gbParent)
+                if (gbNumText)
                 {
                     int iYidong = 0;
                     if ((iglbp_wzp - System.Convert.ToInt32(slider.value)) >= 0)
@@ -70,12 +70,12 @@ public class sliderValue : MonoBehaviour
                     num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;                   
                     MainData.iWzpSd = int.Parse(num_p_wz.GetComponent<Text>().text);
 
-                    gbParent.GetComponent<Text>().text = r.ToString();
+                    gbNumText.GetComponent<Text>().text = r.ToString();
 
                     num_p_by_yz.GetComponent<Text>().text = (iglbp_yzp + iYidong).ToString();
                     TouchManager.yzp_num.GetComponent<Text>().text = (iglbp_yzp + iYidong).ToString();
                     TouchManager.num_wzp_ask.GetComponent<Text>().text = (iglbp_yzp + iYidong).ToString();
-                    string s = gbParentName.GetComponent<Text>().text;
+                    string s = gbNameText.GetComponent<Text>().text;
                     MainData.m_sbqKind[ibqKindId].iCount = ibqCountTemp - iYidong;
                     MainData.m_sSoldierKind[ibqKindId].iCount = iSdCountTemp + iYidong;
                     adjustValue.transform.Find("sd_num").GetComponent<Text>().text = (iSdCountTemp + iYidong).ToString();
@@ -86,7 +86,7 @@ public class sliderValue : MonoBehaviour
             }
             if (ikind == 2)//装备买手册
             {
-                if (gbParent)
+                if (gbNumText)
                 {
                     int r;
                     int shouyi = System.Convert.ToInt32(((idj) * slider.value*0.8f));
@@ -94,14 +94,14 @@ public class sliderValue : MonoBehaviour
                     r = System.Convert.ToInt32(slider.maxValue) - System.Convert.ToInt32(slider.value);
                     coin_num.GetComponent<Text>().text = (icoin_num + shouyi).ToString();
                     MainData.iCoinsNum = int.Parse(coin_num.GetComponent<Text>().text);
-                    gbParent.GetComponent<Text>().text = r.ToString();
+                    gbNumText.GetComponent<Text>().text = r.ToString();
                     MainData.m_sbqKind[ibqKindId].iCount = ibqCountTemp - System.Convert.ToInt32(slider.value);
                 }
 
             }
             if (ikind == 3)//装备兵器铺
             {
-                if (gbParent)
+                if (gbNumText)
                 {
                     int r;
 
@@ -113,7 +113,7 @@ public class sliderValue : MonoBehaviour
                         r = System.Convert.ToInt32(slider.maxValue) - System.Convert.ToInt32(slider.value);
                         coin_num.GetComponent<Text>().text =(icc).ToString();
                         MainData.iCoinsNum = icc;
-                        gbParent.GetComponent<Text>().text = r.ToString();
+                        gbNumText.GetComponent<Text>().text = r.ToString();
                         MainData.m_sbqKind[ibqKindId].iCount = ibqCountTemp + System.Convert.ToInt32(slider.value);
 
                         UIEffect.m_ibqCount = UIEffect.m_ibqCountTemp + System.Convert.ToInt32(slider.value);
@@ -123,7 +123,7 @@ public class sliderValue : MonoBehaviour
             }
             if (ikind == 5)//招募兵
             {
-                if (gbParent)
+                if (gbNumText)
                 {
                     int jine = System.Convert.ToInt32(((idj) * slider.value));
                     int icc = icoin_num - jine;
@@ -133,7 +133,7 @@ public class sliderValue : MonoBehaviour
                         int r = System.Convert.ToInt32(slider.maxValue) - System.Convert.ToInt32(slider.value);
                         coin_num.GetComponent<Text>().text = (icc).ToString();
                         MainData.iCoinsNum = icc;
-                        gbParent.GetComponent<Text>().text = r.ToString();
+                        gbNumText.GetComponent<Text>().text = r.ToString();
 
                         r = (iglbp_wzp + System.Convert.ToInt32(slider.value));
                         renshu.GetComponent<Text>().text = (irsTemp + System.Convert.ToInt32(slider.value)).ToString();
@@ -150,7 +150,7 @@ public class sliderValue : MonoBehaviour
             }
             if (ikind == 4)//调整兵器
             {
-                if (gbParent)
+                if (gbNumText)
                 {
                     int r = (iglbp_wzp + System.Convert.ToInt32(slider.value));
                     num_p_wz.GetComponent<Text>().text = (iglbp_wzp + System.Convert.ToInt32(slider.value)).ToString();
@@ -162,7 +162,7 @@ public class sliderValue : MonoBehaviour
                     MainData.m_sbqKind[ibqKindId].iCount = ibqCountTemp + System.Convert.ToInt32(slider.value);
 
                     MainData.m_sSoldierKind[ibqKindId].iCount = iSdCountTemp - System.Convert.ToInt32(slider.value);
-                    gbParent.GetComponent<Text>().text = MainData.m_sSoldierKind[ibqKindId].iCount.ToString();
+                    gbNumText.GetComponent<Text>().text = MainData.m_sSoldierKind[ibqKindId].iCount.ToString();
                     adjustValue.transform.Find("sd_num").GetComponent<Text>().text = (ibqCountTemp + System.Convert.ToInt32(slider.value)).ToString();
                     adjustValue.transform.Find("wzp_num").GetComponent<Text>().text = (MainData.iWzpSd).ToString();
                 }
