@@ -42,9 +42,9 @@ public class MapOp : MonoBehaviour
             this.MapCameraBig.GetComponent<Camera>().enabled = true;
             // The enlarged view uses a larger Radius and a smaller TriangleNum than the small
             // view's 2 and 36.
-            UIRoundedRawImage component = this.Map.GetComponent<UIRoundedRawImage>();
-            component.Radius = 50f;
-            component.TriangleNum = 5;
+            UIRoundedRawImage roundedImage = this.Map.GetComponent<UIRoundedRawImage>();
+            roundedImage.Radius = 50f;
+            roundedImage.TriangleNum = 5;
         }
         else
         {
@@ -53,9 +53,9 @@ public class MapOp : MonoBehaviour
             this.Map.GetComponent<RectTransform>().sizeDelta = new Vector2(310, 310);
             this.MapCamera.GetComponent<Camera>().enabled = true;
             this.MapCameraBig.GetComponent<Camera>().enabled = false;
-            UIRoundedRawImage component = this.Map.GetComponent<UIRoundedRawImage>();
-            component.Radius = 2f;
-            component.TriangleNum = 36;
+            UIRoundedRawImage roundedImage = this.Map.GetComponent<UIRoundedRawImage>();
+            roundedImage.Radius = 2f;
+            roundedImage.TriangleNum = 36;
         }
         this.m_bBig = !this.m_bBig;
     }

@@ -364,20 +364,20 @@ public class UIChangeFk : MonoBehaviour {
 			tempSprite = Resources.Load("image/toolright/huo_bullet_icon_sel", typeof(Sprite)) as Sprite;
 			m_sSelTool = ("huo");
 			TouchManager.bShoot = true;
-			Vector3 position1 = Vector3.zero;
+			Vector3 flagPos = Vector3.zero;
 			if (gbSelShoot) {
-				position1 = gbSelShoot.transform.position;
+				flagPos = gbSelShoot.transform.position;
 				gbSelShoot.transform.position = new Vector3(10000f, -10f, 0f);
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_huo").gameObject;
-				gbSelShoot.transform.position = position1;
+				gbSelShoot.transform.position = flagPos;
 			} else {
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_huo").gameObject;
-				Vector3 position1_2 = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
-				position1_2.y = 3.8f;
-				position1_2.z++;
-				position1_2.x--;
+				Vector3 gridPos = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
+				gridPos.y = 3.8f;
+				gridPos.z++;
+				gridPos.x--;
 				if (gbSelShoot) {
-					gbSelShoot.transform.position = position1_2;
+					gbSelShoot.transform.position = gridPos;
 				}
 			}
 		} else {
@@ -408,20 +408,20 @@ public class UIChangeFk : MonoBehaviour {
 			TouchManager.bShoot = true;
 			tempSprite = Resources.Load("image/toolright/snow_bullet_icon_sel", typeof(Sprite)) as Sprite;
 			m_sSelTool = ("bing");
-			Vector3 position1 = Vector3.zero;
+			Vector3 flagPos = Vector3.zero;
 			if (gbSelShoot) {
-				position1 = gbSelShoot.transform.position;
+				flagPos = gbSelShoot.transform.position;
 				gbSelShoot.transform.position = new Vector3(10000f, -10f, 0f);
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_bing").gameObject;
-				gbSelShoot.transform.position = position1;
+				gbSelShoot.transform.position = flagPos;
 			} else {
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_bing").gameObject;
-				Vector3 position1_2 = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
-				position1_2.y = 3.8f;
-				position1_2.z++;
-				position1_2.x--;
+				Vector3 gridPos = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
+				gridPos.y = 3.8f;
+				gridPos.z++;
+				gridPos.x--;
 				if (gbSelShoot) {
-					gbSelShoot.transform.position = position1_2;
+					gbSelShoot.transform.position = gridPos;
 				}
 			}
 		} else {
@@ -458,20 +458,20 @@ public class UIChangeFk : MonoBehaviour {
 			m_sSelTool = ("gouzi");
 			iCatchKind = 2;
 			TouchManager.bShoot = true;
-			Vector3 position1 = Vector3.zero;
+			Vector3 flagPos = Vector3.zero;
 			if (gbSelShoot) {
-				position1 = gbSelShoot.transform.position;
+				flagPos = gbSelShoot.transform.position;
 				gbSelShoot.transform.position = new Vector3(10000f, -10f, 0f);
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_zhuagou").gameObject;
-				gbSelShoot.transform.position = position1;
+				gbSelShoot.transform.position = flagPos;
 			} else {
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_zhuagou").gameObject;
-				Vector3 position1_2 = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
-				position1_2.y = 3.8f;
-				position1_2.z++;
-				position1_2.x--;
+				Vector3 gridPos = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
+				gridPos.y = 3.8f;
+				gridPos.z++;
+				gridPos.x--;
 				if (gbSelShoot) {
-					gbSelShoot.transform.position = position1_2;
+					gbSelShoot.transform.position = gridPos;
 				}
 			}
 		} else {

@@ -170,32 +170,32 @@ public class finish_effect : MonoBehaviour {
 
 						TouchManager.num_sd_icon.SendMessage("StartEffect");
                         bagrongliang.bUpdateBag = true;
-						int dtValuem1 = int.Parse(TouchManager.renshu.GetComponent<Text>().text);
-                        int dtValuem2 = MainData.iCubeManMax;
+						int ifrom = int.Parse(TouchManager.renshu.GetComponent<Text>().text);
+                        int ito = MainData.iCubeManMax;
 
                         mScoreSequence.Append(DOTween.To(delegate(float value) {
                             double f2 = Math.Floor(value);
                             TouchManager.renshu.GetComponent<Text>().text = "" + f2;
-                        }, dtValuem1, dtValuem2, 1));
+                        }, ifrom, ito, 1));
 
 
-						dtValuem1 = dtValuem2;
+						ifrom = ito;
 						m_AudioSource.clip = (AudioClip)Resources.Load("audio/main_pick_arv_1", typeof (AudioClip));
 						m_AudioSource.Play();
 					}else if(iPickKind==7){
                         TouchManager.coin_top.SendMessage("StartEffect");
                         fValue = 20;
             
-						int dtValuem1 = MainData.iCoinsNumShow;
-                        int dtValuem2 = MainData.iCoinsNumShow+iNum;
+						int ifrom = MainData.iCoinsNumShow;
+                        int ito = MainData.iCoinsNumShow+iNum;
 
-						MainData.iCoinsNumShow = dtValuem2;
+						MainData.iCoinsNumShow = ito;
                         mScoreSequence.Append(DOTween.To(delegate(float value) {
                             double f2 = Math.Floor(value);
                             TouchManager.coin_num.GetComponent<Text>().text = "" + f2;
-                        }, dtValuem1, dtValuem2, 1));
+                        }, ifrom, ito, 1));
 
-						dtValuem1 = dtValuem2;
+						ifrom = ito;
                         TouchManager.coin_num.GetComponent<Text>().text = MainData.iCoinsNum.ToString();
 
                         jsonGlb.jsonTemp.sGlbData[0].numCoins = MainData.iCoinsNum;
