@@ -58,7 +58,7 @@ public class entercheckpoint : MonoBehaviour
             gbMenuback_blue.transform.Find("re_fight").gameObject.SetActive(false);
         }
         gbMenuback_blue.transform.Find("save_plane").GetComponent<RectTransform>().localPosition = new Vector3(0, -169.3f, 0);
-        gbMenuback_red.transform.Find("save_plane").GetComponent<RectTransform>().localPosition = new Vector3(0, 00, 0);
+        gbMenuback_red.transform.Find("save_plane").GetComponent<RectTransform>().localPosition = new Vector3(0, 0, 0);
         
         
         gbMenuback_red.transform.Find("Back_MainMap").gameObject.SetActive(false);

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using System.IO;
-using System.Collections;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using DG.Tweening;
