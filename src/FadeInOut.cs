@@ -101,10 +101,10 @@ public class FadeInOut : MonoBehaviour
 
     }
 
-    public void BackGroundControl(bool b)
+    public void BackGroundControl(bool bBlack)
     {
         rectTransform.sizeDelta = new Vector2(5000, 5000);
-        if (b)
+        if (bBlack)
         {
             rawImage.color = Color.clear;
             isBlack = true;

@@ -35,10 +35,10 @@ public class manageWarp : MonoBehaviour
         goods_list = GameObject.Find("goods_list");
         infor_bq = GameObject.Find("infor_bq");
        
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         m_AudioSource = GameObject.Find("Canvas").GetComponent<AudioSource>();
         coin_num = GameObject.Find("coin_num");
-        temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+        adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         m_sInfor[0] = "特点:近战威力强大.";
         m_sInfor[1] = "特点:武器具有长度优势,攻击骑兵效果好";
         m_sInfor[2] = "特点:攻击范围很远,弹药量有限,近战弱.";
@@ -125,12 +125,12 @@ public class manageWarp : MonoBehaviour
     {
         SendMessage("StartEffect");
         string strTemp = transform.parent.Find("bq_name").GetComponent<Text>().text;
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 102, 0);
         adjustValue.transform.Find("wzp_txt").GetComponent<RectTransform>().anchoredPosition = new Vector3(-2000, 102, 0);
         adjustValue.transform.Find("wzp_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(-2000, 106, 0);
         adjustValue.transform.Find("sd_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 106, 0);
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 1)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 1)))
         {
             show_audio_open();
             iOpen = 2;
@@ -177,7 +177,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 104, 0);
                 GameObject.Find("close_plane").GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(137, -119, 0);
@@ -186,7 +186,7 @@ public class manageWarp : MonoBehaviour
             {
                 Sprite p = Resources.Load("image/back_adjust_down", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, -140, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, -138, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(137, 119, 0);
@@ -201,7 +201,7 @@ public class manageWarp : MonoBehaviour
         {
             show_audio_close();
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
 
     }
@@ -329,9 +329,9 @@ public class manageWarp : MonoBehaviour
     {
         SendMessage("StartEffect");
         sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         string strTemp = transform.parent.Find("bq_name").GetComponent<Text>().text;
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
         {
             show_audio_open();
             sliderValue.ikind = -1;
@@ -355,7 +355,7 @@ public class manageWarp : MonoBehaviour
             sliderValue.gbNumText = gbNumText;
             sliderValue.gbNameText = transform.parent.Find("bq_name").gameObject;
             sliderValue.slider.value = 0;
-            temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+            adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
             if (strTemp.IndexOf("刀") != -1)
             {
                 infor_bq.GetComponent<Text>().text = m_sInfor[0];
@@ -389,7 +389,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 104, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(-152, -125, 0);
@@ -405,7 +405,7 @@ public class manageWarp : MonoBehaviour
             {
                 Sprite p = Resources.Load("image/back_adjust_down", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
                 adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(-152, 102, 0);
                 adjustValue.transform.Find("wzp_txt").GetComponent<RectTransform>().anchoredPosition = new Vector3(241, 102, 0);
                 adjustValue.transform.Find("wzp_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(52, 106, 0);
@@ -432,7 +432,7 @@ public class manageWarp : MonoBehaviour
         {
             show_audio_close();
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
     }
     /// <summary>
@@ -585,9 +585,9 @@ public class manageWarp : MonoBehaviour
         adjustValue.transform.Find("sd_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 106, 0);
 
         sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         string strTemp = transform.parent.Find("goods_name").GetComponent<Text>().text;
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
         {
             sliderValue.ikind = -1;
             show_audio_open();
@@ -615,7 +615,7 @@ public class manageWarp : MonoBehaviour
             sel_value.GetComponent<Text>().text = "招募花费:0";
             sliderValue.slider.value = 0;
             int kind_id = int.Parse(transform.parent.Find("kind_id").gameObject.GetComponent<Text>().text);
-            temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+            adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
             infor_bq.GetComponent<Text>().text = m_sInfor[kind_id];
             if (transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + goods_list.GetComponent<RectTransform>().anchoredPosition.y > -420)
             {
@@ -624,7 +624,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, -144, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, -138, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(130, 120, 0);
-                temp_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 137 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
+                adjust_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 137 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
             }
             else
             {
@@ -633,7 +633,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 105, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(130, -132, 0);
-                temp_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 604 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
+                adjust_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 604 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
             }
             sliderValue.ikind = 5;
         }
@@ -641,7 +641,7 @@ public class manageWarp : MonoBehaviour
         {
             show_audio_close();
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
     }
     /// <summary>
@@ -656,9 +656,9 @@ public class manageWarp : MonoBehaviour
         adjustValue.transform.Find("sd_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 106, 0);
 
 
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         string strTemp = transform.parent.Find("goods_name").GetComponent<Text>().text;
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
         {
             sliderValue.ikind = -1;
             show_audio_open();
@@ -685,7 +685,7 @@ public class manageWarp : MonoBehaviour
             sel_value.GetComponent<Text>().text = "购买花费:0";
             sliderValue.slider.value = 0;
             int kind_id = int.Parse(transform.parent.Find("kind_id").gameObject.GetComponent<Text>().text);
-            temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+            adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
             infor_bq.GetComponent<Text>().text = m_sInfor[kind_id];
             if (transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + goods_list.GetComponent<RectTransform>().anchoredPosition.y > -420)
             {
@@ -694,7 +694,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, -144, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, -138, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(130, 120, 0);
-                temp_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 137 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
+                adjust_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 137 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
             }
             else
             {
@@ -703,7 +703,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 105, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(130, -132, 0);
-                temp_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 604 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
+                adjust_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 604 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
             }
             Debug.Log(goods_list.GetComponent<RectTransform>().anchoredPosition);
             sliderValue.ikind = 3;
@@ -711,7 +711,7 @@ public class manageWarp : MonoBehaviour
         else
         {
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
     }
     /// <summary>
@@ -725,9 +725,9 @@ public class manageWarp : MonoBehaviour
         }
         SendMessage("StartEffect");
         sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         string strTemp = transform.parent.Find("bq_name").GetComponent<Text>().text;
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
         {
             show_audio_open();
             sliderValue.ikind = -1;
@@ -754,7 +754,7 @@ public class manageWarp : MonoBehaviour
             sliderValue.slider.value = 0;
 
             adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(132, 75, 0);
-            temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+            adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
             if (strTemp.IndexOf("步") != -1)
             {
                 adjustValue.transform.Find("sd_kind").GetComponent<Text>().text = "库存大刀：          把";
@@ -780,7 +780,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 104, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(138, -125, 0);
@@ -792,7 +792,7 @@ public class manageWarp : MonoBehaviour
             {
                 Sprite p = Resources.Load("image/back_adjust_down", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
                 adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(138, 102, 0);
                 adjustValue.transform.Find("wzp_txt").GetComponent<RectTransform>().anchoredPosition = new Vector3(-150, 102, 0);
                 adjustValue.transform.Find("wzp_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(-338, 106, 0);
@@ -814,7 +814,7 @@ public class manageWarp : MonoBehaviour
         {
             show_audio_close();
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
     }
 }
