@@ -207,57 +207,57 @@ public class json : MonoBehaviour
                 }
                 if (jsonTemp.sMapItem[i].State == 0)
                 {
-                    GameObject toSpawnGO2 = Instantiate(gbRedItem);
-                    toSpawnGO2.transform.SetParent(Map_item_group.transform);
-                    toSpawnGO2.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                    toSpawnGO2.name = "Map_item_red_" + jsonTemp.sMapItem[i].MapId;
-                    toSpawnGO2.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
-                    toSpawnGO2.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
-                    toSpawnGO2.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
+                    GameObject gbMapItem = Instantiate(gbRedItem);
+                    gbMapItem.transform.SetParent(Map_item_group.transform);
+                    gbMapItem.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                    gbMapItem.name = "Map_item_red_" + jsonTemp.sMapItem[i].MapId;
+                    gbMapItem.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
+                    gbMapItem.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
+                    gbMapItem.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
                 }
 
                 else if (jsonTemp.sMapItem[i].State == 1 || iShowAreaID==-1)
                 {
-                    GameObject toSpawnGO2 = Instantiate(gbBlueItem);
-                    toSpawnGO2.transform.SetParent(Map_item_group.transform);
-                    toSpawnGO2.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                    toSpawnGO2.name = "Map_item_red_" + jsonTemp.sMapItem[i].MapId;
-                    toSpawnGO2.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
-                    toSpawnGO2.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
-                    toSpawnGO2.transform.Find("lv").transform.Find("num").GetComponent<Text>().text = jsonTemp.sMapItem[i].lv;
+                    GameObject gbMapItem = Instantiate(gbBlueItem);
+                    gbMapItem.transform.SetParent(Map_item_group.transform);
+                    gbMapItem.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                    gbMapItem.name = "Map_item_red_" + jsonTemp.sMapItem[i].MapId;
+                    gbMapItem.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
+                    gbMapItem.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
+                    gbMapItem.transform.Find("lv").transform.Find("num").GetComponent<Text>().text = jsonTemp.sMapItem[i].lv;
                     MainData.iLevelMax_exc = jsonTemp.sMapItem[i].Level_Max_exc;
                     MainData.Fight_TimeOut = jsonTemp.sMapItem[i].Fight_TimeOut;
                     MainData.Boom_num = jsonTemp.sMapItem[i].Boom_num;
                     MainData.Boom_speed = jsonTemp.sMapItem[i].Boom_speed;
                     MainData.du_speed = jsonTemp.sMapItem[i].du_speed;
-                    toSpawnGO2.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
+                    gbMapItem.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
                     for (int j = 0; j < 3; j++)
                     {
-                        toSpawnGO2.transform.Find("star_" + j.ToString()).gameObject.SetActive(false);
+                        gbMapItem.transform.Find("star_" + j.ToString()).gameObject.SetActive(false);
                     }
                     for (int j = 0; j < jsonTemp.sMapItem[i].StarNum; j++)
                     {
-                        toSpawnGO2.transform.Find("star_" + j.ToString()).gameObject.SetActive(true);
+                        gbMapItem.transform.Find("star_" + j.ToString()).gameObject.SetActive(true);
                     }
                 }
                 else if (jsonTemp.sMapItem[i].State == 2 || iShowAreaID == -1)
                 {
-                    GameObject toSpawnGO2 = Instantiate(gbGrayItem);
-                    toSpawnGO2.transform.SetParent(Map_item_group.transform);
-                    toSpawnGO2.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                    toSpawnGO2.name = "Map_item_gray_" + jsonTemp.sMapItem[i].MapId;
-                    toSpawnGO2.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
-                    toSpawnGO2.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
-                    toSpawnGO2.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
+                    GameObject gbMapItem = Instantiate(gbGrayItem);
+                    gbMapItem.transform.SetParent(Map_item_group.transform);
+                    gbMapItem.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                    gbMapItem.name = "Map_item_gray_" + jsonTemp.sMapItem[i].MapId;
+                    gbMapItem.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
+                    gbMapItem.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
+                    gbMapItem.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
                     canvasMap.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].MainMap_offx, jsonTemp.sMapItem[i].MainMap_offy, 0);
-                    toSpawnGO2.transform.Find("lv").transform.Find("num").GetComponent<Text>().text = jsonTemp.sMapItem[i].lv;
+                    gbMapItem.transform.Find("lv").transform.Find("num").GetComponent<Text>().text = jsonTemp.sMapItem[i].lv;
                     string[] szShow = jsonTemp.sMapItem[i].sdNumber.Split(',');
                     int inum = 0;
                     for (int j = 0; j < szShow.Length; j++)
                     {
                         inum = inum + int.Parse(szShow[j]);
                     }
-                    toSpawnGO2.transform.Find("map_enm_num").GetComponent<Text>().text = inum.ToString() + "人";
+                    gbMapItem.transform.Find("map_enm_num").GetComponent<Text>().text = inum.ToString() + "人";
                 }
                 gbRedItem.transform.position = new Vector3(10000.0f, 0, 0);
                 gbBlueItem.transform.position = new Vector3(10000.0f, 0, 0);
