@@ -322,7 +322,7 @@ public class MainData : MonoBehaviour
         iTipMAX = 9;
 
     
-        int iIndex = 0;
+        int iMask = 0;
         int iRnd;
         int iFrom;
         int iTo;
@@ -340,52 +340,52 @@ public class MainData : MonoBehaviour
         iRnd = 0;
         iFrom = 1;
         iTo = 5;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
 
         itemString_sub[0].itemStringItem = "战马 "+iRnd.ToString()+ " 匹/天";
         itemString_sub[0].iIconIndex = 0;
         itemString_sub[0].iNum= iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[1].itemStringItem = "盾牌 " + iRnd.ToString() + " 面/天";
         itemString_sub[1].iIconIndex = 1;
         itemString_sub[1].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[2].itemStringItem = "士兵 " + iRnd.ToString() + " 名/天";
         itemString_sub[2].iIconIndex = 2;
         itemString_sub[2].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[3].itemStringItem = "弓箭 " + iRnd.ToString() + " 把/天";
         itemString_sub[3].iIconIndex = 3;
         itemString_sub[3].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[4].itemStringItem = "格子转化 " + iRnd.ToString() + " 个/天";
         itemString_sub[4].iIconIndex = 4;
         itemString_sub[4].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[5].itemStringItem = "长矛 " + iRnd.ToString() + " 支/天";
         itemString_sub[5].iIconIndex = 5;
         itemString_sub[5].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[6].itemStringItem = "大刀 " + iRnd.ToString() + " 把/天";
         itemString_sub[6].iIconIndex = 6;
         itemString_sub[6].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[7].itemStringItem = "金币 " + (iRnd * 10).ToString() + " 枚/天";
         itemString_sub[7].iIconIndex = 7;
         itemString_sub[7].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[8].itemStringItem = "士兵 " + iRnd.ToString() + " 名/天";
         itemString_sub[8].iIconIndex = 2;
         itemString_sub[8].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[9].itemStringItem = "格子转化 " + iRnd.ToString() + " 个/天";
         itemString_sub[9].iIconIndex = 4;
         itemString_sub[9].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[10].itemStringItem = "战马 " + iRnd.ToString() + " 匹/天";
         itemString_sub[10].iIconIndex = 0;
         itemString_sub[10].iNum = iRnd;
-        iRnd = (int)Random.Range(iFrom, iTo);
+        iRnd = Random.Range(iFrom, iTo);
         itemString_sub[11].itemStringItem = "金币 " + (iRnd * 10).ToString() + " 枚/天";
         itemString_sub[11].iIconIndex = 7;
         itemString_sub[11].iNum = iRnd;
@@ -420,9 +420,9 @@ public class MainData : MonoBehaviour
         obMaskObj.sAreaName[8] = "wall5";
         obMaskObj.iState[8] = 0;
         for (int i = 0; i < 8; i++)
-            iIndex += obMaskObj.iState[i] << UnityEngine.AI.NavMesh.GetAreaFromName(obMaskObj.sAreaName[i]);
+            iMask += obMaskObj.iState[i] << UnityEngine.AI.NavMesh.GetAreaFromName(obMaskObj.sAreaName[i]);
 
-        iCombinedmask = iIndex;
+        iCombinedmask = iMask;
         print("MainData.iCombinedmask" + iCombinedmask);
         iCombinedmask = 5;
 
@@ -441,7 +441,6 @@ public class MainData : MonoBehaviour
         for (j = 0; j < 500; j++)
         {
             vsKill[j] = new killVs();
-            vsKill[j].isuse = -1;
         }
 
         m_sdKindValue[0].sKindName = "步兵";

@@ -46,8 +46,8 @@ public class NameCity : MonoBehaviour
 		TouchManager.bBooming = false;
 		UIEffect.m_ibyCount = 0;
 		UIEffect.m_ibqCount = 0;
-		Sprite component = Resources.Load("image/fightscenes/backing", typeof(Sprite)) as Sprite;
-		transform.Find("back_mainMap").GetComponent<Image>().sprite = component;
+		Sprite backing = Resources.Load("image/fightscenes/backing", typeof(Sprite)) as Sprite;
+		transform.Find("back_mainMap").GetComponent<Image>().sprite = backing;
 		transform.Find("back_mainMap").SendMessage("StartEffect");
 		SpinWheel.m_AudioSource_0.clip = (AudioClip)Resources.Load("audio/b_wheel_0", typeof(AudioClip));
 		SpinWheel.m_AudioSource_0.Play();
@@ -57,10 +57,9 @@ public class NameCity : MonoBehaviour
 
 	public void hide_edit_namecity()
 	{
-		int num = MainData.ijsonID;
 		// MainData.ijsonID indexes json.jsonTemp.sMapItem, and that item's MapId finds the label
 		// "Map_item_red_<MapId>"; only the label text changes here, not the saved data.
-		json.Map_item_group.transform.Find("Map_item_red_" + json.jsonTemp.sMapItem[num].MapId).Find("map_name").GetComponent<Text>()
+		json.Map_item_group.transform.Find("Map_item_red_" + json.jsonTemp.sMapItem[MainData.ijsonID].MapId).Find("map_name").GetComponent<Text>()
 			.text = cityName.text;
 		// The panel is hidden by moving its parent to x=10000 rather than deactivating it.
 		transform.parent.GetComponent<RectTransform>().anchoredPosition = new Vector2(10000f, 0f);
@@ -71,20 +70,19 @@ public class NameCity : MonoBehaviour
 		m_AudioSource.clip = (AudioClip)Resources.Load("audio/sel_ok", typeof(AudioClip));
 		m_AudioSource.Play();
 		SendMessage("StartEffect");
-		int num = MainData.ijsonID;
 		// The name is stored in the shared map data before SaveJson is requested, so the save
 		// includes it.
-		json.jsonTemp.sMapItem[num].CityName = cityName.text;
+		json.jsonTemp.sMapItem[MainData.ijsonID].CityName = cityName.text;
 		Main.donotdes.SendMessage("SaveJson");
-		GameObject gameObject = UnityEngine.Object.Instantiate(fly_tip_text);
+		GameObject tip = UnityEngine.Object.Instantiate(fly_tip_text);
 		// The tip is attached to the panel's grandparent so it is not moved off-screen with the
 		// panel.
-		gameObject.transform.SetParent(transform.parent.transform.parent.transform);
-		gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-		gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(27f, 0f, 0f);
-		gameObject.GetComponent<Text>().text = "修改成功!";
-		TextMovedByDOTween component = gameObject.GetComponent<TextMovedByDOTween>();
-		component.fShowTime = 2f;
-		component.fcount = 1f;
+		tip.transform.SetParent(transform.parent.transform.parent.transform);
+		tip.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+		tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(27f, 0f, 0f);
+		tip.GetComponent<Text>().text = "修改成功!";
+		TextMovedByDOTween movedText = tip.GetComponent<TextMovedByDOTween>();
+		movedText.fShowTime = 2f;
+		movedText.fcount = 1f;
 	}
 }

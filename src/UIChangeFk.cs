@@ -48,7 +48,6 @@ public class UIChangeFk : MonoBehaviour {
 		MaskPause = GameObject.Find("MaskPause");
 		MaskPause.GetComponent<RectTransform>().anchoredPosition = new Vector3(-2000f, -11.226f, 0f);
 		m_sSelTool = "";
-		bchangeGrid = false;
 		m_AudioSource = GetComponent<AudioSource>();
 		bullet_flag_icon = GameObject.Find("bullet_flag_icon");
 		bottom_bq_pro.GetComponent<Transform>().position = new Vector3(-2000f, 42f, 0f);
@@ -179,11 +178,11 @@ public class UIChangeFk : MonoBehaviour {
 			num_p_wz.GetComponent<Text>().text = MainData.iWzpSd.ToString();
 			num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
 
-			GameObject[] icur_szView = GameObject.FindGameObjectsWithTag("bq_name");
+			GameObject[] szNameText = GameObject.FindGameObjectsWithTag("bq_name");
 			for (int i2 = 0; i2 < 6; i2++) {
-				for (int i = 0; i < icur_szView.Length; i++) {
-					if (icur_szView[i].GetComponent<Text>().text.IndexOf(MainData.m_sbqKind[i2].sKindName) != -1) {
-						icur_szView[i].transform.parent.Find("bq_num").gameObject.GetComponent<Text>().text = MainData.m_sbqKind[i2].iCount.ToString();
+				for (int i = 0; i < szNameText.Length; i++) {
+					if (szNameText[i].GetComponent<Text>().text.IndexOf(MainData.m_sbqKind[i2].sKindName) != -1) {
+						szNameText[i].transform.parent.Find("bq_num").gameObject.GetComponent<Text>().text = MainData.m_sbqKind[i2].iCount.ToString();
 						break;
 					}
 				}
@@ -287,12 +286,12 @@ public class UIChangeFk : MonoBehaviour {
 			num_p_wz.GetComponent<Text>().text = MainData.iWzpSd.ToString();
 			num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
 			soldierList.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f + 473f, 470f + 264f, 0f);
-			GameObject[] icur_szView = GameObject.FindGameObjectsWithTag("sd_name");
+			GameObject[] szNameText = GameObject.FindGameObjectsWithTag("sd_name");
 			sliderValue.iglbp_yzp = 0;
 			for (int i2 = 0; i2 < 6; i2++) {
-				for (int i = 0; i < icur_szView.Length; i++) {
-					if (icur_szView[i].GetComponent<Text>().text.IndexOf(MainData.m_sSoldierKind[i2].sKindName) != -1) {
-						icur_szView[i].transform.parent.Find("bq_num").gameObject.GetComponent<Text>().text = MainData.m_sSoldierKind[i2].iCount.ToString();
+				for (int i = 0; i < szNameText.Length; i++) {
+					if (szNameText[i].GetComponent<Text>().text.IndexOf(MainData.m_sSoldierKind[i2].sKindName) != -1) {
+						szNameText[i].transform.parent.Find("bq_num").gameObject.GetComponent<Text>().text = MainData.m_sSoldierKind[i2].iCount.ToString();
 						sliderValue.iglbp_yzp += MainData.m_sSoldierKind[i2].iCount;
 						break;
 					}
@@ -365,20 +364,20 @@ public class UIChangeFk : MonoBehaviour {
 			tempSprite = Resources.Load("image/toolright/huo_bullet_icon_sel", typeof(Sprite)) as Sprite;
 			m_sSelTool = ("huo");
 			TouchManager.bShoot = true;
-			Vector3 position1 = Vector3.zero;
+			Vector3 flagPos = Vector3.zero;
 			if (gbSelShoot) {
-				position1 = gbSelShoot.transform.position;
+				flagPos = gbSelShoot.transform.position;
 				gbSelShoot.transform.position = new Vector3(10000f, -10f, 0f);
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_huo").gameObject;
-				gbSelShoot.transform.position = position1;
+				gbSelShoot.transform.position = flagPos;
 			} else {
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_huo").gameObject;
-				Vector3 position1_2 = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
-				position1_2.y = 3.8f;
-				position1_2.z++;
-				position1_2.x--;
+				Vector3 gridPos = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
+				gridPos.y = 3.8f;
+				gridPos.z++;
+				gridPos.x--;
 				if (gbSelShoot) {
-					gbSelShoot.transform.position = position1_2;
+					gbSelShoot.transform.position = gridPos;
 				}
 			}
 		} else {
@@ -409,20 +408,20 @@ public class UIChangeFk : MonoBehaviour {
 			TouchManager.bShoot = true;
 			tempSprite = Resources.Load("image/toolright/snow_bullet_icon_sel", typeof(Sprite)) as Sprite;
 			m_sSelTool = ("bing");
-			Vector3 position1 = Vector3.zero;
+			Vector3 flagPos = Vector3.zero;
 			if (gbSelShoot) {
-				position1 = gbSelShoot.transform.position;
+				flagPos = gbSelShoot.transform.position;
 				gbSelShoot.transform.position = new Vector3(10000f, -10f, 0f);
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_bing").gameObject;
-				gbSelShoot.transform.position = position1;
+				gbSelShoot.transform.position = flagPos;
 			} else {
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_bing").gameObject;
-				Vector3 position1_2 = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
-				position1_2.y = 3.8f;
-				position1_2.z++;
-				position1_2.x--;
+				Vector3 gridPos = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
+				gridPos.y = 3.8f;
+				gridPos.z++;
+				gridPos.x--;
 				if (gbSelShoot) {
-					gbSelShoot.transform.position = position1_2;
+					gbSelShoot.transform.position = gridPos;
 				}
 			}
 		} else {
@@ -448,8 +447,6 @@ public class UIChangeFk : MonoBehaviour {
 		Main.gbtool_bing.GetComponent<Image>().sprite = tempSprite;
 		tempSprite = Resources.Load("image/toolright/huo_bullet_icon", typeof(Sprite)) as Sprite;
 		Main.gbtool_huo.GetComponent<Image>().sprite = tempSprite;
-		tempSprite = Resources.Load("image/toolright/zhuagou_bullet_icon", typeof(Sprite)) as Sprite;
-		Main.gbtool_zhuagou.GetComponent<Image>().sprite = tempSprite;
 		iCatchKind = -1;
 	}
 	public void zd_gouzi_Click() {
@@ -461,20 +458,20 @@ public class UIChangeFk : MonoBehaviour {
 			m_sSelTool = ("gouzi");
 			iCatchKind = 2;
 			TouchManager.bShoot = true;
-			Vector3 position1 = Vector3.zero;
+			Vector3 flagPos = Vector3.zero;
 			if (gbSelShoot) {
-				position1 = gbSelShoot.transform.position;
+				flagPos = gbSelShoot.transform.position;
 				gbSelShoot.transform.position = new Vector3(10000f, -10f, 0f);
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_zhuagou").gameObject;
-				gbSelShoot.transform.position = position1;
+				gbSelShoot.transform.position = flagPos;
 			} else {
 				gbSelShoot = bullet_flag_icon.transform.Find("bullet_flag_zhuagou").gameObject;
-				Vector3 position1_2 = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
-				position1_2.y = 3.8f;
-				position1_2.z++;
-				position1_2.x--;
+				Vector3 gridPos = Main.gbGrid_plane[TouchManager.iNowAtGrid_Real].transform.position;
+				gridPos.y = 3.8f;
+				gridPos.z++;
+				gridPos.x--;
 				if (gbSelShoot) {
-					gbSelShoot.transform.position = position1_2;
+					gbSelShoot.transform.position = gridPos;
 				}
 			}
 		} else {

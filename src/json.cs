@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using UnityEngine;
 using System.IO;
-using System.Collections;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using DG.Tweening;
@@ -18,7 +17,7 @@ public class json : MonoBehaviour
     GameObject gbRedItem;
     GameObject gbBlueItem;
     GameObject gbGrayItem;
-    string m_FPS;
+    string m_sStatus;
     public static GameObject[] szgbsubPro = new GameObject[100];
     GameObject productItem;
     float count;
@@ -56,22 +55,22 @@ public class json : MonoBehaviour
 
         string[] arrStr = { "fight_map_base.json", "map_0.json", "map_init.json" };
 
-        m_FPS = LoadFile("map_0.json");
-        if (m_FPS == "")
+        m_sStatus = LoadFile("map_0.json");
+        if (m_sStatus == "")
         {
             for (int i = 0; i < 3; i++)
             {
-                StartCoroutine(LoadFrompersister(arrStr[i]));
+                StartCoroutine(CopyToPersistent(arrStr[i]));
             }
-            m_FPS = "bucunz";
+            m_sStatus = "bucunz";
         }
         else
         {
-            m_FPS = "cunz";
+            m_sStatus = "cunz";
         }
     }
-    //从persisentdatapath下获得数据
-    IEnumerator LoadFrompersister(string src)
+    //把包内的数据文件拷到persistentDataPath下
+    IEnumerator CopyToPersistent(string src)
     {
         string des = Application.persistentDataPath + "/" + src;
         string src1 = "jar:file://" + Application.dataPath + "!/assets/" + src;
@@ -94,7 +93,7 @@ public class json : MonoBehaviour
             }
             else
             {
-                m_FPS = w.error;
+                m_sStatus = w.error;
                 Debug.LogError(w.error);
             }
         }
@@ -121,9 +120,9 @@ public class json : MonoBehaviour
     private void SaveJson()
     {
      
-        m_FPS = "开始保存";
+        m_sStatus = "开始保存";
         string json = JsonUtility.ToJson(jsonTemp, true);
-        m_FPS = "开始保存1";
+        m_sStatus = "开始保存1";
         // refresh the new data
         File.WriteAllText(JsonPath(), json);
         Debug.Log("保存成功");
@@ -132,7 +131,6 @@ public class json : MonoBehaviour
     private void InitJsonData()
     {
         jsonData.sMapItem = new List<MapItem>();
-        MapItem mapItem = new MapItem();
 
     }
 
@@ -209,58 +207,57 @@ public class json : MonoBehaviour
                 }
                 if (jsonTemp.sMapItem[i].State == 0)
                 {
-                    GameObject toSpawnGO2 = Instantiate(gbRedItem);
-                    toSpawnGO2.transform.SetParent(Map_item_group.transform);
-                    toSpawnGO2.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                    toSpawnGO2.name = "Map_item_red_" + jsonTemp.sMapItem[i].MapId;
-                    toSpawnGO2.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
-                    toSpawnGO2.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
-                    toSpawnGO2.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
-                    toSpawnGO2.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
+                    GameObject gbMapItem = Instantiate(gbRedItem);
+                    gbMapItem.transform.SetParent(Map_item_group.transform);
+                    gbMapItem.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                    gbMapItem.name = "Map_item_red_" + jsonTemp.sMapItem[i].MapId;
+                    gbMapItem.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
+                    gbMapItem.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
+                    gbMapItem.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
                 }
 
                 else if (jsonTemp.sMapItem[i].State == 1 || iShowAreaID==-1)
                 {
-                    GameObject toSpawnGO2 = Instantiate(gbBlueItem);
-                    toSpawnGO2.transform.SetParent(Map_item_group.transform);
-                    toSpawnGO2.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                    toSpawnGO2.name = "Map_item_red_" + jsonTemp.sMapItem[i].MapId;
-                    toSpawnGO2.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
-                    toSpawnGO2.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
-                    toSpawnGO2.transform.Find("lv").transform.Find("num").GetComponent<Text>().text = jsonTemp.sMapItem[i].lv;
+                    GameObject gbMapItem = Instantiate(gbBlueItem);
+                    gbMapItem.transform.SetParent(Map_item_group.transform);
+                    gbMapItem.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                    gbMapItem.name = "Map_item_red_" + jsonTemp.sMapItem[i].MapId;
+                    gbMapItem.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
+                    gbMapItem.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
+                    gbMapItem.transform.Find("lv").transform.Find("num").GetComponent<Text>().text = jsonTemp.sMapItem[i].lv;
                     MainData.iLevelMax_exc = jsonTemp.sMapItem[i].Level_Max_exc;
                     MainData.Fight_TimeOut = jsonTemp.sMapItem[i].Fight_TimeOut;
                     MainData.Boom_num = jsonTemp.sMapItem[i].Boom_num;
                     MainData.Boom_speed = jsonTemp.sMapItem[i].Boom_speed;
                     MainData.du_speed = jsonTemp.sMapItem[i].du_speed;
-                    toSpawnGO2.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
+                    gbMapItem.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
                     for (int j = 0; j < 3; j++)
                     {
-                        toSpawnGO2.transform.Find("star_" + j.ToString()).gameObject.SetActive(false);
+                        gbMapItem.transform.Find("star_" + j.ToString()).gameObject.SetActive(false);
                     }
                     for (int j = 0; j < jsonTemp.sMapItem[i].StarNum; j++)
                     {
-                        toSpawnGO2.transform.Find("star_" + j.ToString()).gameObject.SetActive(true);
+                        gbMapItem.transform.Find("star_" + j.ToString()).gameObject.SetActive(true);
                     }
                 }
                 else if (jsonTemp.sMapItem[i].State == 2 || iShowAreaID == -1)
                 {
-                    GameObject toSpawnGO2 = Instantiate(gbGrayItem);
-                    toSpawnGO2.transform.SetParent(Map_item_group.transform);
-                    toSpawnGO2.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                    toSpawnGO2.name = "Map_item_gray_" + jsonTemp.sMapItem[i].MapId;
-                    toSpawnGO2.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
-                    toSpawnGO2.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
-                    toSpawnGO2.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
+                    GameObject gbMapItem = Instantiate(gbGrayItem);
+                    gbMapItem.transform.SetParent(Map_item_group.transform);
+                    gbMapItem.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                    gbMapItem.name = "Map_item_gray_" + jsonTemp.sMapItem[i].MapId;
+                    gbMapItem.transform.Find("map_name").GetComponent<Text>().text = jsonTemp.sMapItem[i].CityName;
+                    gbMapItem.transform.Find("state_num").GetComponent<Text>().text = jsonTemp.sMapItem[i].MapId.ToString();
+                    gbMapItem.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x, jsonTemp.sMapItem[i].Map_y, 0);
                     canvasMap.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].MainMap_offx, jsonTemp.sMapItem[i].MainMap_offy, 0);
-                    toSpawnGO2.transform.Find("lv").transform.Find("num").GetComponent<Text>().text = jsonTemp.sMapItem[i].lv;
+                    gbMapItem.transform.Find("lv").transform.Find("num").GetComponent<Text>().text = jsonTemp.sMapItem[i].lv;
                     string[] szShow = jsonTemp.sMapItem[i].sdNumber.Split(',');
                     int inum = 0;
                     for (int j = 0; j < szShow.Length; j++)
                     {
                         inum = inum + int.Parse(szShow[j]);
                     }
-                    toSpawnGO2.transform.Find("map_enm_num").GetComponent<Text>().text = inum.ToString() + "人";
+                    gbMapItem.transform.Find("map_enm_num").GetComponent<Text>().text = inum.ToString() + "人";
                 }
                 gbRedItem.transform.position = new Vector3(10000.0f, 0, 0);
                 gbBlueItem.transform.position = new Vector3(10000.0f, 0, 0);
@@ -313,7 +310,7 @@ public class json : MonoBehaviour
                         szgbsubPro[jsonTemp.sMapItem[i].MapId] = newItem_pro;
                         newItem_pro.GetComponent<RectTransform>().anchoredPosition = new Vector3(jsonTemp.sMapItem[i].Map_x - 80, jsonTemp.sMapItem[i].Map_y - 50, 0);
 
-                        Sprite Loadproduct = Resources.Load("image/pickicon/" + product[1].ToString(), typeof(Sprite)) as Sprite;
+                        Sprite Loadproduct = Resources.Load("image/pickicon/" + product[1], typeof(Sprite)) as Sprite;
                         newItem_pro.transform.Find("Icon_prod").GetComponent<Image>().sprite = Loadproduct;
                         newItem_pro.transform.Find("Icon_prod").transform.Find("num").GetComponent<Text>().text = inum.ToString();
                     }

@@ -8,7 +8,7 @@ using DG.Tweening;
 
 public class jsonGlb : MonoBehaviour
 {
-    string m_FPS;
+    string m_sStatus;
     private JsonDataInit jsonDataInit = new JsonDataInit();
 
     [HeaderAttribute("OnGUI for frame rate---")]
@@ -121,7 +121,6 @@ public class jsonGlb : MonoBehaviour
     private void InitJsonData()
     {
         jsonDataInit.sGlbData = new List<GlbData>();
-        MapItem mapItem = new MapItem();
 
     }
 
@@ -180,10 +179,9 @@ public class jsonGlb : MonoBehaviour
         Main.m_bUpdateToolNum = true;
 
         MainData.iCubeManMax = MainData.iYzpSd + MainData.iWzpSd;
-        float value_t = 1.0f - ((float)MainData.iCubeManMax / (float)Main.MAX_VALUE);
         if (Main.UnEnbl_pro_center)
         {
-            Main.UnEnbl_pro_center.GetComponent<Image>().fillAmount = value_t;
+            Main.UnEnbl_pro_center.GetComponent<Image>().fillAmount = 1.0f - ((float)MainData.iCubeManMax / (float)Main.MAX_VALUE);
             MainData.iCubeManMaxShowTxt = MainData.iCubeManMax;
             GameObject gbJuMan_num = GameObject.Find("num_p_by_yz");
             if (gbJuMan_num)
@@ -197,11 +195,11 @@ public class jsonGlb : MonoBehaviour
                 TouchManager.num_enm_ask.GetComponent<Text>().text = MainData.m_iMaxenmSd.ToString();
             if(TouchManager.df_num)
                 TouchManager.df_num.GetComponent<Text>().text = MainData.m_iMaxenmSd.ToString();
-            m_FPS = "11";
+            m_sStatus = "11";
             GameObject ren_shu_txt = GameObject.Find("renshu");
             if (ren_shu_txt)
                 ren_shu_txt.GetComponent<Text>().text = MainData.iCubeManMax.ToString();
-            m_FPS = "22";
+            m_sStatus = "22";
 
             GameObject coin_num = GameObject.Find("coin_num");
             if (coin_num)

@@ -35,10 +35,10 @@ public class manageWarp : MonoBehaviour
         goods_list = GameObject.Find("goods_list");
         infor_bq = GameObject.Find("infor_bq");
        
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         m_AudioSource = GameObject.Find("Canvas").GetComponent<AudioSource>();
         coin_num = GameObject.Find("coin_num");
-        temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+        adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         m_sInfor[0] = "特点:近战威力强大.";
         m_sInfor[1] = "特点:武器具有长度优势,攻击骑兵效果好";
         m_sInfor[2] = "特点:攻击范围很远,弹药量有限,近战弱.";
@@ -125,12 +125,12 @@ public class manageWarp : MonoBehaviour
     {
         SendMessage("StartEffect");
         string strTemp = transform.parent.Find("bq_name").GetComponent<Text>().text;
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 102, 0);
         adjustValue.transform.Find("wzp_txt").GetComponent<RectTransform>().anchoredPosition = new Vector3(-2000, 102, 0);
         adjustValue.transform.Find("wzp_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(-2000, 106, 0);
         adjustValue.transform.Find("sd_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 106, 0);
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 1)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 1)))
         {
             show_audio_open();
             iOpen = 2;
@@ -149,11 +149,11 @@ public class manageWarp : MonoBehaviour
                     sliderValue.iSdCountTemp = MainData.m_sSoldierKind[k].iCount;
                 }
             }
-            GameObject gbParent = transform.parent.Find("bq_num").gameObject;
+            GameObject gbNumText = transform.parent.Find("bq_num").gameObject;
             GameObject.Find("ToValue").GetComponent<Text>().text = transform.parent.Find("bq_num").GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.icoin_num = MainData.iCoinsNum;
-            sliderValue.gbParent = gbParent;
+            sliderValue.gbNumText = gbNumText;
             sel_value.GetComponent<Text>().text = "数量: 0 金币";
             sliderValue.slider.value = 0;
             if (strTemp.IndexOf("刀") != -1)
@@ -177,7 +177,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 104, 0);
                 GameObject.Find("close_plane").GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(137, -119, 0);
@@ -186,7 +186,7 @@ public class manageWarp : MonoBehaviour
             {
                 Sprite p = Resources.Load("image/back_adjust_down", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, -140, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, -138, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(137, 119, 0);
@@ -201,7 +201,7 @@ public class manageWarp : MonoBehaviour
         {
             show_audio_close();
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
 
     }
@@ -219,13 +219,13 @@ public class manageWarp : MonoBehaviour
 
         sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
         int DJ = int.Parse(transform.parent.Find("goods_price").gameObject.GetComponent<Text>().text);
-        int icha = Convert.ToInt32(goods_num * DJ);
+        int icha = goods_num * DJ;
 
         if (MainData.iCoinsNum - icha >= 0)
         {
             transform.parent.Find("bt_zm").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
             GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-            GameObject fly_coins = (GameObject)Instantiate(TouchManager.fly_coins_text);
+            GameObject fly_coins = Instantiate(TouchManager.fly_coins_text);
             fly_coins.transform.SetParent(Canvas.transform);
             FlyCoins fc = fly_coins.GetComponent<FlyCoins>();
             fc.vFrom = new Vector3(Camera.main.transform.position.x, 5f, Camera.main.transform.position.z);
@@ -233,24 +233,23 @@ public class manageWarp : MonoBehaviour
             fc.istep = 4;
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/shouyin", typeof(AudioClip));
             m_AudioSource.Play();
-            int GoodsNum = -1;
+            int index = -1;
             int i;
             for (i = 0; i < 7; i++)
             {
                 if (strTemp.IndexOf(MainData.m_sbqKind[i].sKindName) != -1)
                 {
-                    GoodsNum = i;
+                    index = i;
                     break;
                 }
             }
             transform.parent.Find("goods_num").GetComponent<Text>().text = "0";
-            MainData.m_sbqKind[GoodsNum].iCount = MainData.m_sbqKind[GoodsNum].iCount + goods_num;
+            MainData.m_sbqKind[index].iCount = MainData.m_sbqKind[index].iCount + goods_num;
             int wzp_sd = int.Parse(num_p_wz.GetComponent<Text>().text);
             int count_newwzp = wzp_sd + goods_num;
             renshu.GetComponent<Text>().text = (int.Parse(renshu.GetComponent<Text>().text) + goods_num).ToString();
             num_p_wz.GetComponent<Text>().text = (wzp_sd + goods_num).ToString();
             num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
-            transform.parent.Find("goods_num").GetComponent<Text>().text = "0";
             MainData.iWzpSd = count_newwzp;
             MainData.iCubeManMax = MainData.iYzpSd + MainData.iWzpSd;
             UIEffect.m_ibyCount += goods_num;
@@ -260,14 +259,14 @@ public class manageWarp : MonoBehaviour
         {
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/error_1", typeof(AudioClip));
             m_AudioSource.Play();
-            GameObject fly_coins = (GameObject)Instantiate(fly_tip_text);
-            fly_coins.transform.SetParent(TouchManager.Canvas.transform);
-            fly_coins.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-            fly_coins.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
-            fly_coins.GetComponent<Text>().text = "金币不够了!";
-            TextMovedByDOTween fc = fly_coins.GetComponent<TextMovedByDOTween>();
-            fc.fShowTime = 1;
-            fc.fcount = 1;
+            GameObject fly_tip = Instantiate(fly_tip_text);
+            fly_tip.transform.SetParent(TouchManager.Canvas.transform);
+            fly_tip.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+            fly_tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
+            fly_tip.GetComponent<Text>().text = "金币不够了!";
+            TextMovedByDOTween movedText = fly_tip.GetComponent<TextMovedByDOTween>();
+            movedText.fShowTime = 1;
+            movedText.fcount = 1;
         }
     }
     public void qm_click()
@@ -283,13 +282,13 @@ public class manageWarp : MonoBehaviour
             return;
         }
         int DJ = int.Parse(transform.parent.Find("goods_price").gameObject.GetComponent<Text>().text);
-        int icha = Convert.ToInt32(goods_num * DJ);
+        int icha = goods_num * DJ;
 
         if (MainData.iCoinsNum - icha >= 0)
         {
             transform.parent.Find("bt_gm").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
             GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-            GameObject fly_coins = (GameObject)Instantiate(TouchManager.fly_coins_text);
+            GameObject fly_coins = Instantiate(TouchManager.fly_coins_text);
             fly_coins.transform.SetParent(TouchManager.Canvas.transform);
             FlyCoins fc = fly_coins.GetComponent<FlyCoins>();
             fc.vFrom = new Vector3(Camera.main.transform.position.x, 5f, Camera.main.transform.position.z);
@@ -297,18 +296,18 @@ public class manageWarp : MonoBehaviour
             fc.istep = 4;
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/shouyin", typeof(AudioClip));
             m_AudioSource.Play();
-            int GoodsNum = -1;
+            int index = -1;
             int i;
             for (i = 0; i < 6; i++)
             {
                 if (strTemp.IndexOf(MainData.m_sbqKind[i].sKindName) != -1)
                 {
-                    GoodsNum = i;
+                    index = i;
                     break;
                 }
             }
             transform.parent.Find("goods_num").GetComponent<Text>().text = "0";
-            MainData.m_sbqKind[GoodsNum].iCount = MainData.m_sbqKind[GoodsNum].iCount + goods_num;
+            MainData.m_sbqKind[index].iCount = MainData.m_sbqKind[index].iCount + goods_num;
             UIEffect.m_ibqCount += goods_num;
             TouchManager.Canvas.SendMessage("ShowHideText");
         }
@@ -316,23 +315,23 @@ public class manageWarp : MonoBehaviour
         {
             m_AudioSource.clip = (AudioClip)Resources.Load("audio/error_1", typeof(AudioClip));
             m_AudioSource.Play();
-            GameObject fly_coins = (GameObject)Instantiate(fly_tip_text);
-            fly_coins.transform.SetParent(TouchManager.Canvas.transform);
-            fly_coins.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-            fly_coins.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
-            fly_coins.GetComponent<Text>().text = "金币不够了!";
-            TextMovedByDOTween fc = fly_coins.GetComponent<TextMovedByDOTween>();
-            fc.fShowTime = 1;
-            fc.fcount = 1;
+            GameObject fly_tip = Instantiate(fly_tip_text);
+            fly_tip.transform.SetParent(TouchManager.Canvas.transform);
+            fly_tip.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+            fly_tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
+            fly_tip.GetComponent<Text>().text = "金币不够了!";
+            TextMovedByDOTween movedText = fly_tip.GetComponent<TextMovedByDOTween>();
+            movedText.fShowTime = 1;
+            movedText.fcount = 1;
         }
     }
     public void zp_click()
     {
         SendMessage("StartEffect");
         sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         string strTemp = transform.parent.Find("bq_name").GetComponent<Text>().text;
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
         {
             show_audio_open();
             sliderValue.ikind = -1;
@@ -348,15 +347,15 @@ public class manageWarp : MonoBehaviour
                 }
             }
             iOpen = 1;
-            GameObject gbParent = transform.parent.Find("bq_num").gameObject;
+            GameObject gbNumText = transform.parent.Find("bq_num").gameObject;
             GameObject.Find("ToValue").GetComponent<Text>().text = transform.parent.Find("bq_num").GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.iglbp_wzp = int.Parse(num_p_wz.GetComponent<Text>().text);
             sliderValue.iglbp_yzp = int.Parse(num_p_by_yz.GetComponent<Text>().text);
-            sliderValue.gbParent = gbParent;
-            sliderValue.gbParentName = transform.parent.Find("bq_name").gameObject;
+            sliderValue.gbNumText = gbNumText;
+            sliderValue.gbNameText = transform.parent.Find("bq_name").gameObject;
             sliderValue.slider.value = 0;
-            temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+            adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
             if (strTemp.IndexOf("刀") != -1)
             {
                 infor_bq.GetComponent<Text>().text = m_sInfor[0];
@@ -390,7 +389,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 104, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(-152, -125, 0);
@@ -406,7 +405,7 @@ public class manageWarp : MonoBehaviour
             {
                 Sprite p = Resources.Load("image/back_adjust_down", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
                 adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(-152, 102, 0);
                 adjustValue.transform.Find("wzp_txt").GetComponent<RectTransform>().anchoredPosition = new Vector3(241, 102, 0);
                 adjustValue.transform.Find("wzp_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(52, 106, 0);
@@ -433,7 +432,7 @@ public class manageWarp : MonoBehaviour
         {
             show_audio_close();
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
     }
     /// <summary>
@@ -509,10 +508,9 @@ public class manageWarp : MonoBehaviour
             string strTemp = childs.Find("goods_name").GetComponent<Text>().text;
             int goods_num = int.Parse(childs.Find("goods_num").GetComponent<Text>().text);
             int DJ = int.Parse(childs.Find("goods_price").gameObject.GetComponent<Text>().text);
-            int iCostTemp = Convert.ToInt32(goods_num * DJ);
-            int iCointTemp = MainData.iCoinsNum;
+            int iCostTemp = goods_num * DJ;
             icha = icha_sum + iCostTemp;
-            if (iCointTemp - icha >= 0)
+            if (MainData.iCoinsNum - icha >= 0)
             {
                 icha_sum += iCostTemp;
                 childs.Find("bt_gm").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
@@ -521,17 +519,17 @@ public class manageWarp : MonoBehaviour
                 childs.Find("bt_qz").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
                 GetComponent<RectTransform>().anchoredPosition = new Vector3(20000, 119, 0);
 
-                int GoodsNum = -1;
+                int index = -1;
                 int i;
                 for (i = 0; i < 7; i++)
                 {
                     if (strTemp.IndexOf(MainData.m_sbqKind[i].sKindName) != -1)
                     {
-                        GoodsNum = i;
+                        index = i;
                     }
                 }
                 childs.Find("goods_num").GetComponent<Text>().text = "0";
-                MainData.m_sbqKind[GoodsNum].iCount = MainData.m_sbqKind[GoodsNum].iCount + goods_num;
+                MainData.m_sbqKind[index].iCount = MainData.m_sbqKind[index].iCount + goods_num;
                 if (strTemp == "平民")
                 {
                     int wzp_sd = int.Parse(num_p_wz.GetComponent<Text>().text);
@@ -539,7 +537,6 @@ public class manageWarp : MonoBehaviour
                     renshu.GetComponent<Text>().text = (int.Parse(renshu.GetComponent<Text>().text) + goods_num).ToString();
                     num_p_wz.GetComponent<Text>().text = (wzp_sd + goods_num).ToString();
                     num_p_by_wz.GetComponent<Text>().text = num_p_wz.GetComponent<Text>().text;
-                    childs.Find("goods_num").GetComponent<Text>().text = "0";
                     MainData.iWzpSd = count_newwzp;
                     UIEffect.m_ibyCount += goods_num;
                 }
@@ -553,20 +550,20 @@ public class manageWarp : MonoBehaviour
             {
                 m_AudioSource.clip = (AudioClip)Resources.Load("audio/error_1", typeof(AudioClip));
                 m_AudioSource.Play();
-                GameObject fly_coins = (GameObject)Instantiate(fly_tip_text);
-                fly_coins.transform.SetParent(TouchManager.Canvas.transform);
-                fly_coins.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
-                fly_coins.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
-                fly_coins.GetComponent<Text>().text = "金币不够了!";
-                TextMovedByDOTween fc = fly_coins.GetComponent<TextMovedByDOTween>();
-                fc.fShowTime = 1;
-                fc.fcount = 1;
+                GameObject fly_tip = Instantiate(fly_tip_text);
+                fly_tip.transform.SetParent(TouchManager.Canvas.transform);
+                fly_tip.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                fly_tip.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, -200, 0);
+                fly_tip.GetComponent<Text>().text = "金币不够了!";
+                TextMovedByDOTween movedText = fly_tip.GetComponent<TextMovedByDOTween>();
+                movedText.fShowTime = 1;
+                movedText.fcount = 1;
 
             }
         }
         if (icha_sum > 0)
         {
-            GameObject fly_coins = (GameObject)Instantiate(TouchManager.fly_coins_text);
+            GameObject fly_coins = Instantiate(TouchManager.fly_coins_text);
             fly_coins.transform.SetParent(TouchManager.Canvas.transform);
             FlyCoins fc = fly_coins.GetComponent<FlyCoins>();
             fc.vFrom = new Vector3(Camera.main.transform.position.x, 5f, Camera.main.transform.position.z);
@@ -588,9 +585,9 @@ public class manageWarp : MonoBehaviour
         adjustValue.transform.Find("sd_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 106, 0);
 
         sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         string strTemp = transform.parent.Find("goods_name").GetComponent<Text>().text;
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
         {
             sliderValue.ikind = -1;
             show_audio_open();
@@ -608,17 +605,17 @@ public class manageWarp : MonoBehaviour
             }
             sliderValue.irsTemp = int.Parse(renshu.GetComponent<Text>().text);
             iOpen = 1;
-            GameObject gbParent = transform.parent.Find("goods_num").gameObject;
-            GameObject.Find("ToValue").GetComponent<Text>().text = gbParent.GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            GameObject gbNumText = transform.parent.Find("goods_num").gameObject;
+            GameObject.Find("ToValue").GetComponent<Text>().text = gbNumText.GetComponent<Text>().text;
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.iglbp_wzp = int.Parse(num_p_wz.GetComponent<Text>().text);
             sliderValue.icoin_num = MainData.iCoinsNum;
             sliderValue.idj = int.Parse(transform.parent.Find("goods_price").gameObject.GetComponent<Text>().text);
-            sliderValue.gbParent = gbParent;
+            sliderValue.gbNumText = gbNumText;
             sel_value.GetComponent<Text>().text = "招募花费:0";
             sliderValue.slider.value = 0;
             int kind_id = int.Parse(transform.parent.Find("kind_id").gameObject.GetComponent<Text>().text);
-            temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+            adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
             infor_bq.GetComponent<Text>().text = m_sInfor[kind_id];
             if (transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + goods_list.GetComponent<RectTransform>().anchoredPosition.y > -420)
             {
@@ -627,7 +624,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, -144, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, -138, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(130, 120, 0);
-                temp_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 137 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
+                adjust_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 137 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
             }
             else
             {
@@ -636,7 +633,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 105, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(130, -132, 0);
-                temp_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 604 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
+                adjust_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 604 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
             }
             sliderValue.ikind = 5;
         }
@@ -644,7 +641,7 @@ public class manageWarp : MonoBehaviour
         {
             show_audio_close();
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
     }
     /// <summary>
@@ -659,9 +656,9 @@ public class manageWarp : MonoBehaviour
         adjustValue.transform.Find("sd_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 106, 0);
 
 
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         string strTemp = transform.parent.Find("goods_name").GetComponent<Text>().text;
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
         {
             sliderValue.ikind = -1;
             show_audio_open();
@@ -678,17 +675,17 @@ public class manageWarp : MonoBehaviour
                 }
             }
             iOpen = 1;
-            GameObject gbParent = transform.parent.Find("goods_num").gameObject;
-            GameObject.Find("ToValue").GetComponent<Text>().text = gbParent.GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            GameObject gbNumText = transform.parent.Find("goods_num").gameObject;
+            GameObject.Find("ToValue").GetComponent<Text>().text = gbNumText.GetComponent<Text>().text;
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.iglbp_wzp = int.Parse(num_p_wz.GetComponent<Text>().text);
             sliderValue.icoin_num = MainData.iCoinsNum;
             sliderValue.idj = int.Parse(transform.parent.Find("goods_price").gameObject.GetComponent<Text>().text);
-            sliderValue.gbParent = gbParent;
+            sliderValue.gbNumText = gbNumText;
             sel_value.GetComponent<Text>().text = "购买花费:0";
             sliderValue.slider.value = 0;
             int kind_id = int.Parse(transform.parent.Find("kind_id").gameObject.GetComponent<Text>().text);
-            temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+            adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
             infor_bq.GetComponent<Text>().text = m_sInfor[kind_id];
             if (transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + goods_list.GetComponent<RectTransform>().anchoredPosition.y > -420)
             {
@@ -697,7 +694,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, -144, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, -138, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(130, 120, 0);
-                temp_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 137 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
+                adjust_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 137 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
             }
             else
             {
@@ -706,7 +703,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 105, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(130, -132, 0);
-                temp_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 604 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
+                adjust_rect.anchoredPosition = new Vector3(-16, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 604 + goods_list.GetComponent<RectTransform>().anchoredPosition.y, 0);
             }
             Debug.Log(goods_list.GetComponent<RectTransform>().anchoredPosition);
             sliderValue.ikind = 3;
@@ -714,7 +711,7 @@ public class manageWarp : MonoBehaviour
         else
         {
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
     }
     /// <summary>
@@ -728,9 +725,9 @@ public class manageWarp : MonoBehaviour
         }
         SendMessage("StartEffect");
         sel_value.GetComponent<RectTransform>().anchoredPosition = new Vector3(2000, 119, 0);
-        RectTransform temp_rect = adjustValue.GetComponent<RectTransform>();
+        RectTransform adjust_rect = adjustValue.GetComponent<RectTransform>();
         string strTemp = transform.parent.Find("bq_name").GetComponent<Text>().text;
-        if (((Math.Round(temp_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
+        if (((Math.Round(adjust_rect.anchoredPosition.y) == 10000) || (iOpen == 2)))
         {
             show_audio_open();
             sliderValue.ikind = -1;
@@ -746,18 +743,18 @@ public class manageWarp : MonoBehaviour
                 }
             }
             iOpen = 1;
-            GameObject gbParent = transform.parent.Find("bq_num").gameObject;
-            GameObject.Find("ToValue").GetComponent<Text>().text = gbParent.GetComponent<Text>().text;
-            sliderValue.slider.maxValue = int.Parse(gbParent.GetComponent<Text>().text);
+            GameObject gbNumText = transform.parent.Find("bq_num").gameObject;
+            GameObject.Find("ToValue").GetComponent<Text>().text = gbNumText.GetComponent<Text>().text;
+            sliderValue.slider.maxValue = int.Parse(gbNumText.GetComponent<Text>().text);
             sliderValue.iglbp_yzp = int.Parse(num_p_by_yz.GetComponent<Text>().text);
 
             sliderValue.iglbp_wzp = int.Parse(num_p_by_wz.GetComponent<Text>().text);
 
-            sliderValue.gbParent = gbParent;
+            sliderValue.gbNumText = gbNumText;
             sliderValue.slider.value = 0;
 
             adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(132, 75, 0);
-            temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+            adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
             if (strTemp.IndexOf("步") != -1)
             {
                 adjustValue.transform.Find("sd_kind").GetComponent<Text>().text = "库存大刀：          把";
@@ -783,7 +780,7 @@ public class manageWarp : MonoBehaviour
                 infor_bq.GetComponent<Text>().text = m_sInfor[5];
                 Sprite p = Resources.Load("image/back_adjust_up", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y + 237, 0);
                 infor_bq.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 104, 0);
                 close_plane.GetComponent<RectTransform>().anchoredPosition = new Vector3(400, 137, 0);
                 adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(138, -125, 0);
@@ -795,7 +792,7 @@ public class manageWarp : MonoBehaviour
             {
                 Sprite p = Resources.Load("image/back_adjust_down", typeof(Sprite)) as Sprite;
                 adjustValue.GetComponent<Image>().sprite = p;
-                temp_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
+                adjust_rect.anchoredPosition = new Vector3(-5.38f, transform.parent.transform.GetComponent<RectTransform>().anchoredPosition.y - 237, 0);
                 adjustValue.transform.Find("sd_kind").GetComponent<RectTransform>().anchoredPosition = new Vector3(138, 102, 0);
                 adjustValue.transform.Find("wzp_txt").GetComponent<RectTransform>().anchoredPosition = new Vector3(-150, 102, 0);
                 adjustValue.transform.Find("wzp_num").GetComponent<RectTransform>().anchoredPosition = new Vector3(-338, 106, 0);
@@ -817,7 +814,7 @@ public class manageWarp : MonoBehaviour
         {
             show_audio_close();
             iOpen = 0;
-            temp_rect.anchoredPosition = new Vector3(0, 10000, 0);
+            adjust_rect.anchoredPosition = new Vector3(0, 10000, 0);
         }
     }
 }
