@@ -142,11 +142,11 @@ public class FlyText : MonoBehaviour {
             iKindAdd = 0;
             RectTransform rt = this.GetComponent<RectTransform>();
             offset = new Vector2(59, -9);
-            Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(vFrom);
+            Vector2 screenPos = Camera.main.WorldToScreenPoint(vFrom);
             textnum.text = fValue.ToString();
             rt.position = screenPos + offset;
             textnum.color = Color.red;
-            for (int i = (int)-fValue, j = 0; j < i; j++)
+            for (int i = -fValue, j = 0; j < i; j++)
             {
                 TouchManager.num_p_wz.GetComponent<Text>().text = (MainData.iWzpSd   ).ToString();
                 TouchManager.num_p_by_wz.GetComponent<Text>().text = TouchManager.num_p_wz.GetComponent<Text>().text;
@@ -160,7 +160,7 @@ public class FlyText : MonoBehaviour {
             iKindAdd = 1;
             RectTransform rt = this.GetComponent<RectTransform>();
             offset = new Vector2(59, -9);
-            Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(vFrom);
+            Vector2 screenPos = Camera.main.WorldToScreenPoint(vFrom);
             textnum.text = "+"+ fValue.ToString();
             rt.position = screenPos + offset;
             textnum.color = Color.white;
@@ -173,7 +173,7 @@ public class FlyText : MonoBehaviour {
             iKindAdd = 2;
             RectTransform rt = this.GetComponent<RectTransform>();
             offset = new Vector2(59, 20);
-            Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(vFrom);
+            Vector2 screenPos = Camera.main.WorldToScreenPoint(vFrom);
             textnum.text = "兵营满了.";
             rt.position = screenPos + offset;
             Sprite img1 = (Sprite)Resources.Load("image/full_house", typeof(Sprite));
@@ -185,7 +185,7 @@ public class FlyText : MonoBehaviour {
             Text textnum = num_text.GetComponent<UnityEngine.UI.Text>();
             RectTransform rt = this.GetComponent<RectTransform>();
             Vector3 fTemp = new Vector3(700, 1100, 0);
-            Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(vFrom);
+            Vector2 screenPos = Camera.main.WorldToScreenPoint(vFrom);
             textnum.text = fValue.ToString();
             rt.position = (vFrom + fTemp);
             rt.sizeDelta = new Vector2(45, 45);

@@ -12,7 +12,7 @@ public class taopao : MonoBehaviour {
 		GameObject.Find ("taopao_Back").GetComponent<Transform>().localPosition =new Vector3 (-2000f,42f,0);
 		GameObject.Find ("hero_back_black").GetComponent<RectTransform> ().localPosition = new Vector3 (-2000f,42f,0);
 
-		GameObject go_Soldier = GameObject.Instantiate (GameObject.Find ("sp_main_icon")) as GameObject;
+		GameObject go_Soldier = GameObject.Instantiate (GameObject.Find ("sp_main_icon"));
 		go_Soldier.transform.SetParent (GameObject.Find ("Canvas").transform);
 		FlyText flytext = go_Soldier.GetComponent<FlyText> ();
 		flytext.vFrom = GameObject.Find ("MainActor").transform.position;
