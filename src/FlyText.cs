@@ -184,10 +184,9 @@ public class FlyText : MonoBehaviour {
         {
             Text textnum = num_text.GetComponent<UnityEngine.UI.Text>();
             RectTransform rt = this.GetComponent<RectTransform>();
-            Vector3 fTemp = new Vector3(700, 1100, 0);
             Vector2 screenPos = Camera.main.WorldToScreenPoint(vFrom);
             textnum.text = fValue.ToString();
-            rt.position = (vFrom + fTemp);
+            rt.position = vFrom + new Vector3(700, 1100, 0);
             rt.sizeDelta = new Vector2(45, 45);
             textnum.fontSize = 60;
             num_text.GetComponent<RectTransform>().localPosition = new Vector3(153.6f, -36.9f, 0);

@@ -102,8 +102,7 @@ public class NewPickText : MonoBehaviour {
                     mScoreSequence = DOTween.Sequence();
                     mScoreSequence.Append(DOTween.To(delegate (float value) //Use DOTween
                     {
-                        double DoubleValue = Math.Floor(value);
-                        renshu.GetComponent<Text>().text = DoubleValue + "";
+                        renshu.GetComponent<Text>().text = Math.Floor(value) + "";
                     }, MainData.iCoinsNumShow, end, 1f));
 
                     MainData.iCoinsNumShow = end;
@@ -237,12 +236,8 @@ public class NewPickText : MonoBehaviour {
 
 
 
-            Color clS = Clfore;
-
-
-
-            transform.Find("coins_num_sub").GetComponent<Text>().color = clS;
-            GetComponent<Image>().color = clS;
+            transform.Find("coins_num_sub").GetComponent<Text>().color = Clfore;
+            GetComponent<Image>().color = Clfore;
 
 
 

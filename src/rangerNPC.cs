@@ -462,9 +462,8 @@ public class rangerNPC : MonoBehaviour
                                         GameObject gbBoom = TouchManager.gbLeftBoomPlane.transform.Find("Boom").gameObject;
                                         gbLeftBoomPlaneSub = Instantiate(gbBoom);
 
-                                        string s = this.name;
                                         print("this.name   " + this.name);
-                                        string[] sAss = s.Split('_');
+                                        string[] sAss = this.name.Split('_');
                                         gbLeftBoomPlaneSub.name = "gbBoomsub_" + sAss[1];
                                         gbLeftBoomPlaneSub.transform.parent = TouchManager.gbLeftBoomPlane.transform;
                                         iPlaneIconIndex = TouchManager.iBoomFindCount;
