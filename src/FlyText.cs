@@ -77,7 +77,7 @@ public class FlyText : MonoBehaviour {
             {
                 bStartFly = false;
                 bagrongliang.bUpdateBag = true;
-                string num_old = TouchManager.renshu.GetComponent<Text>().text.Replace("人", ""); ;
+                string num_old = TouchManager.renshu.GetComponent<Text>().text.Replace("人", "");
                 int iTemp = int.Parse(num_old);
                 if (iKindAdd == 0)
                     MainData.iCubeManMax += fValue;

@@ -102,7 +102,7 @@ public class HeroNPC : MonoBehaviour {
                 t2.transform.SetParent(GameObject.Find("Canvas").transform);
                 flyhp temp2 = t2.GetComponent<flyhp>();
 
-                temp2.vFrom = this.transform.transform.position;
+                temp2.vFrom = this.transform.position;
                 temp2.fValue = Random.Range(1, 3);
                 temp2.istep = 1;
                 ClearHis();
@@ -131,8 +131,8 @@ public class HeroNPC : MonoBehaviour {
             ClearHis();
             iCatchStep = 100;
             m_fWait = 0;
-            GameObject.Find("hero_back_black").GetComponent<RectTransform>().localPosition = new Vector3(-10, 26, 0); ;
-            GameObject.Find("MeetHeroSel").GetComponent<RectTransform>().localPosition = new Vector3(22, -100, 0); ;
+            GameObject.Find("hero_back_black").GetComponent<RectTransform>().localPosition = new Vector3(-10, 26, 0);
+            GameObject.Find("MeetHeroSel").GetComponent<RectTransform>().localPosition = new Vector3(22, -100, 0);
             iBoomStep = 1;
         }
         if (iStopStep == 1)
@@ -144,7 +144,7 @@ public class HeroNPC : MonoBehaviour {
                 iStepNpcMove = 1;
                 iStopStep = 2;
                 fBoomCount = 0;
-                Material mat = Resources.Load<Material>("Materials/boom"); ;
+                Material mat = Resources.Load<Material>("Materials/boom");
                 GameObject.Find("clonePlaneBack_" + iIceAtPos.ToString()).GetComponent<Renderer>().material = mat;
                 Vector3 post = GameObject.Find("clonePlaneBack_" + iIceAtPos.ToString()).transform.position;
                 post.y = 1;
@@ -583,8 +583,8 @@ public class HeroNPC : MonoBehaviour {
                         iCatchStep = 100;
                         m_fWait = 0;
                         mainActor.bFind = false;
-                        GameObject.Find("hero_back_black").GetComponent<RectTransform>().localPosition = new Vector3(-10, 26, 0); ;
-                        GameObject.Find("MeetHeroSel").GetComponent<RectTransform>().localPosition = new Vector3(22, -100, 0); ;
+                        GameObject.Find("hero_back_black").GetComponent<RectTransform>().localPosition = new Vector3(-10, 26, 0);
+                        GameObject.Find("MeetHeroSel").GetComponent<RectTransform>().localPosition = new Vector3(22, -100, 0);
                     }
                 }
                 if (iCatchStep == 100)
@@ -650,7 +650,6 @@ public class HeroNPC : MonoBehaviour {
                             TouchManager.iMeetAtOld = iAtGreenIndex;
 
                         }
-                        TouchManager.bUpdateFlash = true;
                         TouchManager.bUpdateFlash = true;
 
                         iCatchStep = 5;

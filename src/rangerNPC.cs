@@ -194,7 +194,7 @@ public class rangerNPC : MonoBehaviour
                 GameObject gbCC = Instantiate(TouchManager.fly_hp_text);
                 gbCC.transform.SetParent(TouchManager.Canvas.transform);
                 flyhp flyhpCC = gbCC.GetComponent<flyhp>();
-                flyhpCC.vFrom = this.transform.transform.position;
+                flyhpCC.vFrom = this.transform.position;
                 flyhpCC.fValue = Random.Range(1, 1);
                 flyhpCC.m_iFont = 70;
                 flyhpCC.istep = 1;
@@ -212,7 +212,6 @@ public class rangerNPC : MonoBehaviour
                 iIceAtPos = iNPCGrid;
                 iStepNpcMove = -10;
                 m_iStepGlb = -1;
-                iStepNpcMove = -10;
                 gbNPCGrid.transform.Rotate(new Vector3(0, 0, -0));
                 gbNowSelGrid.transform.localRotation = qtp;
                 gbNowSelGrid.transform.localScale = new Vector3(1, 1f, 1f);
@@ -890,7 +889,6 @@ public class rangerNPC : MonoBehaviour
                             {
                                 TouchManager.iMeetAtOld = iAtGreenIndex;
                             }
-                            TouchManager.bUpdateFlash = true;
                             TouchManager.bUpdateFlash = true;
                             iCatchStep = 5;
 
