@@ -36,7 +36,7 @@ public class rangerNPC : MonoBehaviour
     private int m_iSzID;
     private float m_fWait;
     private float m_fWaitRt;
-    private float aaaa;
+    private float fLoopCount;
     private GameObject gbNowSelGrid;
     private GameObject gbNowSelGridBack;
     private GameObject gbNPCGrid;
@@ -74,7 +74,7 @@ public class rangerNPC : MonoBehaviour
     int iStopStep = -1;
   
     public int iGblMeet=-1;
-    private Quaternion qtp;
+    private Quaternion qSelGridRot;
     private int iIceAtPos = -1;
  
     List<int> mOldBackClear = new List<int>();
@@ -126,10 +126,10 @@ public class rangerNPC : MonoBehaviour
     {
         if (MainData.bGamePause) return;
 
-        aaaa += Time.deltaTime;
-        if (aaaa > 5)
+        fLoopCount += Time.deltaTime;
+        if (fLoopCount > 5)
         {
-            aaaa = 0;
+            fLoopCount = 0;
         }
         if (iStopStep == 1 || bStartronghua)
         {
@@ -213,7 +213,7 @@ public class rangerNPC : MonoBehaviour
                 iStepNpcMove = -10;
                 m_iStepGlb = -1;
                 gbNPCGrid.transform.Rotate(new Vector3(0, 0, -0));
-                gbNowSelGrid.transform.localRotation = qtp;
+                gbNowSelGrid.transform.localRotation = qSelGridRot;
                 gbNowSelGrid.transform.localScale = new Vector3(1, 1f, 1f);
 
                 iCatchStepOld = iCatchStep;
@@ -645,7 +645,7 @@ public class rangerNPC : MonoBehaviour
                         m_iStepGlb = 11;
 
                         iRotateFindCount++;
-                        qtp = gbNowSelGrid.transform.localRotation;
+                        qSelGridRot = gbNowSelGrid.transform.localRotation;
                         if (iRotateFindCount > 4)
                         {
                             iStepNpcMove = 0;
