@@ -232,36 +232,36 @@ public class HeroNPC : MonoBehaviour {
             }
             if (iStepNpcMove == 0)
             {
-                int me = 0;
+                int iNowCount = 0;
                 for (int i = 0; i < 4; i++)
                 {
                     if (iSzState[i] == 0)
                     {
-                        iSzTempState[me] = i;
-                        me++;
+                        iSzTempState[iNowCount] = i;
+                        iNowCount++;
                     }
                 }
-                if (me > 0)
+                if (iNowCount > 0)
                 {
-                    int v1 = UnityEngine.Random.Range(0, me);
-                    int v0 = iSzTempState[v1];
-                    switch (v0)
+                    int iSel = UnityEngine.Random.Range(0, iNowCount);
+                    int iDir = iSzTempState[iSel];
+                    switch (iDir)
                     {
                         case 0:
                             iNowSelGrid = iNowAtX * Main.iHeight + iNowAtY + 1;
-                            iSzState[v0] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 1:
                             iNowSelGrid = iNowAtX * Main.iHeight + iNowAtY - 1;
-                            iSzState[v0] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 2:
                             iNowSelGrid = (iNowAtX - 1) * Main.iHeight + iNowAtY;
-                            iSzState[v0] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 3:
                             iNowSelGrid = (iNowAtX + 1) * Main.iHeight + iNowAtY;
-                            iSzState[v0] = 1;
+                            iSzState[iDir] = 1;
                             break;
                     }
                     if (iNowSelGrid != -1)

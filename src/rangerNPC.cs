@@ -331,13 +331,13 @@ public class rangerNPC : MonoBehaviour
                 {
                     iSzState[i] = 1;
                 }
-                int iTemp;
+                int iNextGrid;
                 if (iNowAtY + 1 < Main.iHeight)
                 {
-                    iTemp = iNowAtX * Main.iHeight + (iNowAtY + 1);
-                    if (TouchManager.mListGreen.Count <= 0 || iTemp != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
+                    iNextGrid = iNowAtX * Main.iHeight + (iNowAtY + 1);
+                    if (TouchManager.mListGreen.Count <= 0 || iNextGrid != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
                     {
-                        if (iTemp != TouchManager.iINitGrid)
+                        if (iNextGrid != TouchManager.iINitGrid)
                         {
                             iSzState[0] = 0;
                         }
@@ -345,10 +345,10 @@ public class rangerNPC : MonoBehaviour
                 }
                 if (iNowAtY - 1 >= 0)
                 {
-                    iTemp = iNowAtX * Main.iHeight + (iNowAtY - 1);
-                    if (TouchManager.mListGreen.Count <= 0 || iTemp != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
+                    iNextGrid = iNowAtX * Main.iHeight + (iNowAtY - 1);
+                    if (TouchManager.mListGreen.Count <= 0 || iNextGrid != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
                     {
-                        if (iTemp != TouchManager.iINitGrid)
+                        if (iNextGrid != TouchManager.iINitGrid)
                         {
                             iSzState[1] = 0;
                         }
@@ -357,10 +357,10 @@ public class rangerNPC : MonoBehaviour
 
                 if (iNowAtX - 1 >= 0)
                 {
-                    iTemp = (iNowAtX - 1) * Main.iHeight + (iNowAtY);
-                    if (TouchManager.mListGreen.Count <= 0 || iTemp != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
+                    iNextGrid = (iNowAtX - 1) * Main.iHeight + (iNowAtY);
+                    if (TouchManager.mListGreen.Count <= 0 || iNextGrid != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
                     {
-                        if (iTemp != TouchManager.iINitGrid)
+                        if (iNextGrid != TouchManager.iINitGrid)
                         {
                             iSzState[2] = 0;
                         }
@@ -368,10 +368,10 @@ public class rangerNPC : MonoBehaviour
                 }
                 if (iNowAtX + 1 < Main.iWidth)
                 {
-                    iTemp = (iNowAtX + 1) * Main.iHeight + (iNowAtY);
-                    if (TouchManager.mListGreen.Count <= 0 || iTemp != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
+                    iNextGrid = (iNowAtX + 1) * Main.iHeight + (iNowAtY);
+                    if (TouchManager.mListGreen.Count <= 0 || iNextGrid != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
                     {
-                        if (iTemp != TouchManager.iINitGrid)
+                        if (iNextGrid != TouchManager.iINitGrid)
                         {
                             iSzState[3] = 0;
                         }
@@ -394,24 +394,24 @@ public class rangerNPC : MonoBehaviour
                 if (iNowCount > 0)
                 {
                     int iSel = Random.Range(0, iNowCount);
-                    int iTemp = iSzTempState[iSel];
-                    switch (iTemp)
+                    int iDir = iSzTempState[iSel];
+                    switch (iDir)
                     {
                         case 0:
                             iNowSelGrid = iNowAtX * Main.iHeight + (iNowAtY + 1);
-                            iSzState[iTemp] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 1:
                             iNowSelGrid = iNowAtX * Main.iHeight + (iNowAtY - 1);
-                            iSzState[iTemp] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 2:
                             iNowSelGrid = (iNowAtX - 1) * Main.iHeight + (iNowAtY);
-                            iSzState[iTemp] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 3:
                             iNowSelGrid = (iNowAtX + 1) * Main.iHeight + (iNowAtY);
-                            iSzState[iTemp] = 1;
+                            iSzState[iDir] = 1;
                             break;
                     }
                     if (iNowSelGrid != -1)
