@@ -422,7 +422,7 @@ public class HeroNPC : MonoBehaviour {
                     }
                     if (iNowSelGrid != -1)
                     {
-                        bool bUudateAfter = false;
+                        bool bJoined = false;
                         iStepNpcMove = 3;
                         m_iIDCount = 0;
                         foreach (Transform childTF in gbNPCGrid.transform)
@@ -436,7 +436,7 @@ public class HeroNPC : MonoBehaviour {
                                     {
                                         if (Vector3.Distance(childTF.position, callTf.position) < 1.2f)
                                         {
-                                            bUudateAfter = true;
+                                            bJoined = true;
                                             vPosTarget = callTf.transform.position;
                                             vPosDir = this.transform.position - vPosTarget;
                                             vPosDir.Normalize();
@@ -455,7 +455,7 @@ public class HeroNPC : MonoBehaviour {
                             }
                            
                         }
-                        if (!bUudateAfter)
+                        if (!bJoined)
                         {
                             m_iStepGlb = 10;
                         }

@@ -591,7 +591,7 @@ public class rangerNPC : MonoBehaviour
                     }
                     if (iNowSelGrid != -1)
                     {
-                        bool bStop = false;
+                        bool bJoined = false;
                         iStepNpcMove = 3;
                         m_iIDCount = 0;
                         foreach (Transform t in gbNPCGrid.transform)
@@ -605,7 +605,7 @@ public class rangerNPC : MonoBehaviour
                                     {
                                         if (Vector3.Distance(t.position, t2.position) < 1.2f)
                                         {
-                                            bStop = true;
+                                            bJoined = true;
 
                                             vPosTarget = t2.transform.position;
                                             vPosDir = transform.position - vPosTarget;
@@ -622,7 +622,7 @@ public class rangerNPC : MonoBehaviour
                                 }
                             }
                         }
-                        if (!bStop)
+                        if (!bJoined)
                         {
                             m_iStepGlb = 10;
                         }
