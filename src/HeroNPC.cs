@@ -446,8 +446,8 @@ public class HeroNPC : MonoBehaviour {
 
                                             iManAtGrid = iNowSelGrid;
                                             gbNowSelGridBack.GetComponent<Renderer>().material.color = TouchManager.backColorSelNPC;
-                                            string[] v3 = gbNowSelGridBack.name.Split('_');
-                                            mOldBackClear.Add(int.Parse(v3[1]));
+                                            string[] sNameParts = gbNowSelGridBack.name.Split('_');
+                                            mOldBackClear.Add(int.Parse(sNameParts[1]));
 
                                         }
                                     }
@@ -520,8 +520,8 @@ public class HeroNPC : MonoBehaviour {
 
                         gbNowSelGridBack.GetComponent<Renderer>().material.color = TouchManager.backColorSelNPC;
 
-                        string[] v3 = gbNowSelGridBack.name.Split('_');
-                        mOldBackClear.Add(int.Parse(v3[1]));
+                        string[] sNameParts = gbNowSelGridBack.name.Split('_');
+                        mOldBackClear.Add(int.Parse(sNameParts[1]));
                         gbHisGrid = Main.gbGridGroup.transform.Find("GridSub_" + iHisNPCGrid.ToString()).gameObject;
                         iNPCGrid = iManAtGrid;
                         gbNPCGrid = Main.gbGridGroup.transform.Find("GridSub_" + iNPCGrid.ToString()).gameObject;

@@ -462,13 +462,13 @@ public class rangerNPC : MonoBehaviour
                                         gbLeftBoomPlaneSub = Instantiate(gbBoom);
 
                                         print("this.name   " + this.name);
-                                        string[] sAss = this.name.Split('_');
-                                        gbLeftBoomPlaneSub.name = "gbBoomsub_" + sAss[1];
+                                        string[] sNameParts = this.name.Split('_');
+                                        gbLeftBoomPlaneSub.name = "gbBoomsub_" + sNameParts[1];
                                         gbLeftBoomPlaneSub.transform.parent = TouchManager.gbLeftBoomPlane.transform;
                                         iPlaneIconIndex = TouchManager.iBoomFindCount;
-                                        int fBegin = 425;
+                                        int iBegin = 425;
 
-                                        gbLeftBoomPlaneSub.GetComponent<RectTransform>().localPosition = new Vector3(39, fBegin - iPlaneIconIndex * 150, 0);
+                                        gbLeftBoomPlaneSub.GetComponent<RectTransform>().localPosition = new Vector3(39, iBegin - iPlaneIconIndex * 150, 0);
                                         TouchManager.iBoomFindCount++;
                                         iMoveStepCount = 0;
 
@@ -615,8 +615,8 @@ public class rangerNPC : MonoBehaviour
                                             m_iStepGlb = 1;
                                             iManAtGrid = iNowSelGrid;
                                             gbNowSelGridBack.GetComponent<Renderer>().material.color = TouchManager.backColorSelNPC;
-                                            string[] sAss = gbNowSelGridBack.name.Split('_');
-                                            mOldBackClear.Add(int.Parse(sAss[1]));
+                                            string[] sNameParts = gbNowSelGridBack.name.Split('_');
+                                            mOldBackClear.Add(int.Parse(sNameParts[1]));
                                         }
                                     }
                                 }
@@ -695,8 +695,8 @@ public class rangerNPC : MonoBehaviour
                             ClearHis();
 
                             gbNowSelGridBack.GetComponent<Renderer>().material.color = TouchManager.backColorSelNPC;
-                            string[] sAss = gbNowSelGridBack.name.Split('_');
-                            mOldBackClear.Add(int.Parse(sAss[1]));
+                            string[] sNameParts = gbNowSelGridBack.name.Split('_');
+                            mOldBackClear.Add(int.Parse(sNameParts[1]));
 
                             gbHisGrid = Main.gbGrid[iHisNPCGrid].gameObject;
                             iNPCGrid = iManAtGrid;
