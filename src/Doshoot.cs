@@ -66,9 +66,9 @@ public class Doshoot : MonoBehaviour
                     if(Vector3.Distance(this.transform.position,gbss[ii].transform.position)<2.3f)
                     {
                         iStepShoot = 2;
-                        rangerNPC ter = gbss[ii].GetComponent<rangerNPC>();
-                        ter.iGblMeet = 1;
-                        ter.iCatchKind = iCatchKind;
+                        rangerNPC bomb = gbss[ii].GetComponent<rangerNPC>();
+                        bomb.iGblMeet = 1;
+                        bomb.iCatchKind = iCatchKind;
                         fCount = 0;
                         iStepShoot = 4;
                         DestroyImmediate(this.transform.gameObject);
@@ -97,10 +97,10 @@ public class Doshoot : MonoBehaviour
                 {
                     if (Vector3.Distance(this.transform.position, gbss[ii].transform.position) < 2.3f)
                     {
-                        rangerNPC ter = gbss[ii].GetComponent<rangerNPC>();
-                        ter.iGblMeet = 1;
-                        ter.iCatchKind = iCatchKind;
-                        ter.igouziStep = 1;
+                        rangerNPC bomb = gbss[ii].GetComponent<rangerNPC>();
+                        bomb.iGblMeet = 1;
+                        bomb.iCatchKind = iCatchKind;
+                        bomb.igouziStep = 1;
                         fCount = 0;
                         iStepShoot = 4;
                         m_Boom[iCountBoom] = gbss[ii];
@@ -132,9 +132,9 @@ public class Doshoot : MonoBehaviour
                 iStepShoot = 5;
                 for (int ii = 0; ii < iCountBox; ii++)
                 {
-                    randBox ter = m_RandBox[ii].GetComponent<randBox>();
-                    ter.iMoveStep = 2;
-                    ter.gbgouzi = this.gameObject;
+                    randBox box = m_RandBox[ii].GetComponent<randBox>();
+                    box.iMoveStep = 2;
+                    box.gbgouzi = this.gameObject;
                     if (m_RandBox[ii].name.IndexOf("Planetong") != -1)
                     {
                         TouchManager.iMeetzhuagou = 2;
