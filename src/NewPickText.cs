@@ -8,14 +8,14 @@ public class NewPickText : MonoBehaviour {
     public bool bStartFly = false;
     public Vector2 offset = new Vector2(0, 0);
     public Vector3 vFrom;
-    GameObject renshu;
+    GameObject gbTarget;
     GameObject text_num;
     float fCount = 0;
     public int fValue = 0;
 
 
     public GameObject desc_gb;
-    RectTransform scrt;
+    RectTransform rtTarget;
     private Sequence mScoreSequence;
 
 
@@ -56,12 +56,12 @@ public class NewPickText : MonoBehaviour {
     public void ScoreFly()
     {
 
-        Vector2 scr = new Vector2(scrt.position.x - rt.position.x-80, scrt.position.y - rt.position.y);
+        Vector2 dir = new Vector2(rtTarget.position.x - rt.position.x-80, rtTarget.position.y - rt.position.y);
 
-        float fMag = scr.magnitude;
+        float fMag = dir.magnitude;
 
         Vector2 v = new Vector2(rt.position.x, rt.position.y);
-        rt.position = v + (scr.normalized) * 2000 * Time.deltaTime;
+        rt.position = v + (dir.normalized) * 2000 * Time.deltaTime;
         fScl -= Time.deltaTime*5;
         if (fScl > fscaMini)
         {
@@ -102,11 +102,11 @@ public class NewPickText : MonoBehaviour {
                     mScoreSequence = DOTween.Sequence();
                     mScoreSequence.Append(DOTween.To(delegate (float value) //Use DOTween
                     {
-                        renshu.GetComponent<Text>().text = Math.Floor(value) + "";
+                        gbTarget.GetComponent<Text>().text = Math.Floor(value) + "";
                     }, MainData.iCoinsNumShow, end, 1f));
 
                     MainData.iCoinsNumShow = end;
-                    renshu.GetComponent<Text>().text = MainData.iCoinsNum.ToString();
+                    gbTarget.GetComponent<Text>().text = MainData.iCoinsNum.ToString();
                     jsonGlb.jsonTemp.sGlbData[0].numCoins = MainData.iCoinsNum;
                 }
 
@@ -157,7 +157,7 @@ public class NewPickText : MonoBehaviour {
                     Main.pro_dun.transform.Find("pro_center").GetComponent<Image>().fillAmount = (float)MainData.m_sbqKind[4].iCount / 200;
                     
 
-                    renshu.SendMessage("StartEffectColor_0");
+                    gbTarget.SendMessage("StartEffectColor_0");
 
                     TouchManager.Canvas.SendMessage("ShowHideText");
                 }
@@ -244,56 +244,56 @@ public class NewPickText : MonoBehaviour {
 
             if (iKind == 6)
             {
-                renshu = TouchManager.coin_num;
+                gbTarget = TouchManager.coin_num;
                 text_num = transform.Find("coins_num_sub").gameObject;
-                scrt = renshu.GetComponent<RectTransform>();
+                rtTarget = gbTarget.GetComponent<RectTransform>();
                 rt = GetComponent<RectTransform>();
             }
 
             if (iKind == 0)
             {
-                renshu = desc_gb;
+                gbTarget = desc_gb;
                 text_num = transform.Find("coins_num_sub").gameObject;
-                scrt = renshu.GetComponent<RectTransform>();
+                rtTarget = gbTarget.GetComponent<RectTransform>();
                 rt = GetComponent<RectTransform>();
             }
 
             if (iKind == 1)
             {
-                renshu = Main.gbtool_huo;
+                gbTarget = Main.gbtool_huo;
                 text_num = transform.Find("coins_num_sub").gameObject;
-                scrt = renshu.GetComponent<RectTransform>();
+                rtTarget = gbTarget.GetComponent<RectTransform>();
                 rt = GetComponent<RectTransform>();
             }
 
             if (iKind == 3)
             {
-                renshu = Main.gbtool_bing;
+                gbTarget = Main.gbtool_bing;
                 text_num = transform.Find("coins_num_sub").gameObject;
-                scrt = renshu.GetComponent<RectTransform>();
+                rtTarget = gbTarget.GetComponent<RectTransform>();
                 rt = GetComponent<RectTransform>();
             }
             if (iKind == 2)
             {
-                renshu = Main.gbtool_zhuagou;
+                gbTarget = Main.gbtool_zhuagou;
                 text_num = transform.Find("coins_num_sub").gameObject;
-                scrt = renshu.GetComponent<RectTransform>();
+                rtTarget = gbTarget.GetComponent<RectTransform>();
                 rt = GetComponent<RectTransform>();
             }
 
             if (iKind == 5)
             {
-                renshu = TouchManager.num_sd_icon;
+                gbTarget = TouchManager.num_sd_icon;
                 text_num = transform.Find("coins_num_sub").gameObject;
-                scrt = renshu.GetComponent<RectTransform>();
+                rtTarget = gbTarget.GetComponent<RectTransform>();
                 rt = GetComponent<RectTransform>();
             }
 
             if (iKind == 4)
             {
-                renshu = Main.gbtool_zhuanhuan;
+                gbTarget = Main.gbtool_zhuanhuan;
                 text_num = transform.Find("coins_num_sub").gameObject;
-                scrt = renshu.GetComponent<RectTransform>();
+                rtTarget = gbTarget.GetComponent<RectTransform>();
                 rt = GetComponent<RectTransform>();
             }
 
