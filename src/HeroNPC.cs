@@ -91,20 +91,20 @@ public class HeroNPC : MonoBehaviour {
                 GameObject.Find("boomEffect").GetComponent<ParticleSystem>().Play();
             
                 this.transform.position = new Vector3(this.transform.position.x, -10, this.transform.position.z);
-                GameObject t1 = Object.Instantiate(GameObject.Find("fly_coins_text"));
-                t1.transform.SetParent(GameObject.Find("Canvas").transform);
-                FlyCoins temp1 = t1.GetComponent<FlyCoins>();
-                temp1.vFrom = this.transform.position;
-                temp1.fValue = Random.Range(50, 100);
-                temp1.istep = 0;
+                GameObject gbCoins = Object.Instantiate(GameObject.Find("fly_coins_text"));
+                gbCoins.transform.SetParent(GameObject.Find("Canvas").transform);
+                FlyCoins flyCoins = gbCoins.GetComponent<FlyCoins>();
+                flyCoins.vFrom = this.transform.position;
+                flyCoins.fValue = Random.Range(50, 100);
+                flyCoins.istep = 0;
 
-                GameObject t2 = Object.Instantiate(GameObject.Find("fly_hp_text"));
-                t2.transform.SetParent(GameObject.Find("Canvas").transform);
-                flyhp temp2 = t2.GetComponent<flyhp>();
+                GameObject gbHp = Object.Instantiate(GameObject.Find("fly_hp_text"));
+                gbHp.transform.SetParent(GameObject.Find("Canvas").transform);
+                flyhp flyHp = gbHp.GetComponent<flyhp>();
 
-                temp2.vFrom = this.transform.position;
-                temp2.fValue = Random.Range(1, 3);
-                temp2.istep = 1;
+                flyHp.vFrom = this.transform.position;
+                flyHp.fValue = Random.Range(1, 3);
+                flyHp.istep = 1;
                 ClearHis();
                 bHit = true;
                 iBoomStep = 1;
@@ -550,12 +550,12 @@ public class HeroNPC : MonoBehaviour {
                         bFindMain = false;
                         m_bInitNpc = false;
                         mainActor.bFind = false;
-                        GameObject t1 = Object.Instantiate(GameObject.Find("fly_coins_text"));
-                        t1.transform.SetParent(GameObject.Find("Canvas").transform);
-                        FlyCoins temp1 = t1.GetComponent<FlyCoins>();
-                        temp1.vFrom = this.transform.position;
-                        temp1.fValue = Random.Range(50, 100);
-                        temp1.istep = 0;
+                        GameObject gbCoins = Object.Instantiate(GameObject.Find("fly_coins_text"));
+                        gbCoins.transform.SetParent(GameObject.Find("Canvas").transform);
+                        FlyCoins flyCoins = gbCoins.GetComponent<FlyCoins>();
+                        flyCoins.vFrom = this.transform.position;
+                        flyCoins.fValue = Random.Range(50, 100);
+                        flyCoins.istep = 0;
                 }
 
                 if (iCatchStep == 1)
