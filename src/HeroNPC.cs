@@ -91,20 +91,20 @@ public class HeroNPC : MonoBehaviour {
                 GameObject.Find("boomEffect").GetComponent<ParticleSystem>().Play();
             
                 this.transform.position = new Vector3(this.transform.position.x, -10, this.transform.position.z);
-                GameObject t1 = Object.Instantiate(GameObject.Find("fly_coins_text"));
-                t1.transform.SetParent(GameObject.Find("Canvas").transform);
-                FlyCoins temp1 = t1.GetComponent<FlyCoins>();
-                temp1.vFrom = this.transform.position;
-                temp1.fValue = Random.Range(50, 100);
-                temp1.istep = 0;
+                GameObject gbCoins = Object.Instantiate(GameObject.Find("fly_coins_text"));
+                gbCoins.transform.SetParent(GameObject.Find("Canvas").transform);
+                FlyCoins flyCoins = gbCoins.GetComponent<FlyCoins>();
+                flyCoins.vFrom = this.transform.position;
+                flyCoins.fValue = Random.Range(50, 100);
+                flyCoins.istep = 0;
 
-                GameObject t2 = Object.Instantiate(GameObject.Find("fly_hp_text"));
-                t2.transform.SetParent(GameObject.Find("Canvas").transform);
-                flyhp temp2 = t2.GetComponent<flyhp>();
+                GameObject gbHp = Object.Instantiate(GameObject.Find("fly_hp_text"));
+                gbHp.transform.SetParent(GameObject.Find("Canvas").transform);
+                flyhp flyHp = gbHp.GetComponent<flyhp>();
 
-                temp2.vFrom = this.transform.transform.position;
-                temp2.fValue = Random.Range(1, 3);
-                temp2.istep = 1;
+                flyHp.vFrom = this.transform.position;
+                flyHp.fValue = Random.Range(1, 3);
+                flyHp.istep = 1;
                 ClearHis();
                 bHit = true;
                 iBoomStep = 1;
@@ -131,8 +131,8 @@ public class HeroNPC : MonoBehaviour {
             ClearHis();
             iCatchStep = 100;
             m_fWait = 0;
-            GameObject.Find("hero_back_black").GetComponent<RectTransform>().localPosition = new Vector3(-10, 26, 0); ;
-            GameObject.Find("MeetHeroSel").GetComponent<RectTransform>().localPosition = new Vector3(22, -100, 0); ;
+            GameObject.Find("hero_back_black").GetComponent<RectTransform>().localPosition = new Vector3(-10, 26, 0);
+            GameObject.Find("MeetHeroSel").GetComponent<RectTransform>().localPosition = new Vector3(22, -100, 0);
             iBoomStep = 1;
         }
         if (iStopStep == 1)
@@ -144,7 +144,7 @@ public class HeroNPC : MonoBehaviour {
                 iStepNpcMove = 1;
                 iStopStep = 2;
                 fBoomCount = 0;
-                Material mat = Resources.Load<Material>("Materials/boom"); ;
+                Material mat = Resources.Load<Material>("Materials/boom");
                 GameObject.Find("clonePlaneBack_" + iIceAtPos.ToString()).GetComponent<Renderer>().material = mat;
                 Vector3 post = GameObject.Find("clonePlaneBack_" + iIceAtPos.ToString()).transform.position;
                 post.y = 1;
@@ -232,36 +232,36 @@ public class HeroNPC : MonoBehaviour {
             }
             if (iStepNpcMove == 0)
             {
-                int me = 0;
+                int iNowCount = 0;
                 for (int i = 0; i < 4; i++)
                 {
                     if (iSzState[i] == 0)
                     {
-                        iSzTempState[me] = i;
-                        me++;
+                        iSzTempState[iNowCount] = i;
+                        iNowCount++;
                     }
                 }
-                if (me > 0)
+                if (iNowCount > 0)
                 {
-                    int v1 = UnityEngine.Random.Range(0, me);
-                    int v0 = iSzTempState[v1];
-                    switch (v0)
+                    int iSel = UnityEngine.Random.Range(0, iNowCount);
+                    int iDir = iSzTempState[iSel];
+                    switch (iDir)
                     {
                         case 0:
                             iNowSelGrid = iNowAtX * Main.iHeight + iNowAtY + 1;
-                            iSzState[v0] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 1:
                             iNowSelGrid = iNowAtX * Main.iHeight + iNowAtY - 1;
-                            iSzState[v0] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 2:
                             iNowSelGrid = (iNowAtX - 1) * Main.iHeight + iNowAtY;
-                            iSzState[v0] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 3:
                             iNowSelGrid = (iNowAtX + 1) * Main.iHeight + iNowAtY;
-                            iSzState[v0] = 1;
+                            iSzState[iDir] = 1;
                             break;
                     }
                     if (iNowSelGrid != -1)
@@ -422,7 +422,7 @@ public class HeroNPC : MonoBehaviour {
                     }
                     if (iNowSelGrid != -1)
                     {
-                        bool bUudateAfter = false;
+                        bool bJoined = false;
                         iStepNpcMove = 3;
                         m_iIDCount = 0;
                         foreach (Transform childTF in gbNPCGrid.transform)
@@ -436,7 +436,7 @@ public class HeroNPC : MonoBehaviour {
                                     {
                                         if (Vector3.Distance(childTF.position, callTf.position) < 1.2f)
                                         {
-                                            bUudateAfter = true;
+                                            bJoined = true;
                                             vPosTarget = callTf.transform.position;
                                             vPosDir = this.transform.position - vPosTarget;
                                             vPosDir.Normalize();
@@ -446,8 +446,8 @@ public class HeroNPC : MonoBehaviour {
 
                                             iManAtGrid = iNowSelGrid;
                                             gbNowSelGridBack.GetComponent<Renderer>().material.color = TouchManager.backColorSelNPC;
-                                            string[] v3 = gbNowSelGridBack.name.Split('_');
-                                            mOldBackClear.Add(int.Parse(v3[1]));
+                                            string[] sNameParts = gbNowSelGridBack.name.Split('_');
+                                            mOldBackClear.Add(int.Parse(sNameParts[1]));
 
                                         }
                                     }
@@ -455,7 +455,7 @@ public class HeroNPC : MonoBehaviour {
                             }
                            
                         }
-                        if (!bUudateAfter)
+                        if (!bJoined)
                         {
                             m_iStepGlb = 10;
                         }
@@ -520,8 +520,8 @@ public class HeroNPC : MonoBehaviour {
 
                         gbNowSelGridBack.GetComponent<Renderer>().material.color = TouchManager.backColorSelNPC;
 
-                        string[] v3 = gbNowSelGridBack.name.Split('_');
-                        mOldBackClear.Add(int.Parse(v3[1]));
+                        string[] sNameParts = gbNowSelGridBack.name.Split('_');
+                        mOldBackClear.Add(int.Parse(sNameParts[1]));
                         gbHisGrid = Main.gbGridGroup.transform.Find("GridSub_" + iHisNPCGrid.ToString()).gameObject;
                         iNPCGrid = iManAtGrid;
                         gbNPCGrid = Main.gbGridGroup.transform.Find("GridSub_" + iNPCGrid.ToString()).gameObject;
@@ -550,12 +550,12 @@ public class HeroNPC : MonoBehaviour {
                         bFindMain = false;
                         m_bInitNpc = false;
                         mainActor.bFind = false;
-                        GameObject t1 = Object.Instantiate(GameObject.Find("fly_coins_text"));
-                        t1.transform.SetParent(GameObject.Find("Canvas").transform);
-                        FlyCoins temp1 = t1.GetComponent<FlyCoins>();
-                        temp1.vFrom = this.transform.position;
-                        temp1.fValue = Random.Range(50, 100);
-                        temp1.istep = 0;
+                        GameObject gbCoins = Object.Instantiate(GameObject.Find("fly_coins_text"));
+                        gbCoins.transform.SetParent(GameObject.Find("Canvas").transform);
+                        FlyCoins flyCoins = gbCoins.GetComponent<FlyCoins>();
+                        flyCoins.vFrom = this.transform.position;
+                        flyCoins.fValue = Random.Range(50, 100);
+                        flyCoins.istep = 0;
                 }
 
                 if (iCatchStep == 1)
@@ -583,8 +583,8 @@ public class HeroNPC : MonoBehaviour {
                         iCatchStep = 100;
                         m_fWait = 0;
                         mainActor.bFind = false;
-                        GameObject.Find("hero_back_black").GetComponent<RectTransform>().localPosition = new Vector3(-10, 26, 0); ;
-                        GameObject.Find("MeetHeroSel").GetComponent<RectTransform>().localPosition = new Vector3(22, -100, 0); ;
+                        GameObject.Find("hero_back_black").GetComponent<RectTransform>().localPosition = new Vector3(-10, 26, 0);
+                        GameObject.Find("MeetHeroSel").GetComponent<RectTransform>().localPosition = new Vector3(22, -100, 0);
                     }
                 }
                 if (iCatchStep == 100)
@@ -650,7 +650,6 @@ public class HeroNPC : MonoBehaviour {
                             TouchManager.iMeetAtOld = iAtGreenIndex;
 
                         }
-                        TouchManager.bUpdateFlash = true;
                         TouchManager.bUpdateFlash = true;
 
                         iCatchStep = 5;

@@ -36,7 +36,7 @@ public class rangerNPC : MonoBehaviour
     private int m_iSzID;
     private float m_fWait;
     private float m_fWaitRt;
-    private float aaaa;
+    private float fLoopCount;
     private GameObject gbNowSelGrid;
     private GameObject gbNowSelGridBack;
     private GameObject gbNPCGrid;
@@ -74,7 +74,7 @@ public class rangerNPC : MonoBehaviour
     int iStopStep = -1;
   
     public int iGblMeet=-1;
-    private Quaternion qtp;
+    private Quaternion qSelGridRot;
     private int iIceAtPos = -1;
  
     List<int> mOldBackClear = new List<int>();
@@ -126,10 +126,10 @@ public class rangerNPC : MonoBehaviour
     {
         if (MainData.bGamePause) return;
 
-        aaaa += Time.deltaTime;
-        if (aaaa > 5)
+        fLoopCount += Time.deltaTime;
+        if (fLoopCount > 5)
         {
-            aaaa = 0;
+            fLoopCount = 0;
         }
         if (iStopStep == 1 || bStartronghua)
         {
@@ -194,7 +194,7 @@ public class rangerNPC : MonoBehaviour
                 GameObject gbCC = Instantiate(TouchManager.fly_hp_text);
                 gbCC.transform.SetParent(TouchManager.Canvas.transform);
                 flyhp flyhpCC = gbCC.GetComponent<flyhp>();
-                flyhpCC.vFrom = this.transform.transform.position;
+                flyhpCC.vFrom = this.transform.position;
                 flyhpCC.fValue = Random.Range(1, 1);
                 flyhpCC.m_iFont = 70;
                 flyhpCC.istep = 1;
@@ -212,9 +212,8 @@ public class rangerNPC : MonoBehaviour
                 iIceAtPos = iNPCGrid;
                 iStepNpcMove = -10;
                 m_iStepGlb = -1;
-                iStepNpcMove = -10;
                 gbNPCGrid.transform.Rotate(new Vector3(0, 0, -0));
-                gbNowSelGrid.transform.localRotation = qtp;
+                gbNowSelGrid.transform.localRotation = qSelGridRot;
                 gbNowSelGrid.transform.localScale = new Vector3(1, 1f, 1f);
 
                 iCatchStepOld = iCatchStep;
@@ -332,13 +331,13 @@ public class rangerNPC : MonoBehaviour
                 {
                     iSzState[i] = 1;
                 }
-                int iTemp;
+                int iNextGrid;
                 if (iNowAtY + 1 < Main.iHeight)
                 {
-                    iTemp = iNowAtX * Main.iHeight + (iNowAtY + 1);
-                    if (TouchManager.mListGreen.Count <= 0 || iTemp != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
+                    iNextGrid = iNowAtX * Main.iHeight + (iNowAtY + 1);
+                    if (TouchManager.mListGreen.Count <= 0 || iNextGrid != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
                     {
-                        if (iTemp != TouchManager.iINitGrid)
+                        if (iNextGrid != TouchManager.iINitGrid)
                         {
                             iSzState[0] = 0;
                         }
@@ -346,10 +345,10 @@ public class rangerNPC : MonoBehaviour
                 }
                 if (iNowAtY - 1 >= 0)
                 {
-                    iTemp = iNowAtX * Main.iHeight + (iNowAtY - 1);
-                    if (TouchManager.mListGreen.Count <= 0 || iTemp != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
+                    iNextGrid = iNowAtX * Main.iHeight + (iNowAtY - 1);
+                    if (TouchManager.mListGreen.Count <= 0 || iNextGrid != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
                     {
-                        if (iTemp != TouchManager.iINitGrid)
+                        if (iNextGrid != TouchManager.iINitGrid)
                         {
                             iSzState[1] = 0;
                         }
@@ -358,10 +357,10 @@ public class rangerNPC : MonoBehaviour
 
                 if (iNowAtX - 1 >= 0)
                 {
-                    iTemp = (iNowAtX - 1) * Main.iHeight + (iNowAtY);
-                    if (TouchManager.mListGreen.Count <= 0 || iTemp != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
+                    iNextGrid = (iNowAtX - 1) * Main.iHeight + (iNowAtY);
+                    if (TouchManager.mListGreen.Count <= 0 || iNextGrid != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
                     {
-                        if (iTemp != TouchManager.iINitGrid)
+                        if (iNextGrid != TouchManager.iINitGrid)
                         {
                             iSzState[2] = 0;
                         }
@@ -369,10 +368,10 @@ public class rangerNPC : MonoBehaviour
                 }
                 if (iNowAtX + 1 < Main.iWidth)
                 {
-                    iTemp = (iNowAtX + 1) * Main.iHeight + (iNowAtY);
-                    if (TouchManager.mListGreen.Count <= 0 || iTemp != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
+                    iNextGrid = (iNowAtX + 1) * Main.iHeight + (iNowAtY);
+                    if (TouchManager.mListGreen.Count <= 0 || iNextGrid != TouchManager.mListGreen[TouchManager.mListGreen.Count - 1])
                     {
-                        if (iTemp != TouchManager.iINitGrid)
+                        if (iNextGrid != TouchManager.iINitGrid)
                         {
                             iSzState[3] = 0;
                         }
@@ -395,24 +394,24 @@ public class rangerNPC : MonoBehaviour
                 if (iNowCount > 0)
                 {
                     int iSel = Random.Range(0, iNowCount);
-                    int iTemp = iSzTempState[iSel];
-                    switch (iTemp)
+                    int iDir = iSzTempState[iSel];
+                    switch (iDir)
                     {
                         case 0:
                             iNowSelGrid = iNowAtX * Main.iHeight + (iNowAtY + 1);
-                            iSzState[iTemp] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 1:
                             iNowSelGrid = iNowAtX * Main.iHeight + (iNowAtY - 1);
-                            iSzState[iTemp] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 2:
                             iNowSelGrid = (iNowAtX - 1) * Main.iHeight + (iNowAtY);
-                            iSzState[iTemp] = 1;
+                            iSzState[iDir] = 1;
                             break;
                         case 3:
                             iNowSelGrid = (iNowAtX + 1) * Main.iHeight + (iNowAtY);
-                            iSzState[iTemp] = 1;
+                            iSzState[iDir] = 1;
                             break;
                     }
                     if (iNowSelGrid != -1)
@@ -462,15 +461,14 @@ public class rangerNPC : MonoBehaviour
                                         GameObject gbBoom = TouchManager.gbLeftBoomPlane.transform.Find("Boom").gameObject;
                                         gbLeftBoomPlaneSub = Instantiate(gbBoom);
 
-                                        string s = this.name;
                                         print("this.name   " + this.name);
-                                        string[] sAss = s.Split('_');
-                                        gbLeftBoomPlaneSub.name = "gbBoomsub_" + sAss[1];
+                                        string[] sNameParts = this.name.Split('_');
+                                        gbLeftBoomPlaneSub.name = "gbBoomsub_" + sNameParts[1];
                                         gbLeftBoomPlaneSub.transform.parent = TouchManager.gbLeftBoomPlane.transform;
                                         iPlaneIconIndex = TouchManager.iBoomFindCount;
-                                        int fBegin = 425;
+                                        int iBegin = 425;
 
-                                        gbLeftBoomPlaneSub.GetComponent<RectTransform>().localPosition = new Vector3(39, fBegin - iPlaneIconIndex * 150, 0);
+                                        gbLeftBoomPlaneSub.GetComponent<RectTransform>().localPosition = new Vector3(39, iBegin - iPlaneIconIndex * 150, 0);
                                         TouchManager.iBoomFindCount++;
                                         iMoveStepCount = 0;
 
@@ -593,7 +591,7 @@ public class rangerNPC : MonoBehaviour
                     }
                     if (iNowSelGrid != -1)
                     {
-                        bool bStop = false;
+                        bool bJoined = false;
                         iStepNpcMove = 3;
                         m_iIDCount = 0;
                         foreach (Transform t in gbNPCGrid.transform)
@@ -607,7 +605,7 @@ public class rangerNPC : MonoBehaviour
                                     {
                                         if (Vector3.Distance(t.position, t2.position) < 1.2f)
                                         {
-                                            bStop = true;
+                                            bJoined = true;
 
                                             vPosTarget = t2.transform.position;
                                             vPosDir = transform.position - vPosTarget;
@@ -617,14 +615,14 @@ public class rangerNPC : MonoBehaviour
                                             m_iStepGlb = 1;
                                             iManAtGrid = iNowSelGrid;
                                             gbNowSelGridBack.GetComponent<Renderer>().material.color = TouchManager.backColorSelNPC;
-                                            string[] sAss = gbNowSelGridBack.name.Split('_');
-                                            mOldBackClear.Add(int.Parse(sAss[1]));
+                                            string[] sNameParts = gbNowSelGridBack.name.Split('_');
+                                            mOldBackClear.Add(int.Parse(sNameParts[1]));
                                         }
                                     }
                                 }
                             }
                         }
-                        if (!bStop)
+                        if (!bJoined)
                         {
                             m_iStepGlb = 10;
                         }
@@ -647,7 +645,7 @@ public class rangerNPC : MonoBehaviour
                         m_iStepGlb = 11;
 
                         iRotateFindCount++;
-                        qtp = gbNowSelGrid.transform.localRotation;
+                        qSelGridRot = gbNowSelGrid.transform.localRotation;
                         if (iRotateFindCount > 4)
                         {
                             iStepNpcMove = 0;
@@ -697,8 +695,8 @@ public class rangerNPC : MonoBehaviour
                             ClearHis();
 
                             gbNowSelGridBack.GetComponent<Renderer>().material.color = TouchManager.backColorSelNPC;
-                            string[] sAss = gbNowSelGridBack.name.Split('_');
-                            mOldBackClear.Add(int.Parse(sAss[1]));
+                            string[] sNameParts = gbNowSelGridBack.name.Split('_');
+                            mOldBackClear.Add(int.Parse(sNameParts[1]));
 
                             gbHisGrid = Main.gbGrid[iHisNPCGrid].gameObject;
                             iNPCGrid = iManAtGrid;
@@ -891,7 +889,6 @@ public class rangerNPC : MonoBehaviour
                             {
                                 TouchManager.iMeetAtOld = iAtGreenIndex;
                             }
-                            TouchManager.bUpdateFlash = true;
                             TouchManager.bUpdateFlash = true;
                             iCatchStep = 5;
 
