@@ -219,7 +219,7 @@ public class GroupIndexSel : MonoBehaviour
             
                                 temp.transform.Find("name_text").GetComponent<Text>().text=m_sGroupIndex_sf_enm[i].sName;
                                 temp.transform.Find("num").GetComponent<Text>().text=m_sGroupIndex_sf_enm[i].iCount.ToString();
-                                temp.transform.Find("zr_enm_cout_fill_right").GetComponent<Image>().fillAmount=(float)m_sGroupIndex_sf_enm[i].iCount/(float)MainData.iGroupMax;
+                                temp.transform.Find("zr_enm_cout_fill_right").GetComponent<Image>().fillAmount=(float)m_sGroupIndex_sf_enm[i].iCount/MainData.iGroupMax;
                                 sp_back_0=Resources.Load(sp_bj+m_sGroupIndex_sf_enm[i].sTagName.Replace("enm_",""),typeof(Sprite)) as Sprite;
                                 temp.transform.Find("icon").GetComponent<Image>().sprite=sp_back_0;
                                 m_iSelIndex_enm.RemoveAt(num);

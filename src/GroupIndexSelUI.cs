@@ -127,7 +127,7 @@ public class GroupIndexSelUI : MonoBehaviour
                             temp.transform.Find("name_text").GetComponent<Text>().text=GroupIndexSel.m_sGroupIndexInfor[iii].sName;
                             temp.transform.Find("num").GetComponent<Text>().text=GroupIndexSel.m_sGroupIndexInfor[iii].iCount.ToString();
                             
-                            temp.transform.Find("zr_cout_fill_right").GetComponent<Image>().fillAmount=(float)GroupIndexSel.m_sGroupIndexInfor[iii].iCount/(float)MainData.iGroupMax;
+                            temp.transform.Find("zr_cout_fill_right").GetComponent<Image>().fillAmount=(float)GroupIndexSel.m_sGroupIndexInfor[iii].iCount/MainData.iGroupMax;
 
                             sp_back=Resources.Load( "image/flag_"+GroupIndexSel.m_sGroupIndexInfor[iii].sTagName+"_0",typeof(Sprite)) as Sprite;
                             temp.transform.Find("icon").GetComponent<Image>().sprite=sp_back;

@@ -308,7 +308,7 @@ public class Navsoldier : MonoBehaviour
             return;
         }
         fMeleeSubXuetiao = fMeleeAttack;
-        float fAddValue = (float)MainData.fCaptureflag / 100.0f;
+        float fAddValue = MainData.fCaptureflag / 100.0f;
         fMeleeSubXuetiao += fMeleeSubXuetiao* fAddValue;
         if (fsBonusTo != "" && !gameObject.CompareTag("gongjian") && fsBonusTo == target.tag)
         {
@@ -347,7 +347,7 @@ public class Navsoldier : MonoBehaviour
                 if (transform.position.y < 3)
                 {
                     Vector3 mondest;
-                    GameObject gb_2 = (GameObject)Instantiate(InitFightMap.sp_text_man);
+                    GameObject gb_2 = Instantiate(InitFightMap.sp_text_man);
                     gb_2.transform.SetParent(op_soldier.canvas_0.transform);
                     flyText_fight hp_2 = gb_2.GetComponent<flyText_fight>();
                     mondest = transform.position;
@@ -359,7 +359,7 @@ public class Navsoldier : MonoBehaviour
                     hp_2.sKillKind = tag;
                     hp_2.renshu = InitFightMap.HpBack_renshu;
 
-                    GameObject gb_3 = (GameObject)Instantiate(dieAnima.transform.Find(op_soldier.sGroupState[iGroupIndex].sGroupName).gameObject);
+                    GameObject gb_3 = Instantiate(dieAnima.transform.Find(op_soldier.sGroupState[iGroupIndex].sGroupName).gameObject);
                     dieBody die = gb_3.GetComponent<dieBody>();
                     die.m_vBoomPos = m_vBoomPos;
                     die.istepHide = 3;
@@ -839,7 +839,7 @@ public class Navsoldier : MonoBehaviour
             enm_Ctl_AI.sGroupState[iGrpIndex].gbflag_Icon.SendMessage("StartEffect");
         }
 
-        float fgxsz = (float)iNumFz / (float)MainData.iGroupMax;
+        float fgxsz = (float)iNumFz / MainData.iGroupMax;
         if (gb)
         {
             gb.GetComponent<Image>().fillAmount = fgxsz;
@@ -875,11 +875,11 @@ public class Navsoldier : MonoBehaviour
                         op_soldier.m_iSdKillCount++;    //计算杀的敌人数
                         int igroupIndex1 = sc_1.iGroupIndex;
                         int igroupIndex_my = iGroupIndexEnmy;
-                        GameObject gb_1 = (GameObject)Instantiate(dieAnima_enm.transform.Find(
+                        GameObject gb_1 = Instantiate(dieAnima_enm.transform.Find(
                             enm_Ctl_AI.sGroupState[igroupIndex1].sGroupName).gameObject);
                         dieBody die1 = gb_1.GetComponent<dieBody>();
                         die1.istepHide = 1;
-                        GameObject gb_d = (GameObject)Instantiate(op_soldier.gbKillText);
+                        GameObject gb_d = Instantiate(op_soldier.gbKillText);
                         Vector3 posSd;
                         if (CompareTag("gongjian"))
                         {
@@ -896,27 +896,27 @@ public class Navsoldier : MonoBehaviour
                         gb_d = null;
                         if (target.CompareTag("enm_bubing"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[0]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[0]);
                         }
                         if (target.CompareTag("enm_maobing"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[1]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[1]);
                         }
                         if (target.CompareTag("enm_qibing"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[2]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[2]);
                         }
                         if (target.CompareTag("enm_dunbing"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[3]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[3]);
                         }
                         if (target.CompareTag("enm_gongjian"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[4]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[4]);
                         }
                         if (!gb_d)
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[4]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[4]);
                         }
                         gb_d.name = "VenomSpell";
                         gb_d.transform.position = posSd;
@@ -933,7 +933,7 @@ public class Navsoldier : MonoBehaviour
                         gb_1.transform.position = gb.transform.position;
                         gb_1.transform.rotation = gb.transform.rotation;
 
-                        GameObject gb_1111 = (GameObject)Instantiate(InitFightMap.sp_text_man);
+                        GameObject gb_1111 = Instantiate(InitFightMap.sp_text_man);
                         gb_1111.transform.SetParent(op_soldier.canvas_0.transform);
 
                         flyText_fight hp_2 = gb_1111.GetComponent<flyText_fight>();
@@ -1002,19 +1002,19 @@ public class Navsoldier : MonoBehaviour
                                 op_soldier.sGroupState[iGroupIndex].iPlayAdIndex = 0;
                                 anim.SetInteger("state", 7);
                                 StrStatus = "wait";
-                                GameObject gb_ss1 = (GameObject)Instantiate(op_soldier.TeamKillImage);
+                                GameObject gb_ss1 = Instantiate(op_soldier.TeamKillImage);
                                 gb_ss1.transform.SetParent(op_soldier.canvas.transform);
                                 gb_ss1.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
                                 TeamkillEffectImage hp_e = gb_ss1.GetComponent<TeamkillEffectImage>();
                                 hp_e.vFrom = posSd;
                                 hp_e.iShowOkStep = 10;
-                                GameObject gb_ss3 = (GameObject)Instantiate(op_soldier.TeamKillText);
+                                GameObject gb_ss3 = Instantiate(op_soldier.TeamKillText);
                                 gb_ss3.transform.SetParent(op_soldier.canvas.transform);
                                 gb_ss3.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
                                 TeamkillEffect hp_f = gb_ss3.GetComponent<TeamkillEffect>();
                                 hp_f.vFrom = posSd;
                                 hp_f.iShowOkStep = 10;
-                                GameObject gb_ss2 = (GameObject)Instantiate(op_soldier.BlueSpellMain);
+                                GameObject gb_ss2 = Instantiate(op_soldier.BlueSpellMain);
                                 gb_ss2.name = "BlueSpell";
                                 gb_ss2.transform.position = posSd;
                                 gb_ss2.GetComponents<ParticleSystem>()[0].Play();

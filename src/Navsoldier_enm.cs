@@ -110,7 +110,7 @@ public class Navsoldier_enm : MonoBehaviour
 		bUpdateWhenattck=false;
 		if (this.CompareTag("enm_gongjian")){
 			gbbullet_P=GameObject.Find("bullet_enm");
-			gbbullet=(GameObject)Object.Instantiate(gbbullet_P);
+			gbbullet=Object.Instantiate(gbbullet_P);
 			Vector3 vpos=this.transform.position;
 			vpos.y= -5;
 			gbbullet.transform.position=vpos;
@@ -242,7 +242,7 @@ public class Navsoldier_enm : MonoBehaviour
 			if (fCountBoomTodie>0.2f) {
 				fCountBoomTodie=0;
 				if (transform.position.y<3){
-					GameObject gbfly2=(GameObject)Instantiate(InitFightMap.sp_text_man);	
+					GameObject gbfly2=Instantiate(InitFightMap.sp_text_man);	
 					gbfly2.transform.SetParent(op_soldier.canvas_0.transform);
 					flyText_fight sc2=gbfly2.GetComponent<flyText_fight>();                
 					Vector3 vpos=transform.position;
@@ -255,7 +255,7 @@ public class Navsoldier_enm : MonoBehaviour
 					sc2.sKillKind=base.tag;
 					sc2.renshu=InitFightMap.enmHpBack_renshu;
 
-					GameObject gbywz=(GameObject)Object.Instantiate(dieAnima_enm.transform.Find(enm_Ctl_AI.sGroupState[iGroupIndex].sGroupName).gameObject);	
+					GameObject gbywz=Object.Instantiate(dieAnima_enm.transform.Find(enm_Ctl_AI.sGroupState[iGroupIndex].sGroupName).gameObject);	
 					dieBody sc=gbywz.GetComponent<dieBody>();
 					sc.m_vBoomPos= m_vBoomPos;
 					sc.istepHide=3;
@@ -314,14 +314,14 @@ public class Navsoldier_enm : MonoBehaviour
 						}
 						
 						if(this){
-							GameObject gbeft=(GameObject)Instantiate(op_soldier.TeamKillText);
+							GameObject gbeft=Instantiate(op_soldier.TeamKillText);
 							vpos=transform.position;	
 							gbeft.transform.SetParent(op_soldier.canvas.transform);
 							TeamkillEffect esf=gbeft.GetComponent<TeamkillEffect>();
 							esf.vFrom=vpos;
 							esf.iShowOkStep=10;
 						
-							GameObject gbBlueSpell=(GameObject)Instantiate(op_soldier.BlueSpellMain);									
+							GameObject gbBlueSpell=Instantiate(op_soldier.BlueSpellMain);									
 							gbBlueSpell.name="BlueSpell";
 							gbBlueSpell.transform.position=vpos;																	
 							gbBlueSpell.GetComponents<ParticleSystem>()[0].Play();	
@@ -528,7 +528,7 @@ public class Navsoldier_enm : MonoBehaviour
 										targetShoot=dl[iTarIndex];
 										vShootTarget=dl[iTarIndex].transform.position;
 										DestroyImmediate(gbbullet);
-										gbbullet=(GameObject)Object.Instantiate(gbbullet_P);
+										gbbullet=Object.Instantiate(gbbullet_P);
 										gbbullet.transform.position=this.transform.position;
 										bulletsc=gbbullet.GetComponent<Trajectory_enm>();
 										bulletsc.vShootFrom=this.transform.position;
@@ -691,7 +691,7 @@ public class Navsoldier_enm : MonoBehaviour
 														int igroupEnmy=iGroupIndexEnmy;
 														
 
-														GameObject gbfly=(GameObject)Instantiate(InitFightMap.sp_text_man);	
+														GameObject gbfly=Instantiate(InitFightMap.sp_text_man);	
 														gbfly.transform.SetParent(op_soldier.canvas_0.transform);
 														flyText_fight sc=gbfly.GetComponent<flyText_fight>();
 														sc.vFrom=targetTemp.transform.position;
@@ -707,7 +707,7 @@ public class Navsoldier_enm : MonoBehaviour
 														}
 														
 
-														GameObject gb=(GameObject)Instantiate(dieAnima.transform.Find(op_soldier.sGroupState[igroupSd].sGroupName).gameObject);
+														GameObject gb=Instantiate(dieAnima.transform.Find(op_soldier.sGroupState[igroupSd].sGroupName).gameObject);
 														gb.GetComponent<dieBody>().istepHide=1;
 														gb.transform.position=targetTemp.transform.position;
 														gb.transform.rotation=targetTemp.transform.rotation;
