@@ -351,8 +351,8 @@ public class Navsoldier : MonoBehaviour
                     gb_2.transform.SetParent(op_soldier.canvas_0.transform);
                     flyText_fight hp_2 = gb_2.GetComponent<flyText_fight>();
                     mondest = transform.position;
-                    mondest.x += UnityEngine.Random.Range(-(2), 2);
-                    mondest.z += UnityEngine.Random.Range(-(2), 2);
+                    mondest.x += UnityEngine.Random.Range(-2, 2);
+                    mondest.z += UnityEngine.Random.Range(-2, 2);
                     hp_2.vFrom = mondest;
                     hp_2.fValue = -1;
                     hp_2.istep = 0;

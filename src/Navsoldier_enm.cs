@@ -284,7 +284,7 @@ public class Navsoldier_enm : MonoBehaviour
 					}
 					for (int i=transform.childCount-1;i>=0;i--)
 					{
-							DestroyImmediate((transform.GetChild(i).gameObject));
+							DestroyImmediate(transform.GetChild(i).gameObject);
 							
 					}
 
@@ -297,11 +297,11 @@ public class Navsoldier_enm : MonoBehaviour
 							
 							for (int i=gbCenter.transform.childCount-1;i>=0;i--)
 							{
-									DestroyImmediate((gbCenter.transform.GetChild(i).gameObject));
+									DestroyImmediate(gbCenter.transform.GetChild(i).gameObject);
 									
 							}
 
-							DestroyImmediate((gbCenter));
+							DestroyImmediate(gbCenter);
 							enm_Ctl_AI.sGroupState[iGroupIndex].gbCenter=null;
 
 							for (int i=0;i<op_soldier.iAddAllGroup;i++){
@@ -332,7 +332,7 @@ public class Navsoldier_enm : MonoBehaviour
 								ShakeCamera.statShake=true;
 						}
 					}
-					DestroyImmediate((transform.gameObject));
+					DestroyImmediate(transform.gameObject);
 											
 				}
 			}
@@ -738,11 +738,11 @@ public class Navsoldier_enm : MonoBehaviour
 														//删除子对象
 														for (int i=targetTemp.transform.childCount-1;i>=0;i--)
 														{
-																DestroyImmediate((targetTemp.transform.GetChild(i).gameObject));
+																DestroyImmediate(targetTemp.transform.GetChild(i).gameObject);
 																
 														}
 
-														DestroyImmediate((targetTemp));
+														DestroyImmediate(targetTemp);
 														if(bFindOther==false){
 															if (op_soldier.sGroupState[igroupSd].attackWallIndex!=""){
 																op_soldier.sGroupState[igroupSd].attackWallIndex="";
@@ -755,11 +755,11 @@ public class Navsoldier_enm : MonoBehaviour
 																
 																for (int i=gbCenter.transform.childCount-1;i>=0;i--)
 																{
-																		DestroyImmediate((gbCenter.transform.GetChild(i).gameObject));
+																		DestroyImmediate(gbCenter.transform.GetChild(i).gameObject);
 																		
 																}
 
-																DestroyImmediate((gbCenter));
+																DestroyImmediate(gbCenter);
 																op_soldier.sGroupState[igroupSd].gbCenter=null;
 
 																for (int i=0;i<enm_Ctl_AI.iAddAllGroup;i++){

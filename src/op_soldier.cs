@@ -2063,8 +2063,8 @@ public class op_soldier : MonoBehaviour
 										Vector3 vSel = m_worldPos;
 										vSel.y = 3.8f;
 										Eff_Heal_2.transform.position = vSel;
-									  	((Eff_Heal_2.transform.Find("ring1")).gameObject).GetComponents<ParticleSystem>()[0].Stop();
-									 	((Eff_Heal_2.transform.Find("ring1")).gameObject).GetComponents<ParticleSystem>()[0].Play();
+									  	Eff_Heal_2.transform.Find("ring1").gameObject.GetComponents<ParticleSystem>()[0].Stop();
+									 	Eff_Heal_2.transform.Find("ring1").gameObject.GetComponents<ParticleSystem>()[0].Play();
 									
 									 	GameObject gbc0 =sGroupState[iIndex].gbCenter;
 										UpdateFormation(stemp,m_worldPos,false);
