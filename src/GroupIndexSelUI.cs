@@ -35,7 +35,6 @@ public class GroupIndexSelUI : MonoBehaviour
                 {
                     if(GroupIndexSel.m_sGroupIndex_sf[i].iIndex_sf==-1)
                     {
-                        GroupIndexSel.m_sGroupIndex_sf[i].iIndex_sf=-1;
                         Transform temp=List_right_sd.transform.Find("zr_right_item_"+i);
                         if(temp!=null)
                         {

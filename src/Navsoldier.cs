@@ -793,7 +793,6 @@ public class Navsoldier : MonoBehaviour
                             op_soldier.sGroupState[iGroupIndex].attackFrontIndex = "";
                             op_soldier.sGroupState[iGroupIndex].attackGroupIndex = iGroupIndexEnmy.ToString();
                             op_soldier.sGroupState[iGroupIndex].bInitMeetPos = true;
-                            op_soldier.sGroupState[iGroupIndex].vMeetPos = transform.position;
                             enm_Ctl_AI.sGroupState[iGroupIndexEnmy].vMeetPos = transform.position;
                             op_soldier.sGroupState[iGroupIndex].vMeetPos = transform.position;
                         }

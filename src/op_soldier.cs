@@ -1149,7 +1149,6 @@ public class op_soldier : MonoBehaviour
 				{
 					NavMeshAgent nmagent= gbCenter.GetComponent<NavMeshAgent>();	
 					nmagent.areaMask = MainData.iCombinedmask;
-				 	nmagent.areaMask = MainData.iCombinedmask; 
 					nmagent.CalculatePath(vDescPos+ver3Dir00*fTotleCount+dirLeft,path_center);
 				
 					if(path_center.status == NavMeshPathStatus.PathComplete)
