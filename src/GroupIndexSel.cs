@@ -154,14 +154,12 @@ public class GroupIndexSel : MonoBehaviour
             if(fCountTime>0.2f)
             {
                 fCountTime=0;
-                GameObject obj=zr_itemback_0;
-                if(obj!=null)
+                if(zr_itemback_0!=null)
                 {
                     bCt=false;
                     calculateGroup();
                     float       fdl=120;
 
-                    GameObject LeftList=this.LeftList;
                     LeftList.GetComponent<RectTransform>().sizeDelta=new Vector2(310,m_iSelIndex.Count*125);
                     float       fx=m_iSelIndex.Count*122f/2f-50;
 
@@ -173,11 +171,11 @@ public class GroupIndexSel : MonoBehaviour
                         GameObject obj_clone;
                         if(i==0)
                         {
-                            obj_clone=obj;
+                            obj_clone=zr_itemback_0;
                         }
                         else
                         {
-                            obj_clone=Instantiate(obj);
+                            obj_clone=Instantiate(zr_itemback_0);
                         }
                         obj_clone.name="zr_itemback_"+i;
                         obj_clone.transform.SetParent(LeftList.transform);
@@ -215,7 +213,6 @@ public class GroupIndexSel : MonoBehaviour
 
                                 sp_bj="image/flag_enm";
 
-                                Vector2 vc_power = temp.GetComponent<RectTransform>().anchoredPosition;
             
                                 temp.transform.Find("name_text").GetComponent<Text>().text=m_sGroupIndex_sf_enm[i].sName;
                                 temp.transform.Find("num").GetComponent<Text>().text=m_sGroupIndex_sf_enm[i].iCount.ToString();

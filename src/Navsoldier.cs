@@ -684,7 +684,6 @@ public class Navsoldier : MonoBehaviour
                             bulletsc.vShootFrom.y = 3;
                             gbbullet.transform.position = transform.position;
                             bulletsc.vShootTarget = vShootTarget;                            
-                            int istate = anim.GetInteger("state");
                             fcountAnim = 1;
                             anim.Play("archer_04_attack_A");
                             fReloadTimeMax = fReloadTimeDef + UnityEngine.Random.Range(0f, 20f);
@@ -756,8 +755,6 @@ public class Navsoldier : MonoBehaviour
             bool bfind = false;
             foreach (Collider enemy in enemyList)
             {
-                string sS = GetOther(enemy.gameObject);
-                string vgetsd = Getsd(enemy.gameObject);
                 if (GetOther(enemy.gameObject) != "attack" && Getsd(enemy.gameObject) != "attack"
                     && GetOther(enemy.gameObject) != "-1" && Getsd(enemy.gameObject) != "-1" && Getsd(enemy.gameObject) != "TransVel")
                 {
@@ -793,8 +790,8 @@ public class Navsoldier : MonoBehaviour
                             op_soldier.sGroupState[iGroupIndex].attackFrontIndex = "";
                             op_soldier.sGroupState[iGroupIndex].attackGroupIndex = iGroupIndexEnmy.ToString();
                             op_soldier.sGroupState[iGroupIndex].bInitMeetPos = true;
-                            enm_Ctl_AI.sGroupState[iGroupIndexEnmy].vMeetPos = transform.position;
                             op_soldier.sGroupState[iGroupIndex].vMeetPos = transform.position;
+                            enm_Ctl_AI.sGroupState[iGroupIndexEnmy].vMeetPos = transform.position;
                         }
                     }
                     m_iUpdatePosKind = -1;
@@ -1037,8 +1034,6 @@ public class Navsoldier : MonoBehaviour
                         }
                         if (!(bShoot || bBoom))
                         {
-                            string a = tag;
-                            int sd = a.IndexOf("enm");
                             op_soldier.sGroupState[iGroupIndex].iAttackCount -= 1;
                             op_soldier.attackGroupIndex = igroupIndex_my + "|" + iGroupIndex;
                         }

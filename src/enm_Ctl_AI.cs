@@ -420,7 +420,6 @@ public class enm_Ctl_AI : MonoBehaviour {
                 }
 
 
-                Vector3 scrrenPos = Camera.main.WorldToScreenPoint(sGroupState[iGroupIndex].vPosFlag);
 
                 if (canvas == null)
                 {

@@ -415,10 +415,9 @@ public class op_soldier : MonoBehaviour
 				sGroupState[iGpIndexGJ].bSel = false; 
 			 }
 			{
-				GameObject gbarrTemp = gbHero;
-				if(gbarrTemp)
+				if(gbHero)
 				{
-					foreach(Transform trs in gbarrTemp.transform)
+					foreach(Transform trs in gbHero.transform)
 					{
 						if(trs.name == "selsd")
 						{
@@ -442,10 +441,9 @@ public class op_soldier : MonoBehaviour
 		}
 		if(iGpIndex==10000)
 		{
-			 GameObject gbarrTemp = gbHero;
-			if(gbarrTemp)
+			if(gbHero)
 			{
-				foreach(Transform trs in gbarrTemp.transform)
+				foreach(Transform trs in gbHero.transform)
 				{
 					if(trs.name == "selsd")
 					{
@@ -503,7 +501,6 @@ public class op_soldier : MonoBehaviour
 	}	
 	private List<int> removeDuplicate(List<int> list) 
 	{	
-		 int num = list.Count;
 		 
   		 list = new List<int>(new HashSet<int>(list));
  	 	
@@ -1065,8 +1062,6 @@ public class op_soldier : MonoBehaviour
 			Vector3 vTemp = new Vector3(vPos.x,5,vPos.z);
 
 			sGroupState[iIndexPlayer].vTargetPos = vTemp; 
-			Vector3 vC= sGroupState[iIndexPlayer].vTargetPos;
-			vC.y = 5;
 			UpdateFormation(iIndexPlayer.ToString(),sGroupState[iIndexPlayer].vTargetPos,true);
 		}
 		
@@ -1355,7 +1350,6 @@ public class op_soldier : MonoBehaviour
 			else
 			{
 				int iModle=0;
-				bool found = sGroupState[ss.iGroupIndex].bGJself;
 				if(iModle ==0)
 				{
 					if(sGroupState[ss.iGroupIndex].attackGroupIndex =="")
@@ -2065,7 +2059,6 @@ public class op_soldier : MonoBehaviour
 									  	Eff_Heal_2.transform.Find("ring1").gameObject.GetComponents<ParticleSystem>()[0].Stop();
 									 	Eff_Heal_2.transform.Find("ring1").gameObject.GetComponents<ParticleSystem>()[0].Play();
 									
-									 	GameObject gbc0 =sGroupState[iIndex].gbCenter;
 										UpdateFormation(stemp,m_worldPos,false);
 										DrawLineArrow(iIndex);
 										if(!m_AudioSource.isPlaying)
