@@ -115,8 +115,8 @@ public class enm_Ctl_AI : MonoBehaviour {
         iCountcenter = 0;
         fCheckTimeCount = 0.1f;
         canvas = GameObject.Find("CanvasFlag");
-        iUpdateFlag = 0;
-        iUpdateFlagPro = 0;
+        fUpdateIcon = 0;
+        fUpdateIconPro = 0;
 
         
         iCheckGroupIndex = -1;
@@ -146,10 +146,10 @@ public class enm_Ctl_AI : MonoBehaviour {
         {
             return;
         }
-        iUpdateFlag += Time.deltaTime * 80;
-        if (iUpdateFlag > 1)
+        fUpdateIcon += Time.deltaTime * 80;
+        if (fUpdateIcon > 1)
         {
-            iUpdateFlag = 0;
+            fUpdateIcon = 0;
             for (int a = 0; a < iAddAllGroup; a++)
             {
                 if (sGroupState[a].gbCenter!=null)
@@ -903,8 +903,8 @@ public class enm_Ctl_AI : MonoBehaviour {
 
 
     #region 成员变量
-    float iUpdateFlag;
-    float iUpdateFlagPro;
+    float fUpdateIcon;
+    float fUpdateIconPro;
     float fckCount;
     float fCheckTimeCount;
 

@@ -25,11 +25,11 @@ public class op_soldier : MonoBehaviour
 
 	public float fCountDelt;
 	
-	private float iUpdateFlag = 0;
-	private float iUpdateFlagPro = 0;
+	private float fUpdateGroups = 0;
+	private float fUpdateIconPro = 0;
 	
 
-	private float iUpdatehitWall=0;
+	private float fUpdateHitWall=0;
 	
 	public  static Vector3 m_worldPos;
 	
@@ -1436,11 +1436,11 @@ public class op_soldier : MonoBehaviour
 	}
 	void CheckUpdateHitWall()
 	{
-		iUpdatehitWall += Time.deltaTime;
+		fUpdateHitWall += Time.deltaTime;
 			
-		if(iUpdatehitWall >2)
+		if(fUpdateHitWall >2)
 		{	 
-			iUpdatehitWall = 0;
+			fUpdateHitWall = 0;
 			for(int i=0;i<iAddAllGroup;i++)
 			{
 				if(sGroupState[i].attackWallIndex != "")
@@ -1524,11 +1524,11 @@ public class op_soldier : MonoBehaviour
 			} 
 		}
 		
-		iUpdateFlag += Time.deltaTime;
+		fUpdateGroups += Time.deltaTime;
 		
-		if(iUpdateFlag > fCheckTimeCount)
+		if(fUpdateGroups > fCheckTimeCount)
 		{
-			iUpdateFlag = 0;
+			fUpdateGroups = 0;
 			for(int i=0;i<iAddAllGroup;i++)
 			{
 				int iCouneInAttack=0;
@@ -1641,10 +1641,10 @@ public class op_soldier : MonoBehaviour
 		
 		if(m_iSdCount>0)
 		{
-			iUpdateFlagPro+= Time.deltaTime*10;
-			if(iUpdateFlagPro > 10)
+			fUpdateIconPro+= Time.deltaTime*10;
+			if(fUpdateIconPro > 10)
 			{
-				iUpdateFlagPro = 0;
+				fUpdateIconPro = 0;
 				for(int i = 0; i < 50; i++)
 				{
 					if(sGroupState[i].sGroupName == "gongjian" && sGroupState[i].iArrowCountMax > -1000)
