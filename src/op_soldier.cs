@@ -578,51 +578,51 @@ public class op_soldier : MonoBehaviour
 			}
 		} 
 		
-		GameObject gbflag_Icon_Process =sGroupState[iGroupIndex].gbflag_Icon;
-		if(gbflag_Icon_Process)
+		GameObject gbFlagIcon =sGroupState[iGroupIndex].gbflag_Icon;
+		if(gbFlagIcon)
 		{ 
-			foreach(Transform trs in gbflag_Icon_Process.transform)
+			foreach(Transform trs in gbFlagIcon.transform)
 			{
 				if(trs.name == "proCenter")
 				{ 
-					Vector3 vIIII = trs.gameObject.transform.localScale;
+					Vector3 vScale = trs.gameObject.transform.localScale;
 					
 					float fCount0 = iGroupAllGJCount*MainData.iArrowMax - iCount;
 					float fArrCMax = sGroupState[iGroupIndex].isdCount*MainData.iArrowMax;
 					
 					float fArrValue = fCount0/fArrCMax;
-					vIIII.x = fArrValue;
+					vScale.x = fArrValue;
 					
 					Material mat= null;
 					float  f0=0.75f;
 					float  f1= 0.5f;
-					if(vIIII.x > f0)
+					if(vScale.x > f0)
 					{ 	
 						mat = Resources.Load<Material>("Materials/arrowPro/m_0");
 					} 
-					if(vIIII.x <= f0 && vIIII.x > f1)
+					if(vScale.x <= f0 && vScale.x > f1)
 					{
 						mat = Resources.Load<Material>("Materials/arrowPro/m_1");
 					}
 					f0= 0.5f;
 					f1= 0.25f;
-					if(vIIII.x <= f0 && vIIII.x >= f1)
+					if(vScale.x <= f0 && vScale.x >= f1)
 					{
 						mat = Resources.Load<Material>("Materials/arrowPro/m_2");
 					}
-					if(vIIII.x <= f1)
+					if(vScale.x <= f1)
 					{
 						mat = Resources.Load<Material>("Materials/arrowPro/m_3");
 					} 
 					trs.gameObject.GetComponent<Image>().material = mat;
 					
-					trs.gameObject.GetComponent<Image>().fillAmount = vIIII.x; 
+					trs.gameObject.GetComponent<Image>().fillAmount = vScale.x; 
 					if(fCount0 <= 10)
 					{
 						sGroupState[iGroupIndex].iArrowCountMax =-1000;
 						Sprite sp1 = Resources.Load("Materials/arrowPro/ArrowPro_empt",typeof(Sprite)) as Sprite; 
-						gbflag_Icon_Process.transform.Find("ArrowProBack").GetComponent<Image>().sprite = sp1;
-						gbflag_Icon_Process.transform.Find("proCenter").GetComponent<RectTransform>().localPosition= new Vector3(10000,1000,0); 
+						gbFlagIcon.transform.Find("ArrowProBack").GetComponent<Image>().sprite = sp1;
+						gbFlagIcon.transform.Find("proCenter").GetComponent<RectTransform>().localPosition= new Vector3(10000,1000,0); 
 					}
 					break;
 				}
@@ -697,40 +697,40 @@ public class op_soldier : MonoBehaviour
 					{
 						if(trs.name == "proCenter")
 						{ 
-							Vector3 vIIII = trs.gameObject.transform.localScale;
+							Vector3 vScale = trs.gameObject.transform.localScale;
 							
 							if( sGroupState[ipack].iArrowCountMax < 0)
 							{
 								sGroupState[ipack].iArrowCountMax = 0;
 							}
 							float fArrValue = sGroupState[ipack].iArrowCountMax/sGroupState[ipack].iArrowMax;
-							vIIII.x = fArrValue;
+							vScale.x = fArrValue;
 							
 							Material mat= null;
 							float  f0=0.75f;
 							float  f1= 0.5f;
-							if(vIIII.x > f0)
+							if(vScale.x > f0)
 							{ 	
 								mat = Resources.Load<Material>("Materials/arrowPro/m_0");
 							} 
-							if(vIIII.x <= f0 && vIIII.x > f1)
+							if(vScale.x <= f0 && vScale.x > f1)
 							{
 								mat = Resources.Load<Material>("Materials/arrowPro/m_1");
 							}
 							f0= 0.5f;
 							f1= 0.25f;
-							if(vIIII.x <= f0 && vIIII.x >= f1)
+							if(vScale.x <= f0 && vScale.x >= f1)
 							{
 								mat = Resources.Load<Material>("Materials/arrowPro/m_2");
 							}
-							if(vIIII.x <= f1)
+							if(vScale.x <= f1)
 							{
 								mat = Resources.Load<Material>("Materials/arrowPro/m_3");
 							} 
 							trs.gameObject.GetComponent<Image>().material = mat;
 							
-							trs.gameObject.GetComponent<Image>().fillAmount = vIIII.x;
-							if(vIIII.x<=0)
+							trs.gameObject.GetComponent<Image>().fillAmount = vScale.x;
+							if(vScale.x<=0)
 							{  
 								Sprite sp1 = Resources.Load("Materials/arrowPro/ArrowPro_empt",typeof(Sprite)) as Sprite; 
 								gbFlagIcon.transform.Find("ArrowProBack").GetComponent<Image>().sprite = sp1;
@@ -794,10 +794,10 @@ public class op_soldier : MonoBehaviour
 					sGroupState[iGroupIndex].gbflag_Icon.transform.Find("cir_attch").GetComponent<RectTransform>().position= new Vector3(10000,0,0);
 				}
 			}
-			Vector3 vPlyaer = Vector3.zero;
+			Vector3 vPlayer = Vector3.zero;
 			string sName = sGroupState[iGroupIndex].sGroupName;
 			UpdateSelfPos(iGroupIndex);
-			vPlyaer = gbFirst.transform.position;
+			vPlayer = gbFirst.transform.position;
 			 
 			Vector3 vDir = new Vector3(-1,0,0);
 			if(sName.IndexOf("enm")!= -1)
@@ -807,9 +807,9 @@ public class op_soldier : MonoBehaviour
 			 
 			Vector3 vPosTarget = sGroupState[iGroupIndex].vTargetPos+vDir*3;
 			 
-			sGroupState[iGroupIndex].vPosFlag = vPlyaer;
-				 vPlyaer.y = 5;
-			if(Vector3.Distance(vPosTarget,vPlyaer)<0.2f)
+			sGroupState[iGroupIndex].vPosFlag = vPlayer;
+				 vPlayer.y = 5;
+			if(Vector3.Distance(vPosTarget,vPlayer)<0.2f)
 			{
 				sGroupState[iGroupIndex].bFlagMove = false;	
 			}
@@ -1075,7 +1075,7 @@ public class op_soldier : MonoBehaviour
 		int iSum2 =0;
 		MoveObjTemp[] mot=new MoveObjTemp[500];
 		GameObject[] gbList = new GameObject[500];
-		string stemp="";	
+		string sNameOld="";	
 		string[] strList = sGroupIndex.Split('|');
 		float ifsp = 0;
 		float fTotleCount;
@@ -1100,21 +1100,21 @@ public class op_soldier : MonoBehaviour
 				GameObject gbdd =  sGroupState[iInindex].m_gbList[i];
 				if(gbdd)
 				{
-					if(stemp =="")
+					if(sNameOld =="")
 					{
-						stemp= sName;
+						sNameOld= sName;
 						if(sName.IndexOf("enm")!= -1)
 						{
 							 ver3Dir00= new Vector3(0.5f,0,1);
 						}
 					}
-					else if(stemp != sName)
+					else if(sNameOld != sName)
 					{
 						if(sName.IndexOf("enm")!= -1)
 						{
 							 ver3Dir00= new Vector3(0.5f,0,1);
 						}
-						stemp= sName;
+						sNameOld= sName;
 					} 
 					gbList[iSum2] = gbdd;
 					iSum2++;
@@ -1243,17 +1243,17 @@ public class op_soldier : MonoBehaviour
 		int iPPOs=0;
 		if(irow == 0)
 		{	 
-			int fmax = (int)Mathf.Sqrt(iCount)+1;
-			for(int i =0;i<fmax;i++)
+			int iSide = (int)Mathf.Sqrt(iCount)+1;
+			for(int i =0;i<iSide;i++)
 			{ 
-				for(int j=0;j<fmax;j++)
+				for(int j=0;j<iSide;j++)
 				{  
 					if(iPPOs >=iCount)
 					{
 						bFind2 = true;
 						break;
 					} 
-					s_arrList[iPPOs] = vDescPos + new Vector3(i*fSpace-fmax/2*fSpace,0,j*fSpace2-fmax/2*fSpace2);
+					s_arrList[iPPOs] = vDescPos + new Vector3(i*fSpace-iSide/2*fSpace,0,j*fSpace2-iSide/2*fSpace2);
 					s_arrList[iPPOs].y = 2.5f;
 					lstemp.Add(Vector3.Distance(mot[0].obj.transform.position ,s_arrList[iPPOs]));
 					ftEmp[iPPOs] = lstemp[iPPOs];
@@ -1531,11 +1531,11 @@ public class op_soldier : MonoBehaviour
 			fUpdateGroups = 0;
 			for(int i=0;i<iAddAllGroup;i++)
 			{
-				int iCouneInAttack=0;
+				int iCountInAttack=0;
 				
 				if(sGroupState[i].sStrStatus == "movenull")
 				{				
-					bool bb22=true;
+					bool bAllWait=true;
 					for(int j = 0; j < sGroupState[i].isdCount; j++)
 					{
 						GameObject gbdd =  sGroupState[i].m_gbList[j];
@@ -1544,13 +1544,13 @@ public class op_soldier : MonoBehaviour
 							Navsoldier ss = gbdd.GetComponent<Navsoldier>();
 							if(ss.StrStatus != "wait")
 							{
-								bb22 = false;
+								bAllWait = false;
 								break;
 							}
 						}
 					}
 					
-					if(bb22)
+					if(bAllWait)
 					{							
 						sGroupState[i].sStrStatus="wait";
 						if(sGroupState[i].gbLineDir != null)
@@ -1572,13 +1572,13 @@ public class op_soldier : MonoBehaviour
 							{
 								if(ss.StrStatus =="attack")
 								{
-									iCouneInAttack++;
+									iCountInAttack++;
 								}
 							}
 						}
 					}
 					
-					sGroupState[i].iAttackCount = iCouneInAttack;
+					sGroupState[i].iAttackCount = iCountInAttack;
 					if(sGroupState[i].iAttackCount >= sGroupState[i].iAttackCountMax ||sGroupState[i].bInitMeetPos==true)
 					{
 						if(sGroupState[i].attackGroupIndex !="")
@@ -1600,19 +1600,19 @@ public class op_soldier : MonoBehaviour
 							sGroupState[i].vMeetPosDir.x = -1000;
 							sGroupState[i].vMeetPos.x = -1000;
 						}
-						bool  bbtemp=false;
+						bool  bMelee=false;
 						if(sGroupState[i].sGroupName== "gongjian" )
 						{
 							if(sGroupState[i].iArrowCountMax == -1000)
 							{
-								bbtemp = true;
+								bMelee = true;
 							}
 						}
 						else
 						{
-							bbtemp= true;
+							bMelee= true;
 						}
-						if(bbtemp)
+						if(bMelee)
 						{
 							sGroupState[i].bCheckMeet= true;
 							UpdateTargetPos(sGroupState[i].attackGroupIndex,i);
@@ -1950,7 +1950,7 @@ public class op_soldier : MonoBehaviour
 						}
 						else
 						{
-							string stemp="";
+							string sSelGroups="";
 							for(int j = 0; j < UI_soldierButton.m_iListOldSel.Count; j++)
 							{
 								int iIndex= UI_soldierButton.m_iListOldSel[j];
@@ -1981,13 +1981,13 @@ public class op_soldier : MonoBehaviour
 									GameObject gbFirst = null;
 									if(gbcc)
 									{
-										if(stemp =="")
+										if(sSelGroups =="")
 										{
-											stemp= iIndex.ToString();
+											sSelGroups= iIndex.ToString();
 										}
 										else
 										{
-											stemp = stemp + "|"+iIndex.ToString();
+											sSelGroups = sSelGroups + "|"+iIndex.ToString();
 										}	
 										for(int k = 0; k < sGroupState[iIndex].isdCount; k++)
 										{
@@ -2047,7 +2047,7 @@ public class op_soldier : MonoBehaviour
 										enm_Ctl_AI.m_sUpdateManlTarget = iIndex+"|"+sEnmNum;
 										UpdateTargetPos(sEnmNum,iIndex);
 									}					
-									if(stemp != "")
+									if(sSelGroups != "")
 									{ 
 										if(sGroupState[iIndex].attackWallIndex != "")
 										{
@@ -2059,7 +2059,7 @@ public class op_soldier : MonoBehaviour
 									  	Eff_Heal_2.transform.Find("ring1").gameObject.GetComponents<ParticleSystem>()[0].Stop();
 									 	Eff_Heal_2.transform.Find("ring1").gameObject.GetComponents<ParticleSystem>()[0].Play();
 									
-										UpdateFormation(stemp,m_worldPos,false);
+										UpdateFormation(sSelGroups,m_worldPos,false);
 										DrawLineArrow(iIndex);
 										if(!m_AudioSource.isPlaying)
 										{
