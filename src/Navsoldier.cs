@@ -929,10 +929,10 @@ public class Navsoldier : MonoBehaviour
                         gb_1.transform.position = gb.transform.position;
                         gb_1.transform.rotation = gb.transform.rotation;
 
-                        GameObject gb_1111 = Instantiate(InitFightMap.sp_text_man);
-                        gb_1111.transform.SetParent(op_soldier.canvas_0.transform);
+                        GameObject gbFlyText = Instantiate(InitFightMap.sp_text_man);
+                        gbFlyText.transform.SetParent(op_soldier.canvas_0.transform);
 
-                        flyText_fight hp_2 = gb_1111.GetComponent<flyText_fight>();
+                        flyText_fight hp_2 = gbFlyText.GetComponent<flyText_fight>();
                         hp_2.vFrom = gb.transform.position;
                         hp_2.fValue = -1;
                         hp_2.istep = 0;

@@ -255,14 +255,14 @@ public class Navsoldier_enm : MonoBehaviour
 					sc2.sKillKind=base.tag;
 					sc2.renshu=InitFightMap.enmHpBack_renshu;
 
-					GameObject gbywz=Object.Instantiate(dieAnima_enm.transform.Find(enm_Ctl_AI.sGroupState[iGroupIndex].sGroupName).gameObject);	
-					dieBody sc=gbywz.GetComponent<dieBody>();
+					GameObject gbBody=Object.Instantiate(dieAnima_enm.transform.Find(enm_Ctl_AI.sGroupState[iGroupIndex].sGroupName).gameObject);	
+					dieBody sc=gbBody.GetComponent<dieBody>();
 					sc.m_vBoomPos= m_vBoomPos;
 					sc.istepHide=3;
-					gbywz.tag=this.tag;
+					gbBody.tag=this.tag;
 					sc.bys=true;
 					sc.fEffectMax=Random.Range(1,5);
-					gbywz.transform.position=transform.position;
+					gbBody.transform.position=transform.position;
 					bool bFindOther=false;
 					int iCount=0;
 					for (int i=0;i<enm_Ctl_AI.sGroupState[iGroupIndex].isdCount;i++){
@@ -419,20 +419,20 @@ public class Navsoldier_enm : MonoBehaviour
 		}
 
 		if (bCanShot && bulletsc.sHitTarget!="") {	//只有弓箭才有
-			float iChengd=0;
+			float fxt=0;
 			if (target){
 				
 				float xuetiao=Random.Range(MainData.fShootXuetiao*(MainData.iLeveEnm/2f),MainData.fShootXuetiaoTo*(MainData.iLeveEnm/2f));
                 if (target.CompareTag("dunbing")){
-				    iChengd=xuetiao/MainData.fDunToGong;
+				    fxt=xuetiao/MainData.fDunToGong;
                     }else if (target.CompareTag("maobing")){
-                        iChengd=xuetiao+fAttackBonus;
+                        fxt=xuetiao+fAttackBonus;
                     }
                     else
                     {
-                        iChengd=xuetiao;
+                        fxt=xuetiao;
                     }
-				updateBloodPro(iChengd,true);
+				updateBloodPro(fxt,true);
 
 			}
 			bulletsc.sHitTarget="";
@@ -485,48 +485,48 @@ public class Navsoldier_enm : MonoBehaviour
 		if (bulletsc.iShootStep==3 || bAuto==false) {
 						bulletsc.vShootFrom=this.transform.position;
 						bulletsc.vShootFrom.y=5;
-						string cc="";
-						if (cc==""){
-							float iDis=MainData.m_iGongjianShootDis+8;
+						string sMinDisGroupIndex="";
+						if (sMinDisGroupIndex==""){
+							float fMinDis=MainData.m_iGongjianShootDis+8;
 							
 							for (int j=0;j<op_soldier.iAddAllGroup;j++){
 								if ((op_soldier.sGroupState[j].gbCenter && op_soldier.sGroupState[j].sGroupName.IndexOf("enm")==-1)){
 									var gb1=op_soldier.sGroupState[j].gbCenter;
 									if (gb1){
 										float distsz=Vector3.Distance(gb1.transform.position,this.transform.position);
-										if (distsz<iDis){
-											iDis=distsz;
-											cc=j.ToString();
+										if (distsz<fMinDis){
+											fMinDis=distsz;
+											sMinDisGroupIndex=j.ToString();
 										}
 									}
 								}
 							}
 						}
 						
-						if (cc!=""){                        					
+						if (sMinDisGroupIndex!=""){                        					
 							float TowerCircle=20;
-							if (Vector3.Distance(op_soldier.sGroupState[int.Parse(cc)].gbCenter.transform.position,this.transform.position)<TowerCircle){
+							if (Vector3.Distance(op_soldier.sGroupState[int.Parse(sMinDisGroupIndex)].gbCenter.transform.position,this.transform.position)<TowerCircle){
 								return true;	
 							}else{
 								int iShootCount=0;
-								GameObject[] dl=new GameObject[500];
+								GameObject[] gbAlive=new GameObject[500];
 								
-								for (int i=0;i<op_soldier.sGroupState[int.Parse(cc)].isdCount;i++){
-									GameObject gb=op_soldier.sGroupState[int.Parse(cc)].m_gbList[i];
+								for (int i=0;i<op_soldier.sGroupState[int.Parse(sMinDisGroupIndex)].isdCount;i++){
+									GameObject gb=op_soldier.sGroupState[int.Parse(sMinDisGroupIndex)].m_gbList[i];
 									
 									if (gb!=null && gb.activeInHierarchy){
-										dl[iShootCount]=gb;
+										gbAlive[iShootCount]=gb;
 										iShootCount++;
 									}
 								}
 								
 								if (iShootCount>0){
-									iGroupIndexEnmyOld=int.Parse(cc);
+									iGroupIndexEnmyOld=int.Parse(sMinDisGroupIndex);
 									int iTarIndex=Random.Range(0,iShootCount);
-									if (dl[iTarIndex]!=null){
-										target=dl[iTarIndex];
-										targetShoot=dl[iTarIndex];
-										vShootTarget=dl[iTarIndex].transform.position;
+									if (gbAlive[iTarIndex]!=null){
+										target=gbAlive[iTarIndex];
+										targetShoot=gbAlive[iTarIndex];
+										vShootTarget=gbAlive[iTarIndex].transform.position;
 										DestroyImmediate(gbbullet);
 										gbbullet=Object.Instantiate(gbbullet_P);
 										gbbullet.transform.position=this.transform.position;
@@ -594,12 +594,12 @@ public class Navsoldier_enm : MonoBehaviour
    
 			
 			GameObject tmpSphere = null;
-			bool bFing=false;
+			bool bFind=false;
 			foreach (Collider item in vecSphere)
  			{ 
                 if (GetOther(item.gameObject)!="attack" && Getsd(item.gameObject)!="attack" && GetOther(item.gameObject)!="-1"  && Getsd(item.gameObject)!="-1" && Getsd(item.gameObject)!="TransVel" ){
 
-                    bFing=true;
+                    bFind=true;
 			        float fDis=Vector3.Distance(this.transform.position,item.transform.position);
 				    if (fDis < shortDistance)
 				    {
@@ -614,7 +614,7 @@ public class Navsoldier_enm : MonoBehaviour
                 }
                 
            }
-			if (bFing==true){
+			if (bFind==true){
 
 						Attackobj = tmpSphere;
 						target=tmpSphere;
