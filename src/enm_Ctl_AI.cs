@@ -235,7 +235,7 @@ public class enm_Ctl_AI : MonoBehaviour {
                                                             break;
                                                         }
                                                         bFind = true;
-                                                        bool ballot = false;
+                                                        bool bGrab = false;
                                                         for (int find = 0; find < iCountcenter; find++)
                                                         {
                                                             if (disEnmGroup[find] == a && fdis < disPlayer[find])
@@ -250,11 +250,11 @@ public class enm_Ctl_AI : MonoBehaviour {
                                                                 }
                                                                 disPlayer[b] = fdis;
                                                                 disEnmGroup[b] = a;
-                                                                ballot = true;
+                                                                bGrab = true;
 
                                                             }
                                                         }
-                                                        if (ballot == false)
+                                                        if (bGrab == false)
                                                         {
                                                             if (fdis < disPlayer[b])
                                                             {
@@ -562,20 +562,20 @@ public class enm_Ctl_AI : MonoBehaviour {
         int moveCount = 0;
         string sTagTemp = "";
         string[] sGroups = sGroupIndex.Split('|');
-        float arrowCount = 0;
-        float arrowMax;
+        float fSideStep = 0;
+        float fSpread;
         if (sGroups.Length == 1)
         {
-            arrowMax = sGroups.Length * 2;
+            fSpread = sGroups.Length * 2;
         }
         else
-            arrowMax = sGroups.Length;
+            fSpread = sGroups.Length;
         foreach (var aa in sGroups)
         {
-            Vector3 vpositiosArrow = new Vector3(-1.4f, 0, 1.8f);
-            Vector3 vpositios = new Vector3(1, 0, 0);
-            vpositios *= (arrowCount);
-            arrowCount += 1.3f;
+            Vector3 vSpreadDir = new Vector3(-1.4f, 0, 1.8f);
+            Vector3 vSideOffset = new Vector3(1, 0, 0);
+            vSideOffset *= fSideStep;
+            fSideStep += 1.3f;
             int iGroup = int.Parse(aa);
             string sTagGroup = sGroupState[iGroup].sGroupName;
             for (int a = 0; a < sGroupState[iGroup].isdCount; a++)
@@ -588,7 +588,7 @@ public class enm_Ctl_AI : MonoBehaviour {
                         sTagTemp = sTagGroup;
                         if (sTagGroup.IndexOf("enm") != -1)
                         {
-                            vpositiosArrow = new Vector3(0.5f, 0, 1f);
+                            vSpreadDir = new Vector3(0.5f, 0, 1f);
                         }
                     }
                     else
@@ -598,7 +598,7 @@ public class enm_Ctl_AI : MonoBehaviour {
                         {
                             if (sTagGroup.IndexOf("enm") != -1)
                             {
-                                vpositiosArrow = new Vector3(0.5f, 0, 1f);
+                                vSpreadDir = new Vector3(0.5f, 0, 1f);
                             }
 
                         }
@@ -635,10 +635,10 @@ public class enm_Ctl_AI : MonoBehaviour {
                     nav.areaMask = MainData.iCombinedmask;
 
                     NavMeshPath p = new NavMeshPath();
-                    nav.CalculatePath(vDescPos + vpositiosArrow * arrowMax + vpositios, p);
+                    nav.CalculatePath(vDescPos + vSpreadDir * fSpread + vSideOffset, p);
                     if (p.status != NavMeshPathStatus.PathPartial)
                     {
-                        nav.SetDestination(vDescPos + vpositiosArrow * arrowMax + vpositios);
+                        nav.SetDestination(vDescPos + vSpreadDir * fSpread + vSideOffset);
                     }
                     else
                     {
