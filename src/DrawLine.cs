@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class DrawLine : MonoBehaviour {
     GameObject clone;
     LineRenderer line;
-    int i;
+    int iPointCount;
     public GameObject target;
     public GameObject cb;
     public static Vector3[] szVerTp = new Vector3[100];
@@ -60,7 +60,7 @@ public class DrawLine : MonoBehaviour {
             line = target.GetComponent<LineRenderer>();
             line.SetColors(Color.red, Color.blue);
             line.SetWidth(0.4f, 0.4f);
-            i = 0;
+            iPointCount = 0;
             bFirst = true;
         }
 
@@ -89,9 +89,9 @@ public class DrawLine : MonoBehaviour {
                     bFirst = false;
                     return;
                 }
-                i++;
-                line.positionCount = i;
-                line.SetPosition(i - 1, vpMouseP);
+                iPointCount++;
+                line.positionCount = iPointCount;
+                line.SetPosition(iPointCount - 1, vpMouseP);
 
                 float fdis = Vector3.Distance(vpOld, vpMouseP);
                 float fStepd = 0.8f;

@@ -65,24 +65,24 @@ public class GroupIndexSel : MonoBehaviour
     {
         for(int i=0;i<10;i++)
         {
-            int         num_temp=0;
-            int         num_temp_0=0;
+            int         iRest=0;
+            int         iFullGroups=0;
 
             if(MainData.m_sSoldierKind[i].sTagName=="toushiji")
                 continue;
             if(MainData.m_sSoldierKind[i].iCount>MainData.iGroupMax)
             {
-                num_temp_0=MainData.m_sSoldierKind[i].iCount/MainData.iGroupMax;
-                num_temp=MainData.m_sSoldierKind[i].iCount-MainData.iGroupMax*num_temp_0;
+                iFullGroups=MainData.m_sSoldierKind[i].iCount/MainData.iGroupMax;
+                iRest=MainData.m_sSoldierKind[i].iCount-MainData.iGroupMax*iFullGroups;
             }
             else
             {
-                num_temp=MainData.m_sSoldierKind[i].iCount;
+                iRest=MainData.m_sSoldierKind[i].iCount;
             }
 
-            if(num_temp_0>0)
+            if(iFullGroups>0)
             {
-                for(int j=0;j<num_temp_0;j++)
+                for(int j=0;j<iFullGroups;j++)
                 {
                     m_sGroupIndexInfor[iGroupCount].sName=MainData.m_sSoldierKind[i].sKindName;
                     m_sGroupIndexInfor[iGroupCount].sTagName=MainData.m_sSoldierKind[i].sTagName;
@@ -93,11 +93,11 @@ public class GroupIndexSel : MonoBehaviour
                     iGroupCount++;
                 }
             }
-            if(num_temp>0)
+            if(iRest>0)
             {
                 m_sGroupIndexInfor[iGroupCount].sName=MainData.m_sSoldierKind[i].sKindName;
                 m_sGroupIndexInfor[iGroupCount].sTagName=MainData.m_sSoldierKind[i].sTagName;
-                m_sGroupIndexInfor[iGroupCount].iCount=num_temp;
+                m_sGroupIndexInfor[iGroupCount].iCount=iRest;
                 m_iSelIndex.Add(iGroupCount);
                 MainData.m_iListGroup_sd.Add(iGroupCount);
 
@@ -111,20 +111,20 @@ public class GroupIndexSel : MonoBehaviour
 
         for(int i=0;i<10;i++)
         {
-            int         num_temp=0;
-            int         num_temp_0=0;
+            int         iRest=0;
+            int         iFullGroups=0;
             if(MainData.m_sSoldierKindEnm[i].iCount>MainData.iGroupMax)
             {
-                num_temp_0=MainData.m_sSoldierKindEnm[i].iCount/MainData.iGroupMax;
-                num_temp=MainData.m_sSoldierKindEnm[i].iCount-MainData.iGroupMax*num_temp_0;
+                iFullGroups=MainData.m_sSoldierKindEnm[i].iCount/MainData.iGroupMax;
+                iRest=MainData.m_sSoldierKindEnm[i].iCount-MainData.iGroupMax*iFullGroups;
             }
             else
             {
-                num_temp=MainData.m_sSoldierKindEnm[i].iCount;
+                iRest=MainData.m_sSoldierKindEnm[i].iCount;
             }
-            if(num_temp_0>0)
+            if(iFullGroups>0)
             {
-                for(int j=0;j<num_temp_0;j++)
+                for(int j=0;j<iFullGroups;j++)
                 {
                     m_sGroupIndexInfor_enm[iGroupCountenm].sName=MainData.m_sSoldierKindEnm[i].sKindName;
                     m_sGroupIndexInfor_enm[iGroupCountenm].sTagName=MainData.m_sSoldierKindEnm[i].sTagName;
@@ -135,11 +135,11 @@ public class GroupIndexSel : MonoBehaviour
                     iGroupCountenm++;
                 }
             }
-            if(num_temp>0)
+            if(iRest>0)
             {
                 m_sGroupIndexInfor_enm[iGroupCountenm].sName=MainData.m_sSoldierKindEnm[i].sKindName;
                 m_sGroupIndexInfor_enm[iGroupCountenm].sTagName=MainData.m_sSoldierKindEnm[i].sTagName;
-                m_sGroupIndexInfor_enm[iGroupCountenm].iCount=num_temp;
+                m_sGroupIndexInfor_enm[iGroupCountenm].iCount=iRest;
                 MainData.m_iListGroup_enmsd.Add(iGroupCountenm);
                 m_iSelIndex_enm.Add(iGroupCountenm);
                 iGroupCountenm++;

@@ -94,7 +94,7 @@ public class GroupIndexSelUI : MonoBehaviour
         GroupIndexSel.m_AudioSource.Play();
         string name_s=this.name;
         string[] list_temps=name_s.Split('_');
-        int iii=int.Parse(list_temps[2]);
+        int index=int.Parse(list_temps[2]);
         if(!bSel)
         {
             if(5-MainData.iSf_Sel_count>0)
@@ -110,12 +110,12 @@ public class GroupIndexSelUI : MonoBehaviour
                 {
                     if(GroupIndexSel.m_sGroupIndex_sf[i].iIndex_sf==-1)
                     {
-                        GroupIndexSel.m_sGroupIndex_sf[i].iCount=GroupIndexSel.m_sGroupIndexInfor[iii].iCount;
-                        GroupIndexSel.m_sGroupIndex_sf[i].sName=GroupIndexSel.m_sGroupIndexInfor[iii].sName;
+                        GroupIndexSel.m_sGroupIndex_sf[i].iCount=GroupIndexSel.m_sGroupIndexInfor[index].iCount;
+                        GroupIndexSel.m_sGroupIndex_sf[i].sName=GroupIndexSel.m_sGroupIndexInfor[index].sName;
 
-                        GroupIndexSel.m_sGroupIndex_sf[i].sTagName=GroupIndexSel.m_sGroupIndexInfor[iii].sTagName;
+                        GroupIndexSel.m_sGroupIndex_sf[i].sTagName=GroupIndexSel.m_sGroupIndexInfor[index].sTagName;
 
-                        GroupIndexSel.m_sGroupIndex_sf[i].iIndex_sf=iii;
+                        GroupIndexSel.m_sGroupIndex_sf[i].iIndex_sf=index;
 
                         Transform temp=List_right_sd.transform.Find("zr_right_item_"+i);
                         if(temp!=null)
@@ -123,12 +123,12 @@ public class GroupIndexSelUI : MonoBehaviour
                             Vector2 vc_sd = temp.GetComponent<RectTransform>().anchoredPosition;
                             temp.GetComponent<RectTransform>().anchoredPosition=new Vector2(-35.6f,vc_sd.y);
                             
-                            temp.transform.Find("name_text").GetComponent<Text>().text=GroupIndexSel.m_sGroupIndexInfor[iii].sName;
-                            temp.transform.Find("num").GetComponent<Text>().text=GroupIndexSel.m_sGroupIndexInfor[iii].iCount.ToString();
+                            temp.transform.Find("name_text").GetComponent<Text>().text=GroupIndexSel.m_sGroupIndexInfor[index].sName;
+                            temp.transform.Find("num").GetComponent<Text>().text=GroupIndexSel.m_sGroupIndexInfor[index].iCount.ToString();
                             
-                            temp.transform.Find("zr_cout_fill_right").GetComponent<Image>().fillAmount=(float)GroupIndexSel.m_sGroupIndexInfor[iii].iCount/MainData.iGroupMax;
+                            temp.transform.Find("zr_cout_fill_right").GetComponent<Image>().fillAmount=(float)GroupIndexSel.m_sGroupIndexInfor[index].iCount/MainData.iGroupMax;
 
-                            sp_back=Resources.Load( "image/flag_"+GroupIndexSel.m_sGroupIndexInfor[iii].sTagName+"_0",typeof(Sprite)) as Sprite;
+                            sp_back=Resources.Load( "image/flag_"+GroupIndexSel.m_sGroupIndexInfor[index].sTagName+"_0",typeof(Sprite)) as Sprite;
                             temp.transform.Find("icon").GetComponent<Image>().sprite=sp_back;
 
                             temp.SendMessage("StartEffect");
@@ -169,7 +169,7 @@ public class GroupIndexSelUI : MonoBehaviour
 
             for(int i=0;i<10;i++)
             {
-                if(GroupIndexSel.m_sGroupIndex_sf[i].iIndex_sf==iii)
+                if(GroupIndexSel.m_sGroupIndex_sf[i].iIndex_sf==index)
                 {
                     GroupIndexSel.m_sGroupIndex_sf[i].iIndex_sf=-1;
 
