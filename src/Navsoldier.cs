@@ -628,7 +628,6 @@ public class Navsoldier : MonoBehaviour
                 {
                     if (enm_Ctl_AI.sGroupState[i].gbCenter)
                     {
-                        string SNameDx = enm_Ctl_AI.sGroupState[i].sGroupName;
                         GameObject gb = enm_Ctl_AI.sGroupState[i].gbCenter;
                         if (gb)
                         {

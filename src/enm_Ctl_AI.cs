@@ -213,7 +213,6 @@ public class enm_Ctl_AI : MonoBehaviour {
                                     InitFightMap.gbCubeCenterGroup.transform.Find(op_soldier.sGroupState[a].sGroupName + "Center_" + a);
                                     if (gbCubeCenterGroup)
                                     {
-                                        GameObject gbInsideGroup = gbCubeCenterGroup.gameObject;
                                         {
                                             int ids = 0;
                                             for (int cs = 0; cs < op_soldier.sGroupState[a].isdCount; cs++)
