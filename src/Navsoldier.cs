@@ -653,13 +653,13 @@ public class Navsoldier : MonoBehaviour
                     }
                 }
                 int icount = 0;
-                GameObject[] minobj = new GameObject[500];
+                GameObject[] gbAlive = new GameObject[500];
                 for (int i = 0; i < enm_Ctl_AI.sGroupState[int.Parse(sMinDisGroupIndex)].isdCount; i++)
                 {
                     GameObject gb = enm_Ctl_AI.sGroupState[int.Parse(sMinDisGroupIndex)].m_gbList[i];
                     if (gb && gb.activeInHierarchy)
                     {
-                        minobj[icount] = gb;
+                        gbAlive[icount] = gb;
                         icount++;
                     }
                 }
@@ -667,11 +667,11 @@ public class Navsoldier : MonoBehaviour
                 {
                     iGroupIndexEnmyOld = int.Parse(sMinDisGroupIndex);
                     int j = UnityEngine.Random.Range(0, icount);
-                    if (minobj[j])
+                    if (gbAlive[j])
                     {
-                        target = minobj[j];
-                        targetShoot = minobj[j];
-                        vShootTarget = minobj[j].transform.position;
+                        target = gbAlive[j];
+                        targetShoot = gbAlive[j];
+                        vShootTarget = gbAlive[j].transform.position;
                         if (bAuto)
                         {
                             DestroyImmediate(gbbullet);
@@ -747,7 +747,7 @@ public class Navsoldier : MonoBehaviour
         Collider[] enemyList = Physics.OverlapSphere(transform.position,
             fAttackRange, 1 << LayerMask.NameToLayer("enemy"));
         bFindtarget = false;
-        int idead = 0;
+        int iNearerCount = 0;
         if (enemyList.Length != 0)
         {
             GameObject minobj = null;
@@ -763,10 +763,10 @@ public class Navsoldier : MonoBehaviour
                     {
                         fMindis = fdis;
                         minobj = enemy.gameObject;
-                        idead++;
+                        iNearerCount++;
                     }
                 }
-                if (idead > 5)
+                if (iNearerCount > 5)
                 {
                     break;
                 }

@@ -588,7 +588,7 @@ public class Navsoldier_enm : MonoBehaviour
 		float shortDistance = 100000.0f;
  		Collider[] vecSphere = Physics.OverlapSphere(transform.position, fAttackRange, 1 << LayerMask.NameToLayer("player"));
 		bFindtarget=false;
-        int cc=0;
+        int iNearerCount=0;
         if (vecSphere.Length!=0)
 		{
    
@@ -604,11 +604,11 @@ public class Navsoldier_enm : MonoBehaviour
 				    if (fDis < shortDistance)
 				    {
 					    shortDistance = fDis;
-                        cc++;
+                        iNearerCount++;
 					    tmpSphere = item.gameObject;
                         
 				    }
-				    if (cc>5){
+				    if (iNearerCount>5){
 					    break;
 				    }
                 }

@@ -209,9 +209,9 @@ public class enm_Ctl_AI : MonoBehaviour {
                                 {
                                     float fdis = 0;
                                     int iCenterIndex = int.Parse(m_gbCenterEnm[b].name.Split('_')[2]);
-                                    Transform gbCubeCenterGroup =
+                                    Transform trPlayerCenter =
                                     InitFightMap.gbCubeCenterGroup.transform.Find(op_soldier.sGroupState[a].sGroupName + "Center_" + a);
-                                    if (gbCubeCenterGroup)
+                                    if (trPlayerCenter)
                                     {
                                         {
                                             int ids = 0;
