@@ -65,24 +65,24 @@ public class GroupIndexSel : MonoBehaviour
     {
         for(int i=0;i<10;i++)
         {
-            int         num_temp=0;
-            int         num_temp_0=0;
+            int         iRest=0;
+            int         iFullGroups=0;
 
             if(MainData.m_sSoldierKind[i].sTagName=="toushiji")
                 continue;
             if(MainData.m_sSoldierKind[i].iCount>MainData.iGroupMax)
             {
-                num_temp_0=MainData.m_sSoldierKind[i].iCount/MainData.iGroupMax;
-                num_temp=MainData.m_sSoldierKind[i].iCount-MainData.iGroupMax*num_temp_0;
+                iFullGroups=MainData.m_sSoldierKind[i].iCount/MainData.iGroupMax;
+                iRest=MainData.m_sSoldierKind[i].iCount-MainData.iGroupMax*iFullGroups;
             }
             else
             {
-                num_temp=MainData.m_sSoldierKind[i].iCount;
+                iRest=MainData.m_sSoldierKind[i].iCount;
             }
 
-            if(num_temp_0>0)
+            if(iFullGroups>0)
             {
-                for(int j=0;j<num_temp_0;j++)
+                for(int j=0;j<iFullGroups;j++)
                 {
                     m_sGroupIndexInfor[iGroupCount].sName=MainData.m_sSoldierKind[i].sKindName;
                     m_sGroupIndexInfor[iGroupCount].sTagName=MainData.m_sSoldierKind[i].sTagName;
@@ -93,11 +93,11 @@ public class GroupIndexSel : MonoBehaviour
                     iGroupCount++;
                 }
             }
-            if(num_temp>0)
+            if(iRest>0)
             {
                 m_sGroupIndexInfor[iGroupCount].sName=MainData.m_sSoldierKind[i].sKindName;
                 m_sGroupIndexInfor[iGroupCount].sTagName=MainData.m_sSoldierKind[i].sTagName;
-                m_sGroupIndexInfor[iGroupCount].iCount=num_temp;
+                m_sGroupIndexInfor[iGroupCount].iCount=iRest;
                 m_iSelIndex.Add(iGroupCount);
                 MainData.m_iListGroup_sd.Add(iGroupCount);
 
@@ -111,20 +111,20 @@ public class GroupIndexSel : MonoBehaviour
 
         for(int i=0;i<10;i++)
         {
-            int         num_temp=0;
-            int         num_temp_0=0;
+            int         iRest=0;
+            int         iFullGroups=0;
             if(MainData.m_sSoldierKindEnm[i].iCount>MainData.iGroupMax)
             {
-                num_temp_0=MainData.m_sSoldierKindEnm[i].iCount/MainData.iGroupMax;
-                num_temp=MainData.m_sSoldierKindEnm[i].iCount-MainData.iGroupMax*num_temp_0;
+                iFullGroups=MainData.m_sSoldierKindEnm[i].iCount/MainData.iGroupMax;
+                iRest=MainData.m_sSoldierKindEnm[i].iCount-MainData.iGroupMax*iFullGroups;
             }
             else
             {
-                num_temp=MainData.m_sSoldierKindEnm[i].iCount;
+                iRest=MainData.m_sSoldierKindEnm[i].iCount;
             }
-            if(num_temp_0>0)
+            if(iFullGroups>0)
             {
-                for(int j=0;j<num_temp_0;j++)
+                for(int j=0;j<iFullGroups;j++)
                 {
                     m_sGroupIndexInfor_enm[iGroupCountenm].sName=MainData.m_sSoldierKindEnm[i].sKindName;
                     m_sGroupIndexInfor_enm[iGroupCountenm].sTagName=MainData.m_sSoldierKindEnm[i].sTagName;
@@ -135,11 +135,11 @@ public class GroupIndexSel : MonoBehaviour
                     iGroupCountenm++;
                 }
             }
-            if(num_temp>0)
+            if(iRest>0)
             {
                 m_sGroupIndexInfor_enm[iGroupCountenm].sName=MainData.m_sSoldierKindEnm[i].sKindName;
                 m_sGroupIndexInfor_enm[iGroupCountenm].sTagName=MainData.m_sSoldierKindEnm[i].sTagName;
-                m_sGroupIndexInfor_enm[iGroupCountenm].iCount=num_temp;
+                m_sGroupIndexInfor_enm[iGroupCountenm].iCount=iRest;
                 MainData.m_iListGroup_enmsd.Add(iGroupCountenm);
                 m_iSelIndex_enm.Add(iGroupCountenm);
                 iGroupCountenm++;
@@ -154,14 +154,12 @@ public class GroupIndexSel : MonoBehaviour
             if(fCountTime>0.2f)
             {
                 fCountTime=0;
-                GameObject obj=zr_itemback_0;
-                if(obj!=null)
+                if(zr_itemback_0!=null)
                 {
                     bCt=false;
                     calculateGroup();
                     float       fdl=120;
 
-                    GameObject LeftList=this.LeftList;
                     LeftList.GetComponent<RectTransform>().sizeDelta=new Vector2(310,m_iSelIndex.Count*125);
                     float       fx=m_iSelIndex.Count*122f/2f-50;
 
@@ -173,11 +171,11 @@ public class GroupIndexSel : MonoBehaviour
                         GameObject obj_clone;
                         if(i==0)
                         {
-                            obj_clone=obj;
+                            obj_clone=zr_itemback_0;
                         }
                         else
                         {
-                            obj_clone=Instantiate(obj);
+                            obj_clone=Instantiate(zr_itemback_0);
                         }
                         obj_clone.name="zr_itemback_"+i;
                         obj_clone.transform.SetParent(LeftList.transform);
@@ -215,11 +213,10 @@ public class GroupIndexSel : MonoBehaviour
 
                                 sp_bj="image/flag_enm";
 
-                                Vector2 vc_power = temp.GetComponent<RectTransform>().anchoredPosition;
             
                                 temp.transform.Find("name_text").GetComponent<Text>().text=m_sGroupIndex_sf_enm[i].sName;
                                 temp.transform.Find("num").GetComponent<Text>().text=m_sGroupIndex_sf_enm[i].iCount.ToString();
-                                temp.transform.Find("zr_enm_cout_fill_right").GetComponent<Image>().fillAmount=(float)m_sGroupIndex_sf_enm[i].iCount/(float)MainData.iGroupMax;
+                                temp.transform.Find("zr_enm_cout_fill_right").GetComponent<Image>().fillAmount=(float)m_sGroupIndex_sf_enm[i].iCount/MainData.iGroupMax;
                                 sp_back_0=Resources.Load(sp_bj+m_sGroupIndex_sf_enm[i].sTagName.Replace("enm_",""),typeof(Sprite)) as Sprite;
                                 temp.transform.Find("icon").GetComponent<Image>().sprite=sp_back_0;
                                 m_iSelIndex_enm.RemoveAt(num);

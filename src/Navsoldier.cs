@@ -308,7 +308,7 @@ public class Navsoldier : MonoBehaviour
             return;
         }
         fMeleeSubXuetiao = fMeleeAttack;
-        float fAddValue = (float)MainData.fCaptureflag / 100.0f;
+        float fAddValue = MainData.fCaptureflag / 100.0f;
         fMeleeSubXuetiao += fMeleeSubXuetiao* fAddValue;
         if (fsBonusTo != "" && !gameObject.CompareTag("gongjian") && fsBonusTo == target.tag)
         {
@@ -347,19 +347,19 @@ public class Navsoldier : MonoBehaviour
                 if (transform.position.y < 3)
                 {
                     Vector3 mondest;
-                    GameObject gb_2 = (GameObject)Instantiate(InitFightMap.sp_text_man);
+                    GameObject gb_2 = Instantiate(InitFightMap.sp_text_man);
                     gb_2.transform.SetParent(op_soldier.canvas_0.transform);
                     flyText_fight hp_2 = gb_2.GetComponent<flyText_fight>();
                     mondest = transform.position;
-                    mondest.x += UnityEngine.Random.Range(-(2), 2);
-                    mondest.z += UnityEngine.Random.Range(-(2), 2);
+                    mondest.x += UnityEngine.Random.Range(-2, 2);
+                    mondest.z += UnityEngine.Random.Range(-2, 2);
                     hp_2.vFrom = mondest;
                     hp_2.fValue = -1;
                     hp_2.istep = 0;
                     hp_2.sKillKind = tag;
                     hp_2.renshu = InitFightMap.HpBack_renshu;
 
-                    GameObject gb_3 = (GameObject)Instantiate(dieAnima.transform.Find(op_soldier.sGroupState[iGroupIndex].sGroupName).gameObject);
+                    GameObject gb_3 = Instantiate(dieAnima.transform.Find(op_soldier.sGroupState[iGroupIndex].sGroupName).gameObject);
                     dieBody die = gb_3.GetComponent<dieBody>();
                     die.m_vBoomPos = m_vBoomPos;
                     die.istepHide = 3;
@@ -628,7 +628,6 @@ public class Navsoldier : MonoBehaviour
                 {
                     if (enm_Ctl_AI.sGroupState[i].gbCenter)
                     {
-                        string SNameDx = enm_Ctl_AI.sGroupState[i].sGroupName;
                         GameObject gb = enm_Ctl_AI.sGroupState[i].gbCenter;
                         if (gb)
                         {
@@ -654,13 +653,13 @@ public class Navsoldier : MonoBehaviour
                     }
                 }
                 int icount = 0;
-                GameObject[] minobj = new GameObject[500];
+                GameObject[] gbAlive = new GameObject[500];
                 for (int i = 0; i < enm_Ctl_AI.sGroupState[int.Parse(sMinDisGroupIndex)].isdCount; i++)
                 {
                     GameObject gb = enm_Ctl_AI.sGroupState[int.Parse(sMinDisGroupIndex)].m_gbList[i];
                     if (gb && gb.activeInHierarchy)
                     {
-                        minobj[icount] = gb;
+                        gbAlive[icount] = gb;
                         icount++;
                     }
                 }
@@ -668,11 +667,11 @@ public class Navsoldier : MonoBehaviour
                 {
                     iGroupIndexEnmyOld = int.Parse(sMinDisGroupIndex);
                     int j = UnityEngine.Random.Range(0, icount);
-                    if (minobj[j])
+                    if (gbAlive[j])
                     {
-                        target = minobj[j];
-                        targetShoot = minobj[j];
-                        vShootTarget = minobj[j].transform.position;
+                        target = gbAlive[j];
+                        targetShoot = gbAlive[j];
+                        vShootTarget = gbAlive[j].transform.position;
                         if (bAuto)
                         {
                             DestroyImmediate(gbbullet);
@@ -684,7 +683,6 @@ public class Navsoldier : MonoBehaviour
                             bulletsc.vShootFrom.y = 3;
                             gbbullet.transform.position = transform.position;
                             bulletsc.vShootTarget = vShootTarget;                            
-                            int istate = anim.GetInteger("state");
                             fcountAnim = 1;
                             anim.Play("archer_04_attack_A");
                             fReloadTimeMax = fReloadTimeDef + UnityEngine.Random.Range(0f, 20f);
@@ -749,15 +747,13 @@ public class Navsoldier : MonoBehaviour
         Collider[] enemyList = Physics.OverlapSphere(transform.position,
             fAttackRange, 1 << LayerMask.NameToLayer("enemy"));
         bFindtarget = false;
-        int idead = 0;
+        int iNearerCount = 0;
         if (enemyList.Length != 0)
         {
             GameObject minobj = null;
             bool bfind = false;
             foreach (Collider enemy in enemyList)
             {
-                string sS = GetOther(enemy.gameObject);
-                string vgetsd = Getsd(enemy.gameObject);
                 if (GetOther(enemy.gameObject) != "attack" && Getsd(enemy.gameObject) != "attack"
                     && GetOther(enemy.gameObject) != "-1" && Getsd(enemy.gameObject) != "-1" && Getsd(enemy.gameObject) != "TransVel")
                 {
@@ -767,10 +763,10 @@ public class Navsoldier : MonoBehaviour
                     {
                         fMindis = fdis;
                         minobj = enemy.gameObject;
-                        idead++;
+                        iNearerCount++;
                     }
                 }
-                if (idead > 5)
+                if (iNearerCount > 5)
                 {
                     break;
                 }
@@ -795,7 +791,6 @@ public class Navsoldier : MonoBehaviour
                             op_soldier.sGroupState[iGroupIndex].bInitMeetPos = true;
                             op_soldier.sGroupState[iGroupIndex].vMeetPos = transform.position;
                             enm_Ctl_AI.sGroupState[iGroupIndexEnmy].vMeetPos = transform.position;
-                            op_soldier.sGroupState[iGroupIndex].vMeetPos = transform.position;
                         }
                     }
                     m_iUpdatePosKind = -1;
@@ -839,7 +834,7 @@ public class Navsoldier : MonoBehaviour
             enm_Ctl_AI.sGroupState[iGrpIndex].gbflag_Icon.SendMessage("StartEffect");
         }
 
-        float fgxsz = (float)iNumFz / (float)MainData.iGroupMax;
+        float fgxsz = (float)iNumFz / MainData.iGroupMax;
         if (gb)
         {
             gb.GetComponent<Image>().fillAmount = fgxsz;
@@ -875,11 +870,11 @@ public class Navsoldier : MonoBehaviour
                         op_soldier.m_iSdKillCount++;    //计算杀的敌人数
                         int igroupIndex1 = sc_1.iGroupIndex;
                         int igroupIndex_my = iGroupIndexEnmy;
-                        GameObject gb_1 = (GameObject)Instantiate(dieAnima_enm.transform.Find(
+                        GameObject gb_1 = Instantiate(dieAnima_enm.transform.Find(
                             enm_Ctl_AI.sGroupState[igroupIndex1].sGroupName).gameObject);
                         dieBody die1 = gb_1.GetComponent<dieBody>();
                         die1.istepHide = 1;
-                        GameObject gb_d = (GameObject)Instantiate(op_soldier.gbKillText);
+                        GameObject gb_d = Instantiate(op_soldier.gbKillText);
                         Vector3 posSd;
                         if (CompareTag("gongjian"))
                         {
@@ -896,27 +891,27 @@ public class Navsoldier : MonoBehaviour
                         gb_d = null;
                         if (target.CompareTag("enm_bubing"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[0]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[0]);
                         }
                         if (target.CompareTag("enm_maobing"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[1]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[1]);
                         }
                         if (target.CompareTag("enm_qibing"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[2]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[2]);
                         }
                         if (target.CompareTag("enm_dunbing"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[3]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[3]);
                         }
                         if (target.CompareTag("enm_gongjian"))
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[4]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[4]);
                         }
                         if (!gb_d)
                         {
-                            gb_d = (GameObject)Instantiate(op_soldier.VenomSpell[4]);
+                            gb_d = Instantiate(op_soldier.VenomSpell[4]);
                         }
                         gb_d.name = "VenomSpell";
                         gb_d.transform.position = posSd;
@@ -933,10 +928,10 @@ public class Navsoldier : MonoBehaviour
                         gb_1.transform.position = gb.transform.position;
                         gb_1.transform.rotation = gb.transform.rotation;
 
-                        GameObject gb_1111 = (GameObject)Instantiate(InitFightMap.sp_text_man);
-                        gb_1111.transform.SetParent(op_soldier.canvas_0.transform);
+                        GameObject gbFlyText = Instantiate(InitFightMap.sp_text_man);
+                        gbFlyText.transform.SetParent(op_soldier.canvas_0.transform);
 
-                        flyText_fight hp_2 = gb_1111.GetComponent<flyText_fight>();
+                        flyText_fight hp_2 = gbFlyText.GetComponent<flyText_fight>();
                         hp_2.vFrom = gb.transform.position;
                         hp_2.fValue = -1;
                         hp_2.istep = 0;
@@ -1002,19 +997,19 @@ public class Navsoldier : MonoBehaviour
                                 op_soldier.sGroupState[iGroupIndex].iPlayAdIndex = 0;
                                 anim.SetInteger("state", 7);
                                 StrStatus = "wait";
-                                GameObject gb_ss1 = (GameObject)Instantiate(op_soldier.TeamKillImage);
+                                GameObject gb_ss1 = Instantiate(op_soldier.TeamKillImage);
                                 gb_ss1.transform.SetParent(op_soldier.canvas.transform);
                                 gb_ss1.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
                                 TeamkillEffectImage hp_e = gb_ss1.GetComponent<TeamkillEffectImage>();
                                 hp_e.vFrom = posSd;
                                 hp_e.iShowOkStep = 10;
-                                GameObject gb_ss3 = (GameObject)Instantiate(op_soldier.TeamKillText);
+                                GameObject gb_ss3 = Instantiate(op_soldier.TeamKillText);
                                 gb_ss3.transform.SetParent(op_soldier.canvas.transform);
                                 gb_ss3.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
                                 TeamkillEffect hp_f = gb_ss3.GetComponent<TeamkillEffect>();
                                 hp_f.vFrom = posSd;
                                 hp_f.iShowOkStep = 10;
-                                GameObject gb_ss2 = (GameObject)Instantiate(op_soldier.BlueSpellMain);
+                                GameObject gb_ss2 = Instantiate(op_soldier.BlueSpellMain);
                                 gb_ss2.name = "BlueSpell";
                                 gb_ss2.transform.position = posSd;
                                 gb_ss2.GetComponents<ParticleSystem>()[0].Play();
@@ -1038,8 +1033,6 @@ public class Navsoldier : MonoBehaviour
                         }
                         if (!(bShoot || bBoom))
                         {
-                            string a = tag;
-                            int sd = a.IndexOf("enm");
                             op_soldier.sGroupState[iGroupIndex].iAttackCount -= 1;
                             op_soldier.attackGroupIndex = igroupIndex_my + "|" + iGroupIndex;
                         }

@@ -110,7 +110,7 @@ public class Navsoldier_enm : MonoBehaviour
 		bUpdateWhenattck=false;
 		if (this.CompareTag("enm_gongjian")){
 			gbbullet_P=GameObject.Find("bullet_enm");
-			gbbullet=(GameObject)Object.Instantiate(gbbullet_P);
+			gbbullet=Object.Instantiate(gbbullet_P);
 			Vector3 vpos=this.transform.position;
 			vpos.y= -5;
 			gbbullet.transform.position=vpos;
@@ -242,7 +242,7 @@ public class Navsoldier_enm : MonoBehaviour
 			if (fCountBoomTodie>0.2f) {
 				fCountBoomTodie=0;
 				if (transform.position.y<3){
-					GameObject gbfly2=(GameObject)Instantiate(InitFightMap.sp_text_man);	
+					GameObject gbfly2=Instantiate(InitFightMap.sp_text_man);	
 					gbfly2.transform.SetParent(op_soldier.canvas_0.transform);
 					flyText_fight sc2=gbfly2.GetComponent<flyText_fight>();                
 					Vector3 vpos=transform.position;
@@ -255,14 +255,14 @@ public class Navsoldier_enm : MonoBehaviour
 					sc2.sKillKind=base.tag;
 					sc2.renshu=InitFightMap.enmHpBack_renshu;
 
-					GameObject gbywz=(GameObject)Object.Instantiate(dieAnima_enm.transform.Find(enm_Ctl_AI.sGroupState[iGroupIndex].sGroupName).gameObject);	
-					dieBody sc=gbywz.GetComponent<dieBody>();
+					GameObject gbBody=Object.Instantiate(dieAnima_enm.transform.Find(enm_Ctl_AI.sGroupState[iGroupIndex].sGroupName).gameObject);	
+					dieBody sc=gbBody.GetComponent<dieBody>();
 					sc.m_vBoomPos= m_vBoomPos;
 					sc.istepHide=3;
-					gbywz.tag=this.tag;
+					gbBody.tag=this.tag;
 					sc.bys=true;
 					sc.fEffectMax=Random.Range(1,5);
-					gbywz.transform.position=transform.position;
+					gbBody.transform.position=transform.position;
 					bool bFindOther=false;
 					int iCount=0;
 					for (int i=0;i<enm_Ctl_AI.sGroupState[iGroupIndex].isdCount;i++){
@@ -284,7 +284,7 @@ public class Navsoldier_enm : MonoBehaviour
 					}
 					for (int i=transform.childCount-1;i>=0;i--)
 					{
-							DestroyImmediate((transform.GetChild(i).gameObject));
+							DestroyImmediate(transform.GetChild(i).gameObject);
 							
 					}
 
@@ -297,11 +297,11 @@ public class Navsoldier_enm : MonoBehaviour
 							
 							for (int i=gbCenter.transform.childCount-1;i>=0;i--)
 							{
-									DestroyImmediate((gbCenter.transform.GetChild(i).gameObject));
+									DestroyImmediate(gbCenter.transform.GetChild(i).gameObject);
 									
 							}
 
-							DestroyImmediate((gbCenter));
+							DestroyImmediate(gbCenter);
 							enm_Ctl_AI.sGroupState[iGroupIndex].gbCenter=null;
 
 							for (int i=0;i<op_soldier.iAddAllGroup;i++){
@@ -314,14 +314,14 @@ public class Navsoldier_enm : MonoBehaviour
 						}
 						
 						if(this){
-							GameObject gbeft=(GameObject)Instantiate(op_soldier.TeamKillText);
+							GameObject gbeft=Instantiate(op_soldier.TeamKillText);
 							vpos=transform.position;	
 							gbeft.transform.SetParent(op_soldier.canvas.transform);
 							TeamkillEffect esf=gbeft.GetComponent<TeamkillEffect>();
 							esf.vFrom=vpos;
 							esf.iShowOkStep=10;
 						
-							GameObject gbBlueSpell=(GameObject)Instantiate(op_soldier.BlueSpellMain);									
+							GameObject gbBlueSpell=Instantiate(op_soldier.BlueSpellMain);									
 							gbBlueSpell.name="BlueSpell";
 							gbBlueSpell.transform.position=vpos;																	
 							gbBlueSpell.GetComponents<ParticleSystem>()[0].Play();	
@@ -332,7 +332,7 @@ public class Navsoldier_enm : MonoBehaviour
 								ShakeCamera.statShake=true;
 						}
 					}
-					DestroyImmediate((transform.gameObject));
+					DestroyImmediate(transform.gameObject);
 											
 				}
 			}
@@ -419,20 +419,20 @@ public class Navsoldier_enm : MonoBehaviour
 		}
 
 		if (bCanShot && bulletsc.sHitTarget!="") {	//只有弓箭才有
-			float iChengd=0;
+			float fxt=0;
 			if (target){
 				
 				float xuetiao=Random.Range(MainData.fShootXuetiao*(MainData.iLeveEnm/2f),MainData.fShootXuetiaoTo*(MainData.iLeveEnm/2f));
                 if (target.CompareTag("dunbing")){
-				    iChengd=xuetiao/MainData.fDunToGong;
+				    fxt=xuetiao/MainData.fDunToGong;
                     }else if (target.CompareTag("maobing")){
-                        iChengd=xuetiao+fAttackBonus;
+                        fxt=xuetiao+fAttackBonus;
                     }
                     else
                     {
-                        iChengd=xuetiao;
+                        fxt=xuetiao;
                     }
-				updateBloodPro(iChengd,true);
+				updateBloodPro(fxt,true);
 
 			}
 			bulletsc.sHitTarget="";
@@ -485,50 +485,50 @@ public class Navsoldier_enm : MonoBehaviour
 		if (bulletsc.iShootStep==3 || bAuto==false) {
 						bulletsc.vShootFrom=this.transform.position;
 						bulletsc.vShootFrom.y=5;
-						string cc="";
-						if (cc==""){
-							float iDis=MainData.m_iGongjianShootDis+8;
+						string sMinDisGroupIndex="";
+						if (sMinDisGroupIndex==""){
+							float fMinDis=MainData.m_iGongjianShootDis+8;
 							
 							for (int j=0;j<op_soldier.iAddAllGroup;j++){
 								if ((op_soldier.sGroupState[j].gbCenter && op_soldier.sGroupState[j].sGroupName.IndexOf("enm")==-1)){
 									var gb1=op_soldier.sGroupState[j].gbCenter;
 									if (gb1){
 										float distsz=Vector3.Distance(gb1.transform.position,this.transform.position);
-										if (distsz<iDis){
-											iDis=distsz;
-											cc=j.ToString();
+										if (distsz<fMinDis){
+											fMinDis=distsz;
+											sMinDisGroupIndex=j.ToString();
 										}
 									}
 								}
 							}
 						}
 						
-						if (cc!=""){                        					
+						if (sMinDisGroupIndex!=""){                        					
 							float TowerCircle=20;
-							if (Vector3.Distance(op_soldier.sGroupState[int.Parse(cc)].gbCenter.transform.position,this.transform.position)<TowerCircle){
+							if (Vector3.Distance(op_soldier.sGroupState[int.Parse(sMinDisGroupIndex)].gbCenter.transform.position,this.transform.position)<TowerCircle){
 								return true;	
 							}else{
 								int iShootCount=0;
-								GameObject[] dl=new GameObject[500];
+								GameObject[] gbAlive=new GameObject[500];
 								
-								for (int i=0;i<op_soldier.sGroupState[int.Parse(cc)].isdCount;i++){
-									GameObject gb=op_soldier.sGroupState[int.Parse(cc)].m_gbList[i];
+								for (int i=0;i<op_soldier.sGroupState[int.Parse(sMinDisGroupIndex)].isdCount;i++){
+									GameObject gb=op_soldier.sGroupState[int.Parse(sMinDisGroupIndex)].m_gbList[i];
 									
 									if (gb!=null && gb.activeInHierarchy){
-										dl[iShootCount]=gb;
+										gbAlive[iShootCount]=gb;
 										iShootCount++;
 									}
 								}
 								
 								if (iShootCount>0){
-									iGroupIndexEnmyOld=int.Parse(cc);
+									iGroupIndexEnmyOld=int.Parse(sMinDisGroupIndex);
 									int iTarIndex=Random.Range(0,iShootCount);
-									if (dl[iTarIndex]!=null){
-										target=dl[iTarIndex];
-										targetShoot=dl[iTarIndex];
-										vShootTarget=dl[iTarIndex].transform.position;
+									if (gbAlive[iTarIndex]!=null){
+										target=gbAlive[iTarIndex];
+										targetShoot=gbAlive[iTarIndex];
+										vShootTarget=gbAlive[iTarIndex].transform.position;
 										DestroyImmediate(gbbullet);
-										gbbullet=(GameObject)Object.Instantiate(gbbullet_P);
+										gbbullet=Object.Instantiate(gbbullet_P);
 										gbbullet.transform.position=this.transform.position;
 										bulletsc=gbbullet.GetComponent<Trajectory_enm>();
 										bulletsc.vShootFrom=this.transform.position;
@@ -588,33 +588,33 @@ public class Navsoldier_enm : MonoBehaviour
 		float shortDistance = 100000.0f;
  		Collider[] vecSphere = Physics.OverlapSphere(transform.position, fAttackRange, 1 << LayerMask.NameToLayer("player"));
 		bFindtarget=false;
-        int cc=0;
+        int iNearerCount=0;
         if (vecSphere.Length!=0)
 		{
    
 			
 			GameObject tmpSphere = null;
-			bool bFing=false;
+			bool bFind=false;
 			foreach (Collider item in vecSphere)
  			{ 
                 if (GetOther(item.gameObject)!="attack" && Getsd(item.gameObject)!="attack" && GetOther(item.gameObject)!="-1"  && Getsd(item.gameObject)!="-1" && Getsd(item.gameObject)!="TransVel" ){
 
-                    bFing=true;
+                    bFind=true;
 			        float fDis=Vector3.Distance(this.transform.position,item.transform.position);
 				    if (fDis < shortDistance)
 				    {
 					    shortDistance = fDis;
-                        cc++;
+                        iNearerCount++;
 					    tmpSphere = item.gameObject;
                         
 				    }
-				    if (cc>5){
+				    if (iNearerCount>5){
 					    break;
 				    }
                 }
                 
            }
-			if (bFing==true){
+			if (bFind==true){
 
 						Attackobj = tmpSphere;
 						target=tmpSphere;
@@ -691,7 +691,7 @@ public class Navsoldier_enm : MonoBehaviour
 														int igroupEnmy=iGroupIndexEnmy;
 														
 
-														GameObject gbfly=(GameObject)Instantiate(InitFightMap.sp_text_man);	
+														GameObject gbfly=Instantiate(InitFightMap.sp_text_man);	
 														gbfly.transform.SetParent(op_soldier.canvas_0.transform);
 														flyText_fight sc=gbfly.GetComponent<flyText_fight>();
 														sc.vFrom=targetTemp.transform.position;
@@ -707,7 +707,7 @@ public class Navsoldier_enm : MonoBehaviour
 														}
 														
 
-														GameObject gb=(GameObject)Instantiate(dieAnima.transform.Find(op_soldier.sGroupState[igroupSd].sGroupName).gameObject);
+														GameObject gb=Instantiate(dieAnima.transform.Find(op_soldier.sGroupState[igroupSd].sGroupName).gameObject);
 														gb.GetComponent<dieBody>().istepHide=1;
 														gb.transform.position=targetTemp.transform.position;
 														gb.transform.rotation=targetTemp.transform.rotation;
@@ -738,11 +738,11 @@ public class Navsoldier_enm : MonoBehaviour
 														//删除子对象
 														for (int i=targetTemp.transform.childCount-1;i>=0;i--)
 														{
-																DestroyImmediate((targetTemp.transform.GetChild(i).gameObject));
+																DestroyImmediate(targetTemp.transform.GetChild(i).gameObject);
 																
 														}
 
-														DestroyImmediate((targetTemp));
+														DestroyImmediate(targetTemp);
 														if(bFindOther==false){
 															if (op_soldier.sGroupState[igroupSd].attackWallIndex!=""){
 																op_soldier.sGroupState[igroupSd].attackWallIndex="";
@@ -755,11 +755,11 @@ public class Navsoldier_enm : MonoBehaviour
 																
 																for (int i=gbCenter.transform.childCount-1;i>=0;i--)
 																{
-																		DestroyImmediate((gbCenter.transform.GetChild(i).gameObject));
+																		DestroyImmediate(gbCenter.transform.GetChild(i).gameObject);
 																		
 																}
 
-																DestroyImmediate((gbCenter));
+																DestroyImmediate(gbCenter);
 																op_soldier.sGroupState[igroupSd].gbCenter=null;
 
 																for (int i=0;i<enm_Ctl_AI.iAddAllGroup;i++){

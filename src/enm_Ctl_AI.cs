@@ -115,8 +115,8 @@ public class enm_Ctl_AI : MonoBehaviour {
         iCountcenter = 0;
         fCheckTimeCount = 0.1f;
         canvas = GameObject.Find("CanvasFlag");
-        iUpdateFlag = 0;
-        iUpdateFlagPro = 0;
+        fUpdateIcon = 0;
+        fUpdateIconPro = 0;
 
         
         iCheckGroupIndex = -1;
@@ -146,10 +146,10 @@ public class enm_Ctl_AI : MonoBehaviour {
         {
             return;
         }
-        iUpdateFlag += Time.deltaTime * 80;
-        if (iUpdateFlag > 1)
+        fUpdateIcon += Time.deltaTime * 80;
+        if (fUpdateIcon > 1)
         {
-            iUpdateFlag = 0;
+            fUpdateIcon = 0;
             for (int a = 0; a < iAddAllGroup; a++)
             {
                 if (sGroupState[a].gbCenter!=null)
@@ -209,11 +209,10 @@ public class enm_Ctl_AI : MonoBehaviour {
                                 {
                                     float fdis = 0;
                                     int iCenterIndex = int.Parse(m_gbCenterEnm[b].name.Split('_')[2]);
-                                    Transform gbCubeCenterGroup =
+                                    Transform trPlayerCenter =
                                     InitFightMap.gbCubeCenterGroup.transform.Find(op_soldier.sGroupState[a].sGroupName + "Center_" + a);
-                                    if (gbCubeCenterGroup)
+                                    if (trPlayerCenter)
                                     {
-                                        GameObject gbInsideGroup = gbCubeCenterGroup.gameObject;
                                         {
                                             int ids = 0;
                                             for (int cs = 0; cs < op_soldier.sGroupState[a].isdCount; cs++)
@@ -235,7 +234,7 @@ public class enm_Ctl_AI : MonoBehaviour {
                                                             break;
                                                         }
                                                         bFind = true;
-                                                        bool ballot = false;
+                                                        bool bGrab = false;
                                                         for (int find = 0; find < iCountcenter; find++)
                                                         {
                                                             if (disEnmGroup[find] == a && fdis < disPlayer[find])
@@ -250,11 +249,11 @@ public class enm_Ctl_AI : MonoBehaviour {
                                                                 }
                                                                 disPlayer[b] = fdis;
                                                                 disEnmGroup[b] = a;
-                                                                ballot = true;
+                                                                bGrab = true;
 
                                                             }
                                                         }
-                                                        if (ballot == false)
+                                                        if (bGrab == false)
                                                         {
                                                             if (fdis < disPlayer[b])
                                                             {
@@ -420,7 +419,6 @@ public class enm_Ctl_AI : MonoBehaviour {
                 }
 
 
-                Vector3 scrrenPos = Camera.main.WorldToScreenPoint(sGroupState[iGroupIndex].vPosFlag);
 
                 if (canvas == null)
                 {
@@ -563,20 +561,20 @@ public class enm_Ctl_AI : MonoBehaviour {
         int moveCount = 0;
         string sTagTemp = "";
         string[] sGroups = sGroupIndex.Split('|');
-        float arrowCount = 0;
-        float arrowMax;
+        float fSideStep = 0;
+        float fSpread;
         if (sGroups.Length == 1)
         {
-            arrowMax = sGroups.Length * 2;
+            fSpread = sGroups.Length * 2;
         }
         else
-            arrowMax = sGroups.Length;
+            fSpread = sGroups.Length;
         foreach (var aa in sGroups)
         {
-            Vector3 vpositiosArrow = new Vector3(-1.4f, 0, 1.8f);
-            Vector3 vpositios = new Vector3(1, 0, 0);
-            vpositios *= (arrowCount);
-            arrowCount += 1.3f;
+            Vector3 vSpreadDir = new Vector3(-1.4f, 0, 1.8f);
+            Vector3 vSideOffset = new Vector3(1, 0, 0);
+            vSideOffset *= fSideStep;
+            fSideStep += 1.3f;
             int iGroup = int.Parse(aa);
             string sTagGroup = sGroupState[iGroup].sGroupName;
             for (int a = 0; a < sGroupState[iGroup].isdCount; a++)
@@ -589,7 +587,7 @@ public class enm_Ctl_AI : MonoBehaviour {
                         sTagTemp = sTagGroup;
                         if (sTagGroup.IndexOf("enm") != -1)
                         {
-                            vpositiosArrow = new Vector3(0.5f, 0, 1f);
+                            vSpreadDir = new Vector3(0.5f, 0, 1f);
                         }
                     }
                     else
@@ -599,7 +597,7 @@ public class enm_Ctl_AI : MonoBehaviour {
                         {
                             if (sTagGroup.IndexOf("enm") != -1)
                             {
-                                vpositiosArrow = new Vector3(0.5f, 0, 1f);
+                                vSpreadDir = new Vector3(0.5f, 0, 1f);
                             }
 
                         }
@@ -636,10 +634,10 @@ public class enm_Ctl_AI : MonoBehaviour {
                     nav.areaMask = MainData.iCombinedmask;
 
                     NavMeshPath p = new NavMeshPath();
-                    nav.CalculatePath(vDescPos + vpositiosArrow * arrowMax + vpositios, p);
+                    nav.CalculatePath(vDescPos + vSpreadDir * fSpread + vSideOffset, p);
                     if (p.status != NavMeshPathStatus.PathPartial)
                     {
-                        nav.SetDestination(vDescPos + vpositiosArrow * arrowMax + vpositios);
+                        nav.SetDestination(vDescPos + vSpreadDir * fSpread + vSideOffset);
                     }
                     else
                     {
@@ -904,8 +902,8 @@ public class enm_Ctl_AI : MonoBehaviour {
 
 
     #region 成员变量
-    float iUpdateFlag;
-    float iUpdateFlagPro;
+    float fUpdateIcon;
+    float fUpdateIconPro;
     float fckCount;
     float fCheckTimeCount;
 
