@@ -141,8 +141,8 @@ public class Flytoushiqi : MonoBehaviour
 			{
 				// The parent's name must have a number after its first underscore; that number is
 				// offset by op_soldier.iTsjGroupFrom to index op_soldier.sGroupState.
-				string[] array = base.transform.parent.name.Split('_');
-				iGroupIndex = int.Parse(array[1]);
+				string[] subName = base.transform.parent.name.Split('_');
+				iGroupIndex = int.Parse(subName[1]);
 				iGroupIndex = op_soldier.iTsjGroupFrom + iGroupIndex;
 			}
 			if ((double)op_soldier.sGroupState[iGroupIndex].iArrowCountMax >= 0.0)
@@ -161,12 +161,12 @@ public class Flytoushiqi : MonoBehaviour
 			}
 			else
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(op_soldier.fly_tip_text);
-				gameObject.transform.SetParent(op_soldier.canvas.transform);
-				gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-				gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(27f, 0f, 0f);
-				gameObject.GetComponent<Text>().text = "弹药不足!";
-				TextMovedByDOTween textMovedByDOTween = gameObject.GetComponent<TextMovedByDOTween>();
+				GameObject textObj = UnityEngine.Object.Instantiate(op_soldier.fly_tip_text);
+				textObj.transform.SetParent(op_soldier.canvas.transform);
+				textObj.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+				textObj.GetComponent<RectTransform>().anchoredPosition = new Vector3(27f, 0f, 0f);
+				textObj.GetComponent<Text>().text = "弹药不足!";
+				TextMovedByDOTween textMovedByDOTween = textObj.GetComponent<TextMovedByDOTween>();
 				textMovedByDOTween.fcount = 1f;
 				textMovedByDOTween.fShowTime = 1f;
 				m_AudioSource.clip = (AudioClip)Resources.Load("audio/error", typeof(AudioClip));
@@ -232,14 +232,14 @@ public class Flytoushiqi : MonoBehaviour
 	{
 		stopPos.x -= startPos.x;
 		stopPos.z -= startPos.z;
-		float num = 0f;
+		float fOffset = 0f;
 		if (stopPos.x == 0f && stopPos.z == 0f)
 		{
 			return 0f;
 		}
 		if (stopPos.x > 0f && stopPos.z > 0f)
 		{
-			num = 0f;
+			fOffset = 0f;
 		}
 		else
 		{
@@ -249,7 +249,7 @@ public class Flytoushiqi : MonoBehaviour
 			}
 			if (stopPos.x > 0f && stopPos.z < 0f)
 			{
-				num = 180f;
+				fOffset = 180f;
 			}
 			else
 			{
@@ -259,7 +259,7 @@ public class Flytoushiqi : MonoBehaviour
 				}
 				if (stopPos.x < 0f && stopPos.z < 0f)
 				{
-					num = -180f;
+					fOffset = -180f;
 				}
 				else
 				{
@@ -269,7 +269,7 @@ public class Flytoushiqi : MonoBehaviour
 					}
 					if (stopPos.x < 0f && stopPos.z > 0f)
 					{
-						num = 0f;
+						fOffset = 0f;
 					}
 				}
 			}
@@ -277,35 +277,35 @@ public class Flytoushiqi : MonoBehaviour
 		// The atan result is converted to degrees and offset by quadrant; for example, dx=1 and
 		// dz=-1 gives -45+180=135, and dx=-1 and dz=-1 gives 45-180=-135. When dx is 0 and dz is
 		// positive, the offset stays at 0, giving 0.
-		return Mathf.Atan(stopPos.x / stopPos.z) * 57.29578f + num;
+		return Mathf.Atan(stopPos.x / stopPos.z) * 57.29578f + fOffset;
 	}
 
 	private void SetNextStep()
 	{
-		float num = Mathf.Sin(_angleToStop * ((float)Math.PI / 180f));
-		float num2 = Mathf.Cos(_angleToStop * ((float)Math.PI / 180f));
-		float num3 = speed * Time.deltaTime;
-		_curPos.x += num * num3;
-		_curPos.z += num2 * num3;
-		_curDistance += num3;
+		float fSin = Mathf.Sin(_angleToStop * ((float)Math.PI / 180f));
+		float fCos = Mathf.Cos(_angleToStop * ((float)Math.PI / 180f));
+		float fStep = speed * Time.deltaTime;
+		_curPos.x += fSin * fStep;
+		_curPos.z += fCos * fStep;
+		_curDistance += fStep;
 		float num4 = -1f;
 		float num5 = _totalDistance;
-		float num6 = _totalDistance / 2f;
+		float fHalf = _totalDistance / 2f;
 		// Scale factor equal to height/(T/2)^2; with T=20 and height=18 it is 0.18, so at d=10 the
 		// term 0.18*(-100+200) adds exactly 18, and at d=0 or d=T it adds 0.
-		float num7 = 1f / (-num6 * (num6 - _totalDistance) / height);
-		float num8 = _curDistance / _totalDistance;
+		float fScale = 1f / (-fHalf * (fHalf - _totalDistance) / height);
+		float fT = _curDistance / _totalDistance;
 		// Straight-line interpolation between the start and stop heights, on top of which the
 		// parabola is added.
-		float num9 = num8 * (_stopHeight - _startHeight) + _startHeight;
-		num9 += num7 * (num4 * (_curDistance * _curDistance) + num5 * _curDistance);
-		_curPos.y = num9;
+		float fY = fT * (_stopHeight - _startHeight) + _startHeight;
+		fY += fScale * (num4 * (_curDistance * _curDistance) + num5 * _curDistance);
+		_curPos.y = fY;
 		base.transform.position = _curPos;
 		if (rotateX > 0f)
 		{
 			// With t running from 0 to 1, the pitch runs from -rotateX through 0 at midflight to
 			// +rotateX.
-			_curRotation.x = 0f - rotateX * (1f + -2f * num8);
+			_curRotation.x = 0f - rotateX * (1f + -2f * fT);
 			base.transform.eulerAngles = _curRotation;
 		}
 	}
@@ -318,12 +318,12 @@ public class Flytoushiqi : MonoBehaviour
 	private void UpdateArrow()
 	{
 		SetNextStep();
-		float num = Vector3.Distance(vShootTarget, base.transform.position);
+		float fDis = Vector3.Distance(vShootTarget, base.transform.position);
 		// A hit counts once the stone is within 2 units of the target point, not on landing or
 		// collision.
-		if ((double)num < 2.0)
+		if ((double)fDis < 2.0)
 		{
-			MonoBehaviour.print("发生了碰撞--------------" + num);
+			MonoBehaviour.print("发生了碰撞--------------" + fDis);
 			gbBoomEffect.transform.position = vShootTarget;
 			gbBoomEffect.GetComponent<ParticleSystem>().Play();
 			float explosionRadius = 3.5f;
@@ -339,42 +339,42 @@ public class Flytoushiqi : MonoBehaviour
 				// this friendly branch.
 				if (collider.name.IndexOf("Soldier") != -1 && collider.name.IndexOf("enm") == -1)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(InitFightMap.FireballMissileFire);
-					gameObject.transform.SetParent(collider.transform);
-					gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+					GameObject fireEffect = UnityEngine.Object.Instantiate(InitFightMap.FireballMissileFire);
+					fireEffect.transform.SetParent(collider.transform);
+					fireEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
 					UnityEngine.Object.Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
 					collider.gameObject.AddComponent<Rigidbody>();
 					collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position2, explosionRadius);
-					Navsoldier component = collider.gameObject.GetComponent<Navsoldier>();
-					if ((bool)component)
+					Navsoldier sd = collider.gameObject.GetComponent<Navsoldier>();
+					if ((bool)sd)
 					{
-						component.bBoomTodie = true;
-						component.m_vBoomPos = position2;
+						sd.bBoomTodie = true;
+						sd.m_vBoomPos = position2;
 					}
 					ShakeCamera.statShake = true;
 					bhitsd = true;
 				}
 				if (collider.name.IndexOf("enmSoldier") != -1)
 				{
-					GameObject gameObject2 = UnityEngine.Object.Instantiate(InitFightMap.FireballMissileFire);
-					gameObject2.transform.SetParent(collider.transform);
-					gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
-					int num2 = -1;
-					Navsoldier_enm component2 = collider.gameObject.GetComponent<Navsoldier_enm>();
-					if ((bool)component2)
+					GameObject fireEffect = UnityEngine.Object.Instantiate(InitFightMap.FireballMissileFire);
+					fireEffect.transform.SetParent(collider.transform);
+					fireEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
+					int iEnmGroup = -1;
+					Navsoldier_enm sdEnm = collider.gameObject.GetComponent<Navsoldier_enm>();
+					if ((bool)sdEnm)
 					{
-						component2.bBoomTodie = true;
-						component2.m_vBoomPos = position2;
-						num2 = component2.iGroupIndex;
+						sdEnm.bBoomTodie = true;
+						sdEnm.m_vBoomPos = position2;
+						iEnmGroup = sdEnm.iGroupIndex;
 					}
-					bool flag = false;
+					bool bTrans = false;
 					// Enemies in a group whose status is "trans" keep their agent and are not
 					// counted as kills.
-					if (num2 != -1 && enm_Ctl_AI.sGroupState[num2].sStrStatus == "trans")
+					if (iEnmGroup != -1 && enm_Ctl_AI.sGroupState[iEnmGroup].sStrStatus == "trans")
 					{
-						flag = true;
+						bTrans = true;
 					}
-					if (!flag)
+					if (!bTrans)
 					{
 						UnityEngine.Object.Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
 						if (collider.gameObject.GetComponent<Rigidbody>() == null)
@@ -384,13 +384,13 @@ public class Flytoushiqi : MonoBehaviour
 						if (iFlyTocam < iFlyTocamMax)
 						{
 							iFlyTocam++;
-							Vector3 vector = Camera.main.transform.position - collider.gameObject.transform.position;
-							vector.Normalize();
+							Vector3 vToCam = Camera.main.transform.position - collider.gameObject.transform.position;
+							vToCam.Normalize();
 							collider.transform.rotation = Quaternion.Euler(UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360));
-							float num3 = Vector3.Distance(Camera.main.transform.position, collider.gameObject.transform.position);
+							float fCamDis = Vector3.Distance(Camera.main.transform.position, collider.gameObject.transform.position);
 							// The body is sent straight toward the main camera at a random speed
 							// between the distance minus 10 and the distance plus 160.
-							collider.GetComponent<Rigidbody>().velocity = vector * UnityEngine.Random.Range(num3 - 10f, num3 + 160f);
+							collider.GetComponent<Rigidbody>().velocity = vToCam * UnityEngine.Random.Range(fCamDis - 10f, fCamDis + 160f);
 						}
 						else
 						{
@@ -407,9 +407,9 @@ public class Flytoushiqi : MonoBehaviour
 				// blast.
 				if (collider.name.IndexOf("wall_dis") != -1 && !bhitsd)
 				{
-					fightWall component3 = collider.gameObject.GetComponent<fightWall>();
-					component3.gameObject.SendMessage("SubHp", 100);
-					component3.statShake = false;
+					fightWall wall = collider.gameObject.GetComponent<fightWall>();
+					wall.gameObject.SendMessage("SubHp", 100);
+					wall.statShake = false;
 					InitFightMap.FX_Explosion_wall.transform.position = collider.transform.position;
 					InitFightMap.FX_Explosion_wall.GetComponent<ParticleSystem>().Play();
 					ShakeCamera.statShake = true;
