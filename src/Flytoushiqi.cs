@@ -128,7 +128,7 @@ public class Flytoushiqi : MonoBehaviour
 		if (iShootStep == 10)
 		{
 			fdelCount += Time.deltaTime;
-			if ((double)fdelCount > 2.0)
+			if (fdelCount > 2f)
 			{
 				fdelCount = 0f;
 				UnityEngine.Object.DestroyImmediate(base.gameObject);
@@ -145,12 +145,11 @@ public class Flytoushiqi : MonoBehaviour
 				iGroupIndex = int.Parse(subName[1]);
 				iGroupIndex = op_soldier.iTsjGroupFrom + iGroupIndex;
 			}
-			if ((double)op_soldier.sGroupState[iGroupIndex].iArrowCountMax >= 0.0)
+			if (op_soldier.sGroupState[iGroupIndex].iArrowCountMax >= 0f)
 			{
 				// The target is copied only at launch, so changing vShootTargetNext mid-flight has
 				// no effect on this shot.
 				vShootTarget = vShootTargetNext;
-				Vector3.Distance(vShootTarget, base.transform.position);
 				bhitsd = false;
 				iShootStep = 1;
 				if (!m_AudioSource.isPlaying)
@@ -186,7 +185,7 @@ public class Flytoushiqi : MonoBehaviour
 		{
 			fFlyTime += Time.deltaTime;
 			fcount += Time.deltaTime;
-			if ((double)fcount > 5.0)
+			if (fcount > 5f)
 			{
 				fcount = 0f;
 				iShootStep = 3;
@@ -282,14 +281,12 @@ public class Flytoushiqi : MonoBehaviour
 
 	private void SetNextStep()
 	{
-		float fSin = Mathf.Sin(_angleToStop * ((float)Math.PI / 180f));
-		float fCos = Mathf.Cos(_angleToStop * ((float)Math.PI / 180f));
+		float fSin = Mathf.Sin(_angleToStop * Mathf.Deg2Rad);
+		float fCos = Mathf.Cos(_angleToStop * Mathf.Deg2Rad);
 		float fStep = speed * Time.deltaTime;
 		_curPos.x += fSin * fStep;
 		_curPos.z += fCos * fStep;
 		_curDistance += fStep;
-		float num4 = -1f;
-		float num5 = _totalDistance;
 		float fHalf = _totalDistance / 2f;
 		// Scale factor equal to height/(T/2)^2; with T=20 and height=18 it is 0.18, so at d=10 the
 		// term 0.18*(-100+200) adds exactly 18, and at d=0 or d=T it adds 0.
@@ -298,7 +295,7 @@ public class Flytoushiqi : MonoBehaviour
 		// Straight-line interpolation between the start and stop heights, on top of which the
 		// parabola is added.
 		float fY = fT * (_stopHeight - _startHeight) + _startHeight;
-		fY += fScale * (num4 * (_curDistance * _curDistance) + num5 * _curDistance);
+		fY += fScale * (-(_curDistance * _curDistance) + _totalDistance * _curDistance);
 		_curPos.y = fY;
 		base.transform.position = _curPos;
 		if (rotateX > 0f)
@@ -321,7 +318,7 @@ public class Flytoushiqi : MonoBehaviour
 		float fDis = Vector3.Distance(vShootTarget, base.transform.position);
 		// A hit counts once the stone is within 2 units of the target point, not on landing or
 		// collision.
-		if ((double)fDis < 2.0)
+		if (fDis < 2f)
 		{
 			MonoBehaviour.print("发生了碰撞--------------" + fDis);
 			gbBoomEffect.transform.position = vShootTarget;
@@ -331,9 +328,7 @@ public class Flytoushiqi : MonoBehaviour
 			// The force origin is the stone's position lowered to y=2, so bodies are pushed
 			// outward from near ground level.
 			position.y = 2f;
-			Vector3 position2 = position;
-			Collider[] array = Physics.OverlapSphere(vShootTarget, explosionRadius);
-			foreach (Collider collider in array)
+			foreach (Collider collider in Physics.OverlapSphere(vShootTarget, explosionRadius))
 			{
 				// Enemy names also contain "Soldier", so the "enm" exclusion keeps them out of
 				// this friendly branch.
@@ -344,12 +339,12 @@ public class Flytoushiqi : MonoBehaviour
 					fireEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
 					UnityEngine.Object.Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
 					collider.gameObject.AddComponent<Rigidbody>();
-					collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position2, explosionRadius);
+					collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position, explosionRadius);
 					Navsoldier sd = collider.gameObject.GetComponent<Navsoldier>();
-					if ((bool)sd)
+					if (sd)
 					{
 						sd.bBoomTodie = true;
-						sd.m_vBoomPos = position2;
+						sd.m_vBoomPos = position;
 					}
 					ShakeCamera.statShake = true;
 					bhitsd = true;
@@ -361,10 +356,10 @@ public class Flytoushiqi : MonoBehaviour
 					fireEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
 					int iEnmGroup = -1;
 					Navsoldier_enm sdEnm = collider.gameObject.GetComponent<Navsoldier_enm>();
-					if ((bool)sdEnm)
+					if (sdEnm)
 					{
 						sdEnm.bBoomTodie = true;
-						sdEnm.m_vBoomPos = position2;
+						sdEnm.m_vBoomPos = position;
 						iEnmGroup = sdEnm.iGroupIndex;
 					}
 					bool bTrans = false;
@@ -394,7 +389,7 @@ public class Flytoushiqi : MonoBehaviour
 						}
 						else
 						{
-							collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position2, explosionRadius);
+							collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position, explosionRadius);
 						}
 						enm_Ctl_AI.m_iSdenmCount--;
 						enm_Ctl_AI.iSceneSDCount--;
