@@ -555,7 +555,7 @@ public class InitFightMap : MonoBehaviour
                             = flag_tm_Process.transform.Find("mask").transform.Find("blood_center").gameObject;
 
                             op_soldier.sGroupState[op_soldier.iAddAllGroup].gbflag_Icon_Process.GetComponent<Image>().fillAmount
-                                = (float)GroupIndexSel.m_sGroupIndex_sf[j].iCount / (float)MainData.iGroupMax;
+                                = (float)GroupIndexSel.m_sGroupIndex_sf[j].iCount / MainData.iGroupMax;
 
                             op_soldier.sGroupState[op_soldier.iAddAllGroup].gbflag_Icon
                                 = flag_tm_Process;
@@ -647,7 +647,7 @@ public class InitFightMap : MonoBehaviour
                             }
 
                             obj.name = "Soldier" + op_soldier.iSoldierCount;
-                            op_soldier.sGroupState[op_soldier.iAddAllGroup].m_gbList[op_soldier.sGroupState[op_soldier.iAddAllGroup].isdCount] = obj; ;
+                            op_soldier.sGroupState[op_soldier.iAddAllGroup].m_gbList[op_soldier.sGroupState[op_soldier.iAddAllGroup].isdCount] = obj;
                             Navsoldier _sd = obj.GetComponent<Navsoldier>();
                             op_soldier.sGroupState[op_soldier.iAddAllGroup].m_Navsoldier[op_soldier.sGroupState[op_soldier.iAddAllGroup].isdCount] = _sd;
                             _sd.iGroupIndex = op_soldier.iAddAllGroup;
@@ -878,7 +878,7 @@ public class InitFightMap : MonoBehaviour
                             }
 
                             obj.name = "enmSoldier" + enm_Ctl_AI.iSoldierCount;
-                            enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].m_gbList[enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].isdCount] = obj; ;
+                            enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].m_gbList[enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].isdCount] = obj;
                             Navsoldier_enm _sd = obj.GetComponent<Navsoldier_enm>();
                             enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].m_Navsoldier_enm[enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].isdCount] = _sd;
                             _sd.iGroupIndex = enm_Ctl_AI.iAddAllGroup;

@@ -45,8 +45,7 @@ public class TransportVel : MonoBehaviour
     private void CreatNextSdlist(string sNowTag, int CreatCount)
     {
         m_CreatCount = CreatCount;
-        Color color = new Color();
-        color = new Color(17f / 255f, 231f / 255f, 186f / 255f);
+        Color color = new Color(17f / 255f, 231f / 255f, 186f / 255f);
         string[] sstr = new string[10];
         Color[] DefaultColor = new Color[10];
         string[] chuandi = op_soldier.sPlaysdTag.Split('|');
@@ -114,7 +113,7 @@ public class TransportVel : MonoBehaviour
                 if (sNowTag == "bubing")
                 {
                     Navscript.fAttackRange = 10;
-                    Navscript.fbulletCountMax = (int)20;
+                    Navscript.fbulletCountMax = 20;
                     Navscript.fbulletSpeed = 20;
                     Navscript.fMoveSpeed = 4;
                     Navscript.fMeleeAttack = 10;
@@ -124,7 +123,7 @@ public class TransportVel : MonoBehaviour
                 if (sNowTag == "maobing")
                 {
                     Navscript.fAttackRange = 10;
-                    Navscript.fbulletCountMax = (int)20;
+                    Navscript.fbulletCountMax = 20;
                     Navscript.fbulletSpeed = 20;
                     Navscript.fMoveSpeed = 4;
 
@@ -138,7 +137,7 @@ public class TransportVel : MonoBehaviour
                 if (sNowTag == "qibing")
                 {
                     Navscript.fAttackRange = 10;
-                    Navscript.fbulletCountMax = (int)20;
+                    Navscript.fbulletCountMax = 20;
                     Navscript.fbulletSpeed = 20;
                     Navscript.fMoveSpeed = 10;
                     Navscript.fsBonusTo = "enm_gongjian";
@@ -151,7 +150,7 @@ public class TransportVel : MonoBehaviour
                 if (sNowTag == "dunbing")
                 {
                     Navscript.fAttackRange = 10;
-                    Navscript.fbulletCountMax = (int)20;
+                    Navscript.fbulletCountMax = 20;
                     Navscript.fbulletSpeed = 20;
                     Navscript.fMoveSpeed = 3;
                     Navscript.fMeleeAttack = 4;
@@ -162,7 +161,7 @@ public class TransportVel : MonoBehaviour
                 if (sNowTag == "gongjian")
                 {
                     Navscript.fAttackRange = 10;
-                    Navscript.fbulletCountMax = (int)20;
+                    Navscript.fbulletCountMax = 20;
                     Navscript.fbulletSpeed = 20;
                     Navscript.fMoveSpeed = 6;
                     Navscript.fsBonusTo = "enm_maobing";
@@ -250,10 +249,9 @@ public class TransportVel : MonoBehaviour
         Vector3 gbSphereCenterpos = gbParent.transform.position;
         gbSphereCenter.transform.position = new Vector3(0 * fx_pos - (iFormationWidth / 2) * fx_pos + gbSphereCenterpos.x + 0.4f, 3.6f, 0 * fz_pos - (iFormationHeight / 2) * fz_pos + gbSphereCenterpos.z+1.1f);
 
-        GameObject go = null;
-        go = Instantiate(flagNew);
+        GameObject go = Instantiate(flagNew);
         op_soldier.sGroupState[op_soldier.iAddAllGroup].gbflag_Icon_Process = go.transform.Find("mask").transform.Find("blood_center").gameObject;
-        float fflag_Icon_Process = (float)iSdCount / (float)MainData.iGroupMax;
+        float fflag_Icon_Process = (float)iSdCount / MainData.iGroupMax;
         op_soldier.sGroupState[op_soldier.iAddAllGroup].gbflag_Icon_Process.GetComponent<UnityEngine.UI.Image>().fillAmount = fflag_Icon_Process;
         op_soldier.sGroupState[op_soldier.iAddAllGroup].gbflag_Icon = go;
         go.name = "flag_Icon_" + op_soldier.iAddAllGroup;

@@ -173,7 +173,7 @@ public class TransportVelenm : MonoBehaviour {
 				enm_Ctl_AI.m_iSdenmCount++;
 			}
 		}
-		GameObject gbCenter = Instantiate(InitFightMap.gbCubeSoldier_enm) as GameObject;
+		GameObject gbCenter = Instantiate(InitFightMap.gbCubeSoldier_enm);
 		enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].gbCenter = gbCenter;
 
 		gbCenter.transform.SetParent(gbParent.transform,true);

@@ -267,7 +267,7 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 						if (child.name == "selsd") {
 							child.gameObject.GetComponent<Renderer> ().enabled = true;
 
-							op_soldier.gbToushijiSel = (GameObject)child.gameObject.transform.parent.gameObject;
+							op_soldier.gbToushijiSel = child.gameObject.transform.parent.gameObject;
 
 							int iGroupIndex = op_soldier.iTsjGroupFrom + int.Parse (gTsj [i].name.Split (new char[] { '_' })[1]);
 
@@ -351,7 +351,7 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 				op_soldier.sound_cmd.clip = (AudioClip)Resources.Load ("audio/fight_cmd/" + op_soldier.sGroupState [iGroupIndex].sGroupName + "_sel_" + Random.Range (0, 3).ToString (), typeof(AudioClip));
 				op_soldier.sound_cmd.Play ();
 
-				GameObject gbCenter = op_soldier.gbCubeCenterGroup.transform.Find (op_soldier.sGroupState [iGroupIndex].sGroupName + "Center_" + iGroupIndex.ToString ()).gameObject as GameObject;
+				GameObject gbCenter = op_soldier.gbCubeCenterGroup.transform.Find (op_soldier.sGroupState [iGroupIndex].sGroupName + "Center_" + iGroupIndex.ToString ()).gameObject;
 				gbCenter.GetComponent<GroupAudio>().iPlayKind = 0;
 			}
 		}

@@ -64,7 +64,7 @@ public class flyText_fight : MonoBehaviour {
                 bStartFly = false;
                 bagrongliang.bUpdateBag = true;
                 istep = 0;
-                int num_old = int.Parse(renshu.GetComponent<Text>().text); ;
+                int num_old = int.Parse(renshu.GetComponent<Text>().text);
                 int num_new = num_old -1;
                 TweenerCore<float, float, FloatOptions> nv_numtween = DOTween.To(value =>
                 {
@@ -77,7 +77,7 @@ public class flyText_fight : MonoBehaviour {
                 if (renshu.name == "renshu_enm")
                 {
                     MainData.m_iMaxenmSd --;
-                    float percent = (float)MainData.m_iMaxenmSd / (float)MainData.m_iMaxenmSdOld;
+                    float percent = (float)MainData.m_iMaxenmSd / MainData.m_iMaxenmSdOld;
                     InitFightMap.enmHpCenter.GetComponent<UnityEngine.UI.Image>().fillAmount = percent;
                     renshu.GetComponent<Text>().text = MainData.m_iMaxenmSd.ToString();
                 }
@@ -94,7 +94,7 @@ public class flyText_fight : MonoBehaviour {
                         }
                     }
                     MainData.m_iMaxSd --;
-                    float percent = (float)MainData.m_iMaxSd / (float)MainData.m_iMaxSdOld;
+                    float percent = (float)MainData.m_iMaxSd / MainData.m_iMaxSdOld;
                     InitFightMap.HpCenter.GetComponent<UnityEngine.UI.Image>().fillAmount = percent;
                     renshu.GetComponent<Text>().text = MainData.m_iMaxSd.ToString();
                 }
@@ -119,7 +119,7 @@ public class flyText_fight : MonoBehaviour {
             iKindAdd = 0;
             RectTransform rt = this.GetComponent<RectTransform>();
             offset = new Vector2(59, -9);
-            Vector2 screenPos = (Vector2)Camera.main.WorldToScreenPoint(vFrom);
+            Vector2 screenPos = Camera.main.WorldToScreenPoint(vFrom);
             textnum.text = fValue.ToString();
             rt.position = screenPos + offset;
             MainData.iCubeManMax +=(int) fValue;

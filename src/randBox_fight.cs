@@ -394,7 +394,7 @@ public class randBox_fight : MonoBehaviour
 
         GameObject flag_icon = Instantiate(baseflag);
         op_soldier.sGroupState[op_soldier.iAddAllGroup].gbflag_Icon_Process = flag_icon.transform.Find("mask").transform.Find("blood_center").gameObject;
-        float fPro = (float)index / (float)MainData.iGroupMax;
+        float fPro = (float)index / MainData.iGroupMax;
         op_soldier.sGroupState[op_soldier.iAddAllGroup].gbflag_Icon_Process.GetComponent<Image>().fillAmount = fPro;
         op_soldier.sGroupState[op_soldier.iAddAllGroup].gbflag_Icon = flag_icon;
         flag_icon.name = "flag_Icon_" + op_soldier.iAddAllGroup;
