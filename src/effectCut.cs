@@ -113,8 +113,7 @@ public class effectCut : MonoBehaviour
 
 			// fCountPos gains 15 per second, so the sink lasts about 10 / 15 ≈ 0.67 s and drops
 			// the object about 20 units at 30 per second.
-			float f00=Time.deltaTime*(fScSpeed*1.5f);
-			fCountPos+=f00;
+			fCountPos+=Time.deltaTime*(fScSpeed*1.5f);
 			
             Vector3 v3Move = new Vector3(0, -1, 0);
             gbNowObj.transform.position += v3Move * 30 * Time.deltaTime;

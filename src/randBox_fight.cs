@@ -185,10 +185,8 @@ public class randBox_fight : MonoBehaviour
 
 
     GameObject gbCenter;
-    void createsd(int iKind, int iNum)
+    void createsd(int iSoKind, int iCount)
     {
-        int iCount = iNum;
-        int iSoKind = iKind;
         MainData.m_sSoldierKind[iSoKind].iCount += iCount;
         MainData.m_iMaxSd += iCount;
         MainData.m_iMaxSdOld += iCount;

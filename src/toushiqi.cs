@@ -174,8 +174,6 @@ public class toushiqi : MonoBehaviour
                 iStepThrow = 4;
                 gbganggan.transform.localRotation = Quaternion.Euler(0,180, 0);
                 gbStone.transform.position = vpStone;
-                Vector3 vpstone = vpStone;
-                vpstone.y = -10;
             }
             else
                 gbganggan.transform.Rotate(new Vector3(1,0,0)) ;
