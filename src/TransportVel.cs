@@ -67,9 +67,9 @@ public class TransportVel : MonoBehaviour
         GameObject flagNew = InitFightMap.CanvasFlag.transform.Find("flagNew_" + sNowTag).gameObject;
         Navsoldier Navscript = null;
         bool bOut = false;
-        for (int fX = 0; fX < iFormationWidth; fX++)
+        for (int iX = 0; iX < iFormationWidth; iX++)
         {
-            for (int fZ = 0; fZ < iFormationHeight; fZ++)
+            for (int iZ = 0; iZ < iFormationHeight; iZ++)
             {
                 if (CreatCount != -1 && iSdCount >= CreatCount)
                 {
@@ -188,7 +188,7 @@ public class TransportVel : MonoBehaviour
 
                 goclone.transform.localRotation = Quaternion.Euler(0, 90, 0);
                 Vector3 gbCenterpos = gbParent.transform.position;
-                goclone.transform.position = new Vector3(fZ * fx_pos - (iFormationWidth / 2) * fx_pos + gbCenterpos.x + 0.4f, 4.5f, fX * fz_pos - (iFormationHeight / 2) * fz_pos + gbCenterpos.z + 0.5f);
+                goclone.transform.position = new Vector3(iZ * fx_pos - (iFormationWidth / 2) * fx_pos + gbCenterpos.x + 0.4f, 4.5f, iX * fz_pos - (iFormationHeight / 2) * fz_pos + gbCenterpos.z + 0.5f);
 
                 op_soldier.iSoldierCount++;
                 op_soldier.sGroupState[op_soldier.iAddAllGroup].isdCount++;
@@ -282,7 +282,7 @@ public class TransportVel : MonoBehaviour
         if (iStep == 10)
         {
             speed = 15;
-            float fClone = 7f;
+            float fLaneGap = 7f;
             int iPos = Random.Range(0, 5);
 
             if (m_iOldPos == iPos)
@@ -292,11 +292,11 @@ public class TransportVel : MonoBehaviour
             }
 
             m_iOldPos = iPos;
-            float iz_pos = -50 + 27.5f + iPos * fClone;
-            Vector3 player1posright = InitFightMap.Cube_PlayPos.transform.right;
-            Vector3 player1pospos = InitFightMap.Cube_PlayPos.transform.position - player1posright * 30;
-            Vector3 vPos = new Vector3(player1pospos.x, 5f, iz_pos);
-            vTo = new Vector3(InitFightMap.Cube_PlayPos.transform.position.x, 5f, iz_pos);
+            float fLaneZ = -50 + 27.5f + iPos * fLaneGap;
+            Vector3 vPlayRight = InitFightMap.Cube_PlayPos.transform.right;
+            Vector3 vStartPos = InitFightMap.Cube_PlayPos.transform.position - vPlayRight * 30;
+            Vector3 vPos = new Vector3(vStartPos.x, 5f, fLaneZ);
+            vTo = new Vector3(InitFightMap.Cube_PlayPos.transform.position.x, 5f, fLaneZ);
 
             gameObject.transform.localPosition = vPos;
             CreatNextSdlist(m_sNowTag, m_CreatCount);
@@ -327,9 +327,9 @@ public class TransportVel : MonoBehaviour
         if (iStep==5)
         {
             op_soldier.sGroupState[op_soldier.iAddAllGroup-1].sStrStatus = "wait";
-            Vector3 player1posright = InitFightMap.Cube_PlayPos.transform.right;
+            Vector3 vPlayRight = InitFightMap.Cube_PlayPos.transform.right;
            
-            vTo = InitFightMap.Cube_PlayPos.transform.position - player1posright * 50;
+            vTo = InitFightMap.Cube_PlayPos.transform.position - vPlayRight * 50;
             vTo.z = gameObject.transform.localPosition.z;
             iStep = 6;
         }
@@ -357,18 +357,18 @@ public class TransportVel : MonoBehaviour
             float fz_pos = 1.2f;
             Vector3 vCenter;
             Vector3 vCount;
-            Vector3 player2posright = InitFightMap.Cube_PlayPos.transform.right;
-            vCenter = gameObject.transform.position + player2posright * 7;
+            Vector3 vPlayRight = InitFightMap.Cube_PlayPos.transform.right;
+            vCenter = gameObject.transform.position + vPlayRight * 7;
             vCount = gameObject.transform.position + new Vector3(-1, 0, 0) * 1;
 
             int i = 0;
             m_iVelCount = 0;
-            for ( int fX = 0; fX < iFormationWidth; fX++)
+            for ( int iX = 0; iX < iFormationWidth; iX++)
             {
-                for (int fZ = 0; fZ < iFormationHeight; fZ++)
+                for (int iZ = 0; iZ < iFormationHeight; iZ++)
                 {
-                    m_TransVelVPos[i] = new Vector3(fZ * fx_pos - (iFormationWidth / 2) * fx_pos + vCenter.x-1.8f, 3.6f, fX * fz_pos - (iFormationHeight / 2) * fz_pos + vCenter.z + 2.3f);
-                    if (fZ == 0 && fX == iFormationWidth-1)
+                    m_TransVelVPos[i] = new Vector3(iZ * fx_pos - (iFormationWidth / 2) * fx_pos + vCenter.x-1.8f, 3.6f, iX * fz_pos - (iFormationHeight / 2) * fz_pos + vCenter.z + 2.3f);
+                    if (iZ == 0 && iX == iFormationWidth-1)
                     {
                         vTempCenter = m_TransVelVPos[i];
                     }
@@ -409,8 +409,8 @@ public class TransportVel : MonoBehaviour
         if (iStep==3)//杂乱
         {
             Vector3 vCenter;
-            Vector3 player3posright = InitFightMap.Cube_PlayPos.transform.right;
-            vCenter = gameObject.transform.position + player3posright * 3;
+            Vector3 vPlayRight = InitFightMap.Cube_PlayPos.transform.right;
+            vCenter = gameObject.transform.position + vPlayRight * 3;
 
 
             if (m_TransVel[iDownVel])

@@ -46,14 +46,14 @@ public class TransportVelenm : MonoBehaviour {
 		int index = UnityEngine.Random.Range(0,strlistenm.Length);
 		float fx = 0.5f;
 		float fz = 0.5f;
-		int waveNumber = (int)Mathf.Sqrt(CreatCount)+1;
+		int iWH = (int)Mathf.Sqrt(CreatCount)+1;
 		if (CreatCount != -1) {
-			iFormationWidth = waveNumber;
-			iFormationHeight = waveNumber;
+			iFormationWidth = iWH;
+			iFormationHeight = iWH;
 		}
 		enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].sGroupName = sNowTag;
 		enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].isFormation = false;
-		GameObject fgb = InitFightMap.CanvasFlag.transform.Find("flagNew_"+sNowTag).gameObject;
+		GameObject flagNew = InitFightMap.CanvasFlag.transform.Find("flagNew_"+sNowTag).gameObject;
 		Navsoldier_enm tempNav = null;
 		int count = 0;
 		for (int w = 0; w < iFormationWidth; w++) 
@@ -159,9 +159,9 @@ public class TransportVelenm : MonoBehaviour {
 				gb.transform.SetParent(gbParent.transform,true);
      
 				gb.GetComponent<Renderer>().material.color = color;  
-				Vector3 fvi = gbParent.transform.position;
+				Vector3 vParentPos = gbParent.transform.position;
 				gb.transform.localScale = new Vector3(0.5f,0.5f,0.5f);
-				gb.transform.position = new Vector3(h*fx - iFormationWidth/2 * fx+fvi.x-0.8f, 5.6f,w*fz - iFormationHeight/2 * fz+fvi.z+1.1f);
+				gb.transform.position = new Vector3(h*fx - iFormationWidth/2 * fx+vParentPos.x-0.8f, 5.6f,w*fz - iFormationHeight/2 * fz+vParentPos.z+1.1f);
 				gb.GetComponent<NavMeshAgent>().enabled =false;
 				enm_Ctl_AI.iSoldierCount++;
 				enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].isdCount++;
@@ -179,25 +179,25 @@ public class TransportVelenm : MonoBehaviour {
 		gbCenter.transform.SetParent(gbParent.transform,true);
 		gbCenter.GetComponent<Renderer>().material.color = color;
 		gbCenter.GetComponent<Renderer>().enabled =false;
-		Navsoldier_enm tempNannm = gbCenter.GetComponent<Navsoldier_enm> ();
+		Navsoldier_enm navCenter = gbCenter.GetComponent<Navsoldier_enm> ();
 		if (sNowTag == "enm_bubing") {
-			tempNannm.fMoveSpeed = 4f;
+			navCenter.fMoveSpeed = 4f;
 			enm_Ctl_AI.sGroupState [enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
 		}
 		if (sNowTag == "enm_maobing") {
-			tempNannm.fMoveSpeed = 4f;
+			navCenter.fMoveSpeed = 4f;
 			enm_Ctl_AI.sGroupState [enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
 		}
 		if (sNowTag == "enm_qibing") {
-			tempNannm.fMoveSpeed = 10f;
+			navCenter.fMoveSpeed = 10f;
 			enm_Ctl_AI.sGroupState [enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
 		}
 		if (sNowTag == "enm_dunbing") {
-			tempNannm.fMoveSpeed = 3f;
+			navCenter.fMoveSpeed = 3f;
 			enm_Ctl_AI.sGroupState [enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
 		}
 		if (sNowTag == "enm_gongjian") {
-			tempNannm.fMoveSpeed = 6f;
+			navCenter.fMoveSpeed = 6f;
 			enm_Ctl_AI.sGroupState [enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
 		}
 		if (sNowTag == "enm_gongjian") {
@@ -209,19 +209,19 @@ public class TransportVelenm : MonoBehaviour {
 		{  
 			child.gameObject.SetActive (false);
 		}  
-		Vector3 fv = gbParent.transform.position;
-		gbCenter.transform.position = new Vector3(0*fx - iFormationWidth/2 * fx+fv.x-0.8f, 3.6f,0*fz - iFormationHeight/2 * fz+fv.z+1.1f);
+		Vector3 vParentPosCt = gbParent.transform.position;
+		gbCenter.transform.position = new Vector3(0*fx - iFormationWidth/2 * fx+vParentPosCt.x-0.8f, 3.6f,0*fz - iFormationHeight/2 * fz+vParentPosCt.z+1.1f);
 		gbCenter.SetActive (true);
-		GameObject new_flag = Instantiate(fgb);
+		GameObject new_flag = Instantiate(flagNew);
 		enm_Ctl_AI.sGroupState [enm_Ctl_AI.iAddAllGroup].gbflag_Icon_Process = new_flag.transform.Find("mask").transform.Find ("blood_center").gameObject;
 		enm_Ctl_AI.sGroupState [enm_Ctl_AI.iAddAllGroup].gbflag_Icon = new_flag;
 
-		float iGroupProcess=(float)count / MainData.iGroupMax;
-		enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].gbflag_Icon_Process.GetComponent<Image>().fillAmount = iGroupProcess;
+		float fGroupProcess=(float)count / MainData.iGroupMax;
+		enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].gbflag_Icon_Process.GetComponent<Image>().fillAmount = fGroupProcess;
 
 		new_flag.name = "flag_enm_Icon_" + enm_Ctl_AI.iAddAllGroup.ToString ();
 		new_flag.transform.Find("cir_attch").GetComponent<RectTransform>().position=new Vector3 (10000f, -1.3f, 0f);
-		new_flag.transform.SetParent(fgb.transform.parent);
+		new_flag.transform.SetParent(flagNew.transform.parent);
 		new_flag.GetComponent<RectTransform> ().localScale = new Vector3 (1f, 1f, 1f);
 		enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].bFlagMove=true;
 		enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].sStrStatus = "trans";
@@ -268,22 +268,22 @@ public class TransportVelenm : MonoBehaviour {
 	void Update () {
 		if (iStep == 10) {
 			speed = 15f;
-			float ff = 7.0f;
+			float fLaneGap = 7.0f;
 			int i = UnityEngine.Random.Range (0, 5);
 			if (m_iOldPos == i) {
 				iStep = 10;
 				return;
 			}
 			m_iOldPos = i;
-			float fIndex = -22.5f + i * ff;
+			float fLaneZ = -22.5f + i * fLaneGap;
 			Vector3 vRight = InitFightMap.Cube_EnmPos.transform.right;
-			Vector3 vtemp1 = InitFightMap.Cube_EnmPos.transform.position + vRight * 30f;
-			Vector3 vtemp11 = InitFightMap.Cube_EnmPos.transform.position + vRight * 15.0f;
-			slowDown = vtemp11.x;
-			Vector3 v1 = new Vector3 (vtemp1.x, 5f, fIndex);
-			Vector3 vtemp2 = InitFightMap.Cube_EnmPos.transform.position + vRight * 10f;
-			vTo = new Vector3 (vtemp2.x, 5f, fIndex);
-			this.transform.localPosition = v1;
+			Vector3 vStartPos = InitFightMap.Cube_EnmPos.transform.position + vRight * 30f;
+			Vector3 vSlowPos = InitFightMap.Cube_EnmPos.transform.position + vRight * 15.0f;
+			slowDown = vSlowPos.x;
+			Vector3 vFrom = new Vector3 (vStartPos.x, 5f, fLaneZ);
+			Vector3 vStopPos = InitFightMap.Cube_EnmPos.transform.position + vRight * 10f;
+			vTo = new Vector3 (vStopPos.x, 5f, fLaneZ);
+			this.transform.localPosition = vFrom;
 			CreatNextSdlistenm (m_sNowTag, m_CreatCount);
 			iStep = 1;
 		}
@@ -294,8 +294,8 @@ public class TransportVelenm : MonoBehaviour {
 			if (speed < 1f) {
 				speed = 1f;
 			}
-			float fMovetemp1 = speed * Time.deltaTime;
-			this.transform.localPosition = Vector3.MoveTowards (this.transform.localPosition, vTo, fMovetemp1);
+			float fMoveStep = speed * Time.deltaTime;
+			this.transform.localPosition = Vector3.MoveTowards (this.transform.localPosition, vTo, fMoveStep);
 			if (Vector3.Distance (transform.localPosition, vTo) < 2) {
 				iStep = 2;
 			}
@@ -349,8 +349,8 @@ public class TransportVelenm : MonoBehaviour {
 			if(m_TransVel [iDownVel])
 			{
 				Vector3 vTemp = this.transform.position +(-InitFightMap.Cube_EnmPos.transform.right)*10.0f;
-				float ssspeed = 100 * Time.deltaTime;
-				m_TransVel [iDownVel].transform.localPosition = Vector3.MoveTowards (m_TransVel [iDownVel].transform.localPosition, vTemp, ssspeed);
+				float fMoveStep = 100 * Time.deltaTime;
+				m_TransVel [iDownVel].transform.localPosition = Vector3.MoveTowards (m_TransVel [iDownVel].transform.localPosition, vTemp, fMoveStep);
 				if (Vector3.Distance (m_TransVel [iDownVel].transform.localPosition, vTemp) < 3f) {
 					iStep = 4;
 				}
@@ -363,8 +363,8 @@ public class TransportVelenm : MonoBehaviour {
 		if (iStep == 4) {
 			bool bCheck = false;
 			if (m_TransVel [iDownVel]) {
-				float ssspeed = 500 * Time.deltaTime;
-				m_TransVel [iDownVel].transform.localPosition = Vector3.MoveTowards (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel], ssspeed);
+				float fMoveStep = 500 * Time.deltaTime;
+				m_TransVel [iDownVel].transform.localPosition = Vector3.MoveTowards (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel], fMoveStep);
 				if (Vector3.Distance (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel]) < 2f) {
 					bCheck = true;
 				}
@@ -374,9 +374,9 @@ public class TransportVelenm : MonoBehaviour {
 				bCheck = true;
 			}
 			if (bCheck) {
-				float ssspeed = 500 * Time.deltaTime;
+				float fMoveStep = 500 * Time.deltaTime;
 				if (m_TransVel [iDownVel])
-					m_TransVel [iDownVel].transform.localPosition = Vector3.MoveTowards (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel], ssspeed);
+					m_TransVel [iDownVel].transform.localPosition = Vector3.MoveTowards (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel], fMoveStep);
 				if (!m_TransVel [iDownVel] || Vector3.Distance (m_TransVel [iDownVel].transform.localPosition, m_TransVelVPos [iDownVel]) < 2f) {
 					if (iDownVel == m_iVelCount) {
 						if (m_TransVel [iDownVel]) {
@@ -414,8 +414,8 @@ public class TransportVelenm : MonoBehaviour {
 			{
 				speed = 40f;
 			}
-			float fMovetemp1 = speed * Time.deltaTime;
-			this.gameObject.transform.localPosition = Vector3.MoveTowards (this.transform.localPosition, vTo, fMovetemp1);
+			float fMoveStep = speed * Time.deltaTime;
+			this.gameObject.transform.localPosition = Vector3.MoveTowards (this.transform.localPosition, vTo, fMoveStep);
 			if (Vector3.Distance (transform.localPosition, vTo) < 4f) {
 				this.transform.localPosition = new Vector3 (20000f, 0, 0);
 				iStep = 7;
