@@ -407,9 +407,9 @@ public class InitFightMap : MonoBehaviour
 			fly_text.GetComponent<RectTransform> ().localScale = new Vector3 (1f, 1f, 1f);
 			fly_text.GetComponent<RectTransform> ().anchoredPosition = new Vector3 (27, 0f, 0f);
             fly_text.GetComponent<Text>().text="至少选择一组首发队伍,请先点击左侧按钮!";
-            TextMovedByDOTween mh_0 = fly_text.GetComponent<TextMovedByDOTween>();
-            mh_0.fShowTime=2f;
-            mh_0.fcount=1f;
+            TextMovedByDOTween textMoved = fly_text.GetComponent<TextMovedByDOTween>();
+            textMoved.fShowTime=2f;
+            textMoved.fcount=1f;
         }
         else
         {
@@ -472,7 +472,7 @@ public class InitFightMap : MonoBehaviour
         int iSetCountKind = 0;
 
         MainData.m_iMaxSd = 0;
-        bool bBreakDance = false;
+        bool bBreakLoop = false;
         for (int i = 0; i < 5; i++)
         {
             if (MainData.m_sSoldierKind[i].sTagName != "toushiji")
@@ -484,14 +484,14 @@ public class InitFightMap : MonoBehaviour
         MainData.m_iMaxSdOld = MainData.m_iMaxSd;
 
 
-        bBreakDance = false;//跳出循环
+        bBreakLoop = false;//跳出循环
         for (int j = 0; j < 5; j++)
         {
             if (GroupIndexSel.m_sGroupIndex_sf[j].iIndex_sf != -1)
             {
                 MainData.m_iListGroup_sd.Remove(GroupIndexSel.m_sGroupIndex_sf[j].iIndex_sf);
                 iSetCountKind = 0;
-                bBreakDance = false;
+                bBreakLoop = false;
                 tagName = GroupIndexSel.m_sGroupIndex_sf[j].sTagName;
 
                 iSetCountX = (GroupIndexSel.m_sGroupIndex_sf[j].iCount) / sdSelfAddingXZ + 2;
@@ -577,39 +577,39 @@ public class InitFightMap : MonoBehaviour
 
 
                 
-                            Navsoldier card = Duizhang.GetComponent<Navsoldier>();
+                            Navsoldier navCenter = Duizhang.GetComponent<Navsoldier>();
                             if (tagName == "bubing")//步兵
                             {
-                                card.fMoveSpeed = 4f;
+                                navCenter.fMoveSpeed = 4f;
                                 op_soldier.sGroupState[op_soldier.iAddAllGroup].fListspeedWait = 0.5f;
 
                             }
                             if (tagName == "maobing")//矛兵
                             {
-                                card.fMoveSpeed =4f;
+                                navCenter.fMoveSpeed =4f;
                                 op_soldier.sGroupState[op_soldier.iAddAllGroup].fListspeedWait = 0.5f;
 
                             }
                             if (tagName == "qibing")//骑兵
                             {
-                                card.fMoveSpeed = 15f;
+                                navCenter.fMoveSpeed = 15f;
                                 op_soldier.sGroupState[op_soldier.iAddAllGroup].fListspeedWait = 0.5f;
                             }
                             if (tagName == "dunbing")//盾兵
                             {
-                                card.fMoveSpeed = 3f;
+                                navCenter.fMoveSpeed = 3f;
                                 op_soldier.sGroupState[op_soldier.iAddAllGroup].fListspeedWait = 0.5f;
 
                             }
                             if (tagName == "gongjian")//弓箭
                             {
-                                card.fMoveSpeed = 6f;
+                                navCenter.fMoveSpeed = 6f;
                                  op_soldier.sGroupState[op_soldier.iAddAllGroup].fListspeedWait = 0.5f;
                             }
 
                             op_soldier.iAddAllGroup++;
                             addAllGroup++;
-                            bBreakDance = true;
+                            bBreakLoop = true;
                             break;
                         }
 
@@ -722,7 +722,7 @@ public class InitFightMap : MonoBehaviour
 
                         }
                     }
-                    if (bBreakDance == true)
+                    if (bBreakLoop == true)
                     {
                         break;
                     }
@@ -742,14 +742,14 @@ public class InitFightMap : MonoBehaviour
         addAllGroupSelfAdding = 12f;
 
         teamColor = new Color(246.0f / 255f, 60.0f / 255f, 60.0f / 255f);
-        bBreakDance = false;//跳出循环
+        bBreakLoop = false;//跳出循环
         addAllGroup = 0;
         for (int i = 0; i < 5; i++)
         {
             if (GroupIndexSel.m_sGroupIndex_sf_enm[i].iCount > 0)
             {
                 iSetCountKind = 0;
-                bBreakDance = false;
+                bBreakLoop = false;
                 tagName = GroupIndexSel.m_sGroupIndex_sf_enm[i].sTagName;
                 sdSelfAddingXZ = (int)Mathf.Sqrt(GroupIndexSel.m_sGroupIndex_sf_enm[i].iCount) + 1;
                 iSetCountX = (int)Mathf.Sqrt(GroupIndexSel.m_sGroupIndex_sf_enm[i].iCount) + 1;
@@ -805,41 +805,41 @@ public class InitFightMap : MonoBehaviour
                             Duizhang.name = tagName + "Center_" + enm_Ctl_AI.iAddAllGroup;
                             enm_Ctl_AI.m_gbCenterEnm[enm_Ctl_AI.iCountcenter] = Duizhang;
                             enm_Ctl_AI.iCountcenter++;
-                            Navsoldier_enm card = Duizhang.GetComponent<Navsoldier_enm>();
+                            Navsoldier_enm navCenter = Duizhang.GetComponent<Navsoldier_enm>();
 
                             if (tagName == "enm_bubing")//步兵
                             {
-                                card.fMoveSpeed = 4f;
+                                navCenter.fMoveSpeed = 4f;
                                 enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
 
                             }
                             if (tagName == "enm_maobing")//矛兵
                             {
-                                card.fMoveSpeed =4f;
+                                navCenter.fMoveSpeed =4f;
                                 enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
 
                             }
                             if (tagName == "enm_qibing")//骑兵
                             {
-                                card.fMoveSpeed = 10f;
+                                navCenter.fMoveSpeed = 10f;
                                 enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
                             }
                             if (tagName == "enm_dunbing")//盾兵
                             {
-                                card.fMoveSpeed = 3f;
+                                navCenter.fMoveSpeed = 3f;
                                 enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
 
                             }
                             if (tagName == "enm_gongjian")//弓箭
                             {
-                                card.fMoveSpeed = 6f;
+                                navCenter.fMoveSpeed = 6f;
                                 enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].fListspeedWait = 0.5f;
                             }
                             enm_Ctl_AI.sGroupState[enm_Ctl_AI.iAddAllGroup].sStrStatus = "wait";
 
                             enm_Ctl_AI.iAddAllGroup++;
                             addAllGroup++;
-                            bBreakDance = true;
+                            bBreakLoop = true;
                             break;
                         }
                         iSetCountKind++;
@@ -953,7 +953,7 @@ public class InitFightMap : MonoBehaviour
                         }
                     }
 
-                    if (bBreakDance == true)
+                    if (bBreakLoop == true)
                     {
 
                         break;
@@ -979,11 +979,11 @@ public class InitFightMap : MonoBehaviour
 
         GameObject gb_toushiji = group_toushiji.transform.Find("toushiji").gameObject;
         gb_toushiji.SetActive(false);
-        float Lcount = 0f;
-        float LcountZ = 0f;
-        float Lsetif = 9.0f;
+        float fTsjOffsetX = 0f;
+        float fTsjOffsetZ = 0f;
+        float fTsjSpace = 9.0f;
         tagName = "toushiji";
-        GameObject gb = GameObject.Find("flag_" + tagName);
+        GameObject gbFlagTsj = GameObject.Find("flag_" + tagName);
         for (int i = 0; i < iCountTSj; i++)
         {
 
@@ -991,7 +991,7 @@ public class InitFightMap : MonoBehaviour
             gbClone.AddComponent<toushiqi>();
             gbClone.name = "clonetsj_" + i;
             gbClone.transform.SetParent(group_toushiji.transform);
-            gbClone.transform.localPosition = new Vector3(i * Lsetif - Lcount, 0f, LcountZ);
+            gbClone.transform.localPosition = new Vector3(i * fTsjSpace - fTsjOffsetX, 0f, fTsjOffsetZ);
             gbClone.transform.Rotate(new Vector3(0, -90.0f, 0.0f));
             gbClone.transform.localScale=new Vector3(0.6f,0.6f,0.6f);
             op_soldier.sGroupState[op_soldier.iTsjGroupFrom + i].gbCenter = gbClone;
@@ -999,12 +999,12 @@ public class InitFightMap : MonoBehaviour
             op_soldier.sGroupState[op_soldier.iTsjGroupFrom + i].iArrowMax = MainData.tsjdanyao;
             op_soldier.sGroupState[op_soldier.iTsjGroupFrom + i].iArrowCountMax = op_soldier.sGroupState[op_soldier.iTsjGroupFrom + i].iArrowMax;
 
-            gb.transform.localPosition = new Vector3(1000, 1000, 0);
-            GameObject flag_tm_Process = GameObject.Instantiate(gb);
+            gbFlagTsj.transform.localPosition = new Vector3(1000, 1000, 0);
+            GameObject flag_tm_Process = GameObject.Instantiate(gbFlagTsj);
             op_soldier.sGroupState[op_soldier.iTsjGroupFrom + i].gbflag_Icon
                 = flag_tm_Process;
             flag_tm_Process.name = "flag_Icon_" + (op_soldier.iTsjGroupFrom + i);
-            flag_tm_Process.transform.SetParent(gb.transform.parent);
+            flag_tm_Process.transform.SetParent(gbFlagTsj.transform.parent);
             flag_tm_Process.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
 
             gbClone.SetActive(true);
