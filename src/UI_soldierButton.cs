@@ -454,8 +454,8 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 				//恢复
 				foreach (Transform child in TeamSelIcon.transform) {
 					if (MainData.m_sdKindValue [i].sTagName == child.name) {
-						var spriteGray = Resources.Load ("image/button_team_sel/" + MainData.m_sdKindValue [i].sTagName, typeof(Sprite)) as Sprite;
-						child.GetComponent<Image> ().sprite = spriteGray;
+						var spriteNormal = Resources.Load ("image/button_team_sel/" + MainData.m_sdKindValue [i].sTagName, typeof(Sprite)) as Sprite;
+						child.GetComponent<Image> ().sprite = spriteNormal;
 						break;
 					}
 				}

@@ -18,7 +18,7 @@ public class effectCut : MonoBehaviour
 
     GameObject gbNowObj;
     Quaternion q = Quaternion.Euler(0, 0, 0);
-    Vector3 vMainCameraPos;
+    Vector3 vNowPos;
     float fCountModel = 0f;
     int iMaxSc;
     private float fcountwt;
@@ -52,8 +52,8 @@ public class effectCut : MonoBehaviour
 
         if (m_iEffectStep == 0 && gbNowObj)
         {
-            vMainCameraPos = gbNowObj.transform.position;
-            gbNowObj.transform.position = new Vector3(vMainCameraPos.x, 5, vMainCameraPos.z + 0);
+            vNowPos = gbNowObj.transform.position;
+            gbNowObj.transform.position = new Vector3(vNowPos.x, 5, vNowPos.z + 0);
 
             // Scale rises 80 per second from zero, so it passes iMaxSc 5 after about 0.06 s.
             float fSc = Time.deltaTime * 80f;

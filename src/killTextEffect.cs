@@ -91,13 +91,13 @@ public class killTextEffect : MonoBehaviour
             GetComponents<Outline>()[0].effectColor = clE1[iIndexCl];
             GetComponents<Outline>()[1].effectColor = clE2[iIndexCl];
             Vector2 sizeUI = op_soldier.canvas.GetComponent<RectTransform>().sizeDelta;
-            Vector2 vv = Camera.main.WorldToScreenPoint(vFrom);
+            Vector2 vScreenPos = Camera.main.WorldToScreenPoint(vFrom);
 
 
 
             Vector2 vScreenCenter;
-            vScreenCenter.x = vv.x - Screen.width / 2;
-            vScreenCenter.y = vv.y - Screen.height / 2;
+            vScreenCenter.x = vScreenPos.x - Screen.width / 2;
+            vScreenCenter.y = vScreenPos.y - Screen.height / 2;
 
             Vector2 vTarget;
             vTarget.x = vScreenCenter.x / Screen.width * sizeUI.x;

@@ -437,37 +437,37 @@ public class randBox_fight : MonoBehaviour
             ef.m_iIndex = 0;
 
             int iRandType = UnityEngine.Random.Range(0, 5);
-            string s1 = "";
+            string sTip = "";
             int index = -1;
             
             switch (iRandType)
             {
                 case 0:
-                    s1 = "速度增加!";
+                    sTip = "速度增加!";
                     index = (int)MainData.bufftype.speed;
                     break;
                 case 1:
                     int iRandSD = UnityEngine.Random.Range(0, 5);
                     int iRandSDNum = UnityEngine.Random.Range(10, 30);
-                    s1 = "奖励" + MainData.m_sSoldierKind[iRandSD].sKindName + " " + iRandSDNum + " 名!";
+                    sTip = "奖励" + MainData.m_sSoldierKind[iRandSD].sKindName + " " + iRandSDNum + " 名!";
 
                     //奖励创建士兵
                     createsd(iRandSD, iRandSDNum);
 
                     break;
                 case 2:
-                    s1 = "战力增加!";
+                    sTip = "战力增加!";
                     index = (int)MainData.bufftype.attack;
                     break;
                 case 3:
                     int iTime = UnityEngine.Random.Range(15, 30);
-                    s1 = "时间延长" + iTime + "秒!";
+                    sTip = "时间延长" + iTime + "秒!";
                     MainData.Fight_TimeOut += iTime;
 
                     break;
                 case 4:
                     index = (int)MainData.bufftype.fanghu;
-                    s1 = "防护增加!";
+                    sTip = "防护增加!";
                     break;
             }
             Vector3 v = transform.position; v.y = 5;
@@ -511,14 +511,14 @@ public class randBox_fight : MonoBehaviour
                 }
             }
 
-            GameObject gb1 = Instantiate(op_soldier.fly_tip_text);
-            gb1.transform.SetParent(op_soldier.canvas.transform);
-            gb1.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, 0, 0);
-            gb1.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-            gb1.GetComponent<Text>().text = s1;
-            TextMovedByDOTween texttt = gb1.GetComponent<TextMovedByDOTween>();
-            texttt.fcount = 1;
-            texttt.fShowTime = 2;
+            GameObject textObj = Instantiate(op_soldier.fly_tip_text);
+            textObj.transform.SetParent(op_soldier.canvas.transform);
+            textObj.GetComponent<RectTransform>().anchoredPosition = new Vector3(27, 0, 0);
+            textObj.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+            textObj.GetComponent<Text>().text = sTip;
+            TextMovedByDOTween textMoved = textObj.GetComponent<TextMovedByDOTween>();
+            textMoved.fcount = 1;
+            textMoved.fShowTime = 2;
         }
     }
 }

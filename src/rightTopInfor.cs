@@ -269,11 +269,11 @@ public class rightTopInfor: MonoBehaviour
 
             // Three rows of 70 give 210: the centre strip becomes 210 tall with its middle at 121
             // - 105 = 16, and the bottom cap moves to 93.5 - 210 = -116.5, just under it.
-            float fallIndex = iCountHang * fhang_width;
+            float fAllHeight = iCountHang * fhang_width;
 
-            scrt_center.GetComponent<RectTransform>().sizeDelta = new Vector2(252.5f, fallIndex);
-            scrt_bottom.anchoredPosition = new Vector3(928, fsb_wc_1 - fallIndex, 0);
-            scrt_center.anchoredPosition = new Vector3(928, 121 - fallIndex / 2, 0);
+            scrt_center.GetComponent<RectTransform>().sizeDelta = new Vector2(252.5f, fAllHeight);
+            scrt_bottom.anchoredPosition = new Vector3(928, fsb_wc_1 - fAllHeight, 0);
+            scrt_center.anchoredPosition = new Vector3(928, 121 - fAllHeight / 2, 0);
         }
         
 

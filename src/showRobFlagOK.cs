@@ -129,11 +129,11 @@ public class showRobFlagOK : MonoBehaviour
                 }
                 RectTransform t1 = m_1.GetComponent<RectTransform>();
                 RectTransform t2 = this.GetComponent<RectTransform>();
-                Vector2 hhh = new Vector2((t1.position - t2.position).x-80, (t1.position - t2.position).y);
-                float sudu = hhh.magnitude;
-                Vector2 endw = new Vector2(t2.position.x, t2.position.y);
-                t2.position = endw + hhh.normalized * 800 * Time.deltaTime;
-                if (sudu < 80)
+                Vector2 dir = new Vector2((t1.position - t2.position).x-80, (t1.position - t2.position).y);
+                float fDis = dir.magnitude;
+                Vector2 oldpos = new Vector2(t2.position.x, t2.position.y);
+                t2.position = oldpos + dir.normalized * 800 * Time.deltaTime;
+                if (fDis < 80)
                 {
                     iShowOkStep = 6;
                     Sprite objicon =Resources.Load("image/fightscenes/miss_quan_ok", typeof(Sprite)) as Sprite;

@@ -78,9 +78,9 @@ public class toushiqi : MonoBehaviour
                 {
                     op_soldier.sGroupState[iGroupIndex].gbflag_Icon.GetComponent<UnityEngine.UI.Image>().color = new Color(109f / 255f, 109f / 255f, 109f / 255f);
                     // The elapsed fraction drives the fill, so 1.5 of 3 seconds gives 0.5.
-                    float ftest = (freLoadCount / MainData.tsjfreLoadMax);
+                    float fReloadPart = (freLoadCount / MainData.tsjfreLoadMax);
                     op_soldier.sGroupState[iGroupIndex].gbflag_Icon.transform.Find("ProCenter_reLoad").GetComponent<UnityEngine.UI.Image>().color = new Color(165f / 255f, 1, 160f / 255f);
-                    op_soldier.sGroupState[iGroupIndex].gbflag_Icon.transform.Find("ProCenter_reLoad").GetComponent<UnityEngine.UI.Image>().fillAmount = ftest;
+                    op_soldier.sGroupState[iGroupIndex].gbflag_Icon.transform.Find("ProCenter_reLoad").GetComponent<UnityEngine.UI.Image>().fillAmount = fReloadPart;
                     // With no ammunition left, reload ends at once, so the next request goes
                     // straight to the warning branch.
                     if (op_soldier.sGroupState[iGroupIndex].iArrowCountMax <= 0)
@@ -103,15 +103,15 @@ public class toushiqi : MonoBehaviour
             if(op_soldier.sGroupState[iGroupIndex].iArrowCountMax > 0)
             {
                 Vector3 vpstone = this.transform.Find("toushiji_stone").transform.position;
-                GameObject obj = GameObject.Instantiate(bullet_tsq);
-                obj.name = "toushiqirel";
-                Flytoushiqi script = obj.GetComponent<Flytoushiqi>();
+                GameObject gbFlyStone = GameObject.Instantiate(bullet_tsq);
+                gbFlyStone.name = "toushiqirel";
+                Flytoushiqi script = gbFlyStone.GetComponent<Flytoushiqi>();
                 // The shot starts 3 units ahead of the stone at a fixed height of 5, while the
                 // clone itself sits at the stone.
                 script.vShootFrom = vpstone + transform.forward * 3;
                 script.vShootFrom.y = 5;
-                obj.transform.parent = this.transform;
-                obj.transform.position = vpstone;
+                gbFlyStone.transform.parent = this.transform;
+                gbFlyStone.transform.position = vpstone;
                 script.iShootStep = 0;
                 script.vShootTargetNext = vShootTargetNext;
                 // Clearing breLoadok and leaving step 0 together keeps the unit from firing again
