@@ -28,8 +28,8 @@ public class yuanbing_sel : MonoBehaviour
     private GameObject Text_sj_cd_num;
     public static AudioSource m_AudioSource;
     GameObject yuanjunBack;
-    int iadd;
-    int[] tpId = new int[10];
+    int iShowCount;
+    int[] iShowId = new int[10];
     void Start()
     {
         fMoveSpeed = 1200.0f;
@@ -49,16 +49,16 @@ public class yuanbing_sel : MonoBehaviour
             List<int> tpInfor = new List<int>();
             for (int i = 0; i < MainData.m_iListGroup_sd.Count; i++)
                 tpInfor.Add(MainData.m_iListGroup_sd[i]);
-            iadd = 0;
+            iShowCount = 0;
             // Three draws without replacement: each id is removed from the copy once taken, so the
             // three shown groups are distinct.
             if (tpInfor.Count >= 3)
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    tpId[iadd] = tpInfor[Random.Range(0, tpInfor.Count)];
-                    tpInfor.Remove(tpId[i]);
-                    iadd++;
+                    iShowId[iShowCount] = tpInfor[Random.Range(0, tpInfor.Count)];
+                    tpInfor.Remove(iShowId[i]);
+                    iShowCount++;
                 }
             }
             else if (tpInfor.Count == 1)
@@ -67,25 +67,25 @@ public class yuanbing_sel : MonoBehaviour
                 // empty; with one id that is a single draw.
                 for (int i = 0; i < tpInfor.Count; i++)
                 {
-                    tpId[iadd] = tpInfor[Random.Range(0, tpInfor.Count)];
-                    tpInfor.Remove(tpId[iadd]);
+                    iShowId[iShowCount] = tpInfor[Random.Range(0, tpInfor.Count)];
+                    tpInfor.Remove(iShowId[iShowCount]);
                     i--;
-                    iadd++;
+                    iShowCount++;
                 }
             }
             else
             {
                 // Same drain loop: with 2 ids both are shown in random order, and with 0 nothing
-                // is drawn and iadd stays 0.
+                // is drawn and iShowCount stays 0.
                 for (int i = 0; i < tpInfor.Count; i++)
                 {
-                    tpId[iadd] = tpInfor[Random.Range(0, tpInfor.Count)];
-                    tpInfor.Remove(tpId[iadd]);
+                    iShowId[iShowCount] = tpInfor[Random.Range(0, tpInfor.Count)];
+                    tpInfor.Remove(iShowId[iShowCount]);
                     i--;
-                    iadd++;
+                    iShowCount++;
                 }
             }
-            if (iadd > 0)
+            if (iShowCount > 0)
             {
                 // Parks all three slots far below view first, so slots without a group stay
                 // hidden.
@@ -95,17 +95,17 @@ public class yuanbing_sel : MonoBehaviour
                     yuanjunBack.transform.Find("yb_" + i.ToString()).transform.GetComponent<RectTransform>().localPosition = new Vector2(a.x, -10000f);
                 }
 
-                for (int i = 0; i < iadd; i++)
+                for (int i = 0; i < iShowCount; i++)
                 {
                     GameObject obj_tp = yuanjunBack.transform.Find("yb_" + i.ToString()).gameObject;
                     Vector2 a = obj_tp.transform.GetComponent<RectTransform>().localPosition;
                     obj_tp.transform.GetComponent<RectTransform>().localPosition = new Vector2(a.x, -1.7f);
-                    Sprite cc = Resources.Load("image/fightscenes/yb_icon_" + GroupIndexSel.m_sGroupIndexInfor[tpId[i]].sTagName, typeof(Sprite)) as Sprite;
+                    Sprite cc = Resources.Load("image/fightscenes/yb_icon_" + GroupIndexSel.m_sGroupIndexInfor[iShowId[i]].sTagName, typeof(Sprite)) as Sprite;
                     obj_tp.GetComponent<Image>().sprite = cc;
-                    obj_tp.transform.Find("yb_num").GetComponent<Text>().text = GroupIndexSel.m_sGroupIndexInfor[tpId[i]].iCount.ToString();
+                    obj_tp.transform.Find("yb_num").GetComponent<Text>().text = GroupIndexSel.m_sGroupIndexInfor[iShowId[i]].iCount.ToString();
                     // The id is kept in the slot's index_id text so its button can tell which
                     // group it stands for.
-                    obj_tp.transform.Find("index_id").GetComponent<Text>().text = tpId[i].ToString();
+                    obj_tp.transform.Find("index_id").GetComponent<Text>().text = iShowId[i].ToString();
                 }
                 iShowOkStep = 0;
             }
@@ -159,11 +159,11 @@ public class yuanbing_sel : MonoBehaviour
                         m_AudioSource.clip = (AudioClip)Resources.Load("audio/kill_3", typeof(AudioClip));
                         m_AudioSource.Play();
                         // Integer Random.Range excludes its upper bound, so this picks among the
-                        // iadd shown ids, which step 9 guarantees is at least 1.
-                        int tp = tpId[Random.Range(0, iadd)];
-                        callTransVel.m_CreatCount = GroupIndexSel.m_sGroupIndexInfor[tp].iCount;
-                        callTransVel.m_sNowTag = GroupIndexSel.m_sGroupIndexInfor[tp].sTagName;
-                        MainData.m_iListGroup_sd.Remove(tp);
+                        // iShowCount shown ids, which step 9 guarantees is at least 1.
+                        int iGroupId = iShowId[Random.Range(0, iShowCount)];
+                        callTransVel.m_CreatCount = GroupIndexSel.m_sGroupIndexInfor[iGroupId].iCount;
+                        callTransVel.m_sNowTag = GroupIndexSel.m_sGroupIndexInfor[iGroupId].sTagName;
+                        MainData.m_iListGroup_sd.Remove(iGroupId);
                         callTransVel.iStep = 0;
                     }
                     iShowOkStep = 5;

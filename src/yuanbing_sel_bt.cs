@@ -21,7 +21,7 @@ public class yuanbing_sel_bt : MonoBehaviour
     public void sel_yj_bt()
     {
         // Parses the id that yuanbing_sel wrote into the slot's index_id text.
-        int tpid = int.Parse(transform.Find("index_id").GetComponent<Text>().text);
+        int iGroupId = int.Parse(transform.Find("index_id").GetComponent<Text>().text);
         SendMessage("StartEffect");
         // The iSel guard means a click after the timeout, or a second click, does nothing beyond
         // the effect.
@@ -29,9 +29,9 @@ public class yuanbing_sel_bt : MonoBehaviour
         {
             yuanbing_sel.iSel = 1;
             yuanbing_sel.iShowOkStep = 5;
-            callTransVel.m_CreatCount = GroupIndexSel.m_sGroupIndexInfor[tpid].iCount;
-            callTransVel.m_sNowTag = GroupIndexSel.m_sGroupIndexInfor[tpid].sTagName;
-            MainData.m_iListGroup_sd.Remove(tpid);
+            callTransVel.m_CreatCount = GroupIndexSel.m_sGroupIndexInfor[iGroupId].iCount;
+            callTransVel.m_sNowTag = GroupIndexSel.m_sGroupIndexInfor[iGroupId].sTagName;
+            MainData.m_iListGroup_sd.Remove(iGroupId);
             callTransVel.iStep = 0;
             yuanbing_sel.m_AudioSource.clip = (AudioClip)Resources.Load("audio/kill_3", typeof(AudioClip));
             yuanbing_sel.m_AudioSource.Play();
