@@ -15,12 +15,12 @@ public class robFlag : MonoBehaviour {
     List<GameObject> FlagIn = new List<GameObject>();
 
      /// <summary>
-     /// fckCount is time since the last sample, fRobCount is capture progress from 0 to 1, fvioc
+     /// fckCount is time since the last sample, fRobCount is capture progress from 0 to 1, fRingCount
      /// times the repeating ring effect and sound.
      /// </summary>
      float fckCount;
      float fRobCount;
-     float fvioc;
+     float fRingCount;
      
 
      float fRobCountDownFlag;
@@ -30,12 +30,12 @@ public class robFlag : MonoBehaviour {
      /// <summary>
      /// Set once the capture succeeds; after that Update does nothing.
      /// </summary>
-     bool bDowbOk;
+     bool bDownOk;
     GameObject ring1_flag;
 
     GameObject RobHpBack;
     /// <summary>
-    /// Friendly soldiers counted at the last sample, kept between samples so the per-frame fvioc
+    /// Friendly soldiers counted at the last sample, kept between samples so the per-frame fRingCount
     /// timer can use it.
     /// </summary>
     int iCountRob;
@@ -50,7 +50,7 @@ public class robFlag : MonoBehaviour {
         flag_qi = GameObject.Find("flag_qi");
         m_AudioSource = GetComponent<AudioSource>();
 
-        bDowbOk = false;
+        bDownOk = false;
         ring1_flag.GetComponents<ParticleSystem>()[0].Stop();
 
         RobHpBack = GameObject.Find("RobHpBack");
@@ -66,16 +66,16 @@ public class robFlag : MonoBehaviour {
 
     void Update()
     {
-        if (!bDowbOk)
+        if (!bDownOk)
         {
             if (iCountRob > 0)
             {
                 // Each soldier adds half a second per second and 10 replays the ring and sound:
                 // one soldier every 20 s, four soldiers every 5 s.
-                fvioc += Time.deltaTime * iCountRob * 0.5f;
-                if (fvioc > 10)
+                fRingCount += Time.deltaTime * iCountRob * 0.5f;
+                if (fRingCount > 10)
                 {
-                    fvioc = 0;
+                    fRingCount = 0;
                     ring1_flag.GetComponents<ParticleSystem>()[0].Play();
                     m_AudioSource.clip = (AudioClip)Resources.Load("audio/rob_flag_1", typeof(AudioClip));
                     m_AudioSource.Play();
@@ -134,7 +134,7 @@ public class robFlag : MonoBehaviour {
                     if (fRobCount > 1)
                     {
                         print("夺旗成功" + iCountRob + "  " + fRobCount);
-                        bDowbOk = true;
+                        bDownOk = true;
                         ring1_flag.GetComponents<ParticleSystem>()[0].Stop();
 
                         m_AudioSource.clip = (AudioClip)Resources.Load("audio/rob_flag_ok", typeof(AudioClip));
