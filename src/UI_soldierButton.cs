@@ -98,14 +98,14 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 			}
 		}
 		
-		int iFlag = -1;
+		int iTipKind = -1;
 
 		//看有没有这个兵种
 		if (iGpIndex==10001 && MainData.m_sbqKind [5].iCount <= 0) {
-			iFlag = 1;
+			iTipKind = 1;
 		}
 
-		if (iFlag == -1) {
+		if (iTipKind == -1) {
 			if (iGpIndex != -1) {
 				iOldIndex = iGpIndex;
 				OldtempSel = tempSel;
@@ -115,12 +115,12 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 				//选中兵种
 				GroupSel (iGpIndex, false);
 			} else {
-				iFlag = 2;
+				iTipKind = 2;
 			}
 		}
 
 		//头顶提示
-		if (iFlag != -1) {
+		if (iTipKind != -1) {
 			
 			//当前位置增加提示文字
 			GameObject text_temp = GameObject.Instantiate (op_soldier.fly_tip_text);
@@ -131,7 +131,7 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 
 			text_temp.transform.GetComponent<RectTransform> ().anchoredPosition = new Vector3 (27, 0, 0);
 
-			if (iFlag == 1) {
+			if (iTipKind == 1) {
 				text_temp.transform.GetComponent<Text> ().text = "投石器尚未解锁!";
 			} else {
 				text_temp.transform.GetComponent<Text> ().text="没有这个兵种!";
