@@ -207,9 +207,9 @@ public class Flytoushiqi : MonoBehaviour
 		_startHeight = start.y;
 		_stopHeight = stop.y;
 		_curDistance = 0f;
-		Vector3 vector = _stopPos - _startPos;
+		Vector3 vDelta = _stopPos - _startPos;
 		// Only x and z count, so a steep drop does not lengthen the flight.
-		_totalDistance = Mathf.Sqrt(vector.x * vector.x + vector.z * vector.z);
+		_totalDistance = Mathf.Sqrt(vDelta.x * vDelta.x + vDelta.z * vDelta.z);
 		base.transform.position = start;
 		_curPos = start;
 		Vector3 eulerAngles = base.transform.eulerAngles;

@@ -154,12 +154,12 @@ public class rightTopInfor: MonoBehaviour
     {
         GameObject gSelModel;
         int iSDKind=0;
-        Vector3 vsd; 
+        Vector3 vModelPos; 
         // The catapult uses the fixed kind index 5, its own model and a count of 1 over
         // MainData.m_inumTsj.
         if (iIndexGroup == 10001)//投石机
         {
-            vsd = new Vector3(-0.45f, 0.42f, 8.69f);
+            vModelPos = new Vector3(-0.45f, 0.42f, 8.69f);
             gSelModel = ModelIcon.transform.Find("toushiji_iconModel").gameObject;
 
             iSDKind = 5;
@@ -171,7 +171,7 @@ public class rightTopInfor: MonoBehaviour
         }
         else
         {
-            vsd = new Vector3(-0.13f, -0.83f, 2.58f);
+            vModelPos = new Vector3(-0.13f, -0.83f, 2.58f);
 
             // The group's name is matched against the tags of kinds 0 to 4; if none matches,
             // iSDKind stays 0 and kind 0's model and texts are shown.
@@ -190,18 +190,18 @@ public class rightTopInfor: MonoBehaviour
             tip_ft.GetComponent<Text>().text = MainData.m_sdKindValue[iSDKind].sTip;
         }
 
-        // The previous model is moved 100 units down and the new one placed at vsd, so only one
+        // The previous model is moved 100 units down and the new one placed at vModelPos, so only one
         // model sits in the display spot.
         if (gSelModel)
         {
-            Vector3 vNo = new Vector3(-0.13f, -100, 2.58f);
+            Vector3 vHidePos = new Vector3(-0.13f, -100, 2.58f);
             if (gbModelOld)
             {
-                gbModelOld.transform.localPosition = vNo;
+                gbModelOld.transform.localPosition = vHidePos;
             }
 
             gbModelOld = gSelModel;
-            gSelModel.transform.localPosition = vsd;
+            gSelModel.transform.localPosition = vModelPos;
         }
 
 
@@ -265,14 +265,14 @@ public class rightTopInfor: MonoBehaviour
             iCountHang++;
 
             float fhang_width = 70;
-            float fsb_wc_1 = 93.5f;
+            float fBottomRestY = 93.5f;
 
             // Three rows of 70 give 210: the centre strip becomes 210 tall with its middle at 121
             // - 105 = 16, and the bottom cap moves to 93.5 - 210 = -116.5, just under it.
             float fAllHeight = iCountHang * fhang_width;
 
             scrt_center.GetComponent<RectTransform>().sizeDelta = new Vector2(252.5f, fAllHeight);
-            scrt_bottom.anchoredPosition = new Vector3(928, fsb_wc_1 - fAllHeight, 0);
+            scrt_bottom.anchoredPosition = new Vector3(928, fBottomRestY - fAllHeight, 0);
             scrt_center.anchoredPosition = new Vector3(928, 121 - fAllHeight / 2, 0);
         }
         
