@@ -102,16 +102,16 @@ public class toushiqi : MonoBehaviour
             }
             if(op_soldier.sGroupState[iGroupIndex].iArrowCountMax > 0)
             {
-                Vector3 vpstone = this.transform.Find("toushiji_stone").transform.position;
+                Vector3 vStoneNow = this.transform.Find("toushiji_stone").transform.position;
                 GameObject gbFlyStone = GameObject.Instantiate(bullet_tsq);
                 gbFlyStone.name = "toushiqirel";
                 Flytoushiqi script = gbFlyStone.GetComponent<Flytoushiqi>();
                 // The shot starts 3 units ahead of the stone at a fixed height of 5, while the
                 // clone itself sits at the stone.
-                script.vShootFrom = vpstone + transform.forward * 3;
+                script.vShootFrom = vStoneNow + transform.forward * 3;
                 script.vShootFrom.y = 5;
                 gbFlyStone.transform.parent = this.transform;
-                gbFlyStone.transform.position = vpstone;
+                gbFlyStone.transform.position = vStoneNow;
                 script.iShootStep = 0;
                 script.vShootTargetNext = vShootTargetNext;
                 // Clearing breLoadok and leaving step 0 together keeps the unit from firing again
@@ -138,10 +138,10 @@ public class toushiqi : MonoBehaviour
         if (iStepThrow == 1)
         {
             iStepThrow = 10;
-            Vector3 vpstone = vpStone;
+            Vector3 vHidePos = vpStone;
             // The stone is dropped far below the scene to hide it while the arm swings.
-            vpstone.y = -1000;
-            gbStone.transform.position = vpstone;
+            vHidePos.y = -1000;
+            gbStone.transform.position = vHidePos;
         }
         
         if(iStepThrow == 10)
