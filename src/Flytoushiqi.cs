@@ -131,7 +131,7 @@ public class Flytoushiqi : MonoBehaviour
 			if (fdelCount > 2f)
 			{
 				fdelCount = 0f;
-				UnityEngine.Object.DestroyImmediate(base.gameObject);
+				DestroyImmediate(gameObject);
 			}
 			return;
 		}
@@ -141,7 +141,7 @@ public class Flytoushiqi : MonoBehaviour
 			{
 				// The parent's name must have a number after its first underscore; that number is
 				// offset by op_soldier.iTsjGroupFrom to index op_soldier.sGroupState.
-				string[] subName = base.transform.parent.name.Split('_');
+				string[] subName = transform.parent.name.Split('_');
 				iGroupIndex = int.Parse(subName[1]);
 				iGroupIndex = op_soldier.iTsjGroupFrom + iGroupIndex;
 			}
@@ -160,7 +160,7 @@ public class Flytoushiqi : MonoBehaviour
 			}
 			else
 			{
-				GameObject textObj = UnityEngine.Object.Instantiate(op_soldier.fly_tip_text);
+				GameObject textObj = Instantiate(op_soldier.fly_tip_text);
 				textObj.transform.SetParent(op_soldier.canvas.transform);
 				textObj.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
 				textObj.GetComponent<RectTransform>().anchoredPosition = new Vector3(27f, 0f, 0f);
@@ -210,15 +210,15 @@ public class Flytoushiqi : MonoBehaviour
 		Vector3 vDelta = _stopPos - _startPos;
 		// Only x and z count, so a steep drop does not lengthen the flight.
 		_totalDistance = Mathf.Sqrt(vDelta.x * vDelta.x + vDelta.z * vDelta.z);
-		base.transform.position = start;
+		transform.position = start;
 		_curPos = start;
-		Vector3 eulerAngles = base.transform.eulerAngles;
+		Vector3 eulerAngles = transform.eulerAngles;
 		if (rotateX > 0f)
 		{
 			eulerAngles.x = 0f - rotateX;
 		}
 		eulerAngles.y = _angleToStop;
-		base.transform.eulerAngles = eulerAngles;
+		transform.eulerAngles = eulerAngles;
 		_curRotation = eulerAngles;
 		iFlyTocam = 0;
 		// Integer Random.Range excludes its upper bound, so 1 to 3 enemies per shot can be flung
@@ -297,13 +297,13 @@ public class Flytoushiqi : MonoBehaviour
 		float fY = fT * (_stopHeight - _startHeight) + _startHeight;
 		fY += fScale * (-(_curDistance * _curDistance) + _totalDistance * _curDistance);
 		_curPos.y = fY;
-		base.transform.position = _curPos;
+		transform.position = _curPos;
 		if (rotateX > 0f)
 		{
 			// With t running from 0 to 1, the pitch runs from -rotateX through 0 at midflight to
 			// +rotateX.
 			_curRotation.x = 0f - rotateX * (1f + -2f * fT);
-			base.transform.eulerAngles = _curRotation;
+			transform.eulerAngles = _curRotation;
 		}
 	}
 
@@ -315,16 +315,16 @@ public class Flytoushiqi : MonoBehaviour
 	private void UpdateArrow()
 	{
 		SetNextStep();
-		float fDis = Vector3.Distance(vShootTarget, base.transform.position);
+		float fDis = Vector3.Distance(vShootTarget, transform.position);
 		// A hit counts once the stone is within 2 units of the target point, not on landing or
 		// collision.
 		if (fDis < 2f)
 		{
-			MonoBehaviour.print("发生了碰撞--------------" + fDis);
+			print("发生了碰撞--------------" + fDis);
 			gbBoomEffect.transform.position = vShootTarget;
 			gbBoomEffect.GetComponent<ParticleSystem>().Play();
 			float explosionRadius = 3.5f;
-			Vector3 position = base.transform.position;
+			Vector3 position = transform.position;
 			// The force origin is the stone's position lowered to y=2, so bodies are pushed
 			// outward from near ground level.
 			position.y = 2f;
@@ -334,10 +334,10 @@ public class Flytoushiqi : MonoBehaviour
 				// this friendly branch.
 				if (collider.name.IndexOf("Soldier") != -1 && collider.name.IndexOf("enm") == -1)
 				{
-					GameObject fireEffect = UnityEngine.Object.Instantiate(InitFightMap.FireballMissileFire);
+					GameObject fireEffect = Instantiate(InitFightMap.FireballMissileFire);
 					fireEffect.transform.SetParent(collider.transform);
 					fireEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
-					UnityEngine.Object.Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
+					Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
 					collider.gameObject.AddComponent<Rigidbody>();
 					collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position, explosionRadius);
 					Navsoldier sd = collider.gameObject.GetComponent<Navsoldier>();
@@ -351,7 +351,7 @@ public class Flytoushiqi : MonoBehaviour
 				}
 				if (collider.name.IndexOf("enmSoldier") != -1)
 				{
-					GameObject fireEffect = UnityEngine.Object.Instantiate(InitFightMap.FireballMissileFire);
+					GameObject fireEffect = Instantiate(InitFightMap.FireballMissileFire);
 					fireEffect.transform.SetParent(collider.transform);
 					fireEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
 					int iEnmGroup = -1;
@@ -371,7 +371,7 @@ public class Flytoushiqi : MonoBehaviour
 					}
 					if (!bTrans)
 					{
-						UnityEngine.Object.Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
+						Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
 						if (collider.gameObject.GetComponent<Rigidbody>() == null)
 						{
 							collider.gameObject.AddComponent<Rigidbody>();
@@ -424,7 +424,7 @@ public class Flytoushiqi : MonoBehaviour
 			iShootStep = 10;
 			// The stone is parked far away instead of destroyed; step 10 destroys it two seconds
 			// later.
-			base.transform.position = new Vector3(10000f, -10f, 0f);
+			transform.position = new Vector3(10000f, -10f, 0f);
 			_isFiring = false;
 		}
 	}
