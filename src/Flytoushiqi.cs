@@ -128,10 +128,10 @@ public class Flytoushiqi : MonoBehaviour
 		if (iShootStep == 10)
 		{
 			fdelCount += Time.deltaTime;
-			if ((double)fdelCount > 2.0)
+			if (fdelCount > 2f)
 			{
 				fdelCount = 0f;
-				UnityEngine.Object.DestroyImmediate(base.gameObject);
+				DestroyImmediate(gameObject);
 			}
 			return;
 		}
@@ -141,16 +141,15 @@ public class Flytoushiqi : MonoBehaviour
 			{
 				// The parent's name must have a number after its first underscore; that number is
 				// offset by op_soldier.iTsjGroupFrom to index op_soldier.sGroupState.
-				string[] array = base.transform.parent.name.Split('_');
-				iGroupIndex = int.Parse(array[1]);
+				string[] subName = transform.parent.name.Split('_');
+				iGroupIndex = int.Parse(subName[1]);
 				iGroupIndex = op_soldier.iTsjGroupFrom + iGroupIndex;
 			}
-			if ((double)op_soldier.sGroupState[iGroupIndex].iArrowCountMax >= 0.0)
+			if (op_soldier.sGroupState[iGroupIndex].iArrowCountMax >= 0f)
 			{
 				// The target is copied only at launch, so changing vShootTargetNext mid-flight has
 				// no effect on this shot.
 				vShootTarget = vShootTargetNext;
-				Vector3.Distance(vShootTarget, base.transform.position);
 				bhitsd = false;
 				iShootStep = 1;
 				if (!m_AudioSource.isPlaying)
@@ -161,12 +160,12 @@ public class Flytoushiqi : MonoBehaviour
 			}
 			else
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(op_soldier.fly_tip_text);
-				gameObject.transform.SetParent(op_soldier.canvas.transform);
-				gameObject.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
-				gameObject.GetComponent<RectTransform>().anchoredPosition = new Vector3(27f, 0f, 0f);
-				gameObject.GetComponent<Text>().text = "弹药不足!";
-				TextMovedByDOTween textMovedByDOTween = gameObject.GetComponent<TextMovedByDOTween>();
+				GameObject textObj = Instantiate(op_soldier.fly_tip_text);
+				textObj.transform.SetParent(op_soldier.canvas.transform);
+				textObj.GetComponent<RectTransform>().localScale = new Vector3(1f, 1f, 1f);
+				textObj.GetComponent<RectTransform>().anchoredPosition = new Vector3(27f, 0f, 0f);
+				textObj.GetComponent<Text>().text = "弹药不足!";
+				TextMovedByDOTween textMovedByDOTween = textObj.GetComponent<TextMovedByDOTween>();
 				textMovedByDOTween.fcount = 1f;
 				textMovedByDOTween.fShowTime = 1f;
 				m_AudioSource.clip = (AudioClip)Resources.Load("audio/error", typeof(AudioClip));
@@ -186,7 +185,7 @@ public class Flytoushiqi : MonoBehaviour
 		{
 			fFlyTime += Time.deltaTime;
 			fcount += Time.deltaTime;
-			if ((double)fcount > 5.0)
+			if (fcount > 5f)
 			{
 				fcount = 0f;
 				iShootStep = 3;
@@ -208,18 +207,18 @@ public class Flytoushiqi : MonoBehaviour
 		_startHeight = start.y;
 		_stopHeight = stop.y;
 		_curDistance = 0f;
-		Vector3 vector = _stopPos - _startPos;
+		Vector3 vDelta = _stopPos - _startPos;
 		// Only x and z count, so a steep drop does not lengthen the flight.
-		_totalDistance = Mathf.Sqrt(vector.x * vector.x + vector.z * vector.z);
-		base.transform.position = start;
+		_totalDistance = Mathf.Sqrt(vDelta.x * vDelta.x + vDelta.z * vDelta.z);
+		transform.position = start;
 		_curPos = start;
-		Vector3 eulerAngles = base.transform.eulerAngles;
+		Vector3 eulerAngles = transform.eulerAngles;
 		if (rotateX > 0f)
 		{
 			eulerAngles.x = 0f - rotateX;
 		}
 		eulerAngles.y = _angleToStop;
-		base.transform.eulerAngles = eulerAngles;
+		transform.eulerAngles = eulerAngles;
 		_curRotation = eulerAngles;
 		iFlyTocam = 0;
 		// Integer Random.Range excludes its upper bound, so 1 to 3 enemies per shot can be flung
@@ -232,14 +231,14 @@ public class Flytoushiqi : MonoBehaviour
 	{
 		stopPos.x -= startPos.x;
 		stopPos.z -= startPos.z;
-		float num = 0f;
+		float fOffset = 0f;
 		if (stopPos.x == 0f && stopPos.z == 0f)
 		{
 			return 0f;
 		}
 		if (stopPos.x > 0f && stopPos.z > 0f)
 		{
-			num = 0f;
+			fOffset = 0f;
 		}
 		else
 		{
@@ -249,7 +248,7 @@ public class Flytoushiqi : MonoBehaviour
 			}
 			if (stopPos.x > 0f && stopPos.z < 0f)
 			{
-				num = 180f;
+				fOffset = 180f;
 			}
 			else
 			{
@@ -259,7 +258,7 @@ public class Flytoushiqi : MonoBehaviour
 				}
 				if (stopPos.x < 0f && stopPos.z < 0f)
 				{
-					num = -180f;
+					fOffset = -180f;
 				}
 				else
 				{
@@ -269,7 +268,7 @@ public class Flytoushiqi : MonoBehaviour
 					}
 					if (stopPos.x < 0f && stopPos.z > 0f)
 					{
-						num = 0f;
+						fOffset = 0f;
 					}
 				}
 			}
@@ -277,36 +276,34 @@ public class Flytoushiqi : MonoBehaviour
 		// The atan result is converted to degrees and offset by quadrant; for example, dx=1 and
 		// dz=-1 gives -45+180=135, and dx=-1 and dz=-1 gives 45-180=-135. When dx is 0 and dz is
 		// positive, the offset stays at 0, giving 0.
-		return Mathf.Atan(stopPos.x / stopPos.z) * 57.29578f + num;
+		return Mathf.Atan(stopPos.x / stopPos.z) * 57.29578f + fOffset;
 	}
 
 	private void SetNextStep()
 	{
-		float num = Mathf.Sin(_angleToStop * ((float)Math.PI / 180f));
-		float num2 = Mathf.Cos(_angleToStop * ((float)Math.PI / 180f));
-		float num3 = speed * Time.deltaTime;
-		_curPos.x += num * num3;
-		_curPos.z += num2 * num3;
-		_curDistance += num3;
-		float num4 = -1f;
-		float num5 = _totalDistance;
-		float num6 = _totalDistance / 2f;
+		float fSin = Mathf.Sin(_angleToStop * Mathf.Deg2Rad);
+		float fCos = Mathf.Cos(_angleToStop * Mathf.Deg2Rad);
+		float fStep = speed * Time.deltaTime;
+		_curPos.x += fSin * fStep;
+		_curPos.z += fCos * fStep;
+		_curDistance += fStep;
+		float fHalf = _totalDistance / 2f;
 		// Scale factor equal to height/(T/2)^2; with T=20 and height=18 it is 0.18, so at d=10 the
 		// term 0.18*(-100+200) adds exactly 18, and at d=0 or d=T it adds 0.
-		float num7 = 1f / (-num6 * (num6 - _totalDistance) / height);
-		float num8 = _curDistance / _totalDistance;
+		float fScale = 1f / (-fHalf * (fHalf - _totalDistance) / height);
+		float fT = _curDistance / _totalDistance;
 		// Straight-line interpolation between the start and stop heights, on top of which the
 		// parabola is added.
-		float num9 = num8 * (_stopHeight - _startHeight) + _startHeight;
-		num9 += num7 * (num4 * (_curDistance * _curDistance) + num5 * _curDistance);
-		_curPos.y = num9;
-		base.transform.position = _curPos;
+		float fY = fT * (_stopHeight - _startHeight) + _startHeight;
+		fY += fScale * (-(_curDistance * _curDistance) + _totalDistance * _curDistance);
+		_curPos.y = fY;
+		transform.position = _curPos;
 		if (rotateX > 0f)
 		{
 			// With t running from 0 to 1, the pitch runs from -rotateX through 0 at midflight to
 			// +rotateX.
-			_curRotation.x = 0f - rotateX * (1f + -2f * num8);
-			base.transform.eulerAngles = _curRotation;
+			_curRotation.x = 0f - rotateX * (1f + -2f * fT);
+			transform.eulerAngles = _curRotation;
 		}
 	}
 
@@ -318,65 +315,63 @@ public class Flytoushiqi : MonoBehaviour
 	private void UpdateArrow()
 	{
 		SetNextStep();
-		float num = Vector3.Distance(vShootTarget, base.transform.position);
+		float fDis = Vector3.Distance(vShootTarget, transform.position);
 		// A hit counts once the stone is within 2 units of the target point, not on landing or
 		// collision.
-		if ((double)num < 2.0)
+		if (fDis < 2f)
 		{
-			MonoBehaviour.print("发生了碰撞--------------" + num);
+			print("发生了碰撞--------------" + fDis);
 			gbBoomEffect.transform.position = vShootTarget;
 			gbBoomEffect.GetComponent<ParticleSystem>().Play();
 			float explosionRadius = 3.5f;
-			Vector3 position = base.transform.position;
+			Vector3 position = transform.position;
 			// The force origin is the stone's position lowered to y=2, so bodies are pushed
 			// outward from near ground level.
 			position.y = 2f;
-			Vector3 position2 = position;
-			Collider[] array = Physics.OverlapSphere(vShootTarget, explosionRadius);
-			foreach (Collider collider in array)
+			foreach (Collider collider in Physics.OverlapSphere(vShootTarget, explosionRadius))
 			{
 				// Enemy names also contain "Soldier", so the "enm" exclusion keeps them out of
 				// this friendly branch.
 				if (collider.name.IndexOf("Soldier") != -1 && collider.name.IndexOf("enm") == -1)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(InitFightMap.FireballMissileFire);
-					gameObject.transform.SetParent(collider.transform);
-					gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-					UnityEngine.Object.Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
+					GameObject fireEffect = Instantiate(InitFightMap.FireballMissileFire);
+					fireEffect.transform.SetParent(collider.transform);
+					fireEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
+					Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
 					collider.gameObject.AddComponent<Rigidbody>();
-					collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position2, explosionRadius);
-					Navsoldier component = collider.gameObject.GetComponent<Navsoldier>();
-					if ((bool)component)
+					collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position, explosionRadius);
+					Navsoldier sd = collider.gameObject.GetComponent<Navsoldier>();
+					if (sd)
 					{
-						component.bBoomTodie = true;
-						component.m_vBoomPos = position2;
+						sd.bBoomTodie = true;
+						sd.m_vBoomPos = position;
 					}
 					ShakeCamera.statShake = true;
 					bhitsd = true;
 				}
 				if (collider.name.IndexOf("enmSoldier") != -1)
 				{
-					GameObject gameObject2 = UnityEngine.Object.Instantiate(InitFightMap.FireballMissileFire);
-					gameObject2.transform.SetParent(collider.transform);
-					gameObject2.transform.localPosition = new Vector3(0f, 0f, 0f);
-					int num2 = -1;
-					Navsoldier_enm component2 = collider.gameObject.GetComponent<Navsoldier_enm>();
-					if ((bool)component2)
+					GameObject fireEffect = Instantiate(InitFightMap.FireballMissileFire);
+					fireEffect.transform.SetParent(collider.transform);
+					fireEffect.transform.localPosition = new Vector3(0f, 0f, 0f);
+					int iEnmGroup = -1;
+					Navsoldier_enm sdEnm = collider.gameObject.GetComponent<Navsoldier_enm>();
+					if (sdEnm)
 					{
-						component2.bBoomTodie = true;
-						component2.m_vBoomPos = position2;
-						num2 = component2.iGroupIndex;
+						sdEnm.bBoomTodie = true;
+						sdEnm.m_vBoomPos = position;
+						iEnmGroup = sdEnm.iGroupIndex;
 					}
-					bool flag = false;
+					bool bTrans = false;
 					// Enemies in a group whose status is "trans" keep their agent and are not
 					// counted as kills.
-					if (num2 != -1 && enm_Ctl_AI.sGroupState[num2].sStrStatus == "trans")
+					if (iEnmGroup != -1 && enm_Ctl_AI.sGroupState[iEnmGroup].sStrStatus == "trans")
 					{
-						flag = true;
+						bTrans = true;
 					}
-					if (!flag)
+					if (!bTrans)
 					{
-						UnityEngine.Object.Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
+						Destroy(collider.gameObject.GetComponent<NavMeshAgent>());
 						if (collider.gameObject.GetComponent<Rigidbody>() == null)
 						{
 							collider.gameObject.AddComponent<Rigidbody>();
@@ -384,17 +379,17 @@ public class Flytoushiqi : MonoBehaviour
 						if (iFlyTocam < iFlyTocamMax)
 						{
 							iFlyTocam++;
-							Vector3 vector = Camera.main.transform.position - collider.gameObject.transform.position;
-							vector.Normalize();
+							Vector3 vToCam = Camera.main.transform.position - collider.gameObject.transform.position;
+							vToCam.Normalize();
 							collider.transform.rotation = Quaternion.Euler(UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360), UnityEngine.Random.Range(0, 360));
-							float num3 = Vector3.Distance(Camera.main.transform.position, collider.gameObject.transform.position);
+							float fCamDis = Vector3.Distance(Camera.main.transform.position, collider.gameObject.transform.position);
 							// The body is sent straight toward the main camera at a random speed
 							// between the distance minus 10 and the distance plus 160.
-							collider.GetComponent<Rigidbody>().velocity = vector * UnityEngine.Random.Range(num3 - 10f, num3 + 160f);
+							collider.GetComponent<Rigidbody>().velocity = vToCam * UnityEngine.Random.Range(fCamDis - 10f, fCamDis + 160f);
 						}
 						else
 						{
-							collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position2, explosionRadius);
+							collider.GetComponent<Rigidbody>().AddExplosionForce(1200f, position, explosionRadius);
 						}
 						enm_Ctl_AI.m_iSdenmCount--;
 						enm_Ctl_AI.iSceneSDCount--;
@@ -407,9 +402,9 @@ public class Flytoushiqi : MonoBehaviour
 				// blast.
 				if (collider.name.IndexOf("wall_dis") != -1 && !bhitsd)
 				{
-					fightWall component3 = collider.gameObject.GetComponent<fightWall>();
-					component3.gameObject.SendMessage("SubHp", 100);
-					component3.statShake = false;
+					fightWall wall = collider.gameObject.GetComponent<fightWall>();
+					wall.gameObject.SendMessage("SubHp", 100);
+					wall.statShake = false;
 					InitFightMap.FX_Explosion_wall.transform.position = collider.transform.position;
 					InitFightMap.FX_Explosion_wall.GetComponent<ParticleSystem>().Play();
 					ShakeCamera.statShake = true;
@@ -429,7 +424,7 @@ public class Flytoushiqi : MonoBehaviour
 			iShootStep = 10;
 			// The stone is parked far away instead of destroyed; step 10 destroys it two seconds
 			// later.
-			base.transform.position = new Vector3(10000f, -10f, 0f);
+			transform.position = new Vector3(10000f, -10f, 0f);
 			_isFiring = false;
 		}
 	}

@@ -98,14 +98,14 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 			}
 		}
 		
-		int iFlag = -1;
+		int iTipKind = -1;
 
 		//看有没有这个兵种
 		if (iGpIndex==10001 && MainData.m_sbqKind [5].iCount <= 0) {
-			iFlag = 1;
+			iTipKind = 1;
 		}
 
-		if (iFlag == -1) {
+		if (iTipKind == -1) {
 			if (iGpIndex != -1) {
 				iOldIndex = iGpIndex;
 				OldtempSel = tempSel;
@@ -115,12 +115,12 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 				//选中兵种
 				GroupSel (iGpIndex, false);
 			} else {
-				iFlag = 2;
+				iTipKind = 2;
 			}
 		}
 
 		//头顶提示
-		if (iFlag != -1) {
+		if (iTipKind != -1) {
 			
 			//当前位置增加提示文字
 			GameObject text_temp = GameObject.Instantiate (op_soldier.fly_tip_text);
@@ -131,7 +131,7 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 
 			text_temp.transform.GetComponent<RectTransform> ().anchoredPosition = new Vector3 (27, 0, 0);
 
-			if (iFlag == 1) {
+			if (iTipKind == 1) {
 				text_temp.transform.GetComponent<Text> ().text = "投石器尚未解锁!";
 			} else {
 				text_temp.transform.GetComponent<Text> ().text="没有这个兵种!";
@@ -267,7 +267,7 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 						if (child.name == "selsd") {
 							child.gameObject.GetComponent<Renderer> ().enabled = true;
 
-							op_soldier.gbToushijiSel = (GameObject)child.gameObject.transform.parent.gameObject;
+							op_soldier.gbToushijiSel = child.gameObject.transform.parent.gameObject;
 
 							int iGroupIndex = op_soldier.iTsjGroupFrom + int.Parse (gTsj [i].name.Split (new char[] { '_' })[1]);
 
@@ -351,7 +351,7 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 				op_soldier.sound_cmd.clip = (AudioClip)Resources.Load ("audio/fight_cmd/" + op_soldier.sGroupState [iGroupIndex].sGroupName + "_sel_" + Random.Range (0, 3).ToString (), typeof(AudioClip));
 				op_soldier.sound_cmd.Play ();
 
-				GameObject gbCenter = op_soldier.gbCubeCenterGroup.transform.Find (op_soldier.sGroupState [iGroupIndex].sGroupName + "Center_" + iGroupIndex.ToString ()).gameObject as GameObject;
+				GameObject gbCenter = op_soldier.gbCubeCenterGroup.transform.Find (op_soldier.sGroupState [iGroupIndex].sGroupName + "Center_" + iGroupIndex.ToString ()).gameObject;
 				gbCenter.GetComponent<GroupAudio>().iPlayKind = 0;
 			}
 		}
@@ -454,8 +454,8 @@ public class UI_soldierButton : MonoBehaviour, IPointerClickHandler {
 				//恢复
 				foreach (Transform child in TeamSelIcon.transform) {
 					if (MainData.m_sdKindValue [i].sTagName == child.name) {
-						var spriteGray = Resources.Load ("image/button_team_sel/" + MainData.m_sdKindValue [i].sTagName, typeof(Sprite)) as Sprite;
-						child.GetComponent<Image> ().sprite = spriteGray;
+						var spriteNormal = Resources.Load ("image/button_team_sel/" + MainData.m_sdKindValue [i].sTagName, typeof(Sprite)) as Sprite;
+						child.GetComponent<Image> ().sprite = spriteNormal;
 						break;
 					}
 				}

@@ -18,7 +18,7 @@ public class effectCut : MonoBehaviour
 
     GameObject gbNowObj;
     Quaternion q = Quaternion.Euler(0, 0, 0);
-    Vector3 vMainCameraPos;
+    Vector3 vNowPos;
     float fCountModel = 0f;
     int iMaxSc;
     private float fcountwt;
@@ -52,8 +52,8 @@ public class effectCut : MonoBehaviour
 
         if (m_iEffectStep == 0 && gbNowObj)
         {
-            vMainCameraPos = gbNowObj.transform.position;
-            gbNowObj.transform.position = new Vector3(vMainCameraPos.x, 5, vMainCameraPos.z + 0);
+            vNowPos = gbNowObj.transform.position;
+            gbNowObj.transform.position = new Vector3(vNowPos.x, 5, vNowPos.z + 0);
 
             // Scale rises 80 per second from zero, so it passes iMaxSc 5 after about 0.06 s.
             float fSc = Time.deltaTime * 80f;
@@ -113,8 +113,7 @@ public class effectCut : MonoBehaviour
 
 			// fCountPos gains 15 per second, so the sink lasts about 10 / 15 ≈ 0.67 s and drops
 			// the object about 20 units at 30 per second.
-			float f00=Time.deltaTime*(fScSpeed*1.5f);
-			fCountPos+=f00;
+			fCountPos+=Time.deltaTime*(fScSpeed*1.5f);
 			
             Vector3 v3Move = new Vector3(0, -1, 0);
             gbNowObj.transform.position += v3Move * 30 * Time.deltaTime;
